@@ -1,0 +1,9 @@
+namespace DataAccessLayer.Pocos.Facturacion_SFE
+{
+    /// <summary>
+    /// ICE line subclass with no added fields.
+    /// </summary>
+    public class Sfe_FacturaIceDetalleDto : FacturaIceDetalleDto
+    {
+    }
+}
