@@ -1,6 +1,4 @@
-using CommonClass.Properties;
 using DataAccessLayer;
-using ir.mervit.BarCode.Common;
 using Newtonsoft.Json;
 using System;
 using System.Data;

@@ -922,7 +922,7 @@ namespace CommonClass
                 ticket = "";
             }
         }
-        public partial class CreaTicket36OLD
+        public partial class CreaTicket36
         {
             /// <summary>
             /// Layout for 36-character paper. parte1, parte2, max and cort are scratch fields
@@ -955,7 +955,7 @@ namespace CommonClass
             /// </summary>
             /// <param name="Predeterminada">Recibe LA impresora predeterminada</param>
             /// <param name="NomImpresora">La nueva impresora por definir</param>
-            public CreaTicket36OLD(Boolean Predeterminada, String NomImpresora)
+            public CreaTicket36(Boolean Predeterminada, String NomImpresora)
             {
                 // With Predeterminada true the name passed in is ignored and the system default
                 // printer is used.
@@ -1392,6 +1392,67 @@ namespace CommonClass
                 {
                     MessageBox.Show("Valores fuera de rango");
                 }
+            }
+            public CreaTicket36(Boolean Predeterminada) : this(Predeterminada, "")
+            {
+            }
+            public static String NombreImpresora()
+            {
+                PrintDocument pd = new PrintDocument();
+                String s = pd.PrinterSettings.PrinterName;
+                return s;
+            }
+            public void CortaTicket()
+            {
+                string s = '\x1b' + "m";
+                string t = '\x1b' + "d" + "\t";
+                RawPrinterHelper.SendStringToPrinter(impresora, t);
+                RawPrinterHelper.SendStringToPrinter(impresora, s);
+            }
+            public void AbreCajon()
+            {
+                string s = '\x1b' + "p" + "\0" + "\x0f" + "\x96";
+                RawPrinterHelper.SendStringToPrinter(impresora, s);
+            }
+            public void AgregaSaltoLinea()
+            {
+                ticket += "\n";
+            }
+            public void LiteralImporte(string Literal)
+            {
+                string aux = Literal;
+                if (aux.Length > 36)
+                {
+                    ticket = ticket + aux.Substring(0, 36) + "\n";
+                    aux = Literal.Substring(36, Literal.Length - 36).Trim();
+                    ticket = ticket + aux + "\n";
+                }
+                else
+                {
+                    ticket = ticket + aux + "\n";
+                }
+            }
+            public void EncabezadoVentaSfe()
+            {
+                ticket += "Cant Detalle  P.Unit  Desc. SubTotal\n";
+                ticket += "------------------------------------\n";
+            }
+            public void AgregaArticuloSinIceSfe(string pCantidad, string pCodigo, string pDetalle, string pPrecioUnitario, string pDescuento,
+                string pSubTotal, string pUnidad)
+            {
+                ticket += pCantidad.ToString().Trim().PadRight(6).Substring(0, 6);
+                ticket = ticket + pCodigo.Trim() + " " + pDetalle.Trim().PadRight(21).Substring(0, 21) + "\n";
+                ticket += "    ";
+                ticket += pUnidad.Trim().PadLeft(8).Substring(0, 8);
+                string auxpunitario = String.Format("{0:0.00}",
+                                decimal.Parse(pPrecioUnitario, System.Globalization.NumberStyles.Currency));
+                ticket += auxpunitario.Trim().PadLeft(8).Substring(0, 8);
+                string auxDescuento = String.Format("{0:0.00}",
+                                decimal.Parse(pDescuento, System.Globalization.NumberStyles.Currency));
+                ticket += auxDescuento.Trim().PadLeft(8).Substring(0, 8);
+                string auxTotal = String.Format("{0:0.00}",
+                                decimal.Parse(pSubTotal, System.Globalization.NumberStyles.Currency));
+                ticket = ticket + auxTotal.Trim().PadLeft(8).Substring(0, 8) + "\n";
             }
 
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
 using System.IO.Ports;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -11,12 +10,9 @@ using ThoughtWorks.QRCode.Codec;
 
 
 using DataAccessLayer;
-using DataAccessLayer.Procedimientoss;
 using DataAccessLayer.Pocos;
 
 using System.Data.SqlClient;
-using DataAccessLayer.Pocos.General;
-using BarcodeQrLib;
 using DataAccessLayer.Pocos.Facturacion_SFE;
 using ThoughtWorks.QRCode.Codec;
 using System.Diagnostics.Eventing.Reader;

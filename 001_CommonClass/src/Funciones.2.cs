@@ -12,10 +12,7 @@ using zXing = System.Drawing;
 using DataAccessLayer;
 using DataAccessLayer.Pocos;
 using DataAccessLayer.Pocos.Facturacion_SFE;
-using DataAccessLayer.Providers.SqlProviders;
-using CommonClass.Elementos;
 using Newtonsoft.Json;
-using CommonClass.Elementos.Restaurante;
 using static CommonClass.Funciones;
 using iTextSharp.text.pdf;
 

@@ -1,5 +1,4 @@
 using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -79,8 +78,9 @@ namespace CommonClass
                     "&t=1";//tamaño de papel 11cms
 
                 // The QR image is read back from the file below, so the folder must exist before
-                // this call, which is why it is created first.
-                generaQR(Url, 1, 15, rutaQr);
+                // this call, which is why it is created first. The separator puts the image inside
+                // that folder, where Path.Combine below reads it.
+                generaQR(Url, 1, 15, rutaQr + System.IO.Path.DirectorySeparatorChar);
 
                 string ruta = System.IO.Path.Combine(rutaQr, @"codigoqr.jpg");
                 // When the image file is missing, the ticket is printed without a QR image and no

@@ -14,7 +14,6 @@ using System.Data.OleDb;
 using System.Globalization;
 using Microsoft.Win32;
 using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
 using CommonClass;
 using System.Xml.Serialization;
 using DataAccessLayer.Pocos.Facturacion_SFE;

@@ -15,7 +15,6 @@ using DataAccessLayer.Pocos;
 using DataAccessLayer.Pocos.Facturacion_SFE;
 using CommonClass;
 using System.Linq;
-using DataAccessLayer.Implementation;
 
 namespace CommonClass
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using System.Windows;
 using System.Drawing;
 using System.Timers;
 using System.Xml.Xsl;
@@ -14,11 +13,6 @@ namespace CommonClass
 {
     public partial class Funciones
     {
-        public static DateTime fechaImplementacionSFV;
-
-        public static UltimaFactura UF;
-        public static String ciudad;
-        public static String ciudadSucursal;
         /// <summary>
         /// Builds a sample (test) invoice in two parallel forms. ticket2 is what gets physically
         /// printed, while the text accumulated in tiket is cut into sections and returned as a

@@ -13,8 +13,6 @@ using System.Runtime.InteropServices;
 using System.Linq;
 using System.Text;
 using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
-using ThoughtWorks.QRCode.Codec.Util;
 
 
 namespace CommonClass
@@ -22,13 +20,6 @@ namespace CommonClass
 	//Class Funciones
 	public partial class Funciones
 	{
-        public struct UltimaFactura
-        {
-            public string Empresa;
-            public string Documento;
-            public DateTime Fecha;
-            public decimal Total;
-        };
         //Property EncodingOptions
 
         public static ZXing.Common.EncodingOptions EncodingOptions
@@ -59,7 +50,6 @@ namespace CommonClass
         public static string txtContent;
         public static PictureBox picEncodedBarCode;
         public static string txtEncoderContent;
-        public static Funciones.UltimaFactura UF;
 		//Variables de tipo private
 		private string Errores=string.Empty;
 		private PictureBox pbImagen = new PictureBox();

@@ -2,7 +2,7 @@ namespace Repository.SqlServer
 {
     using CommonClass.Json;
     using DataAccessLayer.Pocos;
-    using Repository.Interfaces;
+    using global::Repository.Interfaces;
     using System;
     using System.Collections.Generic;
     using System.Data;

@@ -2,7 +2,7 @@ namespace Repository.SqlServer
 {
     using System;
     using DataAccessLayer.Pocos.Facturacion_SFE;
-    using Repository.Interfaces;
+    using global::Repository.Interfaces;
     using System.Collections.Generic;
     using System.Data.SqlClient;
     using System.Data;

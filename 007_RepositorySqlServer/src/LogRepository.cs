@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using CommonClass.Json;
-using CommonClass.Tools;
 using DataAccessLayer.Pocos;
 using Newtonsoft.Json;
 using Repository.Interfaces;

@@ -1,0 +1,6 @@
+namespace BusinessLogic.Interfaces.Facturacion_SFE
+{
+    public interface IGestorCatalogos
+    {
+    }
+}
