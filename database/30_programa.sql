@@ -41,7 +41,7 @@ INSERT INTO coi.config (variable, valor) VALUES
     ('WC_URL_QR', 'http://127.0.0.1:18085/consulta/QR?'),
     ('WC_URL_QR_PRUE', 'http://127.0.0.1:18085/consulta/QR?'),
     ('WC_VENTAPERS', ''),
-    ('WC_VERSION', '1.0.0.0'),
+    ('WC_VERSION', '1.0.0'),
     ('WD_CONTROLFAC', '2024-01-01'),
     ('WL_3ER_PRECIO', 'False'),
     ('WL_ACT_FACT_SFE', 'False'),

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using VelleLio.UserControls;
 using CommonClass;
 
 
@@ -547,24 +546,22 @@ namespace VelleLio
             }
 
 
-            // In the false branches here and below, the No radio is set to unchecked rather than
-            // checked. On save only the S radios are read, so False is still what gets written.
             if (isFacturaCXC)
                 rbFacCXCclienteS.Checked = true;
             else
-                rbFacCXCclienteN.Checked = false;
+                rbFacCXCclienteN.Checked = true;
             
 
             if (isPagoQR)
                 rbtPagoQrS.Checked = true;
             else
-                rbtPagoQrN.Checked = false;
+                rbtPagoQrN.Checked = true;
             
 
             if (isPagoDelvry)
                 rbtPagoDelvryS.Checked = true;
             else
-                rbtPagoDelvryN.Checked = false;
+                rbtPagoDelvryN.Checked = true;
             
 
             //SIAT HABILITAR

@@ -1,11 +1,8 @@
 using BusinessLogic;
 using CommonClass;
 using System.Windows.Forms;
-using VelleLio.AppCode;
-using CrystalDecisions.CrystalReports.Engine;
 using DataAccessLayer;
 using System.IO.Ports;
-using CrystalDecisions.Shared;
 
 namespace VelleLio
 {

@@ -6,17 +6,12 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using ClosedXML.Excel;
 using BusinessLogic;
 using CommonClass;
 using DataAccessLayer;
-using CrystalDecisions.Shared;
-using System.Management;
 using Control = System.Windows.Forms.Control;
 using System.Drawing.Printing;
 using System.Data.SqlClient;
-using SpreadsheetLight;
-using SpreadsheetLight.Charts;
 using ControlesUsuarioWindows;
 using DataAccessLayer.Pocos.Facturacion_SFE;
 using Microsoft.PointOfService;
@@ -25,7 +20,6 @@ namespace VelleLio
 {
     public partial class Facturar : Form
     {
-        public static FlexCell.Grid Grilla;
         
         private void LlenafacturDetalleDto(DataTable pDtFacturDetalle, DataTable pDtFacturDetalleForSFE)
         {            

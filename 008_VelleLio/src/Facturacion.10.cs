@@ -1,13 +1,11 @@
 using System;
 using System.Data;
 using System.Drawing;
-using System.IO.Ports;
 using System.Windows.Forms;
 using BusinessLogic;
 using CommonClass;
 using DataAccessLayer;
 using FlexCell;
-using CrystalDecisions.CrystalReports.Engine;
 using Newtonsoft.Json;
 using System.Data.OleDb;
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using FlexCell;
 using DataAccessLayer;
 using BusinessLogic;
-using BusinessLogic.ControlesErrores;
 using System.Drawing.Printing;
 using Microsoft.PointOfService;
 using CommonClass;

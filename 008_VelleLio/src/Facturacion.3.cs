@@ -6,15 +6,8 @@ using System.Windows.Forms;
 using BusinessLogic;
 using FlexCell;
 using System.Drawing.Imaging;
-using CrystalDecisions.CrystalReports.Engine;
-using CrystalDecisions.Shared;
 using System.Net.NetworkInformation;
-using Google.Apis.Services;
 using System.Drawing;
-using System.IO.Ports;
-using System.Management;
-using VelleLio.ClienteInstitucional;
-using VelleLio.Eventos;
 using Microsoft.PointOfService;
 using CommonClass;
 

@@ -6,9 +6,7 @@ using System.Drawing.Printing;
 using FlexCell;
 
 using BusinessLogic;
-using Principal = DataAccessLayer.Principal;
 using ControlesUsuarioWindows;
-using System.Management;
 using CommonClass;
 
 namespace VelleLio

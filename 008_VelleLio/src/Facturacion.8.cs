@@ -1,12 +1,9 @@
 using BusinessLogic;
 using CommonClass;
-using FlexCellGlobals2008;
 using System;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using VelleLio.Menu_Ventas;
-using CrystalDecisions.Windows.Forms;
 using ControlesUsuarioWindows;
 
 

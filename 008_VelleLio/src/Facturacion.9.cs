@@ -7,7 +7,6 @@ using DataAccessLayer;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
 using Microsoft.Win32.SafeHandles;
-using System.Management;
 using CommonClass;
 using BusinessLogic;
 using FlexCell;

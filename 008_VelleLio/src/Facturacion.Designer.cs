@@ -3,18 +3,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using CommonClass;
 using DataAccessLayer;
-using BusinessLogic.Administracion;
-using BusinessLogic.Ventas;
 using System.Data;
 using System.Data.SqlClient;
-using VelleLio.Reportes_COI;
-using Google.Apis.Drive.v3;
-using Google.Apis.Drive.v3.Data;
-using Google.Apis.Services;
-using Google.Apis.Http;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Util;
-using Google.Apis.Upload;
 using System.Diagnostics;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
@@ -361,7 +351,7 @@ namespace VelleLio
                                                     DataTable dtDetalle = this._MenuVentasControlador.ObtenerDetalle(strProductoCod);
                                                     foreach (DataRow row in dtDetalle.Rows)
                                                     {
-                                                        if (this.EsVale == true && Convert.ToDouble(row["ICE"].ToString()) > 0.00)
+                                                        if (EsVale == true && Convert.ToDouble(row["ICE"].ToString()) > 0.00)
                                                         {
                                                             txtCantMayorista.Enabled = false;
                                                             txtCantUnitaria.Enabled = false;
@@ -370,7 +360,7 @@ namespace VelleLio
                                                             return;
                                                         }
                                                         else
-                                                        if (this.EsVale == false || (this.EsVale == true && Convert.ToDouble(row["ICE"].ToString()) == 0.00))
+                                                        if (EsVale == false || (EsVale == true && Convert.ToDouble(row["ICE"].ToString()) == 0.00))
                                                         {
                                                             lblDetalle.Text = row["CANT1"].ToString().Trim() + " " + row["UNI1"].ToString().Trim() + " - " + row["CANT2"].ToString().Trim() + " " + row["UNI2"].ToString().Trim();
                                                             lblEquiMayor.Text = row["CANT2"].ToString().Trim();

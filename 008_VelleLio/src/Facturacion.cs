@@ -5,21 +5,13 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.IO;
-using System.IO.Ports;
 using System.Linq;
-using System.Management;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 using Microsoft.PointOfService;
 using FlexCell;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Drive.v3;
-using Google.Apis.Services;
-using Google.Apis.Util.Store;
 using Newtonsoft.Json;
-using CrystalDecisions.Shared;
-using CrystalDecisions.CrystalReports.Engine;
 using VelleLio.Reportes;
 using BusinessLogic;
 using BusinessLogic.Interfaces.Facturacion_SFE;
@@ -151,8 +143,6 @@ namespace VelleLio
         private ReservasyDeliveryControlador _ReservasyDeliveryControlador = new ReservasyDeliveryControlador();
         private InicioFacturacionControlador _InicioFacturacionControlador = new InicioFacturacionControlador();
 
-        public static DataTable dtDosificaciones;
-        public static DataTable dtDosificacionesNueva;
 
         public int nroMesa = 0;
 
@@ -219,7 +209,6 @@ namespace VelleLio
         private List<StockInsumoSaldosDto> _StockInsumoSaldosDtos;
         private readonly IApiSincronizacionServices _ApiSincronizacionServices;
 
-        public static FlexCell.Grid gridQR;
         private System.ComponentModel.IContainer components = null;
         #endregion
 

@@ -9,14 +9,8 @@ using Microsoft.PointOfService;
 using System.Threading;
 using VelleLio.Alratia;
 using VelleLio.Reportes;
-using CrystalDecisions.CrystalReports.Engine;
 using FlexCell;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Services;
-using Google.Apis.Drive.v3;
-using Google.Apis.Util.Store;
 using DataAccessLayer;
-using CrystalDecisions.Shared;
 using ControlesUsuarioWindows;
 
 namespace VelleLio

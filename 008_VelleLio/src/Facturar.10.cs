@@ -8,15 +8,12 @@ using BusinessLogic;
 using CommonClass;
 using System.Threading;
 using ControlesUsuarioWindows;
-using System.Management;
 
 namespace VelleLio
 {
     public partial class Facturar : Form
     {
         //grillas
-        public static FlexCell.Grid Grilla;
-        public static bool ImprimeMensajePromo=false;
 
         /// <summary>
         /// Records a staff credit sale with no invoice. It splits the cart by issuing company,

@@ -13,17 +13,6 @@ namespace VelleLio
 {
     public partial class Facturar : Form
     {
-        public static Facturar frmFacturar;
-        public static bool VentaConcluida;
-        bool _Moneda, _Vale;
-        public double CotizacionDolar;
-        public int Factura, NumComanda;
-        public static int NumerodeFactura;
-        public static string CodCxC;
-        public static string NumerodeAutorizacion;
-        string _Cod_Referencia, _Cod_Vale, Cod_Cliente, _CodCliente;
-        public DateTime _HoraFactura;
-        public BusquedaEmpleado EmpleadoInstiEncontrado;
 
         /// <summary>
         /// Records a manually numbered invoice: builds the header, line, portion/flavour, combo and
@@ -831,31 +820,11 @@ namespace VelleLio
             }
         }
 
-        private int _FacturaPantalla;
-        private string _NumHabilitacionCajero, _CodDescuentoVenta;
-        private DateTime _FechaHoraServidor;
 
-        private MenuVentasControlador _MenuVentasControlador;
-        private InicioFacturacionControlador _InicioFacturacionControlador;
-        private FacturarControlador _FacturarControlador;
-        private TransferenciaControlador _TransferenciaControlador;
 
-        public static Grid Grilla;
 
-        private string[] Numero;
-        private string[] Texto;
-        private int ContadorNumero, ContadorTexto;
 
-        public TextBox Cambio_Descuento;
-        public System.Windows.Forms.Button ButtonEfectivo;
-        public TextBox txtTotal, Total_Neto, Porcentaje, numero_1, txtNombre, txtRazonSocial;
 
-        private string _CodSuc, _CodUsuarioEventual;
-        private bool _VentascodigoBarra;
-        public bool EsVentaInstitucional;
-        private double _IceMontoEmpresa;
 
-        public DataTable dtMesa;
-        public int nroMesa;
     }
 }

@@ -5,11 +5,8 @@ using FlexCell;
 using BusinessLogic;
 using System.Threading;
 using CommonClass;
-using CommonClass.ControlesUsuario;
 using System.Windows.Forms;
-using System.IO.Ports;
 using System.IO;
-using DataAccessLayer.Repositorios;
 using DataAccessLayer.Pocos.Facturacion_SFE;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
@@ -20,7 +17,6 @@ namespace VelleLio
 {
     public partial class Facturar : Form
     {
-        public static FlexCell.Grid Grilla;
 
         /// <summary>
         /// Prints one kitchen ticket per configured printer, or a single ticket when

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
-using System.Management;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -19,8 +18,6 @@ namespace VelleLio
 {
     public partial class Facturar : Form
     {
-        public static bool ImprimeMensajePromo;
-        public static Grid Grilla;
 
         private void button8_Click(object sender, EventArgs e)
         {
@@ -641,7 +638,7 @@ namespace VelleLio
                                         Facturacion.CajeroVendeDelivery = false;
                                         if (Facturacion.NumeroPedidoDelivery != 0L)
                                             Facturacion.varDelivery = false;
-                                        Facturacion.NumeroPedidoDelivery = 0L;
+                                        Facturacion.NumeroPedidoDelivery = 0;
                                     }
                                 }
                                 // A manual invoice closes this form. VentaConcluida is still set

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using CommonClass;
 using BusinessLogic;
-using System.IO.Ports;
 using System.Drawing.Imaging;
 using System.Security.Cryptography;
 using Newtonsoft.Json;
@@ -15,74 +14,17 @@ namespace VelleLio
 {
     public partial class Facturar : Form
     {
-        public static Facturar frmFacturar;
-        public static bool VentaConcluida = false;
-        public static bool EsFacturaManual = false;
-        bool _Moneda = false;
-        public double total;
 
 
         //Variables para impresion
-        public int NumComanda = 0;
-        private int _ButtonVariable = 0, _Banderita = 0;
-        public static string CodCxC = "";
-        object senderaux = new object();
-        CuentasporCobrar frmCxC;
-        public BusquedaEmpleado EmpleadoInstiEncontrado;
-        public object TextBoxAux = new object();
-        private int _TipoMetodoPagoId = 0;
-        private bool _Giftcard = false;
 
-        private TextBox numero_3;
-        private TextBox txtCambio;
-        public TextBox Cambio_Descuento;
-        public TextBox numero_5;
-        public Button button8;
-        public FlexCell.Grid grid1;
-        public Button ButtonEfectivo;
-        public Button ButtonTarjeta;
-        public TextBox txtTotal;
-        public TextBox Total_Neto;
-        public TextBox Porcentaje;
-        public Button button3;
-        public TextBox numero_1;
-        public TextBox txtNombre;
-        public TextBox txtRazonSocial;
-        public TextBox numero_4;
-        public Button button2;
-        public TextBox numero_2;
-        public Button buttonCuentasPorCobrar;
-        public Label label13;
-        private TextBox txtCostodeEnvio;
-        public TextBox txtsaldo;
-        private RadioButton p1;
-        public ComboBox cmbNIT;
-        private Label lblMoneda;
-        public TextBox txtNroTarjetaInicial;
-        public TextBox txtNroTarjetaFinal;
-        private GroupBox gbxNroTarjeta;
-        public Button buttonGifcard;
-        public Button ButtonQR;
-        public Button buttonDelivery;
-        private string _CodSuc = "", _CuentaContab = "";
         //VARIABLES PEDIDOS INMEDIATOS
-        public bool PedidoInmediato = false;
         //variable mostrador
-        private bool _VentascodigoBarra = false;
         //variable para preguntar en que mesa esta
-        public System.Data.DataTable dtMesa = null;
-        public int contadorEmpresas = 0;
-        public int nroMesa = 0;
-        private int _FacturaPantalla;
-        private string _CodPuntoVenta = "";
 
 
-        private InicioFacturacionControlador _InicioFacturacionControlador;
-        private FacturarControlador _FacturarControlador;
-        private TransferenciaControlador _TransferenciaControlador;
 
         //Variable para la grilla donde muestra la impresión en pantalla
-        public static FlexCell.Grid Grilla;
 
         //método que guarda la información sobre el delivery y lleva estos datos a la p
         private void registrar_Click(object sender, EventArgs e)

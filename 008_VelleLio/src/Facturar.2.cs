@@ -14,7 +14,6 @@ namespace VelleLio
     public partial class Facturar : Form
     {
         #region Variables
-        public static Grid Grilla;
         #endregion
         
         # region Funciones

@@ -1,8 +1,3 @@
-using FCUWindows;
-using VelleLio.Impuestos;
-using VelleLio.InformePersonal;
-using VelleLio.MasterAdministracion;
-using VelleLio.Properties;
 using VelleLio.Reportes;
 using System;
 using System.Data;
@@ -18,7 +13,6 @@ using System.Collections.Generic;
 using CommonClass.Json;
 using Newtonsoft.Json;
 using DataAccessLayer.Pocos;
-using System.Management;
 using BusinessLogic;
 
 namespace VelleLio

@@ -381,7 +381,6 @@ namespace VelleLio
             return i;
         }
 
-        public static Grid Grilla;
 
         /// <summary>
         /// Writes one combo-detail row for each child of each combo parent, matched by locker code

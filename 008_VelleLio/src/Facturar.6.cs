@@ -4,28 +4,16 @@ using System.Windows.Forms;
 
 using FlexCell;
 using DataAccessLayer;
-using CommonClass.Licencias;
 using BusinessLogic;
-using VelleLio.Fiscalizacion.Notificaciones;
 
-using Printing;
-using CrystalDecisions.CrystalReports.Engine;
 using ControlesUsuarioWindows;
 
-using VelleLio.Utilidades;
 
-using GetType = VelleLio.Utilidades.GetType;
 
-using DataAccessLayer.Sincronizacion;
-using VelleLio.Factura;
-using VelleLio.Fiscalizacion.Facturacion;
 using System.Linq;
-using BusinessLogic.Utilities;
 using DataAccessLayer.Pocos;
 
 using DataAccessLayer.Pocos.Facturacion_SFE;
-using DataAccessLayer.Pocos.Fiscalizacion_SFE;
-using static VelleLio.Utilidades.ValidarNit;
 
 namespace VelleLio
 {
@@ -33,7 +21,6 @@ namespace VelleLio
     {
         #region ATRIBUTOS
 
-        public static Grid Grilla;
         #endregion
 
        

@@ -8,86 +8,28 @@ using System.Threading;
 using System.Diagnostics.CodeAnalysis;
 using ControlesUsuarioWindows;
 using Microsoft.PointOfService;
-using Global;
 using System.Data.SqlClient;
 
 namespace VelleLio
 {
     public partial class Facturar : Form
     {
-        /// <summary>
-        /// Static, so it stays true or false after the form closes and must be read after the
-        /// checkout call returns.
-        /// </summary>
-        public static bool VentaConcluida;
 
-        private bool _Vale;
-        public int NumComanda;
 
-        public static string CodCxC;
-        public static string NombreDescuento;
 
-        private string Cod_Cliente;
-        private string _CodCliente;
 
-        private DateTime _FechaImplementacionSFV;
-        public DateTime _HoraFactura;
 
-        public TextBox Cambio_Descuento;
-        public TextBox txtTotal;
-        public TextBox Total_Neto;
-        public TextBox Porcentaje;
-        public TextBox numero_1;
-        public TextBox txtNombre;
-        public TextBox txtRazonSocial;
 
-        private string _CodSuc;
-        private string _WCoi;
-        private string _ActvidadEconomica;
 
-        private bool _ImprimeHoraFactura;
-        private bool _UsarICE;
-        private bool _VentascodigoBarra;
-        private bool WL_RESTAURANTE;
-        public bool EsVentaInstitucional;
-        private bool _ImpTermica;
-        private bool _VentaPagoQR;
-        private bool _VentaPagoDelivery;
 
-        private double _IceMontoEmpresa;
-        private double _DescuentoEmpresa;
-        private double _AnotadoEmpresa;
-        private double _TarjetaEmpresa;
-        private double _CxCobrarEmpresa;
-        private double _ValesEmpresas;
-        private double _CobradoEmpresas;
 
-        public DataTable dtDosificacion;
-        public DataTable dtMesa;
 
-        public int contadorEmpresas;
-        public int nroMesa;
 
-        private int _FacturaPantalla;
 
-        private string _PuntoV;
-        private string _NumHabilitacionCajero;
-        private string _CodDescuentoVenta;
 
-        private Grid _DgwDatos;
 
-        private DateTime _FechaHoraServidor;
 
-        private FacturarControlador _FacturarControlador;
-        private PostPagoControlador _PostPagoControlador;
-        private TransferenciaControlador _TransferenciaControlador;
 
-        public static bool ImprimeMensajePromo;
-        /// <summary>
-        /// Static grid with the whole sale. With one company it is used directly instead of
-        /// _DgwDatos.
-        /// </summary>
-        public static Grid Grilla;
 
         /// <summary>
         /// Records a credit sale charged to a client without printing an invoice. The sale is split

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using CrystalDecisions.CrystalReports.Engine;
 using BusinessLogic;
 using CommonClass;
 using System.IO;
-using System.Management;
 using System.Data.SqlClient;
 using System.Linq;
 using FlexCell;
@@ -23,11 +21,7 @@ using System.Data.SqlTypes;
 using System.Xml.Serialization;
 using iTextSharp.text.pdf;
 using Newtonsoft.Json;
-using Gestores;
-using FlexCell.Export;
 using ControlesUsuarioWindows;
-using System.ComponentModel.DataAnnotations;
-using CrystalDecisions.Shared;
 
 namespace VelleLio
 {

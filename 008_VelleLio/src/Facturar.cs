@@ -3,12 +3,10 @@ using System.Linq;
 using System.Windows.Forms;
 using CommonClass;
 using BusinessLogic;
-using System.IO.Ports;
 using System.Data;
 using System.Threading;
 using FlexCell;
 using VelleLio.Reportes;
-using ClosedXML.Excel;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using Microsoft.PointOfService;
@@ -20,9 +18,6 @@ using BusinessLogic.Negocio.Facturacion_SFE;
 using BusinessLogic.Negocio.Facturacion_SFE.WebApi;
 using BusinessLogic.Interfaces;
 using BusinessLogic.Negocio;
-using VelleLio.Sincronizacion;
-using CrystalDecisions.CrystalReports.Engine;
-using CrystalDecisions.ReportSource;
 
 namespace VelleLio
 {

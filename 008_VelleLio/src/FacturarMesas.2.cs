@@ -1,13 +1,7 @@
 using CommonClass;
-using CommonClass.Impresora_Tiket;
 using DataAccessLayer;
-using DataAccessLayer.Nomina;
 using FlexCell;
-using VelleLio.Facturación;
-using VelleLio.Otros;
 using VelleLio.Reservas_y_FacturacionMesas.Reportes;
-using VelleLio.Reservas_y_FacturacionMesas.SubMenu;
-using VelleLio.RyD;
 using System;
 using System.Data;
 using System.Threading;
@@ -15,14 +9,7 @@ using System.Windows.Forms;
 using Microsoft.PointOfService;
 using System.Linq;
 using BusinessLogic;
-using DataAccessLayer.Reportes;
-using SpreadsheetLight;
 using System.Xml.Serialization;
-using CommonClass.Objetos.PagoQR;
-using CommonClass.Objetos;
-using VelleLio.Controles;
-using TransactionClasses;
-using static VelleLio.Reportes.Antiguos.ReporteSinFel;
 using Microsoft.Win32;
 
 namespace VelleLio

@@ -1,6 +1,4 @@
 using BusinessLogic;
-using ClosedXML.Excel;
-using CobroQr;
 using CommonClass;
 using FlexCell;
 using iTextSharp.text;
@@ -10,10 +8,7 @@ using System.Data;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.PointOfService;
-using Resources;
 using Funciones = CommonClass.Funciones;
-using CrystalDecisions.CrystalReports.Engine;
-using Gastos;
 
 namespace VelleLio
 {
@@ -376,7 +371,7 @@ namespace VelleLio
                 paragraph.Font = FontFactory.GetFont("Lucida", 9);   //desifno el tipo de letra y tamaño
                 // The printed text comes from dtimp row 0 in three parts: column 0 goes above the
                 // QR image, columns 2 and 3 go below it. Column 1 is never used here.
-                paragraph.Add(dtimp.Rows[0][0].ToString());
+                paragraph.Add(new Chunk(dtimp.Rows[0][0].ToString()));
                 document.Add(paragraph);
 
                 //codigo qr
@@ -387,13 +382,13 @@ namespace VelleLio
                 paragraph.Clear();
                 paragraph.Alignment = Element.ALIGN_LEFT;
                 paragraph.Font = FontFactory.GetFont("Lucida", 9);   //desifno el tipo de letra y tamaño
-                paragraph.Add(dtimp.Rows[0][2].ToString());
+                paragraph.Add(new Chunk(dtimp.Rows[0][2].ToString()));
                 document.Add(paragraph);
 
                 paragraph.Clear();
                 paragraph.Alignment = Element.ALIGN_LEFT;
                 paragraph.Font = FontFactory.GetFont("Lucida", 9);   //designo el tipo de letra y tamaño
-                paragraph.Add(dtimp.Rows[0][3].ToString());
+                paragraph.Add(new Chunk(dtimp.Rows[0][3].ToString()));
                 document.Add(paragraph);
 
                 //cerramos documento

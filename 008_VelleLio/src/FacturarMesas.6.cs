@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using CommonClass;
 using BusinessLogic;
-using DataAccessLayer.ModeloTableAdapters;
 using FlexCell;
 
 namespace VelleLio

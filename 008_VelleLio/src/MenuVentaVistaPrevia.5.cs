@@ -6,11 +6,7 @@ using System.Windows.Forms;
 using ControlesUsuarioWindows;
 using BusinessLogic;
 using FlexCell;
-using VelleLio.Vistas.ClientesCxC;
-using VelleLio.Vistas.Form;
-using VelleLio.Vistas.Venta;
 using CommonClass;
-using VelleLio.Vistas.Caja.AperturaCerrarCaja;
 
 namespace VelleLio
 {
@@ -227,7 +223,7 @@ namespace VelleLio
                             // short-stock product is accepted, the flag stays true for later
                             // calls.
                             ExisteInsumosFaltantes = true;
-                            DataTable dtinsumos = Menu3.ObtieneInsumosNecesariosSinCondicion(1, CodigoProducto);
+                            DataTable dtinsumos2 = Menu3.ObtieneInsumosNecesariosSinCondicion(1, CodigoProducto);
 
                             if (pos == 0)
                             {

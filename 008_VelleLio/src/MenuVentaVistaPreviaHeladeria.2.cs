@@ -9,12 +9,9 @@ using CommonClass;
 using DataAccessLayer;
 using System.Management;
 using FlexCell;
-using ClosedXML.Excel;
 using System.Security;
 using System.Diagnostics;
 using Microsoft.PointOfService;
-using _Scanner = Microsoft.PointOfService.Scanner;
-using ClosedXML.Excel.Drawings;
 
 namespace VelleLio
 {

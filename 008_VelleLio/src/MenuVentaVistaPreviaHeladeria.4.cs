@@ -3,17 +3,8 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using CommonClass;
-using ControlesUsuario;
-using DataAccessLayer.DataAccess;
-using BusinessLogic.Logic;
 using static CommonClass.Funciones;
-using Google.Apis.Auth.OAuth2;
 using Microsoft.PointOfService;
-using Google.Apis.Services;
-using Google.Apis.Drive.v3;
-using Google.Apis.Drive.v3.Data;
-using Google;
-using Google.Apis.Util.Store;
 using Newtonsoft.Json;
 namespace VelleLio
 {
@@ -272,7 +263,7 @@ namespace VelleLio
                                 // Set to true here and never cleared in this method, so it
                                 // reflects any shortage accepted earlier as well.
                                 ExisteInsumosFaltantes = true;
-                                DataTable dtTemp = Menu3.ObtieneInsumosNecesariosSinCondicion(1, CodigoProducto);
+                                DataTable dtTemp2 = Menu3.ObtieneInsumosNecesariosSinCondicion(1, CodigoProducto);
                                 if (iFila == 0)
                                 {
                                     grid1.Rows += 1;
@@ -697,7 +688,7 @@ namespace VelleLio
                         if (dialogo == System.Windows.Forms.DialogResult.Yes)
                         {
                             ExisteInsumosFaltantes = true;
-                            DataTable dtTemp = Menu3.ObtieneInsumosNecesariosSinCondicion(1, CodigoProducto);
+                            DataTable dtTemp2 = Menu3.ObtieneInsumosNecesariosSinCondicion(1, CodigoProducto);
                             if (iFila == 0)
                             {
                                 grid1.Rows += 1;

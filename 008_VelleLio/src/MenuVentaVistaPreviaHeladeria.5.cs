@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using BusinessLogic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using DataAccessLayer.Conexion;
-using DataAccessLayer.Funciones;
 namespace VelleLio
 {
     public partial class MenuVentaVistaPreviaHeladeria : Form

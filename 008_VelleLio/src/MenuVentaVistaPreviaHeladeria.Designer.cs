@@ -2,10 +2,6 @@ namespace VelleLio
 {
     partial class MenuVentaVistaPreviaHeladeria
     {
-        /// <summary>
-        /// Required designer variable.
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
 
         #region Windows Form Designer generated code
 
@@ -1397,106 +1393,6 @@ namespace VelleLio
 
         #endregion
 
-        private System.Windows.Forms.Button btn_1;
-        private System.Windows.Forms.TrackBar trackBar1;
-        private System.Windows.Forms.Button btn_2;
-        private System.Windows.Forms.Button btn_3;
-        private System.Windows.Forms.Button btn_4;
-        private System.Windows.Forms.Button btn_5;
-        private System.Windows.Forms.Splitter splitter1;
-        private System.Windows.Forms.Button button26;  
-        private System.Windows.Forms.GroupBox groupBox1;
-        private System.Windows.Forms.Button b6;
-        private System.Windows.Forms.Button b5;
-        private System.Windows.Forms.Label Hora;
-        private System.Windows.Forms.Label Fecha;       
-        private System.Windows.Forms.PictureBox pictureBox1;
-        private System.Windows.Forms.GroupBox groupBox2;
-        private System.Windows.Forms.Button btn_21;
-        private System.Windows.Forms.Button btn_15;
-        private System.Windows.Forms.Button btn_14;
-        private System.Windows.Forms.Button btn_13;
-        private System.Windows.Forms.Button btn_12;
-        private System.Windows.Forms.Button btn_10;
-        private System.Windows.Forms.Button btn_9;
-        private System.Windows.Forms.Button btn_8;
-        private System.Windows.Forms.Button btn_7;
-        private System.Windows.Forms.TrackBar trackBar2;
-        private System.Windows.Forms.Splitter splitter2;
-        private System.Windows.Forms.Button btn_11;
-        private System.Windows.Forms.Button btn_6;
-        private System.Windows.Forms.Button btn_20;
-        private System.Windows.Forms.Button btn_22;
-        private System.Windows.Forms.Button btn_16;
-        private System.Windows.Forms.Button btn_17;
-        private System.Windows.Forms.Button btn_25;
-        private System.Windows.Forms.Button btn_18;
-        private System.Windows.Forms.Button btn_24;
-        private System.Windows.Forms.Button btn_19;
-        private System.Windows.Forms.Button btn_23;
-        private System.Windows.Forms.Button btn_26;
-        private System.Windows.Forms.Button btn_29;
-        private System.Windows.Forms.Button btn_30;
-        private System.Windows.Forms.Button btn_28;
-        private System.Windows.Forms.Button btn_27;
-        private System.Windows.Forms.Button btn_46;
-        private System.Windows.Forms.GroupBox gbxCombo;
-        private System.Windows.Forms.Button bsalircombo;
-        private System.Windows.Forms.TrackBar trackBar3;
-        private System.Windows.Forms.Button btn_40;
-        private System.Windows.Forms.Button btn_39;
-        private System.Windows.Forms.Button btn_38;
-        private System.Windows.Forms.Button btn_37;
-        private System.Windows.Forms.Button btn_36;
-        private System.Windows.Forms.Button btn_35;
-        private System.Windows.Forms.Button btn_34;
-        private System.Windows.Forms.Button btn_33;
-        private System.Windows.Forms.Button btn_32;
-        private System.Windows.Forms.Button btn_31;
-        private System.Windows.Forms.GroupBox gbxComboEspecial;
-        private System.Windows.Forms.TrackBar trackBar4;
-        private System.Windows.Forms.Button btn_45;
-        private System.Windows.Forms.Button btn_44;
-        private System.Windows.Forms.Button btn_43;
-        private System.Windows.Forms.Button btn_42;
-        private System.Windows.Forms.Button btn_41;
-        private System.Windows.Forms.Button button1;
-        private System.Windows.Forms.Label label3;
-        private System.Windows.Forms.Label Literal;
-        private System.Windows.Forms.Label label2;
-        private System.Windows.Forms.Label Bs;
-        private System.Windows.Forms.Label label1;
-        private FlexCell.Grid grid1;
-        private System.Windows.Forms.Button RetornaDelivery;
-        private System.Windows.Forms.Label Saldo;
-        private System.Windows.Forms.Button LOCAL;
-        private System.Windows.Forms.Button LLEVAR;
-        private System.Windows.Forms.Timer timer1;
-        private System.Windows.Forms.Label lblCodigoPadre;
-        private System.Windows.Forms.Label lblProducto2;
-        private System.Windows.Forms.Label lblProducto1;
-        private System.Windows.Forms.GroupBox gbxCantidadComboEspecial;
-        private System.Windows.Forms.Label label12;
-        private System.Windows.Forms.Button AceptarCantCombo;
-        private System.Windows.Forms.TextBox txtCantComboEspecial;
-        private System.Windows.Forms.GroupBox gbxCantidadMayorista;
-        private System.Windows.Forms.Label label6;
-        private System.Windows.Forms.Label label5;
-        private System.Windows.Forms.TextBox txtCantUnitaria;
-        private System.Windows.Forms.Button AceptarCantMayoris;
-        private System.Windows.Forms.TextBox txtCantMayorista;
-        private System.Windows.Forms.Label lblDetalle;
-        private System.Windows.Forms.Label lblCodigoProductoDetalle;
-        private System.Windows.Forms.Label lblProductoDetalle;
-        private System.Windows.Forms.Label lblCodPadre2;
-        private System.Windows.Forms.Button btnCambiarDestino;
-        private System.Windows.Forms.Label Ice;
-        private System.Windows.Forms.Label lblTituloIce;
-        private System.Windows.Forms.Button b1;
-        private System.Windows.Forms.Button ButtonExtras;
-        private Reportes.CachedcrtZonas cachedcrtZonas1;
-        private Reportes.CachedCrystalReport1 cachedCrystalReport11;
-        private Reportes.CachedCrystalReport1 cachedCrystalReport12;
 
 
 

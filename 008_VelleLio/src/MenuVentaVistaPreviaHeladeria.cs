@@ -7,9 +7,9 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Threading;
 using CommonClass;
+using BusinessLogic;
 using Microsoft.PointOfService;
 using VelleLio.Reportes;
-using CrystalDecisions.CrystalReports.Engine;
 
 
 namespace VelleLio

@@ -1,6 +1,5 @@
-using ClosedXML.Excel;
-using ControlesUsuarioWindows;
 using DataAccessLayer;
+using ControlesUsuarioWindows;
 using BusinessLogic;
 using System;
 using System.Data;
@@ -10,16 +9,9 @@ using System.Windows.Forms.VisualStyles;
 using System.Management;
 using Microsoft.PointOfService;
 using FlexCell;
-using MesaDigital;
 using CommonClass;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Drive.v3;
 using System.Diagnostics;
 using Newtonsoft.Json;
-using System.ServiceProcess;
-using Google.Apis.Util.Store;
-using Google.Apis.Services;
-using static Google.Apis.Drive.v3.FilesResource;
 using System.Net.Mail;
 using MailMessage = System.Net.Mail.MailMessage;
 

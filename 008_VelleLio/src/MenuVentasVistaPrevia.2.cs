@@ -1,5 +1,4 @@
 using CommonClass;
-using DataAccessLayer.DataAccess;
 using System;
 using System.Data;
 using System.Data.SqlClient;
@@ -13,7 +12,6 @@ using FlexCell;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Microsoft.PointOfService;
-using CrystalDecisions.CrystalReports.Engine;
 using System.Security.Cryptography.X509Certificates;
 
 

@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using FlexCell;
 using BusinessLogic;
-using DataAccessLayer.WSDemonioFritula;
-using SpreadsheetLight;
 using Microsoft.PointOfService;
 
 #endregion

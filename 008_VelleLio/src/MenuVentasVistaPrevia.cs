@@ -12,12 +12,7 @@ using DataAccessLayer;
 using VelleLio.Reportes;
 using VelleLio;
 using System.Linq;
-using SpreadsheetLight.Drawing;
-using Google.Apis.Json;
-using SpreadsheetLight;
 using Newtonsoft.Json.Linq;
-using ControlesUsuario;
-using System.ServiceProcess;
 using System.Drawing.Printing;
 
 

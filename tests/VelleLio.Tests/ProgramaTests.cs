@@ -1,0 +1,113 @@
+using System;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Windows.Forms;
+using CommonClass;
+using Xunit;
+
+namespace VelleLio.Tests
+{
+    [CollectionDefinition("Programa", DisableParallelization = true)]
+    public class ProgramaColeccion { }
+
+    /// <summary>
+    /// The program's start: Login against the user table of database/30_programa.sql, the main
+    /// window and the settings that Login.llenarVariablesConfig loads into Principal.
+    /// </summary>
+    [Collection("Programa")]
+    public class ProgramaTests
+    {
+        private static string ValorConfig(string variable)
+        {
+            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
+            using (var cmd = new SqlCommand("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = @v", cn))
+            {
+                cmd.Parameters.AddWithValue("@v", variable);
+                cn.Open();
+                return cmd.ExecuteScalar().ToString();
+            }
+        }
+
+        private static void CambiaConfig(string variable, string valor)
+        {
+            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
+            using (var cmd = new SqlCommand("UPDATE [COI].[CONFIG] SET VALOR = @valor WHERE VARIABLE = @v", cn))
+            {
+                cmd.Parameters.AddWithValue("@valor", valor);
+                cmd.Parameters.AddWithValue("@v", variable);
+                cn.Open();
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        private static Login Ingresa(string usuario, string pass)
+        {
+            Login.FLogin = new Login();
+            Login.FLogin.Show();
+            Login.FLogin.txtUsuario.Text = usuario;
+            Login.FLogin.txtPassword.Text = pass;
+            Login.FLogin.btnIngresar.PerformClick();
+            Application.DoEvents();
+            return Login.FLogin;
+        }
+
+        [Fact]
+        public void Ingreso_UsuarioDeLaBase_AbrePrincipalConLaConfiguracionDeLaSucursal()
+        {
+            Login login = Ingresa("0001", "1234");
+            try
+            {
+                Assert.Equal("", login.lblMensaje.Text);
+                Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is Principal && f.Visible);
+                Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is MenuPrincipal);
+                Assert.Equal("0001", Principal.idUsuarioPrincipal);
+                Assert.Equal(ValorConfig("WC_SUC"), Principal.WC_SUC);
+                Assert.Equal(ValorConfig("WC_TITULO1"), Principal.nombreEmpresa);
+                Assert.Equal(Convert.ToBoolean(ValorConfig("WL_ACT_FACT_SFE")), Principal.ActivaSFE);
+                Assert.Equal(Convert.ToInt32(ValorConfig("WN_MODALIDAD")), Principal.WN_CODMODALIDAD);
+                Assert.Equal(Convert.ToInt32(ValorConfig("WN_CODAMBIENTE")), Principal.WN_CODAMBIENTE);
+            }
+            finally
+            {
+                Principal.FPrincipal?.Close();
+                if (!login.IsDisposed)
+                    login.Close();
+            }
+        }
+
+        [Fact]
+        public void Ingreso_ContrasenaErrada_SeRechazaYNoAbrePrincipal()
+        {
+            Principal.idUsuarioPrincipal = "";
+            Login login = Ingresa("0001", "9999");
+            try
+            {
+                Assert.Equal("Usuario o contraseña incorrectos", login.lblMensaje.Text);
+                Assert.True(login.Visible);
+                Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is Principal);
+                Assert.Equal("", Principal.idUsuarioPrincipal);
+            }
+            finally
+            {
+                login.Close();
+            }
+        }
+
+        [Fact]
+        public void LlenarVariablesConfig_CargaLaFilaCambiada()
+        {
+            string anterior = ValorConfig("WC_TITULO1");
+            try
+            {
+                CambiaConfig("WC_TITULO1", "HELADERIA DE PRUEBA");
+                new Login().llenarVariablesConfig();
+                Assert.Equal("HELADERIA DE PRUEBA", Principal.WC_TITULO1);
+                Assert.Equal("HELADERIA DE PRUEBA", Principal.nombreEmpresa);
+            }
+            finally
+            {
+                CambiaConfig("WC_TITULO1", anterior);
+            }
+        }
+    }
+}
