@@ -47,4 +47,9 @@ esperar_puerto "$PUERTO_TDS" 60
 
 
 
+# 5. The stand-in printer (stubs/Impresora) and the SMTP stand-in (stubs/SmtpServidor)
+export VELLELIO_IMPRESION="${VELLELIO_IMPRESION:-/tmp/vellelio-impresion}"
+sh "$RAIZ/stubs/Impresora/instalar.sh"
+bash "$RAIZ/stubs/SmtpServidor/iniciar.sh"
+
 echo "servicios listos: PostgreSQL 5432, SqlServerTds $PUERTO_TDS"
