@@ -155,8 +155,8 @@ RETURNS refcursor LANGUAGE plpgsql AS $$
 DECLARE c refcursor;
 BEGIN
   IF popciones = 2 THEN
-    OPEN c FOR SELECT j.nrohablitacioncajero, j.codusuariocajero, j.codusuariocajero AS nombre, j.terminal, j.fechahora, j.turno,
-      coalesce(p.descripcion, '') AS puntoventa, coalesce(j.puntoventaid, 0) AS puntoventaid, j.cotizcompra
+    OPEN c FOR SELECT j.nrohablitacioncajero, j.codusuariocajero, j.codusuariocajero AS nombre, coalesce(j.terminal, ''), j.fechahora,
+      coalesce(j.turno, false), coalesce(p.descripcion, '') AS puntoventa, coalesce(j.puntoventaid, 0) AS puntoventaid, coalesce(j.cotizcompra, 0)
       FROM coi.sfe_cajero j LEFT JOIN coi.sfe_puntoventa p ON p.puntoventaid = j.puntoventaid
       WHERE j.codusuariocajero = pbusqueda AND NOT j.cerrado AND (j.activo OR NOT pactivo) ORDER BY j.nrohablitacioncajero DESC;
   ELSIF popciones = 3 THEN

@@ -138,6 +138,59 @@ INSERT INTO coi.login (cod_usuario, nombre, pass) VALUES
     ('0001', 'CAJERO PRINCIPAL', '0RD4XvB/a2M=')
 ON CONFLICT DO NOTHING;
 
+-- Electronic invoicing data of branch 01 (tables of 20_repository.sql), which Login loads into
+-- Principal when WL_ACT_FACT_SFE is on: the company, the system registered with Impuestos
+-- Internos and its token, the branch's CUIS (SIN branch 0, point of sale 0 = CAJA 1 of
+-- 50_ventas.sql), the invoice legends of activity 561000 and the identity document types.
+INSERT INTO coi.sfe_empresa (nit, nombre, direccion, telefono, activo, actividadeconomica, ciudad, pais) VALUES
+    ('1020304050', 'VELLELIO S.R.L.', 'AV. PRINCIPAL 100', '4400000', true, '561000', 'COCHABAMBA', 'BOLIVIA')
+ON CONFLICT DO NOTHING;
+
+INSERT INTO coi.sfe_sistema (sistemaid, nitempresa, codigosistema, nombre, version, activo) VALUES
+    (1, 1020304050, '7B1A2C3D4E5F', 'VELLELIO', '1.0.0', true)
+ON CONFLICT DO NOTHING;
+
+INSERT INTO coi.sfe_token (tokenid, sistemaid, token, fechainicio, fechaexpiracion, activo)
+SELECT (SELECT coalesce(max(tokenid), 0) + 1 FROM coi.sfe_token), 1, 'VELLELIO-TOKEN-DELEGADO-0001',
+    date_trunc('day', LOCALTIMESTAMP), date_trunc('day', LOCALTIMESTAMP) + interval '1 year', true
+WHERE NOT EXISTS (SELECT 1 FROM coi.sfe_token WHERE sistemaid = 1 AND activo AND fechaexpiracion > LOCALTIMESTAMP)
+ON CONFLICT DO NOTHING;
+
+INSERT INTO coi.sfe_cuis (sucursalid, cuisid, codigosucursal, puntoventaid, sistemaid, codigomodalidad, codigocuis, fechavigencia, activo)
+SELECT 1, (SELECT coalesce(max(cuisid), 0) + 1 FROM coi.sfe_cuis), 0, 0, 1, 2, 'C2D3E4F5',
+    date_trunc('day', LOCALTIMESTAMP) + interval '1 year', true
+WHERE NOT EXISTS (SELECT 1 FROM coi.sfe_cuis WHERE sucursalid = 1 AND puntoventaid = 0 AND activo AND fechavigencia > LOCALTIMESTAMP)
+ON CONFLICT DO NOTHING;
+
+-- The CUFD lasts a day: each load adds today's when the point of sale has none in force.
+INSERT INTO coi.sfe_cufd (sucursalid, cufdid, codigosucursal, puntoventaid, cuisid, codigocufd, codigocontrol, direccion,
+    fechavigencia, activo, fecha, fecharegistro)
+SELECT 1, (SELECT coalesce(max(cufdid), 0) + 1 FROM coi.sfe_cufd), 0, 0, c.cuisid,
+    upper(md5('CUFD' || c.codigocuis || CURRENT_DATE)), upper(substr(md5('CONTROL' || CURRENT_DATE), 1, 15)), 'AV. PRINCIPAL 100',
+    date_trunc('day', LOCALTIMESTAMP) + interval '1 day', true, date_trunc('day', LOCALTIMESTAMP), LOCALTIMESTAMP
+FROM coi.sfe_cuis c
+WHERE c.sucursalid = 1 AND c.puntoventaid = 0 AND c.activo AND c.fechavigencia > LOCALTIMESTAMP
+  AND NOT EXISTS (SELECT 1 FROM coi.sfe_cufd f WHERE f.sucursalid = 1 AND f.puntoventaid = 0 AND f.activo AND f.fechavigencia > LOCALTIMESTAMP)
+ORDER BY c.cuisid DESC LIMIT 1
+ON CONFLICT DO NOTHING;
+
+INSERT INTO coi.sfe_leyenda (leyendaid, codigoactividad, descripcionleyenda, activo)
+SELECT v.* FROM (VALUES
+    (1::smallint, '561000', 'Ley N° 453: Tienes derecho a recibir información sobre las características y contenidos de los servicios que utilices.', true),
+    (2::smallint, '561000', 'Ley N° 453: El proveedor de alimentos debe cumplir con las normas de calidad e higiene en su preparación.', true),
+    (3::smallint, '561000', 'Ley N° 453: Está prohibido importar, distribuir o comercializar productos prohibidos o retirados en el país de origen.', true)
+) AS v(leyendaid, codigoactividad, descripcionleyenda, activo)
+WHERE NOT EXISTS (SELECT 1 FROM coi.sfe_leyenda l WHERE l.leyendaid = v.leyendaid AND l.codigoactividad = v.codigoactividad);
+
+-- Catalogue 7 (Catalogos.Sfe_DocumentoIdentidad): the identity document types of the SIN.
+INSERT INTO coi.sfe_dato (catalogo, datoid, descripcion, activo) VALUES
+    (7, 1, 'CI - CEDULA DE IDENTIDAD', true),
+    (7, 2, 'CEX - CEDULA DE IDENTIDAD DE EXTRANJERO', true),
+    (7, 3, 'PAS - PASAPORTE', true),
+    (7, 4, 'OD - OTRO DOCUMENTO DE IDENTIDAD', true),
+    (7, 5, 'NIT - NÚMERO DE IDENTIFICACIÓN TRIBUTARIA', true)
+ON CONFLICT DO NOTHING;
+
 -- [COI].[VERIFICA_LOGIN] @CodUsuario, @Pass (already encrypted): the active, unblocked user.
 CREATE OR REPLACE FUNCTION coi.verifica_login(codusuario varchar, pass varchar)
 RETURNS TABLE (cod_usuario varchar, nombre varchar)

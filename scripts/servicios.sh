@@ -45,11 +45,19 @@ if ! (exec 3<>"/dev/tcp/127.0.0.1/$PUERTO_TDS") 2>/dev/null; then
 fi
 esperar_puerto "$PUERTO_TDS" 60
 
-
-
 # 5. The stand-in printer (stubs/Impresora) and the SMTP stand-in (stubs/SmtpServidor)
 export VELLELIO_IMPRESION="${VELLELIO_IMPRESION:-/tmp/vellelio-impresion}"
 sh "$RAIZ/stubs/Impresora/instalar.sh"
 bash "$RAIZ/stubs/SmtpServidor/iniciar.sh"
 
-echo "servicios listos: PostgreSQL 5432, SqlServerTds $PUERTO_TDS"
+# 6. SIAT stand-in (stubs/SiatServicios, 127.0.0.1:18085)
+# Its port is its own setting (stubs/SiatServicios/SiatServicios.json, "Url").
+PUERTO_SIAT="$(grep -o '"Url": *"http://127.0.0.1:[0-9]*' "$RAIZ/stubs/SiatServicios/SiatServicios.json" | grep -o '[0-9]*$')"
+if ! (exec 3<>"/dev/tcp/127.0.0.1/$PUERTO_SIAT") 2>/dev/null; then
+  dotnet build "$RAIZ/stubs/SiatServicios/SiatServicios.csproj" -v q -nologo >/tmp/SiatServicios.build.log 2>&1 \
+    || { cat /tmp/SiatServicios.build.log >&2; exit 1; }
+  (cd "$RAIZ/stubs/SiatServicios/bin/Debug"; nohup dotnet SiatServicios.dll >/tmp/SiatServicios.log 2>&1 & echo $! >/tmp/SiatServicios.pid)
+fi
+esperar_puerto "$PUERTO_SIAT" 60
+
+echo "servicios listos: PostgreSQL 5432, SqlServerTds $PUERTO_TDS, SIAT $PUERTO_SIAT"

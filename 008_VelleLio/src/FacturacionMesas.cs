@@ -284,7 +284,7 @@ namespace VelleLio
                 // False goes with the LLEVAR button being shown. Load sets it true a few lines
                 // earlier, so a non-delivery sale starts with LOCAL.
                 FacturacionMesas.LocalLLevar = false;
-                this.b7.Enabled = true; this.SubMenuVentas.SMVentas.Visible = false;
+                this.b7.Enabled = true; SubMenuVentas.SMVentas.Visible = false;
                 this.RetornaDelivery.Visible = true;
                 // Delivery items come from the invoice detail already saved under
                 // varNumAutorizacion and varNumFactura. Column 0 holds the product code passed to

@@ -1,14 +1,8 @@
 using BusinessLogic;
 using CommonClass;
-using Facturacion;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Drive.v3;
-using Google.Apis.Services;
-using VelleLio.Impresoras;
 using System;
 using System.Data;
 using System.Drawing;
-using System.ServiceProcess;
 using System.Threading;
 using System.Windows.Forms;
 

@@ -3,7 +3,7 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using CommonClass;
-using DataAccess;
+using BusinessLogic;
 
 namespace VelleLio
 {

@@ -6,7 +6,6 @@ using System.Net.Sockets;
 using System.Windows.Forms;
 
 using System.Media;
-using CrystalDecisions.CrystalReports.Engine;
 using CommonClass;
 using BusinessLogic;
 using FlexCell;

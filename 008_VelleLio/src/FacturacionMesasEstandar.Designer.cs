@@ -7,19 +7,14 @@ using System.Reflection.Emit;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using BusinessLogic;
-using BusinessLogic.AppReglasNegocio;
-using BusinessLogic.AppReglasNegocio.Elrivel;
 using CommonClass;
-using CommonClass.AppReglasNegocio.Elrivel;
 using DataAccessLayer;
 using ControlesUsuarioWindows;
 using System.Windows.Forms.VisualStyles;
 using Microsoft.Win32;
 using System.Drawing.Drawing2D;
 using System.Threading;
-using CapaDatos;
 
-using VelleLio.LiberarPedidosAPI;
 using System.Runtime;
 
 using VelleLio.Reportes;

@@ -9,11 +9,8 @@ using CommonClass;
 using FlexCell;
 using Grid = FlexCell.Grid;
 using Cell = FlexCell.Cell;
-using Style = FlexCell.Style;
 using KeyEventArgs = System.Windows.Forms.KeyEventArgs;
 using Microsoft.PointOfService;
-using SpreadsheetLight;
-using ClosedXML.Excel;
 using System.Management;
 
 namespace VelleLio

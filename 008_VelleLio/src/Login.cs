@@ -98,7 +98,7 @@ namespace VelleLio
         /// <summary>
         /// Carga la configuración de la sucursal en Principal.ListaConfig y de ella las variables
         /// WL_/WC_/WN_/WD_; con la facturación en línea activa carga también los datos de
-        /// facturación (cajero y homologaciones).
+        /// facturación (CargaDatosFacturacion).
         /// </summary>
         public void llenarVariablesConfig()
         {
@@ -182,10 +182,38 @@ namespace VelleLio
         }
 
         /// <summary>
-        /// Cajero habilitado y homologaciones de productos y unidades para la facturación en línea.
+        /// Datos de la facturación en línea: el CUIS de la sucursal, el sistema registrado en
+        /// Impuestos Internos y su token, el CUFD vigente del punto de venta, la empresa y la
+        /// sucursal que se imprimen, las leyendas de la actividad, los tipos de documento, el
+        /// cajero habilitado y las homologaciones de productos y unidades.
         /// </summary>
         private void CargaDatosFacturacion()
         {
+            Principal.CuisDto = new GestorCuis().ObtenerCuisPorSucursal(Convert.ToInt32(Principal.WC_SUC), true).FirstOrDefault();
+            Principal.SistemasImpuestosInternosDto = new GestorSistemasImpuestosInternos().ObtenerSistema(Principal.CuisDto.SistemaId, true).FirstOrDefault();
+            Principal.TokenSistemasDto = new GestorTokenSistemas().ObtenerTokenSistema(Principal.CuisDto.SistemaId, true).FirstOrDefault();
+            Principal.CufdActivoDto = new GestorCufd().ObtenerCufdPorPuntoVenta(Principal.CuisDto.SucursalId, Principal.CuisDto.PuntoVentaId, true).FirstOrDefault();
+            Principal.DatosEmpresaDto = new GestorEmpresas().ObtenerDatosEmpresa().FirstOrDefault();
+            Principal.DatosSucursalDto = new DatosSucursalDto
+            {
+                SucursalII = Principal.CuisDto.CodigoSucursal,
+                Direccion = Principal.WC_DIR_SUCURSAL,
+                Telefono = Principal.WC_TEL_EMPRESA,
+                Ciudad = Principal.WC_MUNICIPIO
+            };
+            Principal.ListaRequestDto = new ListaRequestDto
+            {
+                codigoAmbiente = Principal.WN_CODAMBIENTE,
+                codigoPuntoVenta = Principal.CuisDto.PuntoVentaId,
+                codigoSistema = Principal.SistemasImpuestosInternosDto.CodigoSistema,
+                codigoSucursal = Principal.CuisDto.CodigoSucursal,
+                cuis = Principal.CuisDto.CodigoCuis,
+                nit = Principal.SistemasImpuestosInternosDto.NitEmpresa
+            };
+            GestorCatalogos gestorCatalogos = new GestorCatalogos();
+            Principal.LeyendaDtos = gestorCatalogos.ObtenerLeyendas(Principal.WC_ACT_ECO, true);
+            Principal.TipoDocumentoIndetidadDtos = gestorCatalogos.ObtenerDatosCatalogo(Catalogos.Sfe_DocumentoIdentidad, true);
+
             Principal.CajeroHabilitadoDto = new GestorCajeros().ObtenerDatosCajeroHabilitadoUsuario(Principal.idUsuarioPrincipal, true);
             Principal.HomologacionProductosDtos = new GestorHomologacionProductos().ObtenerTodosProdVenta(true);
             GestorHomologacionUnidad gestorUnidad = new GestorHomologacionUnidad();

@@ -791,7 +791,6 @@ namespace VelleLio
                     if (Convert.ToDouble(flex.Cell(i, 5).Text) != 0.00)
                     {
 
-                        if (i == 1)
                         {
                             DataRow dr = dtRecibo.NewRow();
                             dr["DESCRIPCION"] = flex.Cell(i, 10).Text;

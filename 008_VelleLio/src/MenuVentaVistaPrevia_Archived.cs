@@ -760,7 +760,6 @@ namespace VelleLio
                 {
                     if (Convert.ToDouble(flex.Cell(j, 5).Text) == 0)//no insertar aquellos items cuyo importe es 0
                         continue;
-                    if (j == 1)
                     {
                         DataRow row1 = resultado.NewRow();
                         row1["DESCRIPCION"] = flex.Cell(j, 10).Text;

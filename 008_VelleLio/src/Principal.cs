@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using CommonClass;
 using DataAccessLayer;
@@ -118,6 +119,36 @@ namespace VelleLio
             if (!homologado)
                 MessageBox.Show("El producto " + pCodigoProducto + " no está homologado con Impuestos Internos.", "Mensaje al usuario", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             return homologado;
+        }
+
+        /// <summary>
+        /// Verifica con SIAT (servicio de códigos, con el token, el CUIS y el sistema cargados al
+        /// ingresar) el NIT de un cliente: 1 NIT activo, 4 SIAT no lo acepta, 5 sin comunicación
+        /// con SIAT. pWebApiNueva, como en ApiSincronizacionServices.ObtenerFechaHoraSin, elegía la
+        /// versión de la API web; en el proceso hay un solo camino.
+        /// </summary>
+        public int VerificaNitSin(string pNit, bool pWebApiNueva)
+        {
+            try
+            {
+                var solicitud = new Codigos.solicitudVerificarNit
+                {
+                    codigoAmbiente = WN_CODAMBIENTE,
+                    codigoModalidad = WN_CODMODALIDAD,
+                    codigoSistema = SistemasImpuestosInternosDto.CodigoSistema,
+                    codigoSucursal = CuisDto.CodigoSucursal,
+                    cuis = CuisDto.CodigoCuis,
+                    nit = SistemasImpuestosInternosDto.NitEmpresa,
+                    nitParaVerificacion = Convert.ToInt64(pNit)
+                };
+                var gestor = new FacturacionGestor.Negocio.GestorOperaciones(BusinessLogic.Negocio.Facturacion_SFE.WebApi.ConfiguracionFacturacion.Configuracion);
+                var respuesta = Task.Run(() => gestor.VerificarNit(solicitud, TokenSistemasDto.Token)).GetAwaiter().GetResult();
+                return respuesta.RespuestaVerificarNit.transaccion ? 1 : 4;
+            }
+            catch (Exception)
+            {
+                return 5;
+            }
         }
 
         public List<HomologacionProductosDto> ObtenerHomologacionProducto()

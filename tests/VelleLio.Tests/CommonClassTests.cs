@@ -117,7 +117,7 @@ namespace VelleLio.Tests
         {
             new DataAccessLayer.DAL().EjecutarConsulta(Conexion.Cadena(),
                 "INSERT INTO coi.sfe_cajero (nrohablitacioncajero, codusuariocajero, activo, terminal, fechahora, cerrado) " +
-                "VALUES (9001, '0001', true, 'CAJA1', '2025-03-14 08:00', false) ON CONFLICT DO NOTHING");
+                "VALUES (9001, 'PRUEBA', true, 'CAJA1', '2025-03-14 08:00', true) ON CONFLICT DO NOTHING");
             return 9001;
         }
 

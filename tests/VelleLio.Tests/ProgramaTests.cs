@@ -94,6 +94,42 @@ namespace VelleLio.Tests
         }
 
         [Fact]
+        public void Ingreso_ConFacturacionEnLinea_CargaCufdCuisYEmpresaDeLaSucursal()
+        {
+            string anterior = ValorConfig("WL_ACT_FACT_SFE");
+            Login login = null;
+            try
+            {
+                CambiaConfig("WL_ACT_FACT_SFE", "True");
+                login = Ingresa("0001", "1234");
+                Assert.Equal("", login.lblMensaje.Text);
+                Assert.True(Principal.ActivaSFE);
+                using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
+                using (var cmd = new SqlCommand("SELECT c.CODIGOCUIS, f.CODIGOCUFD, e.NIT FROM [COI].[SFE_CUIS] c " +
+                    "JOIN [COI].[SFE_CUFD] f ON f.CUISID = c.CUISID AND f.ACTIVO AND f.FECHAVIGENCIA > LOCALTIMESTAMP " +
+                    "JOIN [COI].[SFE_EMPRESA] e ON e.ACTIVO WHERE c.SUCURSALID = 1 AND c.ACTIVO ORDER BY c.CUISID DESC, f.CUFDID DESC, e.EMPRESAID LIMIT 1", cn))
+                {
+                    cn.Open();
+                    using (var r = cmd.ExecuteReader())
+                    {
+                        Assert.True(r.Read());
+                        Assert.Equal(r.GetString(0), Principal.CuisDto.CodigoCuis);
+                        Assert.Equal(r.GetString(1), Principal.CufdActivoDto.CodigoCufd);
+                        Assert.Equal(r.GetString(2), Principal.DatosEmpresaDto.Nit);
+                    }
+                }
+                Assert.NotEmpty(Principal.LeyendaDtos);
+            }
+            finally
+            {
+                CambiaConfig("WL_ACT_FACT_SFE", anterior);
+                Principal.FPrincipal?.Close();
+                if (login != null && !login.IsDisposed)
+                    login.Close();
+            }
+        }
+
+        [Fact]
         public void LlenarVariablesConfig_CargaLaFilaCambiada()
         {
             string anterior = ValorConfig("WC_TITULO1");

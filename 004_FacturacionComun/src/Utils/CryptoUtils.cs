@@ -7,7 +7,7 @@ namespace FacturacionComun.Utils
         /// <summary>
         /// Returns the SHA-256 hash as 64 lowercase hex characters.
         /// </summary>
-        public static string EncriptarSha256(byte[] datosEncriptados)
+        public static string EncriptarSha256(this byte[] datosEncriptados)
         {
             using (SHA256 sha256Hash = SHA256.Create())
             {

@@ -29,7 +29,8 @@ namespace FacturacionComun.Utils
 
         public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime)
         {
-            clientRuntime.ClientMessageInspectors.Add(new CustomMessageInspector(_authToken));
+            // MessageInspectors: Mono's WCF throws NotImplementedException on ClientMessageInspectors.
+            clientRuntime.MessageInspectors.Add(new CustomMessageInspector(_authToken));
         }
     }
 }

@@ -88,11 +88,11 @@ namespace FacturacionGestor.Negocio
                 // The emission date is overwritten with the send date, so the two always match in
                 // the encoded file.
                 request.Factura.cabecera.fechaEmision = fechaEnvio;
-                // The code returned as CodigoControl is written into fechaEmisionReq through ref;
+                // The code returned as CodigoControl is written into fechaEmisionReq through out;
                 // Empresa.Value throws when Empresa is null.
                 var responseGenerarArchivo = codifUtils.GeneracionArchivoCodificado(
-                      json: JsonConvert.SerializeObject(request.Factura).ToString(), tipoDocumento: request.TipoFactura, tipoIdFacturacion: ref fechaEmisionReq, request.Empresa.Value);
-                // When not sent, the caller still gets the CUF, the code filled in by ref, and the
+                      datosFactura: JsonConvert.SerializeObject(request.Factura).ToString(), tipoFactura: request.TipoFactura, xmlGenerado: out fechaEmisionReq, request.Empresa.Value);
+                // When not sent, the caller still gets the CUF, the code filled in by out, and the
                 // send date.
                 if (request.codigoEmision != 1)
                 {
@@ -240,7 +240,7 @@ namespace FacturacionGestor.Negocio
                 request.Factura.cabecera.fechaEmision = fechaEnvio;
                 // Empresa is passed here as nullable, so a null company does not throw at this
                 // call.
-                var xml = codifUtils.GenerarXmlSfe(json: JsonConvert.SerializeObject(request.Factura).ToString(), tipoDocumento: request.TipoFactura, request.Empresa);
+                var xml = codifUtils.GenerarXmlSfe(datosFactura: JsonConvert.SerializeObject(request.Factura).ToString(), tipoFactura: request.TipoFactura, request.Empresa);
                 return xml;
             }
             catch (Exception ex )

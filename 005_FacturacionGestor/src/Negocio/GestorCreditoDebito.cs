@@ -70,10 +70,10 @@ namespace FacturacionGestor.Negocio
             // codificar stays null and xml stays empty. With emission code 1, that null file would
             // then be hashed and sent.
             if (request.TipoFactura== 4)
-                codificar = codifUtils.GeneracionArchivoCodificado(JsonConvert.SerializeObject(request.Factura).ToString(), request.TipoFactura, ref xml); // Envio de Factura codificado
+                codificar = codifUtils.GeneracionArchivoCodificado(JsonConvert.SerializeObject(request.Factura).ToString(), request.TipoFactura, out xml, null); // Envio de Factura codificado
 
             if (request.TipoFactura == 5)
-                codificar = codifUtils.GeneracionArchivoCodificado(JsonConvert.SerializeObject(request.Factura).ToString(), request.TipoFactura, ref xml, request.Empresa.Value); // Envio de Factura codificado
+                codificar = codifUtils.GeneracionArchivoCodificado(JsonConvert.SerializeObject(request.Factura).ToString(), request.TipoFactura, out xml, request.Empresa.Value); // Envio de Factura codificado
 
             // Any emission code other than 1 returns before the hash or the service call, handing
             // back the CUF, the encoded XML and the send date so the document can be issued
@@ -195,7 +195,7 @@ namespace FacturacionGestor.Negocio
             request.Factura.cabecera.cuf = CufUtils.GeneracionCUF(new CufRequest { Nit = request.nit, FechaEnvio = fechaEnvio, CodigoSucursal = request.codigoSucursal, TipoFactura = request.tipoFacturaDocumento, CodigoDocumentoSector = request.codigoDocumentoSector, CodigoEmision = request.codigoEmision, CodigoModalidad = request.codigoModalidad, CodigoPuntoVenta = request.codigoPuntoVenta, NumeroFactura = int.Parse(request.Factura.cabecera.numeroFactura),CodigoControl=request.CodigoControl}); //CUF Generado
 
             /*******Para enviar la factura******/
-            byte[] archivo = codifUtils.GeneracionArchivoCodificado(JsonConvert.SerializeObject(request.Factura).ToString(), request.TipoFactura, ref xml, request.Empresa.Value); // Envio de Factura codificado
+            byte[] archivo = codifUtils.GeneracionArchivoCodificado(JsonConvert.SerializeObject(request.Factura).ToString(), request.TipoFactura, out xml, request.Empresa.Value); // Envio de Factura codificado
 
             // Same offline branch as in RecepcionFactura, except that the CUF returned here is the
             // one generated above.

@@ -1,14 +1,9 @@
 using System;
-using Dt.App.BaseDatos;
-using FacturacionGestor.Data;
 using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json;
 using FacturacionComun;
-using FacturacionComun.Interfaces;
-using FacturacionComun.Modelos;
 using FacturacionGestor.Interfaces;
 using FacturacionGestor.Request;
-using FacturacionGestor.Response;
 using FacturacionPoco;
 
 namespace FacturacionGestor.Negocio

@@ -3,12 +3,7 @@ using FacturacionGestor.Interfaces;
 using FacturacionPoco.Entidades.Facturas;
 using FacturacionPoco.Enums;
 using Microsoft.Extensions.Configuration;
-using MotorFacturacionN.Repositorios;
 using Newtonsoft.Json;
-using FacturacionComun.Extensiones;
-using facturacionElectronicaBolivia.siat.Poco.Bean.Sincroniza;
-using facturacionElectronicaBolivia.siat.Poco.Bean.Operaciones;
-using facturacionElectronicaBolivia.siat.Poco.Bean.Recepcion;
 using FacturacionPoco;
 using System.Transactions;
 

@@ -1,15 +1,10 @@
-using FacturacionServicios.Interfaces;
-using FacturacionServicios.Servicios;
 using FacturacionGestor.Interfaces;
-using FacturacionComun.ArchivoComprimido;
 using FacturacionPoco.con_Normalizador;
 using System.Security.Cryptography;
 using FacturacionPoco.Enums;
 using Newtonsoft.Json;
-using FacturacionComun.ManejoArchivo;
 using Microsoft.Extensions.Configuration;
 using System.Runtime.CompilerServices;
-using FacturacionServicios;
 
 namespace FacturacionGestor.Negocio
 {
@@ -25,7 +20,7 @@ namespace FacturacionGestor.Negocio
                     {
                         // Serializing the dynamic request and deserializing it copies its matching
                         // JSON fields into a typed invoice. Fields the class lacks are dropped.
-                        facturaElectronicaServicioTuristicoHospedaje factura = JsonConvert.DeserializeObject<facturaComputarizadaServicioTuristicoHospedaje>(JsonConvert.SerializeObject(facturaRequestDto.factura).ToString());
+                        facturaElectronicaServicioTuristicoHospedaje factura = JsonConvert.DeserializeObject<facturaElectronicaServicioTuristicoHospedaje>(JsonConvert.SerializeObject(facturaRequestDto.factura).ToString());
 
                         LlenarDatosFactura(factura, facturaRequestDto);
                         // The totals are set after LlenarDatosFactura, so they take precedence

@@ -3,8 +3,6 @@ using FacturacionComun;
 using FacturacionComun.Utils;
 using FacturacionGestor.Interfaces;
 using FacturacionPoco;
-using FacturacionPoco.Documentos;
-using FacturacionGestor.Constantes;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
 using System.Web;

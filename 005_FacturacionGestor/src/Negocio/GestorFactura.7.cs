@@ -5,7 +5,6 @@ using FacturacionComun.Utils;
 using FacturacionGestor.Interfaces;
 using FacturacionGestor.Utils;
 using FacturacionPoco.Enums;
-using FacturacionPoco.Input;
 using Microsoft.AspNetCore.Hosting;
 using System;
 using System.ServiceModel;

@@ -1,12 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using FacturacionComun.Comun;
-using FacturacionGestor.RecepcionFactura;
 using Newtonsoft.Json;
-using FacturacionComun.Handlers;
 using FacturacionPoco;
 using System.ServiceModel;
-using FacturacionGestor.AnulacionFactura;
 using FacturacionGestor.Interfaces;
 
 namespace FacturacionGestor.Negocio

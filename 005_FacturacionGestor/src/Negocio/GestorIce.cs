@@ -105,7 +105,7 @@ namespace FacturacionGestor.Negocio
                 // The emission date is overwritten with the send date before serialization, so the
                 // encoded file, its hash and the deferred reply all carry the same timestamp.
                 request.Factura.cabecera.fechaEmision = fechaEnvio;
-                var archivo = codifUtils.GeneracionArchivoCodificado(JsonConvert.SerializeObject(request.Factura).ToString(), request.TipoFactura, ref observaciones, request.empresa);
+                var archivo = codifUtils.GeneracionArchivoCodificado(JsonConvert.SerializeObject(request.Factura).ToString(), request.TipoFactura, out observaciones, request.empresa);
 
                 // Any emission code other than 1 returns here without calling the service: the
                 // invoice is encoded (and observaciones filled) but not sent, and the caller gets
@@ -307,6 +307,16 @@ namespace FacturacionGestor.Negocio
             }
         }
 
+        public async Task<ComputarizadaIce.verificarComunicacionResponse> VerificacionComunicacion(ComputarizadaIce.verificarComunicacion request)
+        {
+            return await client.verificarComunicacionAsync();
+        }
+
+        public async Task<ElectronicaIce.verificarComunicacionResponse> ElectronicaVerificacionComunicacion(ElectronicaIce.verificarComunicacion request)
+        {
+            return await elecClient.verificarComunicacionAsync();
+        }
+
         public async Task<ElectronicaIce.anulacionFacturaResponse> ElectronicaAnulacionFactura(ElectronicaIce.solicitudAnulacion request)
         {
             try
@@ -357,7 +367,7 @@ namespace FacturacionGestor.Negocio
                 request.Factura.cabecera.fechaEmision = fechaEnvio;
 
                 var archivo = codifUtils.GeneracionArchivoCodificado(JsonConvert.SerializeObject(request.Factura).ToString(),
-                                                                             request.TipoFactura, ref observaciones, request.Empresa.Value);
+                                                                             request.TipoFactura, out observaciones, request.Empresa.Value);
 
 
                 // Non-online emission returns before signing off to the service, same as the

@@ -1,8 +1,8 @@
 using System;
 using System.ServiceModel;
 using System.Threading.Tasks;
-using FacturacionGestor.Operaciones;
-using FacturacionGestor.Codigos;
+using Operaciones;
+using Codigos;
 using FacturacionComun.Utils;
 using Microsoft.Extensions.Configuration;
 using FacturacionGestor.Interfaces;

@@ -15,9 +15,10 @@ namespace Sincronizacion {
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
         System.Threading.Tasks.Task<sincronizarActividadesResponse> sincronizarActividadesAsync(sincronizarActividades request);
         
+        // Synchronous: Mono's WCF returns a null Task for Task-based operations; sincronizarFechaHoraAsync wraps it in Task.Run.
         [System.ServiceModel.OperationContractAttribute(Action="sincronizarFechaHora", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
-        System.Threading.Tasks.Task<sincronizarFechaHoraResponse> sincronizarFechaHoraAsync(sincronizarFechaHora request);
+        sincronizarFechaHoraResponse sincronizarFechaHora(sincronizarFechaHora request);
         
         [System.ServiceModel.OperationContractAttribute(Action="sincronizarListaLeyendasFactura", ReplyAction="*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults=true)]
@@ -135,14 +136,14 @@ namespace Sincronizacion {
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
-        System.Threading.Tasks.Task<sincronizarFechaHoraResponse> Sincronizacion.ServicioFacturacionSincronizacion.sincronizarFechaHoraAsync(sincronizarFechaHora request) {
-            return base.Channel.sincronizarFechaHoraAsync(request);
+        sincronizarFechaHoraResponse Sincronizacion.ServicioFacturacionSincronizacion.sincronizarFechaHora(sincronizarFechaHora request) {
+            return base.Channel.sincronizarFechaHora(request);
         }
         
         public System.Threading.Tasks.Task<sincronizarFechaHoraResponse> sincronizarFechaHoraAsync(solicitudSincronizacion SolicitudSincronizacion) {
             sincronizarFechaHora inValue = new sincronizarFechaHora();
             inValue.SolicitudSincronizacion = SolicitudSincronizacion;
-            return ((Sincronizacion.ServicioFacturacionSincronizacion)(this)).sincronizarFechaHoraAsync(inValue);
+            return System.Threading.Tasks.Task.Run(() => ((Sincronizacion.ServicioFacturacionSincronizacion)(this)).sincronizarFechaHora(inValue));
         }
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]

@@ -4,11 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using BusinessLogic;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Drive.v3;
-using Google.Apis.Drive.v3.Data;
-using Google.Apis.Services;
-using Google.Apis.Util.Store;
 using Newtonsoft.Json;
 using DataAccessLayer;
 

@@ -3,15 +3,9 @@ using System.Windows.Forms;
 using FlexCell;
 using iTextSharp.text;
 using CommonClass;
-using CommonClass.Controladores;
 using DataAccessLayer;
 using System.Xml.Serialization;
 using BusinessLogic;
-using Google.Apis.Drive.v3;
-using Google.Apis.Drive.v3.Data;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Services;
-using Google.Apis.Util.Store;
 using Newtonsoft.Json;
 using ControlesUsuarioWindows;
 
@@ -26,11 +20,6 @@ namespace VelleLio.Alratia
         public static Grid gridQR = new Grid();
         public static Grid gridPagoQR = new Grid();
 
-        /// <summary>
-        /// Both tables start null until assigned, so check before reading them.
-        /// </summary>
-        public static DataTable dtDosificaciones = null;
-        public static DataTable dtDosificacionesNueva = null;
 
 
         #endregion

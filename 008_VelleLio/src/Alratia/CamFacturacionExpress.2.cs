@@ -1,9 +1,6 @@
-using BusinessLogic.Controllers;
+using BusinessLogic;
 using CommonClass;
 using DataAccessLayer;
-using SCO;
-using SCO.model;
-using SCO.vo;
 using System;
 using System.Data;
 using System.Data.SqlClient;

@@ -8,28 +8,14 @@ using System.Net.NetworkInformation;
 using System.Net.WebSockets;
 using System.Threading;
 using System.Windows.Forms;
-using VelleLio.Administrador;
 using BusinessLogic;
-using CapaNegocios;
 using CommonClass;
 using ControlesUsuarioWindows;
 using FlexCell;
-using Nota = VelleLio.Nota;
-using NotaFolio = VelleLio.NotaFolio;
-using Reservas = VelleLio.Reservas;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Drive.v3;
-using Google.Apis.Services;
-using Google.Apis.Util.Store;
-using Google.Apis.Drive.v3.Data;
-using File = Google.Apis.Drive.v3.Data.File;
 using System.ServiceProcess;
-using Impresion;
 using System.IO.Compression;
 using System.Windows;
 using MessageBox = System.Windows.Forms.MessageBox;
-using Caretaker.Helpers;
-using COIWebSocket;
 namespace VelleLio.Alratia
 {
     public partial class CamFacturacionExpress : Form

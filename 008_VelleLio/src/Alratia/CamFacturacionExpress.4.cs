@@ -8,8 +8,6 @@ using System.ServiceProcess;
 using CommonClass;
 using BusinessLogic;
 using FlexCell;
-using VelleLio.Alratia.CamFacturacion;
-using VelleLio.CamFacturacion;
 using Microsoft.PointOfService;
 
 
@@ -188,7 +186,6 @@ namespace VelleLio.Alratia
 
        
 
-        public static DataTable dtDosificaciones; 
 
         private void b9_Click(object sender, EventArgs e) //Finalizaa atencion delivery
         {

@@ -9,10 +9,8 @@ using System.Windows.Forms;
 using BusinessLogic;
 using ControlesUsuarioWindows;
 using CommonClass;
-using SpreadsheetLight;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using ClosedXML.Excel;
 
 namespace VelleLio.Alratia
 {

@@ -2,33 +2,21 @@ using System;
 using System.Data;
 using System.Drawing;
 
+using ControlesUsuarioWindows;
 using System.Windows.Forms;
 using System.Management;
 using System.ServiceProcess;
 
 
-using Google.Apis;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Drive.v3;
-using Google.Apis.Drive.v3.Data;
-using Google.Apis.Services;
-using Google.Apis.Util.Store;
 
 
 using CommonClass;
 using DataAccessLayer;
 using BusinessLogic;
-using VelleLio.Editores;
-using ClosedXML.Excel;
 using Microsoft.PointOfService;
-using static Google.Apis.Drive.v3.DriveService;
-using CrystalDecisions.Shared;
 
-using ControlesUsuarioWindows;
-using VelleLio.Mesas;
 using System.Net.Sockets;
 
-using SpreadsheetLight;
 
 namespace VelleLio.Alratia
 {

@@ -5,16 +5,9 @@ using System.Management;
 using System.Windows.Forms;
 using BusinessLogic;
 using CommonClass;
-using CommonClass.Controles;
-using CommonClass.Estructuras;
 using DataAccessLayer;
 using FlexCell;
-using VelleLio.Alratia.Reportes;
-using CommonClass.Controles.Crypto;
 using Microsoft.PointOfService;
-using Crystal = CrystalDecisions.CrystalReports.Engine;
-using CrystalDecisions.Shared;
-using CrystalDecisions.CrystalReports.Engine;
 using System.ServiceProcess;
 
 

@@ -6,14 +6,7 @@ using CommonClass;
 using FlexCell;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using CrystalDecisions.CrystalReports.Engine;
-using CrystalDecisions.Shared;
 using System.Management;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Drive.v3;
-using Google.Apis.Services;
-using Google.Apis.Util.Store;
-using CrystalDecisions.Windows.Forms;
 using System.IO.Ports;
 
 

@@ -9,13 +9,8 @@ using System.Net.NetworkInformation;
 using System.Management;
 using System.Data;
 using System.Drawing.Imaging;
-using VelleLio.Servicios;
-using CrystalDecisions.CrystalReports.Engine;
 using FlexCell;
-using CrystalDecisions.Windows.Forms;
-using Google.Apis.Drive.v3;
 using Newtonsoft.Json;
-using VelleLio.Servicios.Impresoras;
 using System.Drawing.Printing;
 
 namespace VelleLio.Alratia

@@ -8,14 +8,6 @@ namespace VelleLio.Alratia
 {
     public partial class CamFacturacionMesas : Form
     {
-        #region Variables Globales
-        /// <summary>
-        /// Static, so every open instance of this form shares one value. ArmaMenuPrincipal reads
-        /// its section number when WL_RESTAURANTE is set, so it must be assigned before the menu is
-        /// built.
-        /// </summary>
-        public static VelleLio.Clases.MesaComanda mesaComanda;
-        #endregion
         #region metodos
         /// <summary>
         /// Splits an extras string into quantity and name pairs. They are stored 1-based in

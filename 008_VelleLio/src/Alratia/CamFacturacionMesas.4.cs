@@ -1,15 +1,9 @@
 using BusinessLogic;
-using BusinessLogic.Procesos;
-using BusinessLogic.Reportes;
 using CommonClass;
 using ControlesUsuarioWindows;
 using FlexCell;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Drive.v3;
-using Google.Apis.Services;
 using Microsoft.PointOfService;
 using VelleLio.Clases;
-using VelleLio.Alratia.Reportes;
 using System;
 using System.Data;
 using System.Drawing;
@@ -616,9 +610,6 @@ namespace VelleLio.Alratia
             return dtDetalle;
         }
 
-        public static DataTable dtDosificaciones;
-        public static DataTable dtDosificacionesNueva;
-        public static MesaComanda mesaComanda;
 
         /// <summary>
         /// Returns 1 when every row from 1 onward has the same value in column 13, and 2 as soon as

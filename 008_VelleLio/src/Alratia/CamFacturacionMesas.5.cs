@@ -16,7 +16,6 @@ using Keys = System.Windows.Forms.Keys;
 using Font = System.Drawing.Font;
 using System.Management;
 using Microsoft.PointOfService;
-using VelleLio.Formularios;
 using VelleLio.Clases;
 
 namespace VelleLio.Alratia
@@ -24,7 +23,6 @@ namespace VelleLio.Alratia
     public partial class CamFacturacionMesas : System.Windows.Forms.Form
     {
         //variables
-        public static MesaComanda mesaComanda;
         //METODOS
         public void button8_Click(object sender, System.EventArgs e)
         {
@@ -796,7 +794,7 @@ namespace VelleLio.Alratia
             }
             else
             {
-                Formularios.Anticipos Facturacion = new Formularios.Anticipos();
+                Anticipos Facturacion = new Anticipos();
                 CommonClass.Funciones.EjecutarForm(MdiParent, Facturacion, false);
 
             }

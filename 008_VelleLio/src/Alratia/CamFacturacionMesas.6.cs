@@ -5,24 +5,13 @@ using System.Windows.Forms;
 using ControlesUsuarioWindows;
 using DataAccessLayer;
 using BusinessLogic;
-using CrystalDecisions.CrystalReports.Engine;
 using System.Drawing.Printing;
 using System.Data.SqlClient;
-using CrystalDecisions.Shared;
 using System.Threading;
-using VelleLio.DataSet;
 using FlexCell;
-using VelleLio.CamareroDataSetTableAdapters;
-using VelleLio.UtlityFacturacion;
 using System.Management;
 using System.Drawing.Imaging;
 using CommonClass;
-using Google.Apis.Auth.OAuth2;
-using Google.Apis.Drive.v3;
-using Google.Apis.Drive.v3.Data;
-using Google.Apis.Services;
-using Google.Apis.Util.Store;
-using Google.Apis.Requests;
 using Newtonsoft.Json;
 
 namespace VelleLio.Alratia

@@ -1,21 +1,14 @@
-using BaseDeDatos;
 using Newtonsoft.Json.Linq;
-using VelleLio.Administracion;
-using VelleLio.CajaVentanilla;
 using VelleLio.Clases;
-using VelleLio.Interfaz;
 using System.Data;
 using System.Management;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using CrystalDecisions.CrystalReports.Engine;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using Microsoft.PointOfService;
 using Newtonsoft.Json;
-using Google.Apis.Services;
-using Google.Apis.Drive.v3;
 using System.IO.Compression;
 
 namespace VelleLio.Alratia

@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using BusinessLogic;
-using BusinessLogic.Alratia;
 using CommonClass;
 using FlexCell;
 using Microsoft.PointOfService;
@@ -82,7 +81,7 @@ namespace VelleLio.Alratia
                 int num = this.BuscaRepetidos(CodigoProducto, text2);
                 // With WL_RECETA on, each unit added deducts its recipe ingredients from stock.
                 // With it off, the row is added without touching stock.
-                bool flag6 = Convert.ToBoolean(CommonClass.Funciones.ObtieneValorConfig("WL_RECETA", CommonClass.Principal.ListaConfig));
+                bool flag6 = Convert.ToBoolean(CommonClass.Funciones.ObtieneValorConfig("WL_RECETA", Principal.ListaConfig));
                 if (flag6)
                 {
                     // Quantity 1.0 is passed because this method always adds exactly one unit.
@@ -203,7 +202,7 @@ namespace VelleLio.Alratia
                         bool flag10 = dataTable3.Rows.Count > 0;
                         if (flag10)
                         {
-                            bool flag11 = Convert.ToBoolean(CommonClass.Funciones.ObtieneValorConfig("WL_SALDOINSUMO", CommonClass.Principal.ListaConfig));
+                            bool flag11 = Convert.ToBoolean(CommonClass.Funciones.ObtieneValorConfig("WL_SALDOINSUMO", Principal.ListaConfig));
                             if (flag11)
                             {
                                 MessageBox.Show("Los siguientes insumos son insuficientes para completar el pedido:\n" + text3);
@@ -218,7 +217,7 @@ namespace VelleLio.Alratia
                         // WL_SALDOINSUMO is on and the cashier is not selling delivery. Otherwise
                         // the item is added despite the shortage, with no prompt.
                         DialogResult dialogResult = DialogResult.Yes;
-                        bool flag12 = Convert.ToBoolean(CommonClass.Funciones.ObtieneValorConfig("WL_SALDOINSUMO", CommonClass.Principal.ListaConfig));
+                        bool flag12 = Convert.ToBoolean(CommonClass.Funciones.ObtieneValorConfig("WL_SALDOINSUMO", Principal.ListaConfig));
                         if (flag12)
                         {
                             bool flag13 = !CamFacturacionMesas.CajeroVendeDelivery;

@@ -4,15 +4,11 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using BusinessLogic;
-using CommonClass.Cadena_Fiscal;
 using CommonClass.Json;
 using DataAccessLayer.Pocos;
 using DataAccessLayer.Pocos.Facturacion_SFE;
-using ControlesUsuario;
 using System.IO;
-using VelleLio.Cobrar;
 using VelleLio.Alratia;
-using VelleLio.Facturacion_SFV;
 using CommonClass;
 using iTextSharp.text.pdf;
 

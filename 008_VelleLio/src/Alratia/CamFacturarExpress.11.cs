@@ -1,8 +1,5 @@
 using BusinessLogic;
 using CommonClass;
-using CommonClass.Nota;
-using CommonClass.Visors;
-using ControlesUsuario;
 using DataAccessLayer;
 using FlexCell;
 using System;
@@ -94,7 +91,7 @@ namespace VelleLio.Alratia
                 }
                 else
                 {
-                    this.llenaFacturDetalle(text2, dataTable2, this.Grilla);
+                    this.llenaFacturDetalle(text2, dataTable2, Grilla);
                 }
                 DataTable dataTable3 = this._TransferenciaControlador.FACTUR_DETALLE_PRECIO_DETALLEDataTable();
                 if (this.contadorEmpresas > 1)
@@ -103,7 +100,7 @@ namespace VelleLio.Alratia
                 }
                 else
                 {
-                    this.llenaFacturDetallePrecioDetalle(text2, dataTable3, this.Grilla);
+                    this.llenaFacturDetallePrecioDetalle(text2, dataTable3, Grilla);
                 }
                 DataTable dataTable4 = this._TransferenciaControlador.FACTUR_DETALLE_COMBO_ESPECIALDataTable();
                 if (this.contadorEmpresas > 1)
@@ -112,7 +109,7 @@ namespace VelleLio.Alratia
                 }
                 else
                 {
-                    this.llenaFacturDetalleComboEspecial(text2, dataTable4, this.Grilla);
+                    this.llenaFacturDetalleComboEspecial(text2, dataTable4, Grilla);
                 }
                 DataTable dataTable5 = this._TransferenciaControlador.MATERIAL_USO_PRODUCCION_TEMPORALDataTable();
                 if (this.contadorEmpresas > 1)
@@ -121,7 +118,7 @@ namespace VelleLio.Alratia
                 }
                 else
                 {
-                    this.llenarMaterialUsoProduccion(dataTable5, this.Grilla);
+                    this.llenarMaterialUsoProduccion(dataTable5, Grilla);
                 }
                 // More than one row means at least one product line below the header. A company
                 // with no products in this sale is skipped and nothing is saved for it.
@@ -136,11 +133,11 @@ namespace VelleLio.Alratia
                         // counter sales pass null.
                         if (this.nroMesa == 0)
                         {
-                            dataTable6 = this._FacturarControlador.InsertaFacturSinFactura(dataTable, dataTable2, text2, this._CodSuc, this.TipoDouble(this.Total_Neto.Text), this.numero_4.Text, this._Vale, dataTable5, this.EstadisticaPresas(this.Grilla, "", 0), 0, 0, dataTable4, dataTable3, false, false, "", null, true);
+                            dataTable6 = this._FacturarControlador.InsertaFacturSinFactura(dataTable, dataTable2, text2, this._CodSuc, this.TipoDouble(this.Total_Neto.Text), this.numero_4.Text, this._Vale, dataTable5, this.EstadisticaPresas(Grilla, "", 0), 0, 0, dataTable4, dataTable3, false, false, "", null, true);
                         }
                         else
                         {
-                            dataTable6 = this._FacturarControlador.InsertaFacturSinFactura(dataTable, dataTable2, text2, this._CodSuc, this.TipoDouble(this.Total_Neto.Text), this.numero_4.Text, this._Vale, dataTable5, this.EstadisticaPresas(this.Grilla, "", 0), 0, 0, dataTable4, dataTable3, false, false, "", this.dtMesa, true);
+                            dataTable6 = this._FacturarControlador.InsertaFacturSinFactura(dataTable, dataTable2, text2, this._CodSuc, this.TipoDouble(this.Total_Neto.Text), this.numero_4.Text, this._Vale, dataTable5, this.EstadisticaPresas(Grilla, "", 0), 0, 0, dataTable4, dataTable3, false, false, "", this.dtMesa, true);
                         }
                     }
                     else if (this.nroMesa == 0)
@@ -188,7 +185,7 @@ namespace VelleLio.Alratia
                         {
                             // The receipt detail always comes from the full sale grid, not the
                             // per-company subset, so it lists every product.
-                            DataTable dataTable11 = this.CrearDetalleCxC(this.Grilla);
+                            DataTable dataTable11 = this.CrearDetalleCxC(Grilla);
                             DataTable dataTable12 = this._PostPagoControlador.ObtieneComandaCxC();
                             string str;
                             // In barcode mode without a counter, the local/takeaway choice and the
@@ -232,11 +229,11 @@ namespace VelleLio.Alratia
                             DateTime dtFecha = this._FacturarControlador.FechaHAbCaj(int.Parse(this._NumHabilitacionCajero));
                             if (this._VentascodigoBarra && Principal.codigoBarraSinMostrador)
                             {
-                                CommonClass.Funciones.ImpresionCuentasPorCobrar(dtFecha, dataTable11, this.txtRazonSocial.Text, int.Parse(dataTable6.Rows[0][1].ToString()), str, dataTable9.Rows[0][0].ToString(), fechaHoraServidor, int.Parse(dataTable6.Rows[0][2].ToString()), FacturacionBarras.NombreClienteCxC, CommonClass.Funciones.ObtieneValorConfig("WC_SUC", Principal.ListaConfig).ToString(), num, Convert.ToBoolean(dataTable13.Rows[0][3]), this.CodCxC, ancho, FacturacionBarras.DocumentoNombreClienteCxC, this._UsarICE, 0.0, WL_RESTAURANTE, true);
+                                CommonClass.Funciones.ImpresionCuentasPorCobrar(dtFecha, dataTable11, this.txtRazonSocial.Text, int.Parse(dataTable6.Rows[0][1].ToString()), str, dataTable9.Rows[0][0].ToString(), fechaHoraServidor, int.Parse(dataTable6.Rows[0][2].ToString()), FacturacionBarras.NombreClienteCxC, CommonClass.Funciones.ObtieneValorConfig("WC_SUC", Principal.ListaConfig).ToString(), num, Convert.ToBoolean(dataTable13.Rows[0][3]), CodCxC, ancho, FacturacionBarras.DocumentoNombreClienteCxC, this._UsarICE, 0.0, WL_RESTAURANTE, true);
                             }
                             else
                             {
-                                CommonClass.Funciones.ImpresionCuentasPorCobrar(dtFecha, dataTable11, this.txtRazonSocial.Text, int.Parse(dataTable6.Rows[0][1].ToString()), str, dataTable9.Rows[0][0].ToString(), fechaHoraServidor, int.Parse(dataTable6.Rows[0][2].ToString()), CamFacturacionExpress.NombreClienteCxC, CommonClass.Funciones.ObtieneValorConfig("WC_SUC", Principal.ListaConfig).ToString(), num, Convert.ToBoolean(dataTable13.Rows[0][3]), this.CodCxC, ancho, CamFacturacionExpress.DocumentoNombreClienteCxC, this._UsarICE, 0.0, WL_RESTAURANTE, true);
+                                CommonClass.Funciones.ImpresionCuentasPorCobrar(dtFecha, dataTable11, this.txtRazonSocial.Text, int.Parse(dataTable6.Rows[0][1].ToString()), str, dataTable9.Rows[0][0].ToString(), fechaHoraServidor, int.Parse(dataTable6.Rows[0][2].ToString()), CamFacturacionExpress.NombreClienteCxC, CommonClass.Funciones.ObtieneValorConfig("WC_SUC", Principal.ListaConfig).ToString(), num, Convert.ToBoolean(dataTable13.Rows[0][3]), CodCxC, ancho, CamFacturacionExpress.DocumentoNombreClienteCxC, this._UsarICE, 0.0, WL_RESTAURANTE, true);
                             }
                             // A sync job is started only after the balance was lowered, and only
                             // when package sync is enabled.
@@ -264,12 +261,12 @@ namespace VelleLio.Alratia
                         }
                         // The sale is marked concluded even when nothing was printed for a
                         // non-main company.
-                        this.VentaConcluida = true;
+                        VentaConcluida = true;
                     }
                     else
                     {
                         MessageBox.Show("No se pudo generar el codigo de control Intente Nuevamente");
-                        this.VentaConcluida = false;
+                        VentaConcluida = false;
                     }
                 }
             }
@@ -539,7 +536,7 @@ namespace VelleLio.Alratia
                 }
                 else
                 {
-                    this.llenaFacturDetalle(text2, facturDetalle, this.Grilla);
+                    this.llenaFacturDetalle(text2, facturDetalle, Grilla);
                 }
                 DataTable facturDetallePrecioLista = this._TransferenciaControlador.FACTUR_DETALLE_PRECIO_DETALLEDataTable();
                 if (this.contadorEmpresas > 1)
@@ -548,7 +545,7 @@ namespace VelleLio.Alratia
                 }
                 else
                 {
-                    this.llenaFacturDetallePrecioDetalle(text2, facturDetallePrecioLista, this.Grilla);
+                    this.llenaFacturDetallePrecioDetalle(text2, facturDetallePrecioLista, Grilla);
                 }
                 DataTable facturDetalleComboE = this._TransferenciaControlador.FACTUR_DETALLE_COMBO_ESPECIALDataTable();
                 if (this.contadorEmpresas > 1)
@@ -557,7 +554,7 @@ namespace VelleLio.Alratia
                 }
                 else
                 {
-                    this.llenaFacturDetalleComboEspecial(text2, facturDetalleComboE, this.Grilla);
+                    this.llenaFacturDetalleComboEspecial(text2, facturDetalleComboE, Grilla);
                 }
                 DataTable materialUsoProduccion = this._TransferenciaControlador.MATERIAL_USO_PRODUCCION_TEMPORALDataTable();
                 if (this.contadorEmpresas > 1)
@@ -566,7 +563,7 @@ namespace VelleLio.Alratia
                 }
                 else
                 {
-                    this.llenarMaterialUsoProduccion(materialUsoProduccion, this.Grilla);
+                    this.llenarMaterialUsoProduccion(materialUsoProduccion, Grilla);
                 }
                 if (this._DgwDatos.Rows > 1)
                 {
@@ -575,7 +572,7 @@ namespace VelleLio.Alratia
                     {
                         // The saved delivery order and its order number are linked to the invoice.
                         // int.Parse throws if the cached order number is empty.
-                        dataTable4 = this._FacturarControlador.InsertaFactur(factur, facturDetalle, text2, this._CodSuc, this.TipoDouble(this.Total_Neto.Text), this.numero_4.Text, this._Vale, materialUsoProduccion, this.EstadisticaPresas(this.Grilla, "", 0), int.Parse(CamFacturacionExpress.NumComandaDelivery), CamFacturacionExpress.NumeroPedidoDelivery, facturDetalleComboE, facturDetallePrecioLista, false, false, "", null);
+                        dataTable4 = this._FacturarControlador.InsertaFactur(factur, facturDetalle, text2, this._CodSuc, this.TipoDouble(this.Total_Neto.Text), this.numero_4.Text, this._Vale, materialUsoProduccion, this.EstadisticaPresas(Grilla, "", 0), int.Parse(CamFacturacionExpress.NumComandaDelivery), CamFacturacionExpress.NumeroPedidoDelivery, facturDetalleComboE, facturDetallePrecioLista, false, false, "", null);
                     }
                     else
                     {
@@ -635,35 +632,35 @@ namespace VelleLio.Alratia
                                     // The voucher column here carries vouchers plus the discount,
                                     // e.g. vouchers 10.00 with total 100.00 and net 85.00 print as
                                     // 25.00.
-                                    dt = CommonClass.Funciones.ImprimirFactura(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, num4, num2 + (this.TipoDouble(this.txtTotal.Text) - this.TipoDouble(this.Total_Neto.Text)), num3, this.TipoDouble(this.Cambio_Descuento.Text), num5, this._PuntoV, this.NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
+                                    dt = CommonClass.Funciones.ImprimirFactura(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, num4, num2 + (this.TipoDouble(this.txtTotal.Text) - this.TipoDouble(this.Total_Neto.Text)), num3, this.TipoDouble(this.Cambio_Descuento.Text), num5, this._PuntoV, NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
                                 }
                                 else
                                 {
                                     // For a split sale, each invoice prints only this company's
                                     // noted, voucher-plus-discount, card, discount and credit
                                     // amounts.
-                                    dt = CommonClass.Funciones.ImprimirFactura(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, this._AnotadoEmpresa, this._ValesEmpresas + this._DescuentoEmpresa, this._TarjetaEmpresa, this._DescuentoEmpresa, this._CxCobrarEmpresa, this._PuntoV, this.NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
+                                    dt = CommonClass.Funciones.ImprimirFactura(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, this._AnotadoEmpresa, this._ValesEmpresas + this._DescuentoEmpresa, this._TarjetaEmpresa, this._DescuentoEmpresa, this._CxCobrarEmpresa, this._PuntoV, NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
                                 }
                                 // A digital copy of the printed invoice is generated only on or
                                 // after the implementation date.
                                 if (this._FechaImplementacionSFV <= ConfigControlador.ObtieneFechaServidor())
                                 {
-                                    this.generaCopiaDigital(dataTable4, text2, dt);
+                                    generaCopiaDigital(dataTable4, text2, dt);
                                 }
                             }
                             else
                             {
                                 if (this.contadorEmpresas == 1)
                                 {
-                                    dt = CommonClass.Funciones.ImprimirFactura36(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, num4, num2 + (this.TipoDouble(this.txtTotal.Text) - this.TipoDouble(this.Total_Neto.Text)), num3, this.TipoDouble(this.Cambio_Descuento.Text), num5, this._PuntoV, this.NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
+                                    dt = CommonClass.Funciones.ImprimirFactura36(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, num4, num2 + (this.TipoDouble(this.txtTotal.Text) - this.TipoDouble(this.Total_Neto.Text)), num3, this.TipoDouble(this.Cambio_Descuento.Text), num5, this._PuntoV, NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
                                 }
                                 else
                                 {
-                                    dt = CommonClass.Funciones.ImprimirFactura36(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, this._AnotadoEmpresa, this._ValesEmpresas + this._DescuentoEmpresa, this._TarjetaEmpresa, this._DescuentoEmpresa, this._CxCobrarEmpresa, this._PuntoV, this.NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
+                                    dt = CommonClass.Funciones.ImprimirFactura36(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, this._AnotadoEmpresa, this._ValesEmpresas + this._DescuentoEmpresa, this._TarjetaEmpresa, this._DescuentoEmpresa, this._CxCobrarEmpresa, this._PuntoV, NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
                                 }
                                 if (this._FechaImplementacionSFV <= ConfigControlador.ObtieneFechaServidor())
                                 {
-                                    this.generaCopiaDigital(dataTable4, text2, dt);
+                                    generaCopiaDigital(dataTable4, text2, dt);
                                 }
                             }
                             if (this.contadorEmpresas == 1 || text3 == a)
@@ -720,14 +717,14 @@ namespace VelleLio.Alratia
                                 }
                             }
                         }
-                        this.VentaConcluida = true;
+                        VentaConcluida = true;
                     }
                     else
                     {
                         // The same message is shown whenever the invoice could not be saved. The
                         // remaining companies are still processed.
                         MessageBox.Show("No se pudo generar el codigo de control Intente Nuevamente");
-                        this.VentaConcluida = false;
+                        VentaConcluida = false;
                     }
                 }
             }

@@ -658,11 +658,11 @@ namespace VelleLio.Alratia
                                         if (this.nroMesa == 0)
                                         {
                                             if (CamFacturacionExpress.varDelivery == true)
-                                                ModuloImpresion(this.Grilla, this.NumComanda.ToString(), dtCajero.Rows[0][0].ToString(), this._PuntoV, false, "", false, "", true, CamFacturacionExpress.varNombre);
+                                                ModuloImpresion(Grilla, this.NumComanda.ToString(), dtCajero.Rows[0][0].ToString(), this._PuntoV, false, "", false, "", true, CamFacturacionExpress.varNombre);
                                             else
 
-                                                ModuloImpresion(this.Grilla, this.NumComanda.ToString(), dtCajero.Rows[0][0].ToString(), this._PuntoV,
-                                                                        CamFacturacionExpress.EsVale, CamFacturacionExpress.CodigoClienteVale, this.txtsaldo.Text != "", txtRazonSocial.Text);
+                                                ModuloImpresion(Grilla, this.NumComanda.ToString(), dtCajero.Rows[0][0].ToString(), this._PuntoV,
+                                                                        CamFacturacionExpress.EsVale, CamFacturacionExpress.CodigoClienteVale, this.txtsaldo.Text != "", txtRazonSocial.Text, false, "");
                                         }
 
                                         if (ImprimeMensajePromo)

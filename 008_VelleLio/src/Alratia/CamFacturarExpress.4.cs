@@ -8,7 +8,6 @@ using DataAccessLayer;
 using FlexCell;
 using BusinessLogic.Interfaces.Facturacion_SFE;
 using DataAccessLayer.Pocos.Facturacion_SFE;
-using BusinessLogic.Facturacion_SFE;
 using static CommonClass.Funciones;
 
 namespace VelleLio.Alratia

@@ -7,28 +7,21 @@ using System.Windows.Forms;
 using BusinessLogic;
 using DataAccessLayer;
 using CommonClass;
-using CrystalDecisions.CrystalReports.Engine;
 using ControlesUsuarioWindows;
-using SpreadsheetLight;
 using System.IO;
 using System.Threading;
-using CrystalDecisions.Shared;
 using System.Drawing.Printing;
 using System.Data.SqlTypes;
 using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
 using System.Net.Mail;
 using System.Security.Cryptography.X509Certificates;
-using CommonClass.Azure;
-using CommonClass.Buffettos;
 using CommonClass.Json;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Newtonsoft.Json;
 using DataAccessLayer.Pocos;
 using DataAccessLayer.Pocos.Facturacion_SFE;
-using DataAccessLayer.Pocos.Impuestos;
-using CommonClass.sfe;
 
 namespace VelleLio.Alratia
 {

@@ -12,8 +12,6 @@ using DataAccessLayer.Pocos.Facturacion_SFE;
 using System.Windows.Forms;
 using VelleLio.Alratia;
 using System.Data;
-using VelleLio.Alratia.DataAccesLayer;
-using VelleLio.TecnicaPanY;
 
 
 #pragma warning disable 108

@@ -7,7 +7,6 @@ using CommonClass;
 using DataAccessLayer;
 using DataAccessLayer.Pocos.Facturacion_SFE;
 using FlexCell;
-using SistemaSFE;
 namespace VelleLio.Alratia
 {
     public partial class CamFacturarExpress : Form

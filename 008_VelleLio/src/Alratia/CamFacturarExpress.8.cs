@@ -1,14 +1,11 @@
 namespace VelleLio.Alratia
 {
     using BusinessLogic;
-    using BusinessLogic.VelleLio.BusinessLogic;
     using CommonClass;
     using DataAccessLayer;
     using DataAccessLayer.Pocos;
     using DataAccessLayer.Pocos.Facturacion_SFE;
     using VelleLio;
-    using VelleLio.Alratia.Reports;
-    using VelleLio.Codigo;
     using System;
     using System.Data;
     using System.Linq;

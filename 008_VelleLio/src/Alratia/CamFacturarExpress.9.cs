@@ -8,8 +8,6 @@ using CommonClass;
 using System.IO;
 using System.Threading;
 using System.Runtime.InteropServices;
-using CrystalDecisions.Shared;
-using CrystalDecisions.CrystalReports.Engine;
 using System.Data.SqlClient;
 using iTextSharp.text.pdf;
 using DataAccessLayer;

@@ -5,31 +5,22 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using DataAccessLayer;
 using DataAccessLayer.Pocos;
-using ServiciosHelper.Managers.Impresora;
 using BusinessLogic;
 using CommonClass;
 using VelleLio.Reportes;
-using VelleLio.Controles.Alratia;
 using System.Drawing.Printing;
 using ControlesUsuarioWindows;
 using System.Threading;
 using Microsoft.PointOfService;
 using Newtonsoft.Json.Linq;
 using DataAccessLayer.Pocos.Facturacion_SFE;
-using DocumentosService.ComplementoEmision;
-using DataAccessLayer.Pocos.Facturacion_SFE.Response;
 using Newtonsoft.Json;
 
-using VelleLio.Controles.CIC.DocumentosFiscales;
 using BusinessLogic.Interfaces.Facturacion_SFE;
 using BusinessLogic.Negocio.Facturacion_SFE.WebApi;
-using ServiciosHelper.Managers.Cafc;
 using System.Security.Policy;
 using System.Text.RegularExpressions;
 using BusinessLogic.Negocio.Facturacion_SFE;
-using Common.Utilities;
-using DataAccessLayer.Pocos.Facturacion_SFE.Request;
-using VelleLio.Tablet;
 using Button = System.Windows.Forms.Button;
 namespace VelleLio.Alratia
 {

@@ -16,59 +16,6 @@ namespace VelleLio.Alratia
 {
     public partial class CamFrmFacturarMesa : Form
     {
-        public static CamFrmFacturarMesa frmFacturarMesas;
-
-        private readonly IApiSincronizacionServices _ApiSincronizacionServices;
-        private readonly IFacturacionServices _FacturacionServices;
-        private FacturaResponseDto res;
-        private int _ButtonVariable;
-        public static bool EsFacturaManual = false;
-
-        private CuentasporCobrarMesas frmCxCMesas;
-        public FlexCell.Grid gridDetalle;
-        public TextBox txtFactura;
-        public TextBox txtRazonSocial;
-        public TextBox txtNit;
-        public TextBox txtNetoPagar;
-        private TextBox txtCambio;
-        private TextBox txtDescuento;
-        public TextBox txtTotal;
-        public TextBox txtEntregadoBs;
-        private GroupBox gbxEfectivo;
-        private Button btnCambioMoneda;
-        private TextBox txtEfectivoSus;
-        private TextBox txtEfectivoBs;
-        public GroupBox groupBox2;
-        private Button btnUltimaFactura;
-        private Button btnFacturaManual;
-        public Button btnEfectivo;
-        private Button btnPersonal;
-        private Button btnCashTarjeta;
-        private Label lblModalidadPago;
-        private TextBox txtTarjetaBs;
-        private Button btnCliente;
-        public Button btnAceptar;
-        public TextBox txtCreditoBs;
-        public TextBox txtEmail;
-
-        private bool SinRespuestaSIAT = false;
-        private HoraFechaDto fechaSin = null;
-        private FacturaStandardRequestDto facturaStandardRequestDto;
-        private FacturaIceRequestDto facturaIceRequestDto;
-
-        private double cotizacionDolar, montoEfectivo, montoCuentasxCobrar, montoTarjeta,montoDescuento;
-        private bool moneda = false, noEncontrado = false;
-        private string _NitEmpresa, _CodSuc, _CodUsuarioEventual, _Cod_Cliente;
-        private DataTable dtMesaDetalle;
-        public DataTable dtDosificacionNueva;
-
-        private InicioFacturacionControlador _InicioFacturacionControlador;
-        private FacturarControlador _FacturarControlador;
-
-        private bool ActivaSFE = false;
-
-        public static int _TipoMetodoPagoId = 0;
-        public static Grid Grilla;
 
         private void llenarGridDetalle()
         {

@@ -9,7 +9,6 @@ namespace VelleLio.Alratia
 {
     public partial class CamFrmFacturarMesa : Form
     {        
-        public static FlexCell.Grid Grilla;
 
         private void LlenafacturDetalleDto(DataTable pDtFacturDetalle)
         {

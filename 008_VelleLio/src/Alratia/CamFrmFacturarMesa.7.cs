@@ -7,7 +7,6 @@ namespace VelleLio.Alratia
     public partial class CamFrmFacturarMesa : Form
     {
         public static string CodigoDescuento = "";
-        public static int _TipoMetodoPagoId = 0;
         /// <summary>
         /// Static, so every open billing form shares this one grid.
         /// </summary>

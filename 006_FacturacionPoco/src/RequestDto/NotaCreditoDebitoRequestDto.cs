@@ -1,0 +1,17 @@
+namespace FacturacionPoco
+{
+    /// <summary>
+    /// Nota de crédito/débito que ObtenerRequest convierte en la solicitud de recepción.
+    /// </summary>
+    public class NotaCreditoDebitoRequestDto
+    {
+        public DataAccessLayer.Pocos.Facturacion_SFE.NotaCreditoDebitoDto notaCreditoDebito { get; set; }
+        public int codigoPuntoVenta { get; set; }
+        public int codigoSucursal { get; set; }
+        public string cufd { get; set; }
+        public string cuis { get; set; }
+        public string fechaEnvio { get; set; }
+        public int codigoEmision { get; set; }
+        public string codigoControl { get; set; }
+    }
+}

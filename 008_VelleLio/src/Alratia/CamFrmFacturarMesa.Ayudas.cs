@@ -1,0 +1,165 @@
+using System;
+using System.Data;
+using System.Windows.Forms;
+using FlexCell;
+using CommonClass;
+using BusinessLogic;
+
+namespace VelleLio.Alratia
+{
+    /// <summary>
+    /// Ayudas del cobro de mesas que el resto de CamFrmFacturarMesa llama: las que tenía su
+    /// antecesora FacturarMesas van copiadas de ella; el cobro a cuenta sin factura y el voucher
+    /// de los demás medios de pago van escritos desde sus llamadas.
+    /// </summary>
+    public partial class CamFrmFacturarMesa : Form
+    {
+        private double TipoDouble(string num)
+        {
+            return Funciones.TipoDouble(num);
+        }
+
+        private DataTable EstadisticaPresas(Grid gridflex)
+        {
+            return EstadisticaPresas(gridflex, "", 0);
+        }
+
+        /// <summary>
+        /// Cabecera de la factura de la cuenta de la mesa (copiado de FacturarMesas, con los montos
+        /// de este cobro: efectivo, tarjeta, crédito y personal).
+        /// </summary>
+        private void llenarFactur(double DESCUENTO, string COD_DESCUENTO, double EFECTIVO, string num_autorizacion, DataTable dtFACTUR, int nromesa)
+        {
+            double cxCobrar = montoCuentasxCobrar + montoPersonal;
+            double anotado = TipoDouble(txtTotal.Text);
+            DataRow row = dtFACTUR.NewRow();
+            row["NUM_AUTORIZACION"] = num_autorizacion; //clave
+            row["FACTURA"] = Convert.ToInt32(Grilla.Cell(1, 16).Text); //clave
+            row["COMANDA"] = Convert.ToInt32(Grilla.Cell(1, 15).Text); //clave
+            row["FECHA"] = _FechaHoraServidor;
+            row["COD_SUCURSAL"] = _CodSuc;
+            row["COD_CLIENTE"] = _Cod_Cliente;
+            row["COD_CONTROL"] = "";
+            if (cxCobrar > 0 && EFECTIVO == 0)
+                row["CAMBIO"] = 0;
+            else
+                row["CAMBIO"] = (decimal)TipoDouble(txtCambio.Text);
+            row["EFECTIVO"] = (decimal)EFECTIVO;
+            row["ANOTADO"] = (decimal)anotado;
+            row["COBRADO"] = (decimal)anotado - (decimal)DESCUENTO;
+            row["CUENTAS_X_COBRAR"] = (decimal)cxCobrar;
+            row["VALES"] = (decimal)_DescuentoVale;
+            row["TARJETA"] = (decimal)montoTarjeta;
+            row["DESCUENTO"] = (decimal)DESCUENTO;
+            row["NOMBRE"] = txtRazonSocial.Text;
+            row["TIPO_CONSUMO"] = "L"; //local
+            row["VALE"] = _DescuentoVale > 0;
+            row["NUM_CANJE"] = 0;
+            row["COD_DESCUENTO"] = COD_DESCUENTO;
+            row["COD_USUARIO"] = Principal.idUsuarioPrincipal;
+            row["NIT"] = txtNit.Text;
+            row["JORNALIZACION"] = 0;
+            row["FECHA_HORA_JORNALIZACION"] = _FechaHoraServidor;
+            row["FECHA_HORA_REGISTRO"] = _FechaHoraServidor;
+            row["ESTADO"] = "";
+            row["JORNALIZADO"] = false;
+            row["COD_REFERENCIA"] = _Cod_Referencia ?? "";
+            row["COD_VALE"] = _Cod_Vale ?? "";
+            row["COD_PUNTO_DE_VENTA"] = _CodPuntoVenta;
+            row["NRO_HABILITACION_CAJERO"] = _NumHabilitacionCajero == "" ? 0 : int.Parse(_NumHabilitacionCajero);
+            row["MONEDA"] = moneda;
+            row["COBRADO_USD"] = (decimal)((anotado - DESCUENTO) / cotizacionDolar);
+            row["COD_USUARIO_VENTA"] = cxCobrar == 0 ? "" : _Cod_Cliente;
+            row["COD_DELIVERY"] = "";
+            row["N_DIRECCION"] = 0;
+            row["ICE"] = 0;
+            row["MESA"] = nromesa;
+            dtFACTUR.Rows.Add(row);
+        }
+
+        /// <summary>
+        /// Líneas de la factura (copiado de FacturarMesas): las del combo especial (columna 15 "2")
+        /// van en llenaFacturDetalleComboEspecial; el descuento se reparte en proporción al total.
+        /// </summary>
+        private void llenaFacturDetalle(string NUM_AUTORIZACION, DataTable dtFACTUR_DETALLE, Grid grilla, double porcentaje)
+        {
+            double total = TipoDouble(txtTotal.Text);
+            double proporcionDescuento = total > 0 ? TipoDouble(txtDescuento.Text) / total : 0;
+            for (int i = 1; i <= (grilla.Rows - 1); i++)
+            {
+                if (grilla.Cell(i, 15).Text.Trim() != "2")
+                {
+                    int ID_RECETA = _MenuVentasControlador.ObtieneIdReceta(grilla.Cell(i, 1).Text);
+                    DataRow row = dtFACTUR_DETALLE.NewRow();
+                    row["ID_RECETA"] = ID_RECETA;
+                    row["COD_PRODUCTO"] = grilla.Cell(i, 1).Text;
+                    decimal anotado = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue * (decimal)porcentaje;
+                    row["CANTIDAD"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)porcentaje;
+                    row["ANOTADO"] = anotado;
+                    row["DESCUENTO"] = Math.Round(anotado * (decimal)proporcionDescuento, 2);
+                    row["COBRADO"] = anotado - Math.Round(anotado * (decimal)proporcionDescuento, 2);
+                    row["NUM_AUTORIZACION"] = NUM_AUTORIZACION;
+                    row["FACTURA"] = 0;
+                    row["FECHA"] = _FechaHoraServidor;
+                    row["COMANDA"] = Convert.ToInt32(grilla.Cell(i, 15).Text);
+                    row["ICE"] = 0;
+                    dtFACTUR_DETALLE.Rows.Add(row);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Cobro a cuenta por cobrar sin factura: la cuenta de la mesa se graba sin autorización ni
+        /// número (como grabarFacturaCxc con la autorización vacía) y la mesa queda libre.
+        /// </summary>
+        private void grabarCxCSinFac(double porcentaje)
+        {
+            montoDescuento = Convert.ToDouble(txtDescuento.Text);
+            DataTable DTFactur = _TransferenciaControlador.FACTURDataTable();
+            llenarFactur(montoDescuento, "", montoEfectivo, "", DTFactur, nroMesa);
+            DataTable DTFactur_deta = _TransferenciaControlador.FACTUR_DETALLEDataTable();
+            llenaFacturDetalle("", DTFactur_deta, Grilla, porcentaje);
+            DataTable DTMaterial = _TransferenciaControlador.MATERIAL_USO_PRODUCCION_TEMPORALDataTable();
+            llenarMaterialUsoProduccion(DTMaterial, Grilla);
+            llenarMesas(dtMesa);
+            try
+            {
+                if (Grilla.Rows > 1)
+                {
+                    DataTable resInserta = _FacturarControlador.InsertaFacturSinFacturaMesas(cuenta, DTFactur, DTFactur_deta, "", _CodSuc,
+                        TipoDouble(txtNetoPagar.Text), txtNit.Text, false, DTMaterial, EstadisticaPresas(Grilla), 0, 0, dtMesa, true);
+                    VentaConcluida = resInserta.Rows.Count > 0;
+                    if (!VentaConcluida)
+                        MessageBox.Show("No se registro la cuenta por cobrar, por favor revise.", "Mensaje al usuario", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+            }
+            catch (Exception ex)
+            {
+                VentaConcluida = false;
+                MessageBox.Show("No se registro la cuenta por cobrar, por favor revise.  \n" + ex.Message, "Mensaje al usuario", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+        }
+
+        /// <summary>
+        /// Voucher de la venta cobrada con un medio que no imprime factura: mesa, número y detalle
+        /// (DESCRIPCION, CANTIDAD, UNIT, IMPORTE de CrearDetalle) con el total.
+        /// </summary>
+        private void impresionBoucher(DataTable factura, DataTable detalle)
+        {
+            Funciones.CreaTicket ticket = new Funciones.CreaTicket(true, "");
+            ticket.TextoCentro(Convert.ToString(Funciones.ObtieneValorConfig("WC_TITULO1", Principal.ListaConfig)));
+            ticket.TextoIzquierda("MESA: " + nroMesa);
+            if (factura.Rows.Count > 0)
+                ticket.TextoIzquierda("Nro.: " + factura.Rows[0][2] + "   Comanda: " + factura.Rows[0][1]);
+            ticket.TextoIzquierda("Fecha/Hora: " + BusinessLogic.ConfigControlador.ObtieneFechaHoraServidor());
+            ticket.TextoIzquierda("Cajero: " + Principal.nombrePersonal);
+            ticket.LineasGuion();
+            foreach (DataRow fila in detalle.Rows)
+                ticket.AgregaArticulo(fila["DESCRIPCION"].ToString(), TipoDouble(fila["CANTIDAD"].ToString()),
+                    TipoDouble(fila["UNIT"].ToString()), TipoDouble(fila["IMPORTE"].ToString()));
+            ticket.LineasTotales();
+            ticket.AgregaTotales("TOTAL Bs.", TipoDouble(txtNetoPagar.Text));
+            ticket.CortaTicket();
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Windows.Forms;
+
+namespace VelleLio
+{
+    /// <summary>
+    /// Factura manual (talonario): se escriben la autorización y el número de la factura del
+    /// talonario; el cobro se abre con esos números y sin factura computarizada, y graba la venta
+    /// como factura manual. Costo es el total de la venta, que la pantalla de venta pone al abrir.
+    /// </summary>
+    public class FacturaManual : Form
+    {
+        public static double Costo;
+        private TextBox txtAutorizacion, txtNumero;
+        private Label lblCosto;
+
+        public FacturaManual()
+        {
+            OpcionesVenta.Dialogo(this, "Factura Manual", 360, 170);
+            OpcionesVenta.Etiqueta(this, "Nº Autorización", 15, 15, 130);
+            txtAutorizacion = OpcionesVenta.Caja(this, "txtAutorizacion", 150, 15, 190);
+            OpcionesVenta.Etiqueta(this, "Nº Factura", 15, 50, 130);
+            txtNumero = OpcionesVenta.Caja(this, "txtNumero", 150, 50, 190);
+            lblCosto = OpcionesVenta.Etiqueta(this, "", 15, 85, 330);
+            Button btnAceptar = OpcionesVenta.Boton(this, "btnAceptar", "ACEPTAR", 110, 120);
+            btnAceptar.Click += btnAceptar_Click;
+            Button btnCancelar = OpcionesVenta.Boton(this, "btnCancelar", "CANCELAR", 230, 120);
+            btnCancelar.Click += (s, e) => { Close(); OpcionesVenta.HabilitaVenta(); };
+            Shown += (s, e) => lblCosto.Text = "Total Bs. " + Costo.ToString("##,##0.00");
+        }
+
+        private void btnAceptar_Click(object sender, EventArgs e)
+        {
+            int numero;
+            if (txtAutorizacion.Text.Trim() == "" || !int.TryParse(txtNumero.Text.Trim(), out numero) || numero <= 0)
+            {
+                OpcionesVenta.Aviso("Escriba la autorización y el número de la factura manual.");
+                return;
+            }
+            Facturar.NumerodeAutorizacion = txtAutorizacion.Text.Trim();
+            Facturar.NumerodeFactura = numero;
+            Close();
+            Facturacion venta = Facturacion.frmFacturacion;
+            venta.Enabled = true;
+            // La factura manual se pide desde "MAS OPCIONES": se vuelve al menú de venta, cuyo
+            // botón FACTURACION abre el cobro.
+            if (venta.b8.Text == "RETORNAR") venta.b8.PerformClick();
+            venta.b1.Text = "FACTURACION";
+            venta.AceptarFacturacion();
+            // Sin factura computarizada el cobro graba la factura manual (Facturar.button8_Click).
+            if (Facturacion.frmFacturar != null && !Facturacion.frmFacturar.IsDisposed)
+                Facturacion.frmFacturar.lblFacComputarizada.Enabled = false;
+        }
+    }
+}
+
+namespace VelleLio.Facturacion_SFE
+{
+    /// <summary>
+    /// Factura de contingencia (SFE): se escriben el CAFC, la fecha y hora de emisión de la
+    /// factura en papel; la venta se cobra con esos datos (CodigoCafc, FechaEmision,
+    /// fechaContingencia) y el CUFD de la contingencia.
+    /// </summary>
+    public class FacturaContingencias : Form
+    {
+        private TextBox txtCafc;
+        private DateTimePicker dtpFecha;
+
+        public FacturaContingencias()
+        {
+            OpcionesVenta.Dialogo(this, "Factura de Contingencia", 380, 150);
+            OpcionesVenta.Etiqueta(this, "CAFC", 15, 15, 120);
+            txtCafc = OpcionesVenta.Caja(this, "txtCafc", 140, 15, 220);
+            OpcionesVenta.Etiqueta(this, "Fecha de emisión", 15, 50, 120);
+            dtpFecha = new DateTimePicker
+            {
+                Location = new System.Drawing.Point(140, 50),
+                Width = 220,
+                Format = DateTimePickerFormat.Custom,
+                CustomFormat = "dd/MM/yyyy HH:mm"
+            };
+            Controls.Add(dtpFecha);
+            Button btnAceptar = OpcionesVenta.Boton(this, "btnAceptar", "ACEPTAR", 130, 100);
+            btnAceptar.Click += btnAceptar_Click;
+            Button btnCancelar = OpcionesVenta.Boton(this, "btnCancelar", "CANCELAR", 250, 100);
+            btnCancelar.Click += (s, e) => { Close(); OpcionesVenta.HabilitaVenta(); };
+        }
+
+        private void btnAceptar_Click(object sender, EventArgs e)
+        {
+            if (txtCafc.Text.Trim() == "")
+            {
+                OpcionesVenta.Aviso("Escriba el código CAFC.");
+                return;
+            }
+            Facturacion venta = Facturacion.frmFacturacion;
+            venta.CodigoCafc = txtCafc.Text.Trim();
+            venta.FechaEmision = dtpFecha.Value.ToString("yyyy-MM-ddTHH:mm:ss.fff");
+            Facturacion.fechaContingencia = dtpFecha.Value.ToString("yyyy-MM-dd HH:mm:ss");
+            Facturacion.fechaFacturaContingencia = dtpFecha.Value.ToString("yyyy-MM-dd HH:mm:ss");
+            Close();
+            venta.Enabled = true;
+            if (venta.b8.Text == "RETORNAR") venta.b8.PerformClick();
+            venta.AceptarFacturacion();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+using FlexCell;
+
+namespace VelleLio
+{
+    /// <summary>
+    /// Cuadro de canje de vales que las pantallas de venta consultan: el valor del vale en
+    /// curso (ValorVale, 0 sin vale), si se registró un canje (flag2), la opción de canjear por
+    /// productos (op1) y las grillas de los vales leídos (Grilla: [1] producto; grid1: [5]
+    /// unidades). Las vistas previas del menú solo leen estos datos.
+    /// </summary>
+    public class Vales : Form
+    {
+        public static double ValorVale;
+        public static bool flag2;
+        public static Vales frmVales;
+
+        public RadioButton op1 = new RadioButton();
+        public Grid Grilla = new Grid();
+        public Grid grid1 = new Grid();
+    }
+}
