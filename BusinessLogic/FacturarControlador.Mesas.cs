@@ -117,6 +117,10 @@ namespace BusinessLogic
             tabla.Columns.Add("CUENTA", typeof(bool));
             tabla.Columns.Add("USER_COMANDA", typeof(string));
             tabla.Columns.Add("USER_GARZON", typeof(string));
+            tabla.Columns.Add("PRECIO", typeof(decimal));
+            tabla.Columns.Add("COD_SECCION", typeof(int));
+            tabla.Columns.Add("COD_SALON", typeof(int));
+            tabla.Columns.Add("TARJETA_NUMERO", typeof(int));
             return tabla;
         }
     }

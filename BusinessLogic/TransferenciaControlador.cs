@@ -32,7 +32,7 @@ namespace BusinessLogic
         public DataTable FACTUR_DETALLEDataTable()
         {
             return Tabla("FACTUR_DETALLE", "NUM_AUTORIZACION", S, "FACTURA", I, "COMANDA", I, "COD_SUCURSAL", S, "ID_RECETA", I,
-                "COD_PRODUCTO", S, "CANTIDAD", D, "ANOTADO", D, "DESCUENTO", D, "COBRADO", D, "ICE", D);
+                "COD_PRODUCTO", S, "CANTIDAD", D, "ANOTADO", D, "DESCUENTO", D, "COBRADO", D, "ICE", D, "FECHA", F);
         }
 
         public DataTable FACTUR_DETALLE_COMBO_ESPECIALDataTable()

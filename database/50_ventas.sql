@@ -51,25 +51,50 @@ CREATE TABLE IF NOT EXISTS coi.empresa_producto (
 );
 
 -- [COI].[OBTIENE_TABLA_MENU_VENTAS] @Heladeria
+-- The waiter screens (Alratia) read the button colour at [14] (main menu of a table) and [17]
+-- (positions 15 and 16 are read by no screen), filter by COD_MENUS_PADRE, and keep a main-menu
+-- button only when the next row is one of its buttons: rows come in tree order, each button
+-- followed by its own buttons, siblings by ORDEN.
+ALTER TABLE coi.menu_ventas ADD COLUMN IF NOT EXISTS color varchar(10) NOT NULL DEFAULT '';
+DO $$ BEGIN
+    IF NOT EXISTS (SELECT 1 FROM pg_proc WHERE proname = 'obtiene_tabla_menu_ventas' AND 'COD_MENUS_PADRE' = ANY (proargnames)) THEN
+        DROP FUNCTION IF EXISTS coi.obtiene_tabla_menu_ventas(boolean);
+    END IF;
+END $$;
 CREATE OR REPLACE FUNCTION coi.obtiene_tabla_menu_ventas(heladeria boolean)
-RETURNS TABLE ("DESCRIPCION" varchar, "COD_PADRE" varchar, "COD_HIJO" varchar, "NIVEL" integer, "ACTIVO" integer,
+RETURNS TABLE ("DESCRIPCION" varchar, "COD_MENUS_PADRE" varchar, "COD_HIJO" varchar, "NIVEL" integer, "ACTIVO" integer,
     "ORDEN" integer, "COMBO" boolean, "COMBO_ESPECIAL" integer, "COD_PRODUCTO" varchar, "COMBO_SABOR" integer,
-    "RUTA_IMAGEN" varchar, "COD_PRODUCTO_LLEVAR" varchar)
+    "RUTA_IMAGEN" varchar, "COD_PRODUCTO_LLEVAR" varchar, "COMBO_NIVEL" integer, "HELADERIA" boolean,
+    "COLOR_MENU" varchar, "LIBRE_15" varchar, "LIBRE_16" varchar, "COLOR" varchar)
 LANGUAGE sql STABLE AS $$
+    WITH RECURSIVE arbol AS (
+        SELECT m.cod_hijo, ARRAY[lpad(m.orden::text, 6, '0') || m.cod_hijo] AS ruta
+        FROM coi.menu_ventas m WHERE m.cod_padre = '0' AND m.heladeria = obtiene_tabla_menu_ventas.heladeria
+        UNION ALL
+        SELECT h.cod_hijo, a.ruta || (lpad(h.orden::text, 6, '0') || h.cod_hijo)
+        FROM coi.menu_ventas h JOIN arbol a ON h.cod_padre = a.cod_hijo
+        WHERE h.heladeria = obtiene_tabla_menu_ventas.heladeria AND array_length(a.ruta, 1) < 10)
     SELECT m.descripcion, m.cod_padre, m.cod_hijo, m.nivel, m.activo, m.orden, m.combo, m.combo_especial, m.cod_producto,
-           m.combo_sabor, m.ruta_imagen, m.cod_producto_llevar
-    FROM coi.menu_ventas m WHERE m.heladeria = obtiene_tabla_menu_ventas.heladeria
-    ORDER BY m.cod_padre, m.orden, m.cod_hijo;
+           m.combo_sabor, m.ruta_imagen, m.cod_producto_llevar, m.combo_nivel, m.heladeria, m.color, ''::varchar, ''::varchar, m.color
+    FROM coi.menu_ventas m LEFT JOIN arbol a ON a.cod_hijo = m.cod_hijo
+    WHERE m.heladeria = obtiene_tabla_menu_ventas.heladeria
+    ORDER BY a.ruta, m.cod_padre, m.orden, m.cod_hijo;
 $$;
 
 -- [COI].[OBTIENE_SERVIDOR]: where the menu images are kept (paths in RUTA_IMAGEN are full).
 CREATE OR REPLACE FUNCTION coi.obtiene_servidor()
 RETURNS TABLE ("SERVIDOR" varchar) LANGUAGE sql STABLE AS $$ SELECT ''::varchar; $$;
 
--- [COI].[OBTIENE_COMBO_MENU_VENTAS] @CodHijo, @Heladeria and the other combo flags of a button.
+-- [COI].[OBTIENE_COMBO_MENU_VENTAS] @CodHijo, @Heladeria and the other combo flags of a button
+-- (the table screens read [1]: 1 marks a special combo).
+DO $$ BEGIN
+    IF NOT EXISTS (SELECT 1 FROM pg_proc WHERE proname = 'obtiene_combo_menu_ventas' AND 'COMBO_ESPECIAL' = ANY (proargnames)) THEN
+        DROP FUNCTION IF EXISTS coi.obtiene_combo_menu_ventas(varchar, boolean);
+    END IF;
+END $$;
 CREATE OR REPLACE FUNCTION coi.obtiene_combo_menu_ventas(codhijo varchar, heladeria boolean)
-RETURNS TABLE ("COMBO" boolean) LANGUAGE sql STABLE AS $$
-    SELECT m.combo FROM coi.menu_ventas m WHERE m.cod_hijo = codhijo AND m.heladeria = obtiene_combo_menu_ventas.heladeria;
+RETURNS TABLE ("COMBO" boolean, "COMBO_ESPECIAL" integer) LANGUAGE sql STABLE AS $$
+    SELECT m.combo, m.combo_especial FROM coi.menu_ventas m WHERE m.cod_hijo = codhijo AND m.heladeria = obtiene_combo_menu_ventas.heladeria;
 $$;
 CREATE OR REPLACE FUNCTION coi.obtiene_combo_especial_menu_ventas(codhijo varchar)
 RETURNS TABLE ("COMBO_ESPECIAL" integer) LANGUAGE sql STABLE AS $$
@@ -227,10 +252,12 @@ RETURNS TABLE ("FACTURA" varchar) LANGUAGE sql STABLE AS $$
     SELECT (d.ultima_factura + 1)::varchar FROM coi.dosificacion d WHERE d.num_autorizacion = numautorizacion;
 $$;
 
--- [COI].[OBTIENE_SUC_II] @CodSucursal, @Nit: [0] branch title, [1] address, [2] phones.
+-- [COI].[OBTIENE_SUC_II] @CodSucursal, @Nit: [0] branch number (Num_Suc_Renta of the printed invoice,
+-- read with Convert.ToInt32; 0 is the head office), [1] address, [2] phones.
+DROP FUNCTION IF EXISTS coi.obtiene_suc_ii(varchar, varchar);
 CREATE OR REPLACE FUNCTION coi.obtiene_suc_ii(codsucursal varchar, nit varchar)
-RETURNS TABLE ("SUCURSAL" varchar, "DIRECCION" varchar, "TELEFONOS" varchar) LANGUAGE sql STABLE AS $$
-    SELECT ('SUCURSAL Nº ' || codsucursal || ' - ' || coalesce(coi.getvalorconfig('WC_TITULO2'), ''))::varchar,
+RETURNS TABLE ("NUM_SUCURSAL" varchar, "DIRECCION" varchar, "TELEFONOS" varchar) LANGUAGE sql STABLE AS $$
+    SELECT coalesce(nullif(regexp_replace(codsucursal, '\D', '', 'g'), '')::int, 0)::varchar,
            coalesce(coi.getvalorconfig('WC_DIR_SUCURSAL'), '')::varchar, coalesce(coi.getvalorconfig('WC_TEL_EMPRESA'), '')::varchar;
 $$;
 
@@ -267,10 +294,18 @@ $$;
 
 -- [COI].[OBTIENE_DATOS_CAJEROS] @CodUsuario, @CodSucursal: [0] point of sale, [1] enablement
 -- number, [2] point of sale name, [3] enablement date.
+-- (the waiter's table charge reads [4], the server's date and time, as the invoice date)
+DO $$ BEGIN
+    IF NOT EXISTS (SELECT 1 FROM pg_proc WHERE proname = 'obtiene_datos_cajeros' AND 'FECHA_HORA_SERVIDOR' = ANY (proargnames)) THEN
+        DROP FUNCTION IF EXISTS coi.obtiene_datos_cajeros(varchar, varchar);
+    END IF;
+END $$;
 CREATE OR REPLACE FUNCTION coi.obtiene_datos_cajeros(codusuario varchar, codsucursal varchar)
-RETURNS TABLE ("COD_PUNTO_DE_VENTA" varchar, "NRO_HABILITACION_CAJERO" integer, "PUNTO_VENTA" varchar, "FECHA_HORA" timestamp)
+RETURNS TABLE ("COD_PUNTO_DE_VENTA" varchar, "NRO_HABILITACION_CAJERO" integer, "PUNTO_VENTA" varchar, "FECHA_HORA" timestamp,
+    "FECHA_HORA_SERVIDOR" timestamp)
 LANGUAGE sql STABLE AS $$
-    SELECT lpad(h.puntoventaid::text, 2, '0')::varchar, h.nro, h.puntoventa, h.fechahora FROM coi.habilitacion_abierta(codusuario) h;
+    SELECT lpad(h.puntoventaid::text, 2, '0')::varchar, h.nro, h.puntoventa, h.fechahora, LOCALTIMESTAMP(0)
+    FROM coi.habilitacion_abierta(codusuario) h;
 $$;
 
 -- [COI].[OBTIENE_CAJERO_NRO_HABILITACION] @CodUsuario, @CodSucursal: [0] enablement number.

@@ -119,9 +119,16 @@ RETURNS TABLE ("COD_DESCUENTO" varchar) LANGUAGE sql STABLE AS $$
 $$;
 
 -- [COI].[OBTIENE_CLIENTES_EVENTUAL] @Nit: [0] name, [1] NIT of the occasional customer.
+-- (the waiter's table charge also reads [2] business name and [3] e-mail)
+DO $$ BEGIN
+    IF NOT EXISTS (SELECT 1 FROM pg_proc WHERE proname = 'obtiene_clientes_eventual' AND 'EMAIL' = ANY (proargnames)) THEN
+        DROP FUNCTION IF EXISTS coi.obtiene_clientes_eventual(varchar);
+    END IF;
+END $$;
 CREATE OR REPLACE FUNCTION coi.obtiene_clientes_eventual(nit varchar)
-RETURNS TABLE ("NOMBRE" varchar, "NIT" varchar) LANGUAGE sql STABLE AS $$
-    SELECT c.nombre, c.nit FROM coi.clientes_eventuales c WHERE c.nit = obtiene_clientes_eventual.nit;
+RETURNS TABLE ("NOMBRE" varchar, "NIT" varchar, "RAZON_SOCIAL" varchar, "EMAIL" varchar) LANGUAGE sql STABLE AS $$
+    SELECT c.nombre, c.nit, CASE WHEN c.razon_social = '' THEN c.nombre ELSE c.razon_social END, c.email
+    FROM coi.clientes_eventuales c WHERE c.nit = obtiene_clientes_eventual.nit;
 $$;
 
 -- [COI].[FILTRAR_DATOS_SUCURSALES] @CodSucursal, @Activo: the branch, [3] its database.

@@ -57,10 +57,16 @@ $$;
 
 -- [COI].[OBTIENE_TABLA_MENU_VENTAS_SECCION] @Seccion: the menu buttons (as OBTIENE_TABLA_MENU_VENTAS)
 -- whose product is sold in the section; menu groups (no product) always stay.
+DO $$ BEGIN
+    IF NOT EXISTS (SELECT 1 FROM pg_proc WHERE proname = 'obtiene_tabla_menu_ventas_seccion' AND 'COD_MENUS_PADRE' = ANY (proargnames)) THEN
+        DROP FUNCTION IF EXISTS coi.obtiene_tabla_menu_ventas_seccion(integer);
+    END IF;
+END $$;
 CREATE OR REPLACE FUNCTION coi.obtiene_tabla_menu_ventas_seccion(seccion integer)
-RETURNS TABLE ("DESCRIPCION" varchar, "COD_PADRE" varchar, "COD_HIJO" varchar, "NIVEL" integer, "ACTIVO" integer,
+RETURNS TABLE ("DESCRIPCION" varchar, "COD_MENUS_PADRE" varchar, "COD_HIJO" varchar, "NIVEL" integer, "ACTIVO" integer,
     "ORDEN" integer, "COMBO" boolean, "COMBO_ESPECIAL" integer, "COD_PRODUCTO" varchar, "COMBO_SABOR" integer,
-    "RUTA_IMAGEN" varchar, "COD_PRODUCTO_LLEVAR" varchar)
+    "RUTA_IMAGEN" varchar, "COD_PRODUCTO_LLEVAR" varchar, "COMBO_NIVEL" integer, "HELADERIA" boolean,
+    "COLOR_MENU" varchar, "LIBRE_15" varchar, "LIBRE_16" varchar, "COLOR" varchar)
 LANGUAGE sql STABLE AS $$
     SELECT * FROM coi.obtiene_tabla_menu_ventas(false) t
     WHERE t."COD_PRODUCTO" = ''

@@ -4,7 +4,7 @@ namespace VelleLio.Alratia
     /// Venta del garzón: la sección, comanda, tarjeta y mesa elegidas, que FacturacionMesas copia
     /// al cargarse (cuando WN_COI es 112).
     /// </summary>
-    public static class CamVentas
+    public class CamVentas
     {
         public static int cod_secccion;
         public static int cod_comanda;

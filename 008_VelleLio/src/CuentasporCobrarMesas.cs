@@ -1,18 +1,23 @@
 using System;
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
+using BusinessLogic;
 
 namespace VelleLio
 {
     /// <summary>
     /// Cobro de una mesa a la cuenta de un cliente o de un empleado: el código de la cuenta
-    /// (Cod_Usuario_Venta) y si es cliente (ClienteoPersonal) los lee FacturarMesas.
+    /// (Cod_Usuario_Venta), si es cliente (ClienteoPersonal) y si la cuenta se factura
+    /// (HabilitadoFacturacion) los leen FacturarMesas y CamFrmFacturarMesa.
     /// </summary>
     public class CuentasporCobrarMesas : Form
     {
         public static string Cod_Usuario_Venta = "";
         public static bool ClienteoPersonal;
-        public double Monto;
+        public static bool HabilitadoFacturacion;
+        public double PrecioProductos;
+        public TextBox Monto = new TextBox();
         public string Nombre = "";
         public RadioButton rbtCliente = new RadioButton();
         public RadioButton rbtPersonal = new RadioButton();
@@ -23,7 +28,7 @@ namespace VelleLio
         public CuentasporCobrarMesas()
         {
             Text = "CUENTAS POR COBRAR";
-            ClientSize = new Size(300, 150);
+            ClientSize = new Size(300, 175);
             StartPosition = FormStartPosition.CenterScreen;
             rbtCliente.Text = "Cliente";
             rbtCliente.Location = new Point(10, 10);
@@ -35,10 +40,13 @@ namespace VelleLio
             Controls.Add(new Label { Text = "Nombre", Location = new Point(10, 74), Width = 70 });
             txtNombre.Location = new Point(90, 70);
             txtNombre.Width = 190;
+            Controls.Add(new Label { Text = "Monto", Location = new Point(10, 104), Width = 70 });
+            Monto.Location = new Point(90, 100);
+            Monto.ReadOnly = true;
             btnaceptarCxC.Text = "&Aceptar";
-            btnaceptarCxC.Location = new Point(90, 105);
+            btnaceptarCxC.Location = new Point(90, 130);
             btnaceptarCxC.Click += btnaceptarCxC_Click;
-            Controls.AddRange(new Control[] { rbtCliente, rbtPersonal, txtCodigo, txtNombre, btnaceptarCxC });
+            Controls.AddRange(new Control[] { rbtCliente, rbtPersonal, txtCodigo, txtNombre, Monto, btnaceptarCxC });
             AcceptButton = btnaceptarCxC;
         }
 
@@ -52,6 +60,8 @@ namespace VelleLio
             Cod_Usuario_Venta = txtCodigo.Text.Trim();
             ClienteoPersonal = rbtCliente.Checked;
             Nombre = txtNombre.Text.Trim();
+            DataTable cuenta = new CuentasporCobrarControlador().ObtieneCuentaCredito(Cod_Usuario_Venta, !ClienteoPersonal);
+            HabilitadoFacturacion = cuenta.Rows.Count > 0 && Convert.ToBoolean(cuenta.Rows[0]["HABILITADO_FACTURACION"]);
             DialogResult = DialogResult.OK;
         }
     }

@@ -5,7 +5,6 @@ using System.Threading;
 using System.Windows.Forms;
 using CommonClass;
 using BusinessLogic;
-using ClosedXML.Excel;
 
 
 namespace VelleLio

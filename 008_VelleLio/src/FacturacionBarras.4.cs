@@ -1,27 +1,14 @@
 using BusinessLogic;
-using BusinessLogic.Modulos.Usuarios;
 using CommonClass;
-using CommonClass.Utils;
 using ControlesUsuarioWindows;
-using ControlesUsuarioWindows.FormularioControl;
 using DataAccessLayer;
-using DataAccessLayer.Facturacion;
 using DataAccessLayer.Pocos;
 using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.Windows.Forms;
-using DataAccessLayer.BD;
-using DataAccessLayer.Inventario;
-using DataAccessLayer.DTO;
-using CommonClass.Enumerables;
-using BusinessLogic.Domains;
-using DataAccessLayer.DAO_Ninject;
-using DataAccessLayer.Wasi;
 using Newtonsoft.Json;
-using CommonClass.Delegados.EventHandlers;
-using BusinessLogic.Domains.Wasi;
 
 namespace VelleLio
 {

@@ -4,17 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Data;
-using BusinessLogic.Funciones;
-using BusinessLogic.Funciones.Impresion;
-using BusinessLogic.ProcesosBMR;
-using BusinessLogic.TransaccionesBMR;
-using BusBalanza;
-using BusinessLogic.Complementos_Ventas.FacturacionBarra.Funciones;
-using BusinessLogic.Usuarios;
 using DataAccessLayer.Pocos;
-using GestionCajas = BusinessLogic.Cajas.GestionCajas;
-using PagoVenta = BusinessLogic.ProcesosBMR.PagoVenta;
-using InterpretarQR = BusinessLogic.ProcesosBMR.InterpretarQR;
 
 namespace VelleLio
 {

@@ -620,7 +620,7 @@ namespace VelleLio
                                     // number was set. The order number is then always reset to 0.
                                     if (FacturacionMesas.NumeroPedidoDelivery != 0L)
                                         FacturacionMesas.varDelivery = false;
-                                    FacturacionMesas.NumeroPedidoDelivery = 0L;
+                                    FacturacionMesas.NumeroPedidoDelivery = 0;
                                     this.Visible = false;
                                     this.Close();
                                 }
@@ -631,7 +631,7 @@ namespace VelleLio
                                         FacturacionBarras.CajeroVendeDelivery = false;
                                         if (FacturacionBarras.NumeroPedidoDelivery != 0L)
                                             FacturacionBarras.varDelivery = false;
-                                        FacturacionBarras.NumeroPedidoDelivery = 0L;
+                                        FacturacionBarras.NumeroPedidoDelivery = 0;
                                     }
                                     else
                                     {

@@ -105,7 +105,7 @@ namespace VelleLio
         {
             ElegirPago(btnPersonal, "CUENTAS POR COBRAR");
             CuentasporCobrarMesas frmCxCMesas = new CuentasporCobrarMesas();
-            frmCxCMesas.Monto = TipoDouble(txtNetoPagar.Text);
+            frmCxCMesas.Monto.Text = TipoDouble(txtNetoPagar.Text).ToString();
             if (frmCxCMesas.ShowDialog() == DialogResult.OK)
             {
                 CodCxC = CuentasporCobrarMesas.Cod_Usuario_Venta;

@@ -1,16 +1,52 @@
 using System;
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
+using BusinessLogic;
 
 namespace VelleLio
 {
     /// <summary>
     /// Cuadro de descuentos de la venta. Tipo indica si el descuento es un monto fijo (true) o
-    /// un porcentaje (false); Facturar lo pone en false al empezar cada venta.
+    /// un porcentaje (false); Facturar lo pone en false al empezar cada venta. Al aceptar quedan
+    /// Valor (monto o porcentaje) y CodigoDescuento; quien lo abre enlaza su manejador a Aceptar.
     /// </summary>
     public class Descuentos : Form
     {
         public static bool Tipo;
+        public static string Valor = "0";
+        public static string CodigoDescuento = "";
+        public Button Aceptar;
+        private RadioButton rbPorcentaje, rbMonto;
+        private TextBox txtValor;
+
+        public Descuentos()
+        {
+            rbPorcentaje = new RadioButton { Text = "Porcentaje (%)", Location = new Point(15, 12), Width = 130, Checked = true };
+            rbMonto = new RadioButton { Text = "Monto Bs.", Location = new Point(160, 12), Width = 120 };
+            txtValor = new TextBox { Location = new Point(15, 45), Size = new Size(265, 24), Text = "0" };
+            Aceptar = new Button { Text = "ACEPTAR", Location = new Point(90, 85), Size = new Size(110, 36) };
+            Aceptar.Click += Aceptar_Click;
+            Controls.AddRange(new Control[] { rbPorcentaje, rbMonto, txtValor, Aceptar });
+            AcceptButton = Aceptar;
+            ClientSize = new Size(295, 135);
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterScreen;
+            Text = "Descuentos";
+        }
+
+        private void Aceptar_Click(object sender, EventArgs e)
+        {
+            Tipo = rbMonto.Checked;
+            Valor = txtValor.Text.Trim();
+            CodigoDescuento = "";
+            if (!Tipo)
+            {
+                DataTable codigo = new FacturarControlador().ObtieneCodigoDescuento((int)CommonClass.Funciones.TipoDouble(Valor));
+                if (codigo.Rows.Count > 0)
+                    CodigoDescuento = codigo.Rows[0][0].ToString();
+            }
+        }
     }
 
     /// <summary>
@@ -27,6 +63,7 @@ namespace VelleLio
     public class ReporteVenta : Form
     {
         public TextBox txtTotalaPagar, txtDescuento, TxtTotalFactura, txtEfectivo, txtTarjeta, txtVales, txtCxC, txtCambio;
+        public bool FacturacionDelivery;
 
         public ReporteVenta()
         {

@@ -27,6 +27,13 @@ namespace VelleLio
             btnVolver = MenuPrincipal.BotonMenu("VOLVER", btnVolver_Click);
             panelMenu.Dock = DockStyle.Fill;
             panelMenu.Padding = new Padding(40);
+            panelMenu.Controls.Add(MenuPrincipal.BotonMenu("VENTA MOSTRADOR", (s, e) => { Visible = false; Facturacion.dtDosificaciones = new BusinessLogic.InicioFacturacionControlador().ObtieneDosificacion(Principal.WC_SUC, false); Funciones.EjecutarForm(MdiParent, new Facturacion()); }));
+            panelMenu.Controls.Add(MenuPrincipal.BotonMenu("MESAS", (s, e) => { Visible = false; Funciones.EjecutarForm(MdiParent, new ControlMesas()); }));
+            panelMenu.Controls.Add(MenuPrincipal.BotonMenu("COBRAR MESAS", (s, e) => { Visible = false; Funciones.EjecutarForm(MdiParent, new FacturarMesas()); }));
+            panelMenu.Controls.Add(MenuPrincipal.BotonMenu("VENTA MESAS", (s, e) => { Visible = false; Funciones.EjecutarForm(MdiParent, new FacturacionMesasEstandar()); }));
+            panelMenu.Controls.Add(MenuPrincipal.BotonMenu("VENTA EXPRESS", (s, e) => { Visible = false; Alratia.CamFacturacionExpress.dtDosificaciones = new BusinessLogic.InicioFacturacionControlador().ObtieneDosificacion(Principal.WC_SUC, false); Funciones.EjecutarForm(MdiParent, new Alratia.CamFacturacionExpress()); }));
+            panelMenu.Controls.Add(MenuPrincipal.BotonMenu("COMANDAS GARZON", (s, e) => { Visible = false; Funciones.EjecutarForm(MdiParent, new Alratia.CamFrmVentasComandasSeccion()); }));
+            panelMenu.Controls.Add(MenuPrincipal.BotonMenu("COBRAR MESAS GARZON", (s, e) => { Visible = false; Funciones.EjecutarForm(MdiParent, new Alratia.CamFrmFacturarMesa()); }));
             panelMenu.Controls.Add(btnVolver);
             this.Controls.Add(panelMenu);
             this.ControlBox = false;

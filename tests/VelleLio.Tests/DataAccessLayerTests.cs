@@ -6,6 +6,9 @@ using Xunit;
 
 namespace VelleLio.Tests
 {
+    // VelleLio.ClienteInstitucional is a namespace of the program (BusquedaClienteInstitucional).
+    using ClienteInstitucional = DataAccessLayer.Pocos.ClienteInstitucional;
+
     public class DataAccessLayerTests
     {
         private static ClienteInstitucional Cliente() => new ClienteInstitucional

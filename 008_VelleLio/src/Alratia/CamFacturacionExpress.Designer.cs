@@ -713,7 +713,7 @@ namespace VelleLio.Alratia
             this.b1.Name = "b1";
             this.b1.Size = new System.Drawing.Size(95, 80);
             this.b1.TabIndex = 41;
-            this.b1.Text = "PREPARAR";
+            this.b1.Text = "FACTURACION";
             this.b1.UseVisualStyleBackColor = true;
             this.b1.Click += new System.EventHandler(this.button34_Click);
             this.Controls.Add(this.b1);
@@ -1454,6 +1454,7 @@ namespace VelleLio.Alratia
             this.bntCocionCarne.Name = "bntCocionCarne";
             this.bntCocionCarne.Size = new System.Drawing.Size(120, 45);
             this.bntCocionCarne.Text = "bntCocionCarne";
+            this.bntCocionCarne.Visible = false;
             this.Controls.Add(this.bntCocionCarne);
             // 
             // bntSeparacion
@@ -1462,6 +1463,7 @@ namespace VelleLio.Alratia
             this.bntSeparacion.Name = "bntSeparacion";
             this.bntSeparacion.Size = new System.Drawing.Size(120, 45);
             this.bntSeparacion.Text = "bntSeparacion";
+            this.bntSeparacion.Visible = false;
             this.Controls.Add(this.bntSeparacion);
             // 
             // label4
@@ -1483,6 +1485,7 @@ namespace VelleLio.Alratia
             this.botoncerrar.Name = "botoncerrar";
             this.botoncerrar.Size = new System.Drawing.Size(120, 45);
             this.botoncerrar.Text = "botoncerrar";
+            this.botoncerrar.Visible = false;
             this.Controls.Add(this.botoncerrar);
             // 
             // btn_10

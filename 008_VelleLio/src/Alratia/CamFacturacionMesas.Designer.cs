@@ -831,6 +831,7 @@ namespace VelleLio.Alratia
             this.button7.Name = "button7";
             this.button7.Size = new System.Drawing.Size(120, 45);
             this.button7.Text = "button7";
+            this.button7.Visible = false;
             this.Controls.Add(this.button7);
             // 
             // BUTTON
@@ -847,6 +848,7 @@ namespace VelleLio.Alratia
             this.bntOtrosServicios.Name = "bntOtrosServicios";
             this.bntOtrosServicios.Size = new System.Drawing.Size(120, 45);
             this.bntOtrosServicios.Text = "bntOtrosServicios";
+            this.bntOtrosServicios.Visible = false;
             this.Controls.Add(this.bntOtrosServicios);
             // 
             // bntCocionCarne
@@ -855,6 +857,7 @@ namespace VelleLio.Alratia
             this.bntCocionCarne.Name = "bntCocionCarne";
             this.bntCocionCarne.Size = new System.Drawing.Size(120, 45);
             this.bntCocionCarne.Text = "bntCocionCarne";
+            this.bntCocionCarne.Visible = false;
             this.Controls.Add(this.bntCocionCarne);
             // 
             // bntExtra
@@ -863,6 +866,7 @@ namespace VelleLio.Alratia
             this.bntExtra.Name = "bntExtra";
             this.bntExtra.Size = new System.Drawing.Size(120, 45);
             this.bntExtra.Text = "bntExtra";
+            this.bntExtra.Visible = false;
             this.Controls.Add(this.bntExtra);
             // 
             // Nivel5
@@ -1233,6 +1237,7 @@ namespace VelleLio.Alratia
             this.bntSeparacion.Name = "bntSeparacion";
             this.bntSeparacion.Size = new System.Drawing.Size(120, 45);
             this.bntSeparacion.Text = "bntSeparacion";
+            this.bntSeparacion.Visible = false;
             this.Controls.Add(this.bntSeparacion);
             // 
             // label4

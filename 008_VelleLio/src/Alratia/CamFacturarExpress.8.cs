@@ -109,7 +109,7 @@ namespace VelleLio.Alratia
             newRow["ESTADO"] = (object)"";
             newRow["JORNALIZADO"] = (object)false;
             newRow["COD_REFERENCIA"] = (object)_Cod_Referencia;
-            newRow["COD_VALE"] = (object)_Cod_Vale;
+            newRow["COD_VALE"] = _Cod_Vale == "" ? 0 : Convert.ToDecimal(_Cod_Vale);
             newRow["COD_PUNTO_DE_VENTA"] = (object)_CodPuntoVenta;
             // int.Parse throws if the cashier enablement number is not numeric.
             newRow["NRO_HABILITACION_CAJERO"] = (object)int.Parse(_NumHabilitacionCajero);

@@ -402,7 +402,7 @@ namespace VelleLio.Alratia
             this.buttonAceptar.Location = new System.Drawing.Point(885, 66);
             this.buttonAceptar.Name = "buttonAceptar";
             this.buttonAceptar.Size = new System.Drawing.Size(120, 45);
-            this.buttonAceptar.Text = "buttonAceptar";
+            this.buttonAceptar.Text = "ACEPTAR";
             this.Controls.Add(this.buttonAceptar);
             this.buttonAceptar.Click += new System.EventHandler(this.buttonAceptar_Click);
             // 
@@ -471,7 +471,7 @@ namespace VelleLio.Alratia
             this.buttonAgregar.Location = new System.Drawing.Point(885, 115);
             this.buttonAgregar.Name = "buttonAgregar";
             this.buttonAgregar.Size = new System.Drawing.Size(120, 45);
-            this.buttonAgregar.Text = "buttonAgregar";
+            this.buttonAgregar.Text = "AGREGAR";
             this.Controls.Add(this.buttonAgregar);
             this.buttonAgregar.Click += new System.EventHandler(this.buttonAgregar_Click);
             // 
@@ -588,7 +588,7 @@ namespace VelleLio.Alratia
             this.buttonCancelar.Location = new System.Drawing.Point(885, 192);
             this.buttonCancelar.Name = "buttonCancelar";
             this.buttonCancelar.Size = new System.Drawing.Size(120, 45);
-            this.buttonCancelar.Text = "buttonCancelar";
+            this.buttonCancelar.Text = "CANCELAR";
             this.Controls.Add(this.buttonCancelar);
             this.buttonCancelar.Click += new System.EventHandler(this.buttonCancelar_Click);
             // 
@@ -803,6 +803,7 @@ namespace VelleLio.Alratia
             this.butcerrar.Name = "butcerrar";
             this.butcerrar.Size = new System.Drawing.Size(120, 45);
             this.butcerrar.Text = "butcerrar";
+            this.butcerrar.Visible = false;
             this.Controls.Add(this.butcerrar);
             // 
             // txtDescuentoAdicional

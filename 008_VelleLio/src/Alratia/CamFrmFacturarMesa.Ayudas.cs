@@ -64,7 +64,7 @@ namespace VelleLio.Alratia
             row["ESTADO"] = "";
             row["JORNALIZADO"] = false;
             row["COD_REFERENCIA"] = _Cod_Referencia ?? "";
-            row["COD_VALE"] = _Cod_Vale ?? "";
+            row["COD_VALE"] = string.IsNullOrEmpty(_Cod_Vale) ? 0 : Convert.ToDecimal(_Cod_Vale);
             row["COD_PUNTO_DE_VENTA"] = _CodPuntoVenta;
             row["NRO_HABILITACION_CAJERO"] = _NumHabilitacionCajero == "" ? 0 : int.Parse(_NumHabilitacionCajero);
             row["MONEDA"] = moneda;
@@ -73,7 +73,6 @@ namespace VelleLio.Alratia
             row["COD_DELIVERY"] = "";
             row["N_DIRECCION"] = 0;
             row["ICE"] = 0;
-            row["MESA"] = nromesa;
             dtFACTUR.Rows.Add(row);
         }
 
