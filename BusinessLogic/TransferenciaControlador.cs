@@ -25,8 +25,8 @@ namespace BusinessLogic
                 "COD_CONTROL", S, "CAMBIO", D, "EFECTIVO", D, "ANOTADO", D, "COBRADO", D, "CUENTAS_X_COBRAR", D, "VALES", D, "TARJETA", D,
                 "DESCUENTO", D, "NOMBRE", S, "TIPO_CONSUMO", S, "VALE", B, "NUM_CANJE", I, "COD_DESCUENTO", S, "COD_USUARIO", S, "NIT", S,
                 "JORNALIZACION", I, "FECHA_HORA_JORNALIZACION", F, "FECHA_HORA_REGISTRO", F, "ESTADO", S, "JORNALIZADO", B,
-                "COD_REFERENCIA", S, "COD_VALE", D, "COD_PUNTO_DE_VENTA", S, "NRO_HABILITACION_CAJERO", I, "MONEDA", B, "COBRADO_USD", D,
-                "COD_USUARIO_VENTA", S, "COD_DELIVERY", S, "N_DIRECCION", S, "ICE", D);
+                "COD_REFERENCIA", S, "COD_VALE", S, "COD_PUNTO_DE_VENTA", S, "NRO_HABILITACION_CAJERO", I, "MONEDA", B, "COBRADO_USD", D,
+                "COD_USUARIO_VENTA", S, "COD_DELIVERY", S, "N_DIRECCION", S, "ICE", D, "MESA", I);
         }
 
         public DataTable FACTUR_DETALLEDataTable()

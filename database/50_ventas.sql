@@ -226,12 +226,14 @@ $$;
 
 -- [COI].[OBTIENE_DOSIFICACION] @CodSucursal, @Cafc: the branch's authorizations in force, with
 -- the number the next invoice will take.
+-- FECHA_ACTUAL and EXPIRACION (yyyymmdd): FacturarMesas warns when the deadline is near.
+DROP FUNCTION IF EXISTS coi.obtiene_dosificacion(varchar, boolean);
 CREATE OR REPLACE FUNCTION coi.obtiene_dosificacion(codsucursal varchar, cafc boolean)
 RETURNS TABLE ("NUM_AUTORIZACION" varchar, "EMPRESA" varchar, "NIT" varchar, "FACTURA" varchar, "ACTECONOM" varchar,
-    "SFC" varchar, "FECHA_LIMITE_EMISION" timestamp, "LEYENDA" varchar)
+    "SFC" varchar, "FECHA_LIMITE_EMISION" timestamp, "LEYENDA" varchar, "FECHA_ACTUAL" varchar, "EXPIRACION" varchar)
 LANGUAGE sql STABLE AS $$
     SELECT d.num_autorizacion, d.empresa, d.nit, 'FACTURA Nº ' || (d.ultima_factura + 1), d.actividad_economica, d.sfc,
-           d.fecha_limite_emision, d.leyenda
+           d.fecha_limite_emision, d.leyenda, to_char(LOCALTIMESTAMP, 'YYYYMMDD')::varchar, to_char(d.fecha_limite_emision, 'YYYYMMDD')::varchar
     FROM coi.dosificacion d
     WHERE d.cod_sucursal = codsucursal AND d.activo AND d.cafc = obtiene_dosificacion.cafc AND d.fecha_limite_emision >= LOCALTIMESTAMP
     ORDER BY d.nit = coi.getvalorconfig('WC_NIT') DESC, d.num_autorizacion;
@@ -481,7 +483,7 @@ BEGIN
         coalesce((h->>'TARJETA')::numeric, 0), coalesce((h->>'DESCUENTO')::numeric, 0), round(total::numeric, 2),
         coalesce(h->>'NOMBRE', ''), coalesce(nullif(h->>'TIPO_CONSUMO', ''), 'L'), vale, coalesce((h->>'NUM_CANJE')::integer, 0),
         h->>'COD_DESCUENTO', coalesce(h->>'COD_USUARIO', ''), coalesce(nullif(nit, ''), h->>'NIT', ''), h->>'COD_REFERENCIA',
-        (h->>'COD_VALE')::numeric, h->>'COD_PUNTO_DE_VENTA', (h->>'NRO_HABILITACION_CAJERO')::integer,
+        nullif(h->>'COD_VALE', '')::numeric, h->>'COD_PUNTO_DE_VENTA', (h->>'NRO_HABILITACION_CAJERO')::integer,
         coalesce((h->>'MONEDA')::boolean, false), coalesce((h->>'COBRADO_USD')::numeric, 0), coalesce((h->>'ICE')::numeric, 0),
         pagoqr, pagodelivery, numpedidodelivery, coalesce(codempleadoinstitucional, ''))
     RETURNING id_factur INTO id;

@@ -131,3 +131,11 @@ CREATE OR REPLACE FUNCTION coi.obtiene_servidor_sucursal()
 RETURNS TABLE ("SERVIDOR" varchar) LANGUAGE sql STABLE AS $$
     SELECT coalesce(host(inet_server_addr()), 'localhost')::varchar;
 $$;
+
+-- Sample homologation of the menu's products and their unit with the SIN (activity 561000 of the branch's
+-- invoices), so that the waiter screens can sell them with electronic invoicing on.
+INSERT INTO coi.sfe_homologacionproducto (codigoactividadid, productoidsin, productoid, activo) VALUES
+    ('561000', '63310', 'P001', true), ('561000', '63310', 'P002', true), ('561000', '63310', 'B001', true),
+    ('561000', '63310', 'B002', true)
+ON CONFLICT DO NOTHING;
+INSERT INTO coi.sfe_homologacionunidad (unidadidsin, unidadid, activo) VALUES (58, 'UNIDAD', true) ON CONFLICT DO NOTHING;

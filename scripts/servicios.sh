@@ -27,6 +27,10 @@ psql_pg() { (cd / && runuser -u postgres -- psql -v ON_ERROR_STOP=1 -qtAX -c "$1
 if [ "$(psql_pg "SELECT 1 FROM pg_roles WHERE rolname='vellelio'")" != "1" ]; then
   psql_pg "CREATE ROLE vellelio LOGIN PASSWORD 'vellelio'"
 fi
+# VELLELIO_BD_NUEVA=1 (as .ci/run sets it) starts from an empty database.
+if [ "${VELLELIO_BD_NUEVA:-0}" = 1 ]; then
+  psql_pg "DROP DATABASE IF EXISTS vellelio WITH (FORCE)"
+fi
 if [ "$(psql_pg "SELECT 1 FROM pg_database WHERE datname='vellelio'")" != "1" ]; then
   psql_pg "CREATE DATABASE vellelio OWNER vellelio"
 fi

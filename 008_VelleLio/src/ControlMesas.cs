@@ -15,7 +15,7 @@ namespace VelleLio
     /// </summary>
     public class ControlMesas : Form
     {
-        public static string usuarioCajero = Principal.idUsuarioPrincipal;
+        public static string usuarioCajero;
         public static ControlMesas frmControlMesas;
         public static Grid GridLista;
         public Button[] btnMesa = new Button[20];
@@ -25,6 +25,7 @@ namespace VelleLio
         public ControlMesas()
         {
             frmControlMesas = this;
+            usuarioCajero = Principal.idUsuarioPrincipal;
             Text = "MESAS";
             ClientSize = new Size(560, 330);
             for (int i = 0; i < btnMesa.Length; i++)

@@ -611,7 +611,7 @@ namespace VelleLio
             this.b1.Location = new System.Drawing.Point(93, 613);
             this.b1.Name = "b1";
             this.b1.Size = new System.Drawing.Size(85, 80);
-            this.b1.Text = "PREPARAR";
+            this.b1.Text = "FACTURACION";
             this.b1.UseVisualStyleBackColor = true;
             this.b1.Click += new System.EventHandler(this.button34_Click);
             // 

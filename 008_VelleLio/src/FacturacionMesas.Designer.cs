@@ -685,6 +685,13 @@ namespace VelleLio
             this.groupBox2.Controls.Add(this.btn_21);
             this.groupBox2.Controls.Add(this.btn_29);
             this.groupBox2.Controls.Add(this.btn_30);
+            // The combo buttons (btn_31..btn_43) stay hidden: the button arrays of the form
+            // (ArrayControles "btn") reach them through the form's controls.
+            foreach (System.Windows.Forms.Button combo in new[] { this.btn_31, this.btn_32, this.btn_33, this.btn_34, this.btn_35, this.btn_36, this.btn_37, this.btn_38, this.btn_39, this.btn_40, this.btn_41, this.btn_42, this.btn_43 })
+            {
+                combo.Visible = false;
+                this.groupBox2.Controls.Add(combo);
+            }
             this.groupBox2.Controls.Add(this.btn_28);
             this.groupBox2.Controls.Add(this.btn_27);
             this.groupBox2.Controls.Add(this.btn_17);

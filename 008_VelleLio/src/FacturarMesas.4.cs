@@ -57,7 +57,7 @@ namespace VelleLio
         /// Static grid holding the whole order. The single-company paths read it in place of
         /// dgwDatos.
         /// </summary>
-        public static Grid Grilla;
+        public static Grid Grilla = new Grid();
 
         /// <summary>
         /// Charges the order to a customer's credit account, producing one invoice per row in

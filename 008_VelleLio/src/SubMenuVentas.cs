@@ -27,7 +27,9 @@ namespace VelleLio
             btnVolver = MenuPrincipal.BotonMenu("VOLVER", btnVolver_Click);
             panelMenu.Dock = DockStyle.Fill;
             panelMenu.Padding = new Padding(40);
-            panelMenu.Controls.Add(MenuPrincipal.BotonMenu("VENTA MOSTRADOR", (s, e) => { Visible = false; Facturacion.dtDosificaciones = new BusinessLogic.InicioFacturacionControlador().ObtieneDosificacion(Principal.WC_SUC, false); Funciones.EjecutarForm(MdiParent, new Facturacion()); }));
+            panelMenu.Controls.Add(MenuPrincipal.BotonMenu("VENTA MOSTRADOR", (s, e) => { Visible = false; Principal.codigoBarraSinMostrador = false; Facturacion.dtDosificaciones = new BusinessLogic.InicioFacturacionControlador().ObtieneDosificacion(Principal.WC_SUC, false); Funciones.EjecutarForm(MdiParent, new Facturacion()); }));
+            if (Principal.WL_CODBARRA)
+                panelMenu.Controls.Add(MenuPrincipal.BotonMenu("VENTA CODIGO BARRAS", (s, e) => { Visible = false; Principal.codigoBarraSinMostrador = true; FacturacionBarras.dtDosificaciones = new BusinessLogic.InicioFacturacionControlador().ObtieneDosificacion(Principal.WC_SUC, false); Funciones.EjecutarForm(MdiParent, new FacturacionBarras()); }));
             panelMenu.Controls.Add(MenuPrincipal.BotonMenu("MESAS", (s, e) => { Visible = false; Funciones.EjecutarForm(MdiParent, new ControlMesas()); }));
             panelMenu.Controls.Add(MenuPrincipal.BotonMenu("COBRAR MESAS", (s, e) => { Visible = false; Funciones.EjecutarForm(MdiParent, new FacturarMesas()); }));
             panelMenu.Controls.Add(MenuPrincipal.BotonMenu("VENTA MESAS", (s, e) => { Visible = false; Funciones.EjecutarForm(MdiParent, new FacturacionMesasEstandar()); }));

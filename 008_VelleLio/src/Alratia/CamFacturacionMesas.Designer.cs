@@ -840,6 +840,7 @@ namespace VelleLio.Alratia
             this.BUTTON.Name = "BUTTON";
             this.BUTTON.Size = new System.Drawing.Size(120, 45);
             this.BUTTON.Text = "BUTTON";
+            this.BUTTON.Visible = false;
             this.Controls.Add(this.BUTTON);
             // 
             // bntOtrosServicios
@@ -1259,6 +1260,7 @@ namespace VelleLio.Alratia
             this.botoncerrar.Name = "botoncerrar";
             this.botoncerrar.Size = new System.Drawing.Size(120, 45);
             this.botoncerrar.Text = "botoncerrar";
+            this.botoncerrar.Visible = false;
             this.Controls.Add(this.botoncerrar);
             // 
             // CamFacturacionMesas

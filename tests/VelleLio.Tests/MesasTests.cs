@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using CommonClass;
+using Xunit;
+
+namespace VelleLio.Tests
+{
+    /// <summary>
+    /// Table service as the cashier runs it: VENTAS → MESAS (ControlMesas), a table, its order in
+    /// FacturacionMesas and PREPARAR, which stores the order against the table
+    /// ([COI].[REGISTRO_MESA]) and prints it for the kitchen through the printer stand-in.
+    /// </summary>
+    [Collection("Programa")]
+    public class MesasTests
+    {
+        private static readonly string Impresion = Environment.GetEnvironmentVariable("VELLELIO_IMPRESION") ?? "/tmp/vellelio-impresion";
+
+        private static IEnumerable<Button> Botones(Control padre)
+        {
+            foreach (Control c in padre.Controls)
+            {
+                if (c is Button b) yield return b;
+                foreach (Button h in Botones(c)) yield return h;
+            }
+        }
+
+        /// <summary>Presses the visible button with that text; a message box it opens fails the test.</summary>
+        private static void Pulsa(Control vista, string texto)
+        {
+            var mensajes = new List<string>();
+            using (var reloj = new Timer { Interval = 200 })
+            {
+                reloj.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        mensajes.Add(f.Text);
+                        f.Close();
+                    }
+                };
+                reloj.Start();
+                Botones(vista).First(b => b.Visible && b.Enabled && b.Text == texto).PerformClick();
+                Application.DoEvents();
+            }
+            Assert.Empty(mensajes);
+        }
+
+        private static string Filas(string sql)
+        {
+            var filas = new List<string>();
+            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
+            using (var cmd = new SqlCommand(sql, cn))
+            {
+                cn.Open();
+                using (var rd = cmd.ExecuteReader())
+                    while (rd.Read())
+                        filas.Add(string.Join(" ", Enumerable.Range(0, rd.FieldCount).Select(i => Convert.ToString(rd.GetValue(i), System.Globalization.CultureInfo.InvariantCulture).Trim())));
+            }
+            return string.Join(";", filas);
+        }
+
+        private static string Config(string variable, string valor)
+        {
+            string anterior = Filas("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = '" + variable + "'");
+            Filas("UPDATE [COI].[CONFIG] SET VALOR = '" + valor + "' WHERE VARIABLE = '" + variable + "'");
+            return anterior;
+        }
+
+        /// <summary>Order rows of the table that are not invoiced yet.</summary>
+        private static string Pedido(int mesa) =>
+            Filas("SELECT COD_PRODUCTO, CANTIDAD FROM [COI].[REGISTRO_MESA] WHERE MESA = " + mesa + " AND FACTURADO = 'false' ORDER BY ID_REGISTRO");
+
+        /// <summary>Logs in and opens the order of the table from VENTAS → MESAS.</summary>
+        private static FacturacionMesas AbreMesa(int mesa)
+        {
+            Filas("UPDATE [COI].[REGISTRO_MESA] SET FACTURADO = 'true' WHERE MESA = " + mesa);
+            Login.FLogin = new Login();
+            Login.FLogin.Show();
+            Login.FLogin.txtUsuario.Text = "0001";
+            Login.FLogin.txtPassword.Text = "1234";
+            Login.FLogin.btnIngresar.PerformClick();
+            Application.DoEvents();
+            Pulsa(MenuPrincipal.MPrincipal, "VENTAS");
+            Pulsa(SubMenuVentas.SMVentas, "MESAS");
+            Pulsa(ControlMesas.frmControlMesas, "MESA " + mesa);
+            return Application.OpenForms.OfType<FacturacionMesas>().Single();
+        }
+
+        private static void Cierra()
+        {
+            foreach (Form f in Application.OpenForms.OfType<FacturacionMesas>().ToList())
+                f.Dispose();
+            Principal.FPrincipal?.Close();
+            // A sale screen whose closing was refused keeps the main window open: the test ends it.
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is Login)).Reverse().ToList())
+                f.Dispose();
+            if (!Login.FLogin.IsDisposed)
+                Login.FLogin.Close();
+        }
+
+        [Fact]
+        public void PedidoDeMesa_SeGuardaEnLaMesaYSeImprimeParaCocina()
+        {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            string comanda = Config("WL_COMANDA", "True");
+            string pantallas = Config("WL_IMP_COMANDAP", "True");
+            var antes = new HashSet<string>(Directory.GetFiles(Impresion));
+            try
+            {
+                FacturacionMesas pedido = AbreMesa(7);
+                Pulsa(pedido, "POLLO 1/4");
+                Pulsa(pedido, "PREPARAR");
+
+                Assert.Equal("P001 1.00", Pedido(7));
+                string impreso = "";
+                for (int i = 0; i < 50 && !impreso.Contains("Mesa: 7"); i++)
+                {
+                    System.Threading.Thread.Sleep(200);
+                    impreso = string.Join("\n", Directory.GetFiles(Impresion, "*.prn").Where(f => !antes.Contains(f))
+                        .Select(f => Encoding.GetEncoding(1252).GetString(File.ReadAllBytes(f))));
+                }
+                Assert.Contains("Nro. Mesa: 7", impreso);
+                Assert.Contains("POLLO 1/4", impreso);
+            }
+            finally
+            {
+                Config("WL_COMANDA", comanda);
+                Config("WL_IMP_COMANDAP", pantallas);
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void CobroDeMesa_GuardaLaFacturaYLiberaLaMesa()
+        {
+            try
+            {
+                FacturacionMesas pedido = AbreMesa(8);
+                Pulsa(pedido, "POLLO 1/4");
+                Pulsa(pedido, "PREPARAR");
+                Assert.Equal("P001 1.00", Pedido(8));
+                int anterior = Convert.ToInt32(Filas("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
+
+                // Back in the sales sub-menu (the table screens hide it).
+                SubMenuVentas.SMVentas.Visible = true;
+                Pulsa(SubMenuVentas.SMVentas, "COBRAR MESAS");
+                FacturarMesas cobro = Application.OpenForms.OfType<FacturarMesas>().Single();
+                FlexCell.Grid mesas = (FlexCell.Grid)cobro.Controls.Find("gridMesas", true).Single();
+                int fila = Enumerable.Range(1, mesas.Rows - 1).Single(f => mesas.Cell(f, 1).Text == "8");
+                mesas.Range(fila, 1, fila, 1).SelectCells();
+                cobro.llenarpedido();
+                cobro.Controls.Find("txtNit", true).Single().Text = "7654321";
+                cobro.Controls.Find("txtRazonSocial", true).Single().Text = "CLIENTE MESA";
+                Pulsa(cobro, "Agregar ↓");
+                Pulsa(cobro, "Aceptar");
+
+                Assert.Equal("25.00 7654321 CLIENTE MESA", Filas("SELECT TOTAL, NIT, NOMBRE FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior));
+                Assert.Equal("", Pedido(8));
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void PedidoVacio_NoSePuedeEnviar()
+        {
+            try
+            {
+                FacturacionMesas pedido = AbreMesa(9);
+                Assert.DoesNotContain(Botones(pedido), b => b.Text == "PREPARAR" && b.Enabled);
+                Assert.Equal("", Pedido(9));
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+    }
+}

@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CommonClass;
+using Xunit;
+
+namespace VelleLio.Tests
+{
+    /// <summary>
+    /// Venta por código de barras (FacturacionBarras): cada código leído en txtBuscaProductos
+    /// entra a dgwProductos como una línea con el precio del producto (database/65_barras.sql da
+    /// los códigos de los productos de 50_ventas.sql).
+    /// </summary>
+    [Collection("Programa")]
+    public class VentaBarrasTests
+    {
+        private static FacturacionBarras AbrePantalla()
+        {
+            new Login().llenarVariablesConfig();
+            Principal.idUsuarioPrincipal = "0001";
+            FacturacionBarras.dtDosificaciones = new BusinessLogic.InicioFacturacionControlador().ObtieneDosificacion(Principal.WC_SUC, false);
+            var pantalla = new FacturacionBarras();
+            pantalla.Show();
+            Application.DoEvents();
+            return pantalla;
+        }
+
+        /// <summary>Ejecuta la acción cerrando (y juntando el texto de) cada mensaje que abre.</summary>
+        private static List<string> Ejecuta(Action accion)
+        {
+            var mensajes = new List<string>();
+            using (var reloj = new Timer { Interval = 200 })
+            {
+                reloj.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        mensajes.Add(f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f)?.ToString());
+                        f.Close();
+                    }
+                };
+                reloj.Start();
+                accion();
+                Application.DoEvents();
+            }
+            return mensajes;
+        }
+
+        /// <summary>Lee el código como el lector (texto y Enter); devuelve los mensajes que salieron.</summary>
+        private static List<string> Lee(FacturacionBarras pantalla, string codigo)
+        {
+            var mensajes = new List<string>();
+            var campo = (TextBox)typeof(FacturacionBarras).GetField("txtBuscaProductos", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pantalla);
+            campo.Text = codigo;
+            using (var reloj = new Timer { Interval = 200 })
+            {
+                reloj.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        mensajes.Add(f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f)?.ToString());
+                        f.Close();
+                    }
+                };
+                reloj.Start();
+                typeof(FacturacionBarras).GetMethod("txtBuscaProductos_KeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(pantalla, new object[] { campo, new KeyPressEventArgs((char)Keys.Enter) });
+            }
+            return mensajes;
+        }
+
+        private static List<DataGridViewRow> Lineas(FacturacionBarras pantalla) =>
+            pantalla.dgwProductos.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).ToList();
+
+        [Fact]
+        public void DosProductosLeidos_DosLineasConSusPreciosYElTotal()
+        {
+            FacturacionBarras pantalla = AbrePantalla();
+            try
+            {
+                Assert.Empty(Lee(pantalla, "7770000000011"));
+                Assert.Empty(Lee(pantalla, "7770000000035"));
+                var lineas = Lineas(pantalla);
+                Assert.Equal(2, lineas.Count);
+                Assert.Equal(new[] { "P001", "B001" }, lineas.Select(r => r.Cells["Codigo"].Value.ToString()));
+                Assert.Equal(new[] { "25.00", "8.00" }, lineas.Select(r => r.Cells["PrecioUnit"].Value.ToString()));
+                Assert.Equal("33.00", pantalla.Bs.Text);
+                Assert.True(pantalla.b1.Enabled);
+            }
+            finally
+            {
+                // Cerrar pregunta "¿Esta seguro que desea salir?"; la pantalla se descarta sin cerrarla.
+                pantalla.Dispose();
+            }
+        }
+
+        [Fact]
+        public void CodigoDesconocido_NoAgregaLineaYAvisa()
+        {
+            FacturacionBarras pantalla = AbrePantalla();
+            try
+            {
+                Lee(pantalla, "7770000000011");
+                var mensajes = Lee(pantalla, "1234567890123");
+                Assert.Contains(mensajes, m => m.Contains("1234567890123") && m.Contains("no pertenece a ningún producto"));
+                Assert.Single(Lineas(pantalla));
+                Assert.Equal("25.00", pantalla.Bs.Text);
+            }
+            finally
+            {
+                // Cerrar pregunta "¿Esta seguro que desea salir?"; la pantalla se descarta sin cerrarla.
+                pantalla.Dispose();
+            }
+        }
+            private static object Valor(string sql)
+        {
+            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
+            using (var cmd = new SqlCommand(sql, cn))
+            {
+                cn.Open();
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        private static T Campo<T>(Control padre, string nombre) where T : Control => (T)padre.Controls.Find(nombre, true).Single();
+
+        /// <summary>
+        /// Con WL_CODBARRA la venta leída pasa a Facturar (PREPARAR), se paga al contado y FACTURAR
+        /// guarda la factura con el total de las dos líneas.
+        /// </summary>
+        [Fact]
+        public void VentaLeida_SeCobraYGuardaLaFacturaConElTotal()
+        {
+            string anterior = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_CODBARRA'"));
+            int ultima = Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
+            Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_CODBARRA'");
+            FacturacionBarras pantalla = null;
+            if (!File.Exists("lucon.ttf"))
+                File.WriteAllBytes("lucon.ttf", RecursoNew.lucon);
+            try
+            {
+                Login.FLogin = new Login();
+                Login.FLogin.Show();
+                Login.FLogin.txtUsuario.Text = "0001";
+                Login.FLogin.txtPassword.Text = "1234";
+                Login.FLogin.btnIngresar.PerformClick();
+                Application.DoEvents();
+                Principal.codigoBarraSinMostrador = true;
+                FacturacionBarras.dtDosificaciones = new BusinessLogic.InicioFacturacionControlador().ObtieneDosificacion(Principal.WC_SUC, false);
+                pantalla = new FacturacionBarras();
+                CommonClass.Funciones.EjecutarForm(Principal.FPrincipal, pantalla);
+                Lee(pantalla, "7770000000011");
+                Lee(pantalla, "7770000000035");
+                Assert.Empty(Ejecuta(() => pantalla.b1.PerformClick()));
+                Facturar cobro = FacturacionBarras.frmFacturar;
+                Assert.Equal("33.00", cobro.txtTotal.Text);
+                Campo<TextBox>(cobro, "numero_1").Text = "1234567";
+                Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE BARRAS";
+                Campo<TextBox>(cobro, "numero_2").Text = "50";
+                Ejecuta(() => Campo<Button>(cobro, "button3").PerformClick());
+                var mensajes = Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+                int id = Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
+                Assert.True(id > ultima, string.Join(" | ", mensajes));
+                Assert.Equal("33.00 CLIENTE BARRAS", Convert.ToDecimal(Valor("SELECT TOTAL FROM [COI].[FACTUR] WHERE ID_FACTUR = " + id)).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)
+                    + " " + Convert.ToString(Valor("SELECT NOMBRE FROM [COI].[FACTUR] WHERE ID_FACTUR = " + id)).Trim());
+            }
+            finally
+            {
+                Valor("UPDATE [COI].[CONFIG] SET VALOR = '" + anterior + "' WHERE VARIABLE = 'WL_CODBARRA'");
+                Principal.codigoBarraSinMostrador = false;
+                // La pantalla pregunta antes de salir; se descarta sin cerrarla.
+                Ejecuta(() =>
+                {
+                    FacturacionBarras.frmFacturar?.Dispose();
+                    pantalla?.Dispose();
+                    Principal.FPrincipal?.Close();
+                    if (!Login.FLogin.IsDisposed)
+                        Login.FLogin.Close();
+                });
+            }
+        }
+    }
+}
