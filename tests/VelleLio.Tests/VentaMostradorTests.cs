@@ -188,6 +188,41 @@ namespace VelleLio.Tests
         }
 
         [Fact]
+        public void VentaAlContado_ConFacturacionEnLinea_LlegaAlSiatYGuardaElCuf()
+        {
+            string anterior = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'"));
+            try
+            {
+                Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
+                List<string> mensajes = VendeAlContado("50", "CLIENTE EN LINEA");
+                Assert.True(Principal.ActivaSFE);
+                // The SFE invoice keeps the CUF and, once the stand-in received it, its reception code.
+                string[] factura = Filas("SELECT CUF, ENVIADOSIN, CODIGORECEPCION, MONTOTOTAL FROM [COI].[SFE_FACTURACABECERA] " +
+                    "WHERE NOMBRERAZONSOCIAL = 'CLIENTE EN LINEA' ORDER BY FACTURACABECERAID DESC LIMIT 1").Split(' ');
+                Assert.True(factura[0] != "", string.Join(" | ", mensajes));
+                Assert.Equal("True", factura[1]);
+                Assert.NotEqual("", factura[2]);
+                Assert.Equal(41m, Convert.ToDecimal(factura[3], System.Globalization.CultureInfo.InvariantCulture));
+
+                // The stand-in's status operation knows the CUF under the same reception code.
+                using (var web = new System.Net.WebClient())
+                {
+                    web.Headers[System.Net.HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
+                    string estado = web.UploadString("http://127.0.0.1:18085/ServicioFacturacionCompraVenta",
+                        "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
+                        "<verificacionEstadoFactura xmlns=\"https://siat.impuestos.gob.bo/\"><SolicitudServicioVerificacionEstadoFactura>" +
+                        "<cuf>" + factura[0] + "</cuf></SolicitudServicioVerificacionEstadoFactura></verificacionEstadoFactura></soap:Body></soap:Envelope>");
+                    Assert.Contains("<codigoRecepcion>" + factura[2] + "</codigoRecepcion>", estado);
+                }
+            }
+            finally
+            {
+                Cierra();
+                Valor("UPDATE [COI].[CONFIG] SET VALOR = '" + anterior + "' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
+            }
+        }
+
+        [Fact]
         public void VentaAlContado_ConEfectivoInsuficiente_SeRechazaYNoSeGuarda()
         {
             int anterior = UltimaFactura();
