@@ -60,10 +60,7 @@ namespace VelleLio
         /// </summary>
         void ApareceBotones()
         {
-            for (int i = 5; i <= 29; i++)
-            {
-                btn[i].Visible = true;
-            }
+            VistaPreviaComun.MuestraBotones(btn, 5, 29);
         }
 
         /// <summary>
@@ -72,245 +69,52 @@ namespace VelleLio
         /// </summary>
         void ApareceBotones2()
         {
-            for (int i = 0; i <= 4; i++)
-            {
-                btn[i].Visible = true;
-            }
+            VistaPreviaComun.MuestraBotones(btn, 0, 4);
         }
 
         private void ApareceBotonesCombo()
         {
             // Buttons 30 to 39 hold the combo submenu. Buttons 40 to 44 hold the special submenu.
-            for (int i = 30; i <= 39; i++)
-            {
-                btn[i].Visible = true;
-            }
+            VistaPreviaComun.MuestraBotones(btn, 30, 39);
         }
 
         private void ApareceBotonesComboEspecial()
         {
-            for (int i = 40; i <= 44; i++)
-            {
-                btn[i].Visible = true;
-            }
+            VistaPreviaComun.MuestraBotones(btn, 40, 44);
         }
 
-        /// <summary>
-        /// Loads the menu items under padre whose column 4 is "1". Entries start at index 1 and
-        /// contador ends as the count, so more than 199 items overflow the arrays.
-        /// </summary>
+        /// <summary>Entradas del menú principal (botones 0 a 4) bajo padre.</summary>
         private void ArmaMenuPrincipal(String padre)
         {
-
-
-            DataTable Tabla = Menu3.ObtieneTablaMenuVentas();
-
-            DataTable servidor = Menu3.ObtieneServidor();
-            contador = 0;
-            imagen = new Bitmap[200];
-            nombre = new string[200];
-            hijo = new string[200];
-
-            for (int i = 1; i <= Tabla.Rows.Count; i++)
-            {
-                if (Tabla.Rows[i - 1][1].ToString() == padre && Tabla.Rows[i - 1][4].ToString() == "1")
-                {
-                    if (Tabla.Rows[i - 1][10].ToString() != "")
-                    {
-                        nombre[contador + 1] = Tabla.Rows[i - 1][0].ToString();
-                        // Images are read from the Imagenes share on the server named in the first
-                        // row of the server table.
-                        String ker = "\\\\" + servidor.Rows[0][0].ToString() + "\\Imagenes\\" + Tabla.Rows[i - 1][10].ToString();
-
-                        // Names shorter than 12 characters get a 63-pixel-high image, longer ones
-                        // 53 pixels.
-                        if (nombre[contador + 1].Length < 12)
-                        {
-                            imagen[contador + 1] = new Bitmap(Image.FromFile(ker), 75, 63); 
-                        }
-                        else
-                        {
-                            imagen[contador + 1] = new Bitmap(Image.FromFile(ker), 75, 53); 
-                        }
-                        hijo[contador + 1] = Tabla.Rows[i - 1][2].ToString();
-
-                    }
-                    else
-                    {
-                        // Items without an image file keep a null image slot but still get a name
-                        // and child entry.
-                        nombre[contador + 1] = Tabla.Rows[i - 1][0].ToString();
-                        hijo[contador + 1] = Tabla.Rows[i - 1][2].ToString();
-                    }
-
-                    contador++;
-                }
-            }
+            VistaPreviaComun.ArmaMenu(Menu3.ObtieneTablaMenuVentas(), Menu3.ObtieneServidor(), padre, out contador, out imagen, out nombre, out hijo);
         }
 
-        /// <summary>
-        /// Fills the 1-based arrays nombre2, hijo2 and imagen2 (slot 0 stays empty) with the active
-        /// children of padre. contador2 ends as the number of entries. A slot without a picture
-        /// keeps a null image, which ConstruccionMenuSecundario uses to center the caption.
-        /// </summary>
+        /// <summary>Productos (botones 5 a 29) bajo padre.</summary>
         void ArmaMenuSecundario(string padre)
         {
-
-            DataTable dt = Menu3.ObtieneTablaMenuVentas();
-            DataTable dt2 = Menu3.ObtieneServidor();
-            contador2 = 0;
-            imagen2 = new Bitmap[200];
-            nombre2 = new String[200];
-            hijo2 = new String[200];
-            string ruta3;
-            for (int i = 1; i <= dt.Rows.Count; i++)
-            {
-                // A row qualifies only when column 1 equals padre and column 4 is exactly "1".
-                // Column 2 becomes the button Tag, so a click can later look up this item's own
-                // children.
-                if (dt.Rows[i - 1][1].ToString() == padre & dt.Rows[i - 1][4].ToString() == "1")
-                {
-                    if (dt.Rows[i - 1][10].ToString() != "")
-                    {
-                        nombre2[contador2 + 1] = dt.Rows[i - 1][0].ToString();
-                        // Pictures are read from the Imagenes share on the server named in the
-                        // first row of ObtieneServidor, as \\server\Imagenes\file.
-                        ruta3 = "\\\\" + dt2.Rows[0][0].ToString() + "\\Imagenes\\" + dt.Rows[i - 1][10].ToString();
-                        // Names of 12 characters or more get a shorter picture, 75x53 instead of
-                        // 75x63, so the caption below the image has more room.
-                        if (nombre2[contador2 + 1].Length < 12) imagen2[contador2 + 1] = new Bitmap(Image.FromFile(ruta3), 75, 63);
-                        else imagen2[contador2 + 1] = new Bitmap(Image.FromFile(ruta3), 75, 53);
-                        hijo2[contador2 + 1] = dt.Rows[i - 1][2].ToString();
-                    }
-                    else
-                    {
-                        nombre2[contador2 + 1] = dt.Rows[i - 1][0].ToString();
-                        hijo2[contador2 + 1] = dt.Rows[i - 1][2].ToString();
-
-
-                    }
-                    contador2++;
-                }
-            }
+            VistaPreviaComun.ArmaMenu(Menu3.ObtieneTablaMenuVentas(), Menu3.ObtieneServidor(), padre, out contador2, out imagen2, out nombre2, out hijo2);
         }
 
         private void ArmaSubMenuKombos(String padre)//muestra kombos, panela, etc.
         {
-            DataTable t = Menu3.ObtieneTablaMenuVentas();//se carga la consulta en un dataTable para luego trabajarlo
-            DataTable servidor = Menu3.ObtieneServidor();
-            // Entries are stored from index 1, so at most 199 matching children fit in the
-            // 200-slot arrays. One more throws IndexOutOfRangeException.
-            contador3 = 0;
-            imagen3 = new Bitmap[200];
-            nombre3 = new string[200];
-            hijo3 = new string[200];
-            String direccion;
-
-            for (int i = 1; i <= t.Rows.Count; i++)
-            {
-                // Column 0 is the name, column 1 the parent code, column 2 the child code kept in
-                // Tag, column 4 the active flag and column 10 the image file name.
-                if (t.Rows[i - 1][1].ToString() == padre & t.Rows[i - 1][4].ToString() == "1")//verifica que este activo en la base de datos el producto
-                {
-                    if (t.Rows[i - 1][10].ToString() != "")//verifica si tiene imagen
-                   
-                    {
-                        nombre3[contador3 + 1] = t.Rows[i - 1][0].ToString();//se almacenen los datos para ser agregados en la botonera
-                        // Images are read from the Imagenes share on the server named in the first
-                        // row of ObtieneServidor. Image.FromFile throws if the file is missing.
-                        direccion = @"\\" + servidor.Rows[0][0].ToString() + @"\Imagenes\" + t.Rows[i - 1][10].ToString();
-                        // Names of 12 characters or more get a 53 px high image instead of 63 px.
-                        if (nombre3[contador3 + 1].Length < 12)
-                            imagen3[contador3 + 1] = new Bitmap(Image.FromFile(direccion), 75, 63);
-                        else
-                            imagen3[contador3 + 1] = new Bitmap(Image.FromFile(direccion), 75, 53);
-                        hijo3[contador3 + 1] = t.Rows[i - 1][2].ToString();
-                    }
-                    else
-                    {
-                        // An entry without an image still takes a slot, so names, images and child
-                        // codes stay at the same index.
-                        nombre3[contador3 + 1] = t.Rows[i - 1][0].ToString();
-                        hijo3[contador3 + 1] = t.Rows[i - 1][2].ToString();
-                    }
-                    contador3++;
-                }
-            }
+            VistaPreviaComun.ArmaMenu(Menu3.ObtieneTablaMenuVentas(), Menu3.ObtieneServidor(), padre, out contador3, out imagen3, out nombre3, out hijo3);
         }
 
         private void ArmaSubMenuKombosEspecial(String padre)//muestra kombos, panela, etc.
         {
-            DataTable t = Menu3.ObtieneTablaMenuVentas();//se carga la consulta en un dataTable para luego trabajarlo
-            DataTable servidor = Menu3.ObtieneServidor();
-            contador4 = 0;
-            imagen4 = new Bitmap[200];
-            nombre4 = new string[200];
-            hijo4 = new string[200];
-            String direccion;
-
-            for (int i = 1; i <= t.Rows.Count; i++)
-            {
-                // This uses the same filter as ArmaSubMenuKombos but fills the special arrays.
-                if (t.Rows[i - 1][1].ToString() == padre & t.Rows[i - 1][4].ToString() == "1")//verifica que este activo en la base de datos el producto
-                {
-                    if (t.Rows[i - 1][10].ToString() != "")//verifica si tiene imagen
-                    {
-                        nombre4[contador4 + 1] = t.Rows[i - 1][0].ToString();//se almacenen los datos para ser agregados en la botonera
-                        direccion = @"\\" + servidor.Rows[0][0].ToString() + @"\Imagenes\" + t.Rows[i - 1][10].ToString();
-                        if (nombre4[contador4 + 1].Length < 12)
-                            imagen4[contador4 + 1] = new Bitmap(Image.FromFile(direccion), 75, 63);
-                        else
-                            imagen4[contador4 + 1] = new Bitmap(Image.FromFile(direccion), 75, 53);
-                        hijo4[contador4 + 1] = t.Rows[i - 1][2].ToString();
-                    }
-                    else
-                    {
-                        nombre4[contador4 + 1] = t.Rows[i - 1][0].ToString();
-                        hijo4[contador4 + 1] = t.Rows[i - 1][2].ToString();
-                    }
-                    contador4++;
-                }
-            }
+            VistaPreviaComun.ArmaMenu(Menu3.ObtieneTablaMenuVentas(), Menu3.ObtieneServidor(), padre, out contador4, out imagen4, out nombre4, out hijo4);
         }
 
-        /// <summary>
-        /// Returns column 8 of the first row whose column 2 equals padre when LocalLLevar is set,
-        /// otherwise column 11. Returns "" when no row matches.
-        /// </summary>
+        /// <summary>Datos del producto padre para el destino elegido (ver VistaPreviaComun.ArmaTablaconDatos).</summary>
         string ArmaTablaconDatos(string padre)
         {
-            int Col = 0;
-            if (LocalLLevar) Col = 8;
-            else Col = 11;
-            DataTable dt = Menu3.ObtieneTablaMenuVentas();
-            string productos = "";
-            for (int i = 1; i <= dt.Rows.Count; i++)
-            {
-                if (dt.Rows[i - 1][2].ToString() == padre)
-                {
-                    productos = dt.Rows[i - 1][Col].ToString();
-                    break;
-                }
-            }
-            return productos;
+            return VistaPreviaComun.ArmaTablaconDatos(Menu3.ObtieneTablaMenuVentas(), padre, LocalLLevar);
         }
 
-        /// <summary>
-        /// Returns the last grid row with the same product (column 1), take-away mode (11), special
-        /// combo (14), combo level (15) and price type (17). Returns 0 when there is none. Row 0 is
-        /// the header and is skipped.
-        /// </summary>
+        /// <summary>Última fila con los mismos datos (ver VistaPreviaComun.BuscaRepetidos); 0 si no hay.</summary>
         int BuscaRepetidos(string Producto, string llevar, string nroComboEspecial, string nivelcombo, string tipoPrecioDetalle)
         {
-            int sw = 0;
-            for (int i = 1; i <= grid1.Rows - 1; i++)
-            {
-                if (grid1.Cell(i, 1).Text == Producto && grid1.Cell(i, 11).Text == llevar && grid1.Cell(i, 14).Text == nroComboEspecial && grid1.Cell(i, 15).Text == nivelcombo && grid1.Cell(i, 17).Text == tipoPrecioDetalle)
-                {
-                    sw = i;
-                }
-            }
-            return sw;
+            return VistaPreviaComun.BuscaRepetidos(grid1, Producto, llevar, nroComboEspecial, nivelcombo, tipoPrecioDetalle);
         }
 
         /// <summary>
@@ -319,27 +123,7 @@ namespace VelleLio
         /// </summary>
         void ConstruccionMenuPrincipal()
         {
-            for (int i = 0; i <= 4; i++)
-            {
-                if (imagen[5 * trackBar1.Value - 4 + i] != null)
-                {
-                    btn[i].Text = nombre[5 * trackBar1.Value - 4 + i];
-                    btn[i].TextAlign = ContentAlignment.BottomCenter;
-                    btn[i].Image = imagen[5 * trackBar1.Value - 4 + i];
-                    btn[i].ImageAlign = ContentAlignment.TopCenter;
-                    btn[i].Tag = hijo[5 * trackBar1.Value - 4 + i];
-                }
-                else
-                {
-                    // An empty slot has a null name. Control.Text stores that as "", which
-                    // DesapareceBotones2 then hides.
-                    btn[i].Text = nombre[5 * trackBar1.Value - 4 + i];
-                    btn[i].TextAlign = ContentAlignment.MiddleCenter;
-                    btn[i].Image = null;
-                    btn[i].ImageAlign = ContentAlignment.TopCenter;
-                    btn[i].Tag = hijo[5 * trackBar1.Value - 4 + i];
-                }
-            }
+            VistaPreviaComun.ConstruyeBotones(btn, 0, 4, 5 * trackBar1.Value - 4, imagen, nombre, hijo);
         }
 
         /// <summary>
@@ -348,25 +132,7 @@ namespace VelleLio
         /// </summary>
         void ConstruccionMenuSecundario()
         {
-            for (int i = 5; i <= 29; i++)
-            {
-                if (imagen2[25 * TrackBar - 24 + i - 5] != null)
-                {
-                    btn[i].Text = nombre2[25 * TrackBar - 24 + i - 5];
-                    btn[i].TextAlign = ContentAlignment.BottomCenter;
-                    btn[i].Image = imagen2[25 * TrackBar - 24 + i - 5];
-                    btn[i].ImageAlign = ContentAlignment.TopCenter;
-                    btn[i].Tag = hijo2[25 * TrackBar - 24 + i - 5];
-                }
-                else
-                {
-                    btn[i].Text = nombre2[25 * TrackBar - 24 + i - 5];
-                    btn[i].TextAlign = ContentAlignment.MiddleCenter;
-                    btn[i].Image = null;
-                    btn[i].ImageAlign = ContentAlignment.TopCenter;
-                    btn[i].Tag = hijo2[25 * TrackBar - 24 + i - 5];
-                }
-            }
+            VistaPreviaComun.ConstruyeBotones(btn, 5, 29, 25 * TrackBar - 24, imagen2, nombre2, hijo2);
         }
 
         private void ConstruccionSubMenuKombos()
@@ -374,155 +140,33 @@ namespace VelleLio
             for (int i=30; i<=39; i++)
             {
                 // Without the special group box, slot = 10 * TrackBar - 9 + (i - 30). TrackBar 1
-                // shows entries 1 to 10 and TrackBar 2 shows entries 11 to 20.
-                if(imagen3[10 * TrackBar - 9 + i -30] != null)//verifica que exista imagenen el directorio
-                {
-                    if (gbxComboEspecial.Visible)
-                    {                        
-                        // With the special group box visible the TrackBar terms cancel out, so
-                        // buttons 30 to 39 always show entries 1 to 10.
-                        btn[i].Text = nombre3[10 * TrackBar - 9 + i - 30 -10*(TrackBar-1)];
-                        btn[i].TextAlign = ContentAlignment.BottomCenter;
-                        btn[i].Image = imagen3[10 * TrackBar - 9 + i - 30 - 10*(TrackBar-1)];
-                        btn[i].ImageAlign = ContentAlignment.TopCenter;
-                        btn[i].Tag = hijo3[10 * TrackBar - 9 + i - 30 - 10*(TrackBar-1)];
-                    }
-                    else
-                    {
-                        btn[i].Text = nombre3[10 * TrackBar - 9 + i - 30];
-                        btn[i].TextAlign = ContentAlignment.BottomCenter;
-                        btn[i].Image = imagen3[10 * TrackBar - 9 + i - 30];
-                        btn[i].ImageAlign = ContentAlignment.TopCenter;
-                        btn[i].Tag = hijo3[10 * TrackBar - 9 + i - 30];
-                    }
-                }
-                else
-                {
-                    if (gbxComboEspecial.Visible)
-                    {
-                        btn[i].Text = nombre3[10 * TrackBar - 9 + i - 30 - 10 * (TrackBar-1)];
-                        btn[i].TextAlign = ContentAlignment.BottomCenter;
-                        btn[i].Image = null;
-                        btn[i].ImageAlign = ContentAlignment.TopCenter;
-                        btn[i].Tag = hijo3[10 * TrackBar - 9 + i - 30 - 10 * (TrackBar - 1)];
-                    }
-                    else
-                    {
-                        btn[i].Text = nombre3[10 * TrackBar - 9 + i - 30];
-                        btn[i].TextAlign = ContentAlignment.BottomCenter;
-                        btn[i].Image = null;
-                        btn[i].ImageAlign = ContentAlignment.TopCenter;
-                        btn[i].Tag = hijo3[10 * TrackBar - 9 + i - 30];
-                    }
-                }
+                // shows entries 1 to 10 and TrackBar 2 shows entries 11 to 20. With the special
+                // group box visible the TrackBar terms cancel out, so buttons 30 to 39 always show
+                // entries 1 to 10; whether there is an image is still read at the first slot. The
+                // text always goes at the bottom.
+                int k = 10 * TrackBar - 9 + i - 30;
+                int j = gbxComboEspecial.Visible ? k - 10 * (TrackBar - 1) : k;
+                VistaPreviaComun.PonBoton(btn[i], nombre3[j], ContentAlignment.BottomCenter, imagen3[k] != null ? imagen3[j] : null, hijo3[j]);
             }
         }
 
+        /// <summary>
+        /// Pages of five: slot = 5 * TrackBar - 4 + (i - 40), so TrackBar 1 fills entries 1 to 5
+        /// and TrackBar 2 fills entries 6 to 10.
+        /// </summary>
         private void ConstruccionSubMenuKombosEspecial()
         {
-            for (int i = 40; i <= 44; i++)
-            {
-                // Pages of five: slot = 5 * TrackBar - 4 + (i - 40), so TrackBar 1 fills entries 1
-                // to 5 and TrackBar 2 fills entries 6 to 10.
-                if (imagen4[10 * TrackBar - 9 + i - 40 - (TrackBar-1)*5] != null)//verifica que exista imagenen el directorio
-                {
-                    btn[i].Text = nombre4[10 * TrackBar - 9 + i - 40 - (TrackBar-1)*5];
-                    btn[i].TextAlign = ContentAlignment.BottomCenter;
-                    btn[i].Image = imagen4[10 * TrackBar - 9 + i - 40 - (TrackBar - 1) * 5];
-                    btn[i].ImageAlign = ContentAlignment.TopCenter;
-                    btn[i].Tag = hijo4[10 * TrackBar - 9 + i - 40 - (TrackBar - 1) * 5];
-                }
-                else
-                {
-                    // Without an image the text is centred on the button instead of placed at the
-                    // bottom.
-                    btn[i].Text = nombre4[10 * TrackBar - 9 + i - 40 - (TrackBar - 1) * 5];
-                    btn[i].TextAlign = ContentAlignment.MiddleCenter;
-                    btn[i].Image = null;
-                    btn[i].ImageAlign = ContentAlignment.TopCenter;
-                    btn[i].Tag = hijo4[10 * TrackBar - 9 + i - 40 - (TrackBar - 1) * 5];
-                }
-            }
+            VistaPreviaComun.ConstruyeBotones(btn, 40, 44, 5 * TrackBar - 4, imagen4, nombre4, hijo4);
         }
 
-        /// <summary>
-        /// Column indexes here are read by number elsewhere: 5 for the total, 6 and 7 for voucher
-        /// codes, 19 for ICE. Reordering columns changes what those reads get.
-        /// </summary>
         private void ConstruyendoGrilla()
         {
-            // Column 0 is collapsed to width 0. Columns 1, 6 to 12 and 14 to 20 are hidden below.
-            grid1.Column(0).Width = 0;
-            grid1.Cell(0, 1).Text = "Codigo";
-            grid1.Cell(0, 2).Text = "Cant.";
-            grid1.Cell(0, 3).Text = "Descripción";
-            grid1.Cell(0, 4).Text = "Precio Unit.";
-            grid1.Cell(0, 5).Text = "Debe";
-            grid1.Cell(0, 6).Text = "Cod Referencia";
-            grid1.Cell(0, 7).Text = "Cod Vale";
-            grid1.Cell(0, 8).Text = "Presa";
-            grid1.Cell(0, 9).Text = "Soda";
-            grid1.Cell(0, 10).Text = "Producto";
-            grid1.Cell(0, 11).Text = "Local/LLevar";
-            grid1.Cell(0, 12).Text = "Extras";
-            grid1.Cell(0, 13).Text = "nit";
-
-            // Parar PEDIDOS A DISTANCIA //            
-            grid1.Cell(0, 14).Text = "nroComboEspecial";
-            grid1.Cell(0, 15).Text = "nivelCombo";
-            grid1.Cell(0, 16).Text = "nroComboEspecial2";
-            grid1.Cell(0, 17).Text = "Mayor/Unitario";
-            grid1.Cell(0, 18).Text = "EquivalenciaDetalle";
-            grid1.Cell(0, 19).Text = "MontoIce";
-            grid1.Cell(0, 20).Text = "IceProductoEquival";
-            
-
-            grid1.Column(2).Width = 40;
-            grid1.Column(3).Width = 245;
-            grid1.Column(4).Width = 75;
-            grid1.Column(5).Width = 75;
-            grid1.Column(1).Visible = false;
-            grid1.Column(6).Visible = false;
-            grid1.Column(7).Visible = false;
-            grid1.Column(8).Visible = false;
-            grid1.Column(9).Visible = false;
-            grid1.Column(10).Visible = false;
-            grid1.Column(11).Visible = false;
-            grid1.Column(12).Visible = false;
-
-            //parav pedidos a distancia//
-            grid1.Column(14).Visible = false;
-            grid1.Column(15).Visible = false;
-            grid1.Column(16).Visible = false;
-            grid1.Column(17).Visible = false;
-            grid1.Column(18).Visible = false;
-            grid1.Column(19).Visible = false;
-            grid1.Column(20).Visible = false;
-            grid1.Column(2).Alignment = FlexCell.AlignmentEnum.CenterCenter;
-            grid1.Column(4).Alignment = FlexCell.AlignmentEnum.RightCenter;
-            grid1.Column(5).Alignment = FlexCell.AlignmentEnum.RightCenter;
-            grid1.Column(19).Alignment = FlexCell.AlignmentEnum.RightCenter;
-
-            grid1.Cell(0, 4).Alignment = FlexCell.AlignmentEnum.CenterCenter;
-            grid1.Cell(0, 5).Alignment = FlexCell.AlignmentEnum.CenterCenter;
-            grid1.Refresh();
+            VistaPreviaComun.ConstruyeGrilla(grid1);
         }
 
-        /// <summary>
-        /// Turns each comma into " -", so "2 PAPAS, 1 SODA" becomes "2 PAPAS - 1 SODA", the form
-        /// SeparaExtras expects.
-        /// </summary>
         private String ConvierteCadena(String cadena)
         {
-            String Completo = "";
-            for (int i = 0; i <= cadena.Length - 1; i++)
-            {
-                if (cadena.Substring(i, 1) == ",")
-                    Completo = Completo + " -";
-                else
-                    Completo = Completo + cadena.Substring(i, 1);
-            }
-            return Completo;
+            return VistaPreviaComun.ConvierteCadena(cadena);
         }
 
         /// <summary>Cambia los espacios por "_" (Agregados.ConvierteBarraBaja los devuelve).</summary>
@@ -533,37 +177,22 @@ namespace VelleLio
 
         void DesapareceBotones()
         {
-            for (int i = 5; i <= 29; i++)
-            {
-                if (btn[i].Text == "") btn[i].Visible = false;
-            }
+            VistaPreviaComun.OcultaVacios(btn, 5, 29);
         }
 
         void DesapareceBotones2()
         {
-            for (int i = 0; i <= 4; i++)
-            {
-                if (btn[i].Text == "") btn[i].Visible = false;
-            }
+            VistaPreviaComun.OcultaVacios(btn, 0, 4);
         }
 
         private void DesapareceBotonesCombo()
         {
-            for (int i = 30; i <= 39; i++)
-            {
-                // Buttons that received text stay visible. Only empty ones are hidden.
-                if (btn[i].Text == "")
-                    btn[i].Visible = false;
-            }
+            VistaPreviaComun.OcultaVacios(btn, 30, 39);
         }
 
         private void DesapareceBotonesComboEspecial()
         {
-            for (int i = 40; i <= 44; i++)
-            {
-                if (btn[i].Text == "")
-                    btn[i].Visible = false;
-            }
+            VistaPreviaComun.OcultaVacios(btn, 40, 44);
         }
 
         public void DeshabilitaBotones()
@@ -602,24 +231,9 @@ namespace VelleLio
             this.InsertaProductosAcumulados();
         }
 
-        /// <summary>
-        /// Returns stock for each item row, skipping rows whose product has no required supplies.
-        /// It stops at the first row whose increment reports false, so later rows are not returned
-        /// and no error is raised.
-        /// </summary>
         public void DevuelveProductosnoVendidos()
         {
-            for (int x = 1; x <= grid1.Rows - 1; x++)
-            {
-                // Column 2 holds the quantity, read as a double, and column 1 holds the product
-                // code.
-                DataTable dt = this.Menu3.ObtieneInsumosNecesariosSinCondicion(this.TipoDouble(this.grid1.Cell(x, 2).Text), this.grid1.Cell(x, 1).Text);
-                if (dt.Rows.Count > 0)
-                {
-                    bool cons = this.Menu3.IncrementainsumosdeStockInsumoSaldoActual(this.TipoDouble(this.grid1.Cell(x, 2).Text), this.grid1.Cell(x, 1).Text);
-                    if (!cons) return;
-                }
-            }
+            VistaPreviaComun.DevuelveProductosnoVendidos(grid1, Menu3);
         }
 
         /// <summary>
@@ -672,24 +286,9 @@ namespace VelleLio
             }
         }
 
-        /// <summary>
-        /// Guarda las líneas de la venta en curso del cajero (productos acumulados), borrando
-        /// antes las que tenía; con la grilla vacía solo borra.
-        /// </summary>
         private void InsertaProductosAcumulados()
         {
-            DataTable productos = new DataTable();
-            productos.Columns.Add("COD_PRODUCTO");
-            productos.Columns.Add("CANTIDAD", typeof(double));
-            productos.Columns.Add("DESCRIPCION");
-            productos.Columns.Add("PRECIO", typeof(double));
-            productos.Columns.Add("SUBTOTAL", typeof(double));
-            for (int i = 1; i <= grid1.Rows - 1; i++)
-                productos.Rows.Add(grid1.Cell(i, 1).Text, TipoDouble(grid1.Cell(i, 2).Text), grid1.Cell(i, 3).Text,
-                    TipoDouble(grid1.Cell(i, 4).Text), TipoDouble(grid1.Cell(i, 5).Text));
-            IFacturacion.LimpiaProductosAcumulados(Principal.idUsuarioPrincipal);
-            if (productos.Rows.Count > 0)
-                FacControlador.InsertaProductosAcumulados(Principal.idUsuarioPrincipal, productos);
+            VistaPreviaComun.InsertaProductosAcumulados(grid1, IFacturacion, FacControlador);
         }
 
         /// <summary>
@@ -734,18 +333,9 @@ namespace VelleLio
             Literal.Text = this.Literalbs.ToUpper();
         }
 
-        /// <summary>Quita las comas de miles de un monto con formato (copiado de Facturar).</summary>
         private string QuitarComas(string num)
         {
-            string rpta = "";
-            for (int i = 1; i <= num.Length; i++)
-            {
-                if (num.Substring(i - 1, 1) != ",")
-                {
-                    rpta += num.Substring(i - 1, 1);
-                }
-            }
-            return rpta;
+            return VistaPreviaComun.QuitarComas(num);
         }
 
         /// <summary>
@@ -757,93 +347,19 @@ namespace VelleLio
             return (cantidad + porPagina - 1) / porPagina;
         }
 
-        /// <summary>
-        /// Splits text built by ConvierteCadena at each "-" and skips the character after it. For
-        /// example, "2 PAPAS - 1 SODA" gives "2 PAPAS " and "1 SODA". Entries start at index 1 and
-        /// contCompleto ends one past the last. More than 98 parts overflow the arrays, and empty
-        /// text yields none.
-        /// </summary>
         private void SeparaExtras(String cadena)
         {
-            int posini = 0;
-            String cadenaaux = "";
-            contCompleto = 1;
-            Completo = new String[100];
-            Cantidad = new String[100];
-            Nombre = new String[100];
-            bool flag;
-            for (int i = 0; i <= cadena.Length - 1; i++)
-            {
-                if (cadena.Substring(i, 1) == "-")
-                {
-                    cadenaaux = cadena.Substring(posini, i - posini);
-                    Completo[contCompleto++] = cadenaaux;
-                    posini = i + 2;
-                }
-                if (i == (cadena.Length - 1))
-                {
-                    cadenaaux = cadena.Substring(posini, i - posini + 1);
-                    Completo[contCompleto++] = cadenaaux;
-                }
-            }
-            flag = true;
-            for (int j = 1; j <= contCompleto - 1; j++)
-            {
-                cadenaaux = Completo[j];
-                for (int k = 0; k <= cadenaaux.Length - 1; k++)
-                {
-                    // A part not starting with a digit is taken as quantity 1 with the whole part
-                    // as its name. Otherwise the digits up to the first space are the quantity and
-                    // the rest is the name. A digit-led part with no space leaves both null.
-                    char c = Convert.ToChar(cadenaaux.Substring(0, 1));
-                    if (!Char.IsNumber(c))
-                    {
-                        Cantidad[j] = "1";
-                        Nombre[j] = Completo[j];
-                        break;
-                    }
-                    else
-                    {
-                        if ((cadenaaux.Substring(k, 1) == " ") && (flag))
-                        {
-                            Cantidad[j] = cadenaaux.Substring(0, k);
-                            Nombre[j] = cadenaaux.Substring(k + 1, cadenaaux.Length - (k + 1));
-                            break;
-                        }
-                    }
-                }
-            }
-
+            VistaPreviaComun.SeparaExtras(cadena, out contCompleto, out Completo, out Cantidad, out Nombre);
         }
 
-        /// <summary>Suma los valores de la columna en las filas de la grilla (copiado de FacturarMesas).</summary>
         public double SumaColumna(Grid grid, int columna)
         {
-            double total = 0;
-            for (int i = 1; i <= grid.Rows - 1; i++)
-            {
-                total = total + grid.Cell(i, columna).DoubleValue;
-            }
-            total = TipoDouble(Convert.ToString(total));
-            return total;
+            return VistaPreviaComun.SumaColumna(grid, columna);
         }
 
-        /// <summary>Suma los números de un texto de agregados ("2 pierna, 1 ala" da 3).</summary>
         private int SumaNumerosdeCadena(string cadena)
         {
-            int suma = 0;
-            string numero = "";
-            foreach (char c in cadena + " ")
-            {
-                if (char.IsDigit(c))
-                    numero += c;
-                else if (numero != "")
-                {
-                    suma += Convert.ToInt32(numero);
-                    numero = "";
-                }
-            }
-            return suma;
+            return VistaPreviaComun.SumaNumerosdeCadena(cadena);
         }
 
         private double TipoDouble(string num)
@@ -880,26 +396,9 @@ namespace VelleLio
 
         private void bsalircombo_Click(object sender, EventArgs e)
         {
-            // ComboSabor is tested first, so it wins when both combo flags are set. It closes the
-            // special combo panel without any quantity check.
-            if (ComboSabor)
-            {
-                btnCambiarDestino.Enabled = true;
-                gbxComboEspecial.Visible = false;
-                gbxCantidadComboEspecial.Visible = false;
-                gbxCantidadMayorista.Visible = false;
-                txtCantMayorista.Text = "0";
-                txtCantUnitaria.Text = "0";
-                txtCantMayorista.Enabled = true;
-                txtCantUnitaria.Enabled = true;
-                txtCantComboEspecial.Text = "0.00";
-                gbxCombo.Visible = false;
-                ComboEspecial = false;
-                lblCodigoPadre.Text = "";
-                HabilitaBotonesSecundario();
-                HabilitaBotonesFactura();
-            }
-            else if (ComboEspecial)
+            // ComboSabor wins when both combo flags are set: it closes the special combo panel
+            // without any quantity check, as when no combo is open.
+            if (ComboEspecial && !ComboSabor)
             {
                 // The special combo closes only when the chosen items reach the required quantity.
                 // Otherwise the panels stay open with their values.
@@ -1019,36 +518,12 @@ namespace VelleLio
         }
 
         /// <summary>
-        /// Rows of codigoProducto itself are left out and cantidadProducto is added instead, so
-        /// this checks a new quantity for that product against the combo total. Example: with a
-        /// total of 4 and other items at 2, a quantity of 2 passes and 3 does not.
+        /// Checks a new quantity of codigoProducto against the combo total (see
+        /// VistaPreviaComun.ValidaCantidadComboEspecial).
         /// </summary>
         private bool validarCantidadComboEspecial(string codigoPadre, string codigoPadre2, double cantidadProducto, string codigoProducto)
         {
-            bool cantidadPermitida = false; double cantidadCE = 0, cantidadItems = 0;
-            cantidadItemComboEspecial = 0;
-
-            //cantidad total combo especial
-            for (int i = 1; i <= grid1.Rows - 1; i++)
-            {
-                if (grid1.Cell(i, 14).Text == codigoPadre && grid1.Cell(i, 15).Text == "1")
-                {
-                    cantidadCE = Convert.ToDouble(grid1.Cell(i, 2).Text);
-                    cantidadItemComboEspecial = cantidadCE;
-                }
-            }
-            //cantidad items del combo especial
-            for (int i = 1; i <= grid1.Rows - 1; i++)
-            {
-                if (grid1.Cell(i, 14).Text == codigoPadre && grid1.Cell(i, 15).Text == "2" && grid1.Cell(i, 16).Text == codigoPadre2 && grid1.Cell(i, 1).Text != codigoProducto)
-                {
-                    cantidadItems += Convert.ToDouble(grid1.Cell(i, 2).Text);
-                }
-            }
-            //se realiza la validacion
-            if (cantidadItems + cantidadProducto <= cantidadCE)
-                cantidadPermitida = true;
-            return cantidadPermitida;
+            return VistaPreviaComun.ValidaCantidadComboEspecial(grid1, codigoPadre, codigoPadre2, cantidadProducto, codigoProducto, out cantidadItemComboEspecial);
         }
 
         /// <summary>
@@ -1143,36 +618,7 @@ namespace VelleLio
                     ActualizaBotonExtras();
                     // Column 11 stores the same L/P flag used as the duplicate key, and the row
                     // colours follow it. L rows are black on blue, and P rows are white on red.
-                    if (LocalLLevar)
-                    {
-                        grid1.Cell(grid1.Rows - 1, 1).ForeColor = Color.Black;
-                        grid1.Cell(grid1.Rows - 1, 2).ForeColor = Color.Black;
-                        grid1.Cell(grid1.Rows - 1, 3).ForeColor = Color.Black;
-                        grid1.Cell(grid1.Rows - 1, 4).ForeColor = Color.Black;
-                        grid1.Cell(grid1.Rows - 1, 5).ForeColor = Color.Black;
-                        grid1.Cell(grid1.Rows - 1, 1).BackColor = Color.DodgerBlue;
-                        grid1.Cell(grid1.Rows - 1, 2).BackColor = Color.DodgerBlue;
-                        grid1.Cell(grid1.Rows - 1, 3).BackColor = Color.DodgerBlue;
-                        grid1.Cell(grid1.Rows - 1, 4).BackColor = Color.DodgerBlue;
-                        grid1.Cell(grid1.Rows - 1, 5).BackColor = Color.DodgerBlue;
-                        grid1.Cell(grid1.Rows - 1, 3).Font = new Font(grid1.Font, FontStyle.Italic);
-                        grid1.Cell(grid1.Rows - 1, 11).Text = "L";
-                    }
-                    else
-                    {
-                        grid1.Cell(grid1.Rows - 1, 1).ForeColor = Color.White;
-                        grid1.Cell(grid1.Rows - 1, 2).ForeColor = Color.White;
-                        grid1.Cell(grid1.Rows - 1, 3).ForeColor = Color.White;
-                        grid1.Cell(grid1.Rows - 1, 4).ForeColor = Color.White;
-                        grid1.Cell(grid1.Rows - 1, 5).ForeColor = Color.White;
-                        grid1.Cell(grid1.Rows - 1, 1).BackColor = Color.Red;
-                        grid1.Cell(grid1.Rows - 1, 2).BackColor = Color.Red;
-                        grid1.Cell(grid1.Rows - 1, 3).BackColor = Color.Red;
-                        grid1.Cell(grid1.Rows - 1, 4).BackColor = Color.Red;
-                        grid1.Cell(grid1.Rows - 1, 5).BackColor = Color.Red;
-                        grid1.Cell(grid1.Rows - 1, 3).Font = new Font(grid1.Font, FontStyle.Italic);
-                        grid1.Cell(grid1.Rows - 1, 11).Text = "P";
-                    }
+                    VistaPreviaComun.PintaFila(grid1, grid1.Rows - 1, LocalLLevar);
                 }
                 else
                 {
@@ -1196,36 +642,7 @@ namespace VelleLio
                     ActualizaBotonExtras();
                     grid1.Cell(indice, 3).WrapText = true;
                     grid1.Row(indice).AutoFit();
-                    if (LocalLLevar)
-                    {
-                        grid1.Cell(indice, 1).ForeColor = Color.Black;
-                        grid1.Cell(indice, 2).ForeColor = Color.Black;
-                        grid1.Cell(indice, 3).ForeColor = Color.Black;
-                        grid1.Cell(indice, 4).ForeColor = Color.Black;
-                        grid1.Cell(indice, 5).ForeColor = Color.Black;
-                        grid1.Cell(indice, 1).BackColor = Color.DodgerBlue;
-                        grid1.Cell(indice, 2).BackColor = Color.DodgerBlue;
-                        grid1.Cell(indice, 3).BackColor = Color.DodgerBlue;
-                        grid1.Cell(indice, 4).BackColor = Color.DodgerBlue;
-                        grid1.Cell(indice, 5).BackColor = Color.DodgerBlue;
-                        grid1.Cell(indice, 3).Font = new Font(grid1.Font, FontStyle.Italic);
-                        grid1.Cell(indice, 11).Text = "L";
-                    }
-                    else
-                    {
-                        grid1.Cell(indice, 1).ForeColor = Color.White;
-                        grid1.Cell(indice, 2).ForeColor = Color.White;
-                        grid1.Cell(indice, 3).ForeColor = Color.White;
-                        grid1.Cell(indice, 4).ForeColor = Color.White;
-                        grid1.Cell(indice, 5).ForeColor = Color.White;
-                        grid1.Cell(indice, 1).BackColor = Color.Red;
-                        grid1.Cell(indice, 2).BackColor = Color.Red;
-                        grid1.Cell(indice, 3).BackColor = Color.Red;
-                        grid1.Cell(indice, 4).BackColor = Color.Red;
-                        grid1.Cell(indice, 5).BackColor = Color.Red;
-                        grid1.Cell(indice, 3).Font = new Font(grid1.Font, FontStyle.Italic);
-                        grid1.Cell(indice, 11).Text = "P";
-                    }
+                    VistaPreviaComun.PintaFila(grid1, indice, LocalLLevar);
                 }
 
                 // The total is the sum of column 5 over the whole grid, not just this line, so it
@@ -1287,30 +704,7 @@ namespace VelleLio
         /// </summary>
         private bool validarCantidadTotalItemComboEspecial(string codigoPadre, string codigoPadre2)
         {
-            bool cantidadPermitida = false; double cantidadCE = 0, cantidadItems = 0;
-            cantidadItemComboEspecial = 0;
-
-            //cantidad total combo especial
-            for (int i = 1; i <= grid1.Rows - 1; i++)
-            {
-                if (grid1.Cell(i, 14).Text == codigoPadre && grid1.Cell(i, 15).Text == "1")
-                {
-                    cantidadCE = Convert.ToDouble(grid1.Cell(i, 2).Text);
-                    cantidadItemComboEspecial = cantidadCE;
-                }
-            }
-            //cantidad items del combo especial
-            for (int i = 1; i <= grid1.Rows - 1; i++)
-            {
-                if (grid1.Cell(i, 14).Text == codigoPadre && grid1.Cell(i, 15).Text == "2" && grid1.Cell(i, 16).Text == codigoPadre2)
-                {
-                    cantidadItems += Convert.ToDouble(grid1.Cell(i, 2).Text);
-                }
-            }
-            //se realiza la validacion
-            if (cantidadItems <= cantidadCE)
-                cantidadPermitida = true;
-            return cantidadPermitida;
+            return VistaPreviaComun.ValidaCantidadComboEspecial(grid1, codigoPadre, codigoPadre2, 0, null, out cantidadItemComboEspecial);
         }
     
         /// <summary>La cantidad solo admite números y un punto decimal.</summary>

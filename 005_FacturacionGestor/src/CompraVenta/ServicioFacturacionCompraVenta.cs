@@ -44,20 +44,8 @@ namespace CompraVenta
     }
 
     [XmlType(Namespace = "https://siat.impuestos.gob.bo/")]
-    public class solicitudRecepcionFactura
+    public class solicitudRecepcionFactura : FacturacionGestor.Comun.solicitudCabecera
     {
-        public int codigoAmbiente { get; set; }
-        public int codigoDocumentoSector { get; set; }
-        public int codigoEmision { get; set; }
-        public int codigoModalidad { get; set; }
-        public int codigoPuntoVenta { get; set; }
-        [XmlIgnore] public bool codigoPuntoVentaSpecified { get; set; }
-        public string codigoSistema { get; set; }
-        public int codigoSucursal { get; set; }
-        public string cufd { get; set; }
-        public string cuis { get; set; }
-        public long nit { get; set; }
-        public int tipoFacturaDocumento { get; set; }
         [XmlElement(DataType = "base64Binary")] public byte[] archivo { get; set; }
         public string fechaEnvio { get; set; }
         public string hashArchivo { get; set; }
@@ -78,57 +66,21 @@ namespace CompraVenta
     }
 
     [XmlType(Namespace = "https://siat.impuestos.gob.bo/")]
-    public class solicitudAnulacion
+    public class solicitudAnulacion : FacturacionGestor.Comun.solicitudCabecera
     {
-        public int codigoAmbiente { get; set; }
-        public int codigoDocumentoSector { get; set; }
-        public int codigoEmision { get; set; }
-        public int codigoModalidad { get; set; }
-        public int codigoPuntoVenta { get; set; }
-        [XmlIgnore] public bool codigoPuntoVentaSpecified { get; set; }
-        public string codigoSistema { get; set; }
-        public int codigoSucursal { get; set; }
-        public string cufd { get; set; }
-        public string cuis { get; set; }
-        public long nit { get; set; }
-        public int tipoFacturaDocumento { get; set; }
         public int codigoMotivo { get; set; }
         public string cuf { get; set; }
     }
 
     [XmlType(Namespace = "https://siat.impuestos.gob.bo/")]
-    public class solicitudValidacionRecepcion
+    public class solicitudValidacionRecepcion : FacturacionGestor.Comun.solicitudCabecera
     {
-        public int codigoAmbiente { get; set; }
-        public int codigoDocumentoSector { get; set; }
-        public int codigoEmision { get; set; }
-        public int codigoModalidad { get; set; }
-        public int codigoPuntoVenta { get; set; }
-        [XmlIgnore] public bool codigoPuntoVentaSpecified { get; set; }
-        public string codigoSistema { get; set; }
-        public int codigoSucursal { get; set; }
-        public string cufd { get; set; }
-        public string cuis { get; set; }
-        public long nit { get; set; }
-        public int tipoFacturaDocumento { get; set; }
         public string codigoRecepcion { get; set; }
     }
 
     [XmlType(Namespace = "https://siat.impuestos.gob.bo/")]
-    public class solicitudVerificacionEstado
+    public class solicitudVerificacionEstado : FacturacionGestor.Comun.solicitudCabecera
     {
-        public int codigoAmbiente { get; set; }
-        public int codigoDocumentoSector { get; set; }
-        public int codigoEmision { get; set; }
-        public int codigoModalidad { get; set; }
-        public int codigoPuntoVenta { get; set; }
-        [XmlIgnore] public bool codigoPuntoVentaSpecified { get; set; }
-        public string codigoSistema { get; set; }
-        public int codigoSucursal { get; set; }
-        public string cufd { get; set; }
-        public string cuis { get; set; }
-        public long nit { get; set; }
-        public int tipoFacturaDocumento { get; set; }
         public string cuf { get; set; }
     }
 
