@@ -48,28 +48,7 @@ namespace VelleLio
             DataTable dt = _TransferenciaControlador.ESTADISTICA_PRESAS_SABORESDataTable();
             for (int i = 1; i <= gridflex.Rows - 1; i++)
             {
-                Numero = new string[100];
-                Texto = new string[100];
-                ContadorNumero = 1;
-                ContadorTexto = 1;
-                Numero[ContadorNumero++] = gridflex.Cell(i, 2).Text;
-                Texto[ContadorTexto++] = gridflex.Cell(i, 1).Text;
-                if (gridflex.Cell(i, 8).Text != "")
-                {
-                    FuncionClave(gridflex.Cell(i, 8).Text);
-                    ContadorNumero++;
-                    ContadorTexto++;
-                }
-                if (gridflex.Cell(i, 9).Text != "")
-                    FuncionClave(gridflex.Cell(i, 9).Text);
-                for (int z = 1; z <= CuentaTextos(Texto); z++)
-                {
-                    Texto[z] = Texto[z].Trim();
-                    DataTable presa = _FacturarControlador.ObtieneCodigoPresas(Texto[z]);
-                    DataTable sabores = _FacturarControlador.ObtieneCodigoSabores(Texto[z]);
-                    if (presa.Rows.Count > 0) Texto[z] = presa.Rows[0][0].ToString();
-                    if (sabores.Rows.Count > 0) Texto[z] = sabores.Rows[0][0].ToString();
-                }
+                LeePresasSabores(gridflex, i);
                 int r = 2;
                 while (Texto[r] != null)
                 {
@@ -89,6 +68,36 @@ namespace VelleLio
                 }
             }
             return dt;
+        }
+
+        /// <summary>
+        /// Deja en Numero y Texto la cantidad y el producto de la fila i y sus presas o sabores
+        /// (columnas 8 y 9), con los nombres cambiados por sus códigos.
+        /// </summary>
+        private void LeePresasSabores(Grid gridflex, int i)
+        {
+            Numero = new string[100];
+            Texto = new string[100];
+            ContadorNumero = 1;
+            ContadorTexto = 1;
+            Numero[ContadorNumero++] = gridflex.Cell(i, 2).Text;
+            Texto[ContadorTexto++] = gridflex.Cell(i, 1).Text;
+            if (gridflex.Cell(i, 8).Text != "")
+            {
+                FuncionClave(gridflex.Cell(i, 8).Text);
+                ContadorNumero++;
+                ContadorTexto++;
+            }
+            if (gridflex.Cell(i, 9).Text != "")
+                FuncionClave(gridflex.Cell(i, 9).Text);
+            for (int z = 1; z <= CuentaTextos(Texto); z++)
+            {
+                Texto[z] = Texto[z].Trim();
+                DataTable presa = _FacturarControlador.ObtieneCodigoPresas(Texto[z]);
+                DataTable sabores = _FacturarControlador.ObtieneCodigoSabores(Texto[z]);
+                if (presa.Rows.Count > 0) Texto[z] = presa.Rows[0][0].ToString();
+                if (sabores.Rows.Count > 0) Texto[z] = sabores.Rows[0][0].ToString();
+            }
         }
 
         private DataTable EstadisticaPresas(Grid gridflex)
@@ -121,30 +130,7 @@ namespace VelleLio
             _EstadisticaPresasSaboresDtos.Clear();
             for (int i = 1; i <= gridflex.Rows - 1; i++)
             {
-                Numero = new string[100];
-                Texto = new string[100];
-                ContadorNumero = 1;
-                ContadorTexto = 1;
-                Numero[ContadorNumero++] = gridflex.Cell(i, 2).Text;
-                Texto[ContadorTexto++] = gridflex.Cell(i, 1).Text;
-                if (gridflex.Cell(i, 8).Text != "")
-                {
-                    FuncionClave(gridflex.Cell(i, 8).Text);
-                    ContadorNumero++;
-                    ContadorTexto++;
-                }
-                if (gridflex.Cell(i, 9).Text != "")
-                    FuncionClave(gridflex.Cell(i, 9).Text);
-                for (int j = 1; j <= CuentaTextos(Texto); j++)
-                {
-                    Texto[j] = Texto[j].Trim();
-                    var datosP = _FacturarControlador.ObtieneCodigoPresas(Texto[j]);
-                    var datosS = _FacturarControlador.ObtieneCodigoSabores(Texto[j]);
-                    if (datosP.Rows.Count > 0)
-                        Texto[j] = datosP.Rows[0][0].ToString();
-                    if (datosS.Rows.Count > 0)
-                        Texto[j] = datosS.Rows[0][0].ToString();
-                }
+                LeePresasSabores(gridflex, i);
                 int VariableI = 2;
                 while (Texto[VariableI] != null)
                 {

@@ -110,7 +110,20 @@ namespace VelleLio.Tests
         /// <paramref name="efectivo"/> Bs cash for the customer <paramref name="nombre"/> and presses
         /// FACTURAR. Returns the messages shown while charging.
         /// </summary>
-        private static List<string> VendeAlContado(string efectivo, string nombre)
+        private static List<string> VendeAlContado(string efectivo, string nombre, string nit)
+        {
+            Facturar cobro = AbreCobro(nombre, nit);
+            Campo<TextBox>(cobro, "numero_2").Text = efectivo;
+            Pulsa(cobro, "AGREGAR");
+            return Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+        }
+
+        /// <summary>
+        /// Logs in, sells a POLLO 1/4 and two COCA COLA 500ML (41.00 Bs) at the counter and opens
+        /// the charge (Facturar) for the customer <paramref name="nombre"/>. Each test has a NIT of
+        /// its own: once a NIT is known, the charge takes the name saved for it.
+        /// </summary>
+        private static Facturar AbreCobro(string nombre, string nit)
         {
             Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
             // The invoice writes its QR code as c:\xmlpos\codigoqr.jpg and reads it back as
@@ -144,11 +157,9 @@ namespace VelleLio.Tests
 
             Pulsa(venta, "FACTURACION");
             Facturar cobro = Facturacion.frmFacturar;
-            Campo<TextBox>(cobro, "numero_1").Text = "1234567";
+            Campo<TextBox>(cobro, "numero_1").Text = nit;
             Campo<TextBox>(cobro, "txtRazonSocial").Text = nombre;
-            Campo<TextBox>(cobro, "numero_2").Text = efectivo;
-            Pulsa(cobro, "AGREGAR");
-            return Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+            return cobro;
         }
 
         private static void Cierra()
@@ -168,10 +179,10 @@ namespace VelleLio.Tests
             var antes = new HashSet<string>(Directory.Exists(Impresion) ? Directory.GetFiles(Impresion, "*.pdf") : new string[0]);
             try
             {
-                VendeAlContado("50", "CLIENTE MOSTRADOR");
+                VendeAlContado("50", "CLIENTE MOSTRADOR", "7100001");
                 int id = UltimaFactura();
                 Assert.True(id > anterior);
-                Assert.Equal("41.00 50.00 9.00 1234567 CLIENTE MOSTRADOR",
+                Assert.Equal("41.00 50.00 9.00 7100001 CLIENTE MOSTRADOR",
                     Filas("SELECT TOTAL, EFECTIVO, CAMBIO, NIT, NOMBRE FROM [COI].[FACTUR] WHERE ID_FACTUR = " + id));
                 Assert.Equal("P001 1.0000 25.0000;B001 2.0000 16.0000",
                     Filas("SELECT COD_PRODUCTO, CANTIDAD, COBRADO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = " + id + " ORDER BY LINEA"));
@@ -194,7 +205,7 @@ namespace VelleLio.Tests
             try
             {
                 Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
-                List<string> mensajes = VendeAlContado("50", "CLIENTE EN LINEA");
+                List<string> mensajes = VendeAlContado("50", "CLIENTE EN LINEA", "7100002");
                 Assert.True(Principal.ActivaSFE);
                 // The SFE invoice keeps the CUF and, once the stand-in received it, its reception code.
                 string[] factura = Filas("SELECT CUF, ENVIADOSIN, CODIGORECEPCION, MONTOTOTAL FROM [COI].[SFE_FACTURACABECERA] " +
@@ -228,13 +239,55 @@ namespace VelleLio.Tests
             int anterior = UltimaFactura();
             try
             {
-                List<string> mensajes = VendeAlContado("20", "CLIENTE CORTO");
+                List<string> mensajes = VendeAlContado("20", "CLIENTE CORTO", "7100003");
                 Assert.Contains("Introduzca Toda la Información Necesaria", mensajes);
                 Assert.Equal(anterior, UltimaFactura());
                 Assert.False(Facturar.VentaConcluida);
 
                 // The cashier cancels the charge.
                 Pulsa(Facturacion.frmFacturar, "CANCELAR");
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void VentaMixta_EfectivoYTarjeta_LaTarjetaCubreElSaldoYSeGuardanAmbos()
+        {
+            try
+            {
+                Facturar cobro = AbreCobro("CLIENTE MIXTO", "7100004");
+                Campo<TextBox>(cobro, "numero_2").Text = "20";
+                Pulsa(cobro, "AGREGAR");
+                // The card takes the balance that the cash left.
+                Pulsa(cobro, "TARJETA");
+                Assert.Equal("21.00", Campo<TextBox>(cobro, "numero_2").Text);
+                Pulsa(cobro, "AGREGAR");
+                Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+                Assert.Equal("41.00 20.00 21.00 0.00",
+                    Filas("SELECT TOTAL, EFECTIVO, TARJETA, CAMBIO FROM [COI].[FACTUR] WHERE NOMBRE = 'CLIENTE MIXTO' ORDER BY ID_FACTUR DESC LIMIT 1"));
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void VentaEnDolares_CobraAlCambioDelDiaYDaElCambioEnBolivianos()
+        {
+            try
+            {
+                Facturar cobro = AbreCobro("CLIENTE DOLARES", "7100005");
+                Pulsa(cobro, "Bs / $us");
+                Campo<TextBox>(cobro, "numero_3").Text = "10";
+                Pulsa(cobro, "AGREGAR");
+                Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+                // 10 $us at the selling rate of database/50_ventas.sql (6.96) are 69.60 Bs.
+                Assert.Equal("41.00 69.60 28.60 True",
+                    Filas("SELECT TOTAL, EFECTIVO, CAMBIO, MONEDA FROM [COI].[FACTUR] WHERE NOMBRE = 'CLIENTE DOLARES' ORDER BY ID_FACTUR DESC LIMIT 1"));
             }
             finally
             {
