@@ -119,7 +119,7 @@ namespace BusinessLogic
             return Consulta("[COI].[MODIFICA_VALES_CON_FACTURA_SUCURSAL]", "@Vales", Json(vales), "@ValesQR", Json(valesQR));
         }
 
-        /// <summary>Cajero habilitado: [0] punto de venta, [1] número de habilitación, [2] descripción del punto, [3] fecha de habilitación.</summary>
+        /// <summary>Cajero habilitado: [0] punto de venta, [1] número de habilitación, [2] descripción del punto, [3] turno, [4] fecha y hora del servidor.</summary>
         public DataTable ObtieneDatosCajeros(string codUsuario, string codSucursal)
         {
             return Consulta("[COI].[OBTIENE_DATOS_CAJEROS]", "@CodUsuario", codUsuario, "@CodSucursal", codSucursal);

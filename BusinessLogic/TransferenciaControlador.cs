@@ -74,8 +74,8 @@ namespace BusinessLogic
         {
             return Tabla("CLIENTE_DELIVERY", "varCodigo", S, "varNombre", S, "varTelefono", S, "varDireccion", S, "varNDireccion", S,
                 "varNIT", S, "varRazonSocial", S, "varCI", S, "varTransporte", S, "varCostoEnvio", D, "varDelivery", S, "Delivery", I,
-                "Cod_Telefonista", S, "Costo_de_Envio", D, "En_Uso", B, "Facturado", B, "Prioridad", B, "Total", D, "Porcentaje", D,
-                "Total_Neto", D, "Bs", D, "Sus", D, "Entregado", D, "Cambio", D, "Cambio2", D);
+                "Cod_Telefonista", S, "Costo_de_Envio", S, "En_Uso", B, "Facturado", B, "Prioridad", B, "Total", S, "Porcentaje", S,
+                "Total_Neto", D, "Bs", S, "Sus", S, "Entregado", S, "Cambio", S, "Cambio2", S);
         }
 
         public DataTable TIPO_PAGO_DELIVERYDataTable()

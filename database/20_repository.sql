@@ -784,6 +784,9 @@ BEGIN
   INSERT INTO coi.sfe_facturadetalle
   SELECT (jsonb_populate_record(NULL::coi.sfe_facturadetalle, d || jsonb_build_object('facturacabeceraid', id, 'orden', n))).*
   FROM jsonb_array_elements(det) WITH ORDINALITY AS x(d, n);
+  -- The number taken by the invoice is used up in its authorization ([COI].[OBTIENE_NUM_FACTURA] gives the next).
+  UPDATE coi.dosificacion d SET ultima_factura = greatest(d.ultima_factura, nullif(cab->>'numerofactura', '')::integer)
+  WHERE d.num_autorizacion = fac->>'numautorizacion';
   RETURN QUERY SELECT 0, jsonb_build_array(jsonb_build_object(
       'NitEmisor', f.nitemisor, 'RazonSocialEmisor', f.razonsocialemisor, 'Municipio', f.municipio, 'Telefono', f.telefono,
       'NumeroFactura', f.numerofactura, 'Comanda', f.comanda, 'Cuf', f.cuf, 'CodigoSucursal', f.codigosucursal, 'Direccion', f.direccion,

@@ -123,15 +123,17 @@ LANGUAGE sql STABLE AS $$
 $$;
 
 -- [COI].[OBTIENE_PRODUCTOS_DELIVERY] @NumAutorizacion, @NumFactura (the order number): [1] product,
--- [2] quantity, [3] description, [4] price, [5] amount, [6] pieces, [7] soda, [8] eat-in/take-away,
--- [9] description, [10] extra text.
-CREATE OR REPLACE FUNCTION coi.obtiene_productos_delivery(numautorizacion varchar, numfactura double precision)
-RETURNS TABLE ("Delivery" integer, "Cod_Producto" varchar, "Cantidad" integer, "Producto" varchar, "Precio" numeric, "Debe" numeric,
-    "Presa" varchar, "Soda" varchar, "LocalLlevar" varchar, "Descripcion" varchar, "Texto_Extra" varchar)
+-- [2] quantity, then the sale grid's columns as Facturar saved them: [3] description (column 3),
+-- [4] price, [5] amount, [6] pieces, [7] soda, [8] product (column 10), [9] eat-in/take-away
+-- (column 11), [10] extra text (column 12).
+DROP FUNCTION IF EXISTS coi.obtiene_productos_delivery(varchar, double precision);
+CREATE FUNCTION coi.obtiene_productos_delivery(numautorizacion varchar, numfactura double precision)
+RETURNS TABLE ("Delivery" integer, "Cod_Producto" varchar, "Cantidad" integer, "Descripcion" varchar, "Precio" numeric, "Debe" numeric,
+    "Presa" varchar, "Soda" varchar, "Producto" varchar, "LocalLlevar" varchar, "Texto_Extra" varchar)
 LANGUAGE sql STABLE AS $$
-    SELECT d.delivery, p->>'Cod_Producto', round((p->>'Cantidad')::numeric)::integer, p->>'Producto', (p->>'Precio')::numeric,
-           (p->>'Debe')::numeric, coalesce(p->>'Presa', ''), coalesce(p->>'Soda', ''), coalesce(p->>'LocalLlevar', ''),
-           coalesce(p->>'Descripcion', ''), coalesce(p->>'Texto_Extra', '')
+    SELECT d.delivery, p->>'Cod_Producto', round((p->>'Cantidad')::numeric)::integer, coalesce(p->>'Descripcion', ''), (p->>'Precio')::numeric,
+           (p->>'Debe')::numeric, coalesce(p->>'Presa', ''), coalesce(p->>'Soda', ''), coalesce(p->>'Producto', ''),
+           coalesce(p->>'LocalLlevar', ''), coalesce(p->>'Texto_Extra', '')
     FROM coi.delivery d, jsonb_array_elements(coalesce(d.productos, '[]'::jsonb)) p
     WHERE d.delivery = numfactura::integer;
 $$;

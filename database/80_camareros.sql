@@ -24,8 +24,10 @@ CREATE TABLE IF NOT EXISTS coi.cam_seccion_producto (
     PRIMARY KEY (cod_seccion, cod_producto)
 );
 
-INSERT INTO coi.cam_salon VALUES (1, 'SALON PRINCIPAL', 1, 'RESTAURANTE'), (7, 'TERRAZA', 1, 'RESTAURANTE')
+-- Salon 7 is the take-away counter (CamFacturacionMesas takes its orders as LLEVAR).
+INSERT INTO coi.cam_salon VALUES (1, 'SALON PRINCIPAL', 1, 'RESTAURANTE'), (7, 'PARA LLEVAR', 1, 'RESTAURANTE')
 ON CONFLICT DO NOTHING;
+UPDATE coi.cam_salon SET nombre_salon = 'PARA LLEVAR' WHERE cod_salon = 7 AND nombre_salon = 'TERRAZA';
 INSERT INTO coi.cam_mesa (mesa, cod_salon) VALUES (1, 1), (2, 1), (3, 1), (4, 1), (5, 1), (71, 7), (72, 7)
 ON CONFLICT DO NOTHING;
 
@@ -139,3 +141,28 @@ INSERT INTO coi.sfe_homologacionproducto (codigoactividadid, productoidsin, prod
     ('561000', '63310', 'B002', true)
 ON CONFLICT DO NOTHING;
 INSERT INTO coi.sfe_homologacionunidad (unidadidsin, unidadid, activo) VALUES (58, 'UNIDAD', true) ON CONFLICT DO NOTHING;
+-- The same codes in the SIN catalogues the program keeps (activity, products/services, unit of measure, catalogue 11).
+INSERT INTO coi.sfe_actividad (codigocaeb, descripcion, tipoactividad, activo)
+SELECT '561000', 'RESTAURANTES', 'P', true WHERE NOT EXISTS (SELECT 1 FROM coi.sfe_actividad WHERE codigocaeb = '561000');
+INSERT INTO coi.sfe_productoservicio (codigoactividad, productoservicioid, descripcionproducto, nandina, activo)
+SELECT '561000', 63310, 'SERVICIOS DE SUMINISTRO DE COMIDAS CON SERVICIO COMPLETO DE RESTAURANTE', '', true
+WHERE NOT EXISTS (SELECT 1 FROM coi.sfe_productoservicio WHERE codigoactividad = '561000' AND productoservicioid = 63310);
+INSERT INTO coi.sfe_dato (catalogo, datoid, descripcion, activo) VALUES (11, 58, 'UNIDAD (SERVICIOS)', true) ON CONFLICT DO NOTHING;
+
+-- Kitchen products of the table's order ticket printed as one ticket (WL_IMP_COMANDAP: printer 0).
+INSERT INTO coi.impresora_producto (nro, cod_producto) VALUES (0, 'P001'), (0, 'P002') ON CONFLICT DO NOTHING;
+
+-- [COI].[Sfe_FacturasMesaUpdateRegMesa_TEMP] (CamFrmFacturarMesa, with e-invoicing): as in 20_repository.sql the
+-- invoice takes the table's account, and the account's orders (coi.registro_mesa, 70_mesas.sql) are marked invoiced
+-- with the invoice's number, so the table is free again. Replaces the version of 20_repository.sql, which runs
+-- before coi.registro_mesa exists.
+CREATE OR REPLACE FUNCTION coi.sfe_facturasmesaupdateregmesa_temp(pentidad varchar, popciones integer)
+RETURNS TABLE(success integer, data varchar, mensajeerror varchar) LANGUAGE sql AS $$
+  UPDATE coi.registro_mesa r SET facturado = true,
+    factura = coalesce((coi.sfe_entidad(pentidad)#>>'{sfe_facturaicecabeceradto,numerofactura}')::integer, r.factura),
+    num_autorizacion = coalesce(coi.sfe_entidad(pentidad)#>>'{facturdto,numautorizacion}', r.num_autorizacion)
+  WHERE r.cuenta = (coi.sfe_entidad(pentidad)->>'cuenta')::integer AND NOT r.facturado;
+  SELECT * FROM coi.sfe_actualizafactura(pentidad) $$;
+
+-- A waiter's staff account (not invoiced) for the tables put on account.
+INSERT INTO coi.cuenta_credito VALUES ('G501', true, 'GARZON CUENTA', '5010501', 'GARZON CUENTA', false) ON CONFLICT DO NOTHING;

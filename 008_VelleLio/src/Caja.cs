@@ -44,7 +44,7 @@ namespace VelleLio
             }
             Funciones.CreaTicket ticket = new Funciones.CreaTicket(true, "");
             ticket.TextoCentro(Principal.nombreEmpresa);
-            ticket.TextoCentro("ANTICIPO DE CAJA Nº " + dt.Rows[0][0]);
+            ticket.TextoCentro("ANTICIPO DE CAJA No. " + dt.Rows[0][0]);
             ticket.TextoCentro("Fecha: " + ConfigControlador.ObtieneFechaHoraServidor().ToString());
             ticket.TextoCentro("Cajero: " + Principal.idUsuarioPrincipal);
             ticket.TextoIzquierda("Concepto: " + txtConcepto.Text.Trim());
@@ -102,7 +102,7 @@ namespace VelleLio
                 DataTable dt = _PersonalControlador.InsertaCortesia(jefe.Rows[0]["COD_USUARIO"].ToString(), Principal.idUsuarioPrincipal, dgvProdCortesia);
                 Funciones.CreaTicket ticket = new Funciones.CreaTicket(true, "");
                 ticket.TextoCentro(Principal.nombreEmpresa);
-                ticket.TextoCentro("CORTESIA Nº " + dt.Rows[0][0]);
+                ticket.TextoCentro("CORTESIA No. " + dt.Rows[0][0]);
                 ticket.TextoCentro("Autoriza: " + jefe.Rows[0]["NOMBRE"]);
                 ticket.TextoCentro("Cajero: " + Principal.idUsuarioPrincipal);
                 foreach (DataRow r in dgvProdCortesia.Rows)

@@ -91,6 +91,9 @@ namespace VelleLio
             Cod_Usuario_Venta = _Cuenta.Rows[0]["CODIGO"].ToString();
             ClienteoPersonal = !personal.Checked;
             HabilitadoFacturacion = Convert.ToBoolean(_Cuenta.Rows[0]["HABILITADO_FACTURACION"]);
+            // El nombre y el documento que la nota de cuenta por cobrar imprime.
+            Facturacion.NombreClienteCxC = FacturacionBarras.NombreClienteCxC = _Cuenta.Rows[0]["NOMBRE"].ToString();
+            Facturacion.DocumentoNombreClienteCxC = FacturacionBarras.DocumentoNombreClienteCxC = NIT;
             Close();
         }
     }

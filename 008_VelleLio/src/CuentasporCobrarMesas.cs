@@ -63,6 +63,16 @@ namespace VelleLio
             DataTable cuenta = new CuentasporCobrarControlador().ObtieneCuentaCredito(Cod_Usuario_Venta, !ClienteoPersonal);
             HabilitadoFacturacion = cuenta.Rows.Count > 0 && Convert.ToBoolean(cuenta.Rows[0]["HABILITADO_FACTURACION"]);
             DialogResult = DialogResult.OK;
+            // CamFrmFacturarMesa la abre sin esperarla y queda deshabilitada: la cuenta vuelve a su cobro.
+            Alratia.CamFrmFacturarMesa cobro = Alratia.CamFrmFacturarMesa.frmFacturarMesas;
+            if (!Modal && cobro != null && !cobro.IsDisposed)
+            {
+                cobro.txtNit.Text = cuenta.Rows.Count > 0 ? cuenta.Rows[0]["NIT"].ToString() : Cod_Usuario_Venta;
+                cobro.txtRazonSocial.Text = cuenta.Rows.Count > 0 ? cuenta.Rows[0]["RAZON_SOCIAL"].ToString() : Nombre;
+                cobro.btnAceptar.Enabled = true;
+                cobro.Enabled = true;
+                Close();
+            }
         }
     }
 }

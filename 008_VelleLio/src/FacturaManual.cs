@@ -57,44 +57,48 @@ namespace VelleLio
 namespace VelleLio.Facturacion_SFE
 {
     /// <summary>
-    /// Factura de contingencia (SFE): se escriben el CAFC, la fecha y hora de emisión de la
-    /// factura en papel; la venta se cobra con esos datos (CodigoCafc, FechaEmision,
-    /// fechaContingencia) y el CUFD de la contingencia.
+    /// Factura de contingencia (SFE): se escriben el CAFC, el número, la fecha y hora de emisión
+    /// de la factura en papel; la venta se cobra con esos datos (CodigoCafc, NrofacturaContigencia,
+    /// FechaEmision, fechaContingencia) y el CUFD de la contingencia.
     /// </summary>
     public class FacturaContingencias : Form
     {
-        private TextBox txtCafc;
+        private TextBox txtCafc, txtNumero;
         private DateTimePicker dtpFecha;
 
         public FacturaContingencias()
         {
-            OpcionesVenta.Dialogo(this, "Factura de Contingencia", 380, 150);
+            OpcionesVenta.Dialogo(this, "Factura de Contingencia", 380, 185);
             OpcionesVenta.Etiqueta(this, "CAFC", 15, 15, 120);
             txtCafc = OpcionesVenta.Caja(this, "txtCafc", 140, 15, 220);
-            OpcionesVenta.Etiqueta(this, "Fecha de emisión", 15, 50, 120);
+            OpcionesVenta.Etiqueta(this, "Nº Factura", 15, 50, 120);
+            txtNumero = OpcionesVenta.Caja(this, "txtNumero", 140, 50, 220);
+            OpcionesVenta.Etiqueta(this, "Fecha de emisión", 15, 85, 120);
             dtpFecha = new DateTimePicker
             {
-                Location = new System.Drawing.Point(140, 50),
+                Location = new System.Drawing.Point(140, 85),
                 Width = 220,
                 Format = DateTimePickerFormat.Custom,
                 CustomFormat = "dd/MM/yyyy HH:mm"
             };
             Controls.Add(dtpFecha);
-            Button btnAceptar = OpcionesVenta.Boton(this, "btnAceptar", "ACEPTAR", 130, 100);
+            Button btnAceptar = OpcionesVenta.Boton(this, "btnAceptar", "ACEPTAR", 130, 135);
             btnAceptar.Click += btnAceptar_Click;
-            Button btnCancelar = OpcionesVenta.Boton(this, "btnCancelar", "CANCELAR", 250, 100);
+            Button btnCancelar = OpcionesVenta.Boton(this, "btnCancelar", "CANCELAR", 250, 135);
             btnCancelar.Click += (s, e) => { Close(); OpcionesVenta.HabilitaVenta(); };
         }
 
         private void btnAceptar_Click(object sender, EventArgs e)
         {
-            if (txtCafc.Text.Trim() == "")
+            int numero;
+            if (txtCafc.Text.Trim() == "" || !int.TryParse(txtNumero.Text.Trim(), out numero) || numero <= 0)
             {
-                OpcionesVenta.Aviso("Escriba el código CAFC.");
+                OpcionesVenta.Aviso("Escriba el código CAFC y el número de la factura.");
                 return;
             }
             Facturacion venta = Facturacion.frmFacturacion;
             venta.CodigoCafc = txtCafc.Text.Trim();
+            venta.NrofacturaContigencia = numero;
             venta.FechaEmision = dtpFecha.Value.ToString("yyyy-MM-ddTHH:mm:ss.fff");
             Facturacion.fechaContingencia = dtpFecha.Value.ToString("yyyy-MM-dd HH:mm:ss");
             Facturacion.fechaFacturaContingencia = dtpFecha.Value.ToString("yyyy-MM-dd HH:mm:ss");

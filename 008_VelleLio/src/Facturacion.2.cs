@@ -309,7 +309,7 @@ namespace VelleLio
                 int IdReceta = _MenuVentasControlador.ObtieneIdReceta(grid1.Cell(j, 1).Text);
                 DataRow _DETALLE = _FACTUR_DETALLE.NewRow();
                 _DETALLE["COD_PRODUCTO"] = grid1.Cell(j, 1).Text;
-                _DETALLE["CANTIDAD"] = int.Parse(grid1.Cell(j, 2).Text);
+                _DETALLE["CANTIDAD"] = (int)TipoDouble(grid1.Cell(j, 2).Text);
                 _DETALLE["ANOTADO"] = (decimal)TipoDouble(grid1.Cell(j, 5).Text);
                 _DETALLE["DESCUENTO"] = (decimal)TipoDouble(grid1.Cell(j, 5).Text);
                 _DETALLE["COBRADO"] = (decimal)TipoDouble(grid1.Cell(j, 5).Text);
@@ -395,7 +395,7 @@ namespace VelleLio
                             {
                                 DataRow _LINEA_COMANDA = _ComandasenPantalla.NewRow();
                                 _LINEA_COMANDA["COMANDA"] = int.Parse(NumComanda.ToString());
-                                _LINEA_COMANDA["CANTIDAD"] = int.Parse(grid1.Cell(i, 2).Text);
+                                _LINEA_COMANDA["CANTIDAD"] = (int)TipoDouble(grid1.Cell(i, 2).Text);
                                 _LINEA_COMANDA["COD_PRODUCTO"] = grid1.Cell(i, 1).Text;
                                 _LINEA_COMANDA["TEXTO"] = grid1.Cell(i, 3).Text;
                                 _LINEA_COMANDA["ENTREGADO"] = false;

@@ -866,13 +866,15 @@ namespace VelleLio
             // 
             this.b2.Enabled = false;
             this.b2.ForeColor = System.Drawing.Color.FromArgb(0, 70, 100);
-            this.b2.Location = new System.Drawing.Point(192, 615);
+            // b2 (ARQUEO RAPIDO in the options menu) shares b7's place, under it: b7 (POST PAGO)
+            // is hidden in the options menu.
+            this.b2.Location = new System.Drawing.Point(552, 613);
             this.b2.Name = "b2";
             this.b2.Size = new System.Drawing.Size(85, 80);
             this.b2.TabIndex = 42;
             this.b2.Text = "REIMPRIMIR";
             this.b2.UseVisualStyleBackColor = true;
-            this.b2.Visible = false;
+            this.b2.Visible = true;
             this.b2.Click += new System.EventHandler(this.b2_Click);
             // 
             // b1
@@ -1585,12 +1587,12 @@ namespace VelleLio
             this.Controls.Add(this.b9);
             this.Controls.Add(this.b3);
             this.Controls.Add(this.b4);
-            this.Controls.Add(this.b2);
             this.Controls.Add(this.b1);
             this.Controls.Add(this.ButtonExtras);
             this.Controls.Add(this.button26);
             this.Controls.Add(this.b8);
             this.Controls.Add(this.b7);
+            this.Controls.Add(this.b2);
             this.Controls.Add(this.b6);
             this.Controls.Add(this.b5);
             this.Controls.Add(this.btn_5);

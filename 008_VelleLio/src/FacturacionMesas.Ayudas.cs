@@ -1307,10 +1307,10 @@ namespace VelleLio
                     bool wl_ftp = Convert.ToBoolean(Funciones.ObtieneValorConfig("WL_FTP", Principal.ListaConfig));
                     if (wl_ftp == true)
                     {
-                        // valesSSIS and valesSSISFTP read WL_PAQUETE and WL_FTP again and pick the
-                        // package the same way, so either thread runs the same package for the
-                        // current settings.
-                        Thread vsc = new Thread(valesSSISFTP);
+                        // valesSSIS reads WL_PAQUETE and WL_FTP again and picks the package for
+                        // the current settings (the screen it comes from has a valesSSISFTP with
+                        // the same body).
+                        Thread vsc = new Thread(valesSSIS);
                         vsc.Start();
                     }
                     else
@@ -1363,29 +1363,6 @@ namespace VelleLio
             succontrol = new SucursalesControlador();
             tipo = succontrol.FiltrardatosSucursales(CodSuc, true);
             // Column 3 of the branch row is the history path handed to the package.
-            string rutaHistorial = tipo.Rows[0][3].ToString();
-            object ssisResul = null;
-            bool wl_paquete = Convert.ToBoolean(Funciones.ObtieneValorConfig("WL_PAQUETE", Principal.ListaConfig));
-            if (wl_paquete == true)
-            {
-                bool wl_ftp = Convert.ToBoolean(Funciones.ObtieneValorConfig("WL_FTP", Principal.ListaConfig));
-                if (wl_ftp == true)
-                {
-                    ssisResul = FacControlador.ejecutaSSISValesCanjeados("valesCanjeadosSSISFTP", @rutaHistorial);
-                }
-                else
-                {
-                    ssisResul = FacControlador.ejecutaSSISValesCanjeados("valesCanjeadosSSIS", @rutaHistorial);
-                }
-            }
-        }
-
-        // (copiado de FacturacionMesasEstandar.2)
-        private void valesSSISFTP()
-        {
-            DataTable tipo = null;
-            succontrol = new SucursalesControlador();
-            tipo = succontrol.FiltrardatosSucursales(CodSuc, true);
             string rutaHistorial = tipo.Rows[0][3].ToString();
             object ssisResul = null;
             bool wl_paquete = Convert.ToBoolean(Funciones.ObtieneValorConfig("WL_PAQUETE", Principal.ListaConfig));

@@ -631,7 +631,7 @@ namespace VelleLio
                         EliminacionRegistroFactura frmEliminacionRegFactura = new EliminacionRegistroFactura();
                         frmEliminacionRegFactura.FormClosing += (send, evArgs) => 
                         {
-                            Facturacion.frmFacturacion.Enabled = true;
+                            frmFacturacionMesasEstandar.Enabled = true;
                         };
                         Funciones.EjecutarForm(MdiParent, frmEliminacionRegFactura, false);
                     }

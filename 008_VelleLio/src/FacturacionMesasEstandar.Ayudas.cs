@@ -1427,9 +1427,10 @@ namespace VelleLio
 
                         Funciones.EjecutarForm(base.MdiParent, frmControlMesas, false);
                         ControlMesas.frmControlMesas.vermesa(mesa);
-                        // Table numbers start at 1 while btnMesa is indexed from 0, so mesa must
-                        // be at least 1 here.
-                        ControlMesas.frmControlMesas.btnMesa[mesa - 1].Focus();
+                        // Table numbers start at 1 while btnMesa is indexed from 0; a sale opened
+                        // from the menu has no table (mesa 0) and no button to focus.
+                        if (mesa > 0)
+                            ControlMesas.frmControlMesas.btnMesa[mesa - 1].Focus();
                         ControlMesas.frmControlMesas.mesa = mesa;
                     }
                 }

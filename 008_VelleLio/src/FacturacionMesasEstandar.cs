@@ -765,7 +765,7 @@ namespace VelleLio
                         // Read before column 2 changes, since it divides the row's ICE amount by
                         // the old quantity. For example, 6.00 over 2 gives 3.00, and a new
                         // quantity of 5 gives 15.00.
-                        double unitario = System.Convert.ToDouble(grid1.Cell(fila, 19).Text) / System.Convert.ToDouble(grid1.Cell(fila, 2).Text);
+                        double unitario = TipoDouble(grid1.Cell(fila, 19).Text) / System.Convert.ToDouble(grid1.Cell(fila, 2).Text);
                         grid1.Cell(fila, 2).Text = System.Convert.ToDouble(frmCalculadoraMesas.txtnumeros.Text).ToString("##,##0.00");
                         string precio = grid1.Cell(fila, 4).Text;
                         double cantidad = System.Convert.ToDouble(frmCalculadoraMesas.txtnumeros.Text);
@@ -781,8 +781,8 @@ namespace VelleLio
                         Literalbs = Numalet.ToCardinal(QuitarComas(Bs.Text));
                         Literal.Text = Literalbs.ToUpper();
                         FuncionRecalculo();
-                        // Re-enables the Facturacion form once the new quantity is applied.
-                        Facturacion.frmFacturacion.Enabled = true;
+                        // Re-enables this sale form once the new quantity is applied.
+                        frmFacturacionMesasEstandar.Enabled = true;
                         frmCalculadoraMesas.Close();
                     }
                     else
@@ -832,7 +832,7 @@ namespace VelleLio
                             // overwritten, because it divides by the old quantity. For example,
                             // 6.00 of ICE over a quantity of 2 is 3.00 per unit, so a new quantity
                             // of 5 makes column 19 read 15.00.
-                            double unitario = System.Convert.ToDouble(grid1.Cell(fila, 19).Text) / System.Convert.ToDouble(grid1.Cell(fila, 2).Text);
+                            double unitario = TipoDouble(grid1.Cell(fila, 19).Text) / System.Convert.ToDouble(grid1.Cell(fila, 2).Text);
                             grid1.Cell(fila, 2).Text = System.Convert.ToDouble(frmCalculadoraMesas.txtnumeros.Text).ToString("##,##0.00");
                             frmCalculadoraMesas.quitarEventos();
                             string precio = grid1.Cell(fila, 4).Text;
@@ -918,7 +918,7 @@ namespace VelleLio
                                         return;
                                     }
                                 }
-                                double unitario = System.Convert.ToDouble(grid1.Cell(fila, 19).Text) / System.Convert.ToDouble(grid1.Cell(fila, 2).Text);
+                                double unitario = TipoDouble(grid1.Cell(fila, 19).Text) / System.Convert.ToDouble(grid1.Cell(fila, 2).Text);
                                 grid1.Cell(fila, 2).Text = System.Convert.ToDouble(frmCalculadoraMesas.txtnumeros.Text).ToString("##,##0.00");
                                 frmCalculadoraMesas.quitarEventos();
                                 string precio = grid1.Cell(fila, 4).Text;
@@ -959,7 +959,7 @@ namespace VelleLio
                         // Reached after either answer to the stock question, but not after any of
                         // the early returns above.
                         InsertaProductosAcumulados();
-                        Facturacion.frmFacturacion.Enabled = true;
+                        frmFacturacionMesasEstandar.Enabled = true;
                     }
                     else
                     {

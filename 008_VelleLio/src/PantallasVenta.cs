@@ -95,6 +95,13 @@ namespace VelleLio
             btnAceptar.Click += (s, e) => Close();
             Controls.Add(btnAceptar);
             AcceptButton = btnAceptar;
+            // La pantalla de venta queda deshabilitada durante el cobro; al cerrar el resumen se
+            // vuelve a ella para la siguiente venta.
+            FormClosed += (s, e) =>
+            {
+                foreach (Form venta in Application.OpenForms)
+                    if (venta.IsMdiChild && venta.Visible && !venta.Enabled) venta.Enabled = true;
+            };
             ClientSize = new Size(330, 65 + titulos.Length * 34);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;

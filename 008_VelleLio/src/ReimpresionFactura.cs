@@ -90,6 +90,10 @@ namespace VelleLio
             dgvDetalle.DataSource = _Detalle;
         }
 
+        /// <summary>
+        /// Imprime la copia, sin tildes ni "º": RawPrinterHelper envía tantos bytes como letras
+        /// tiene el ticket, y bajo Mono esas letras ocupan dos bytes (se perdería el final).
+        /// </summary>
         private void btnImprimir_Click(object sender, EventArgs e)
         {
             if (_Factura == null || _Factura.Rows.Count == 0)
@@ -101,8 +105,8 @@ namespace VelleLio
             Funciones.CreaTicket ticket = new Funciones.CreaTicket(true, "");
             ticket.TextoCentro(Principal.nombreEmpresa);
             ticket.TextoCentro("COPIA");
-            ticket.TextoCentro("FACTURA Nº " + f["FACTURA"]);
-            ticket.TextoIzquierda((_Sfe ? "CUF: " : "Autorización: ") + f["AUTORIZACION"]);
+            ticket.TextoCentro("FACTURA No. " + f["FACTURA"]);
+            ticket.TextoIzquierda((_Sfe ? "CUF: " : "Autorizacion: ") + f["AUTORIZACION"]);
             ticket.TextoIzquierda("Fecha: " + Convert.ToDateTime(f["FECHA"]).ToString("dd/MM/yyyy HH:mm"));
             ticket.TextoIzquierda("Nombre: " + f["NOMBRE"]);
             ticket.TextoIzquierda("NIT/CI: " + f["NIT"]);

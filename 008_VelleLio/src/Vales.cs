@@ -9,8 +9,9 @@ namespace VelleLio
     /// <summary>
     /// Lectura de vales QR. Cada código leído se busca entre los vales liberados vigentes y se
     /// agrega a grdDatos: [1] referencia, [2] vale, [3] cliente, [4] código leído, [5] valor,
-    /// [6] tipo, [7] descuento, [8] observación, [11] cantidad y [12] producto (vales de
-    /// producto, tipo "P": el producto es la observación y la cantidad el número liberado).
+    /// [6] observación (la descripción del vale impreso), [7] descuento, [8] tipo, [11] cantidad
+    /// y [12] producto (vales de producto, tipo "P": el producto es la observación y la cantidad
+    /// el número liberado).
     /// Al aceptar quedan los datos estáticos que la venta lee (ValorValeQR, DescuentoValeQR,
     /// TipoValeValor, flag2); quien abre el cuadro enlaza su manejador a btnAceptar.
     /// </summary>
@@ -40,7 +41,7 @@ namespace VelleLio
             grdDatos.Size = new Size(590, 220);
             grdDatos.Rows = 1;
             grdDatos.Cols = 13;
-            string[] titulos = { "", "REFERENCIA", "VALE", "CLIENTE", "CODIGO", "VALOR", "TIPO", "DESC.", "OBSERVACION", "", "", "CANT.", "PRODUCTO" };
+            string[] titulos = { "", "REFERENCIA", "VALE", "CLIENTE", "CODIGO", "VALOR", "OBSERVACION", "DESC.", "TIPO", "", "", "CANT.", "PRODUCTO" };
             for (int j = 1; j < titulos.Length; j++)
                 grdDatos.Cell(0, j).Text = titulos[j];
             Controls.Add(grdDatos);
@@ -73,7 +74,7 @@ namespace VelleLio
             }
             DataRow v = dt.Rows[0];
             bool deValor = v["COD_TIPO_VALE"].ToString() != "P";
-            if (grdDatos.Rows > 1 && deValor != (grdDatos.Cell(1, 6).Text != "P"))
+            if (grdDatos.Rows > 1 && deValor != (grdDatos.Cell(1, 8).Text != "P"))
             {
                 OpcionesVenta.Aviso("No se pueden mezclar vales de valor y vales de producto.");
                 return;
@@ -87,9 +88,9 @@ namespace VelleLio
             grdDatos.Cell(fila, 3).Text = v["COD_CLIENTE"].ToString();
             grdDatos.Cell(fila, 4).Text = codigo;
             grdDatos.Cell(fila, 5).Text = Convert.ToDouble(v["VALOR"]).ToString("##,##0.00");
-            grdDatos.Cell(fila, 6).Text = v["COD_TIPO_VALE"].ToString();
+            grdDatos.Cell(fila, 6).Text = v["OBSERVACION"].ToString();
             grdDatos.Cell(fila, 7).Text = v["DESCUENTO"].ToString();
-            grdDatos.Cell(fila, 8).Text = v["OBSERVACION"].ToString();
+            grdDatos.Cell(fila, 8).Text = v["COD_TIPO_VALE"].ToString();
             grdDatos.Cell(fila, 11).Text = deValor ? "0" : v["NUM_LIBERADO"].ToString();
             grdDatos.Cell(fila, 12).Text = deValor ? "" : v["OBSERVACION"].ToString();
         }
@@ -102,7 +103,7 @@ namespace VelleLio
                 OpcionesVenta.Aviso("Lea al menos un vale.");
                 return;
             }
-            TipoValeValor = grdDatos.Cell(1, 6).Text != "P";
+            TipoValeValor = grdDatos.Cell(1, 8).Text != "P";
             ValorValeQR = 0;
             for (int i = 1; i < grdDatos.Rows; i++)
                 ValorValeQR += Convert.ToDouble(grdDatos.Cell(i, 5).Text);
@@ -110,6 +111,8 @@ namespace VelleLio
 
             Facturacion.EsVale = true;
             Facturacion.EsValeValor = TipoValeValor;
+            // Con un vale de valor la venta lo pasa a Facturar como pago.
+            Facturacion.ValorValeCopia = TipoValeValor ? ValorValeQR : 0;
             Facturacion.CodigoClienteVale = grdDatos.Cell(1, 3).Text;
             Facturacion.Cod_ClienteValeProducto = grdDatos.Cell(1, 3).Text;
 

@@ -33,14 +33,15 @@ namespace VelleLio
             ShowInTaskbar = false;
         }
 
-        protected override async void OnShown(EventArgs e)
+        protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
             lblTitulo.Text = tituloWaitWindows;
             Text = tituloWaitWindows;
             Task tarea = Task.Run(_Tarea);
-            await Task.WhenAny(tarea, Task.Delay(TimeSpan.FromSeconds(MaxSegundos)));
-            Close();
+            // El cierre vuelve al hilo de la ventana por su cola de mensajes, sea cual sea el
+            // contexto de sincronización del hilo que la mostró.
+            Task.WhenAny(tarea, Task.Delay(TimeSpan.FromSeconds(MaxSegundos))).ContinueWith(t => BeginInvoke(new Action(Close)));
         }
     }
 }

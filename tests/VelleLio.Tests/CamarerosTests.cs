@@ -11,8 +11,9 @@ namespace VelleLio.Tests
 {
     /// <summary>
     /// The waiter screens (Alratia) as the sales sub-menu opens them after the login: the express
-    /// sale charged in cash, the refusal of an offline invoice dated before WD_CONTROLFAC, and the
-    /// refusal of an on-account table charge without authorization.
+    /// sale charged in cash and by card, a table's order sent from the section screen and printed
+    /// for the kitchen, that table charged (electronic invoice) or put on a staff account, and the
+    /// refusals of an offline invoice dated before WD_CONTROLFAC and of an unauthorized account charge.
     /// </summary>
     [Collection("Programa")]
     public class CamarerosTests
@@ -84,6 +85,33 @@ namespace VelleLio.Tests
             return mensajes;
         }
 
+        private static readonly string Impresion = Environment.GetEnvironmentVariable("VELLELIO_IMPRESION") ?? "/tmp/vellelio-impresion";
+
+        /// <summary>The text of the print job (raw ticket or PDF) that appeared after <paramref name="antes"/> and holds <paramref name="texto"/>.</summary>
+        private static string Impreso(HashSet<string> antes, string texto)
+        {
+            for (int i = 0; i < 50; i++)
+            {
+                foreach (string f in System.IO.Directory.GetFiles(Impresion).Where(f => !antes.Contains(f)))
+                {
+                    string t = f.EndsWith(".pdf") ? Pdf(f) : System.Text.Encoding.GetEncoding(1252).GetString(System.IO.File.ReadAllBytes(f));
+                    if (t.Contains(texto))
+                        return t;
+                }
+                System.Threading.Thread.Sleep(200);
+            }
+            return "";
+        }
+
+        private static string Pdf(string archivo)
+        {
+            var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + archivo + "\" -")
+                { RedirectStandardOutput = true, UseShellExecute = false });
+            string texto = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return texto;
+        }
+
         private static void Ingresa()
         {
             Login.FLogin = new Login();
@@ -104,14 +132,20 @@ namespace VelleLio.Tests
                 Login.FLogin.Close();
         }
 
-        /// <summary>A quarter chicken sold from the express sale and charged in cash; the messages of ACEPTAR.</summary>
-        private static List<string> VentaExpressEnEfectivo()
+        /// <summary>A quarter chicken sold from the express sale; its payment screen.</summary>
+        private static Form CobroExpress()
         {
             Pulsa(Boton(SubMenuVentas.SMVentas, "VENTA EXPRESS"));
             Form venta = Application.OpenForms.OfType<CamFacturacionExpress>().Single();
             Pulsa(Boton(venta, "POLLO 1/4"));
             Pulsa(Boton(venta, "FACTURACION"));
-            Form cobro = Application.OpenForms.OfType<CamFacturarExpress>().Single();
+            return Application.OpenForms.OfType<CamFacturarExpress>().Single();
+        }
+
+        /// <summary>The express sale charged in cash; the messages of ACEPTAR.</summary>
+        private static List<string> VentaExpressEnEfectivo()
+        {
+            Form cobro = CobroExpress();
             Pulsa(Control<Button>(cobro, "ButtonEfectivo"));
             Pulsa(Control<Button>(cobro, "buttonAgregar"));
             Control<TextBox>(cobro, "numero_4").Text = "4455667";
@@ -120,18 +154,23 @@ namespace VelleLio.Tests
         }
 
         [Fact]
-        public void VentaExpress_CobradaEnEfectivo_GrabaSuFactura()
+        public void VentaExpress_CobradaEnEfectivo_GrabaEImprimeSuFactura()
         {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            var impresos = new HashSet<string>(System.IO.Directory.GetFiles(Impresion));
             int antes = Convert.ToInt32(Valor("SELECT coalesce(max(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
             Ingresa();
             try
             {
                 VentaExpressEnEfectivo();
 
-                Assert.Equal(1, Convert.ToInt32(Valor("SELECT count(*) FROM [COI].[FACTUR] WHERE ID_FACTUR > " + antes)));
-                Assert.Equal("4455667", Valor("SELECT NIT FROM [COI].[FACTUR] WHERE ID_FACTUR > " + antes));
-                Assert.Equal(25m, Convert.ToDecimal(Valor("SELECT EFECTIVO FROM [COI].[FACTUR] WHERE ID_FACTUR > " + antes)));
-                Assert.Equal("P001", Valor("SELECT COD_PRODUCTO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR > " + antes));
+                string condicion = " FROM [COI].[FACTUR] WHERE ID_FACTUR > " + antes + " AND NIT = '4455667'";
+                Assert.Equal(1, Convert.ToInt32(Valor("SELECT count(*)" + condicion)));
+                Assert.Equal(25m, Convert.ToDecimal(Valor("SELECT EFECTIVO" + condicion)));
+                Assert.Equal("P001", Valor("SELECT COD_PRODUCTO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = (SELECT ID_FACTUR" + condicion + ")"));
+                string factura = Impreso(impresos, "4455667");
+                Assert.Contains("POLLO", factura);
+                Assert.Matches(@"Efectivo:\s+Bs\s+Bs25\.00", factura);
             }
             finally
             {
@@ -160,6 +199,168 @@ namespace VelleLio.Tests
             finally
             {
                 CambiaConfig("WL_ACT_FACT_SFE", sfe);
+                Sale();
+            }
+        }
+
+        [Fact]
+        public void VentaExpress_CobradaConTarjeta_GrabaEImprimeSuFactura()
+        {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            var antes = new HashSet<string>(System.IO.Directory.GetFiles(Impresion));
+            int anterior = Convert.ToInt32(Valor("SELECT coalesce(max(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
+            Ingresa();
+            try
+            {
+                Form cobro = CobroExpress();
+                Pulsa(Control<Button>(cobro, "ButtonTarjeta"));
+                Control<TextBox>(cobro, "txtNroTarjetaInicial").Text = "4111";
+                Control<TextBox>(cobro, "txtNroTarjetaFinal").Text = "1234";
+                Pulsa(Control<Button>(cobro, "buttonAgregar"));
+                Control<TextBox>(cobro, "numero_4").Text = "7788990";
+                Control<TextBox>(cobro, "txtRazonSocial").Text = "TARJETA GARZON";
+                Pulsa(Control<Button>(cobro, "buttonAceptar"));
+
+                string condicion = " FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior + " AND NIT = '7788990'";
+                Assert.Equal(25m, Convert.ToDecimal(Valor("SELECT TARJETA" + condicion)));
+                Assert.Equal(0m, Convert.ToDecimal(Valor("SELECT EFECTIVO" + condicion)));
+                string factura = Impreso(antes, "TARJETA GARZON");
+                Assert.Contains("POLLO", factura);
+                Assert.Matches(@"Tarjeta:\s+Bs\s+Bs25\.00", factura);
+            }
+            finally
+            {
+                Sale();
+            }
+        }
+
+        /// <summary>The waiter sends a quarter chicken for the table from the section screen.</summary>
+        private static void PideParaMesa(int mesa)
+        {
+            Pulsa(Boton(SubMenuVentas.SMVentas, "COMANDAS GARZON"));
+            Form seccion = Application.OpenForms.OfType<CamFrmVentasComandasSeccion>().Single();
+            Control<TextBox>(seccion, "txtComanda").Text = "501";
+            Control<TextBox>(seccion, "txtMesa").Text = mesa.ToString();
+            Pulsa(Control<Button>(seccion, "btnAtender"));
+            Form pedido = Application.OpenForms.OfType<CamFacturacionMesas>().Single();
+            Pulsa(Boton(pedido, "POLLO 1/4"));
+            Pulsa(Boton(pedido, "PREPARAR"));
+            CamFrmVentasComandasSeccion.camFrmVentasComandasSeccion.Dispose();
+            SubMenuVentas.SMVentas.Visible = true;
+        }
+
+        /// <summary>The cashier opens the table charge, types the table and Enter.</summary>
+        private static CamFrmFacturarMesa CobroMesa(int mesa)
+        {
+            Pulsa(Boton(SubMenuVentas.SMVentas, "COBRAR MESAS GARZON"));
+            CamFrmFacturarMesa cobro = Application.OpenForms.OfType<CamFrmFacturarMesa>().Single();
+            cobro.txtMesaBuscar.Text = mesa.ToString();
+            cobro.txtMesaBuscar_KeyPress(cobro.txtMesaBuscar, new KeyPressEventArgs((char)13));
+            return cobro;
+        }
+
+        private static int PedidosAbiertos(int mesa) =>
+            Convert.ToInt32(Valor("SELECT count(*) FROM [COI].[REGISTRO_MESA] WHERE MESA = " + mesa + " AND FACTURADO = 'false'"));
+
+        [Fact]
+        public void PedidoDeMesa_DesdeLaSeccion_SeGuardaYSeImprimeParaCocina()
+        {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            string comanda = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_COMANDA'"));
+            string porId = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_IMP_COMANDAP'"));
+            CambiaConfig("WL_COMANDA", "True");
+            CambiaConfig("WL_IMP_COMANDAP", "True");
+            var antes = new HashSet<string>(System.IO.Directory.GetFiles(Impresion));
+            int anterior = Convert.ToInt32(Valor("SELECT coalesce(max(ID_REGISTRO), 0) FROM [COI].[REGISTRO_MESA]"));
+            try
+            {
+                Ingresa();
+                PideParaMesa(3);
+
+                string condicion = " FROM [COI].[REGISTRO_MESA] WHERE MESA = 3 AND ID_REGISTRO > " + anterior;
+                Assert.Equal("P001", Valor("SELECT COD_PRODUCTO" + condicion));
+                Assert.Equal("0001", Valor("SELECT USER_COMANDA" + condicion));
+                string ticket = Impreso(antes, "MESA: 3");
+                Assert.Contains("Comanda: 501", ticket);
+                Assert.Contains("Salon: SALON PRINCIPAL", ticket);
+                Assert.Contains("Para Local", ticket);
+                Assert.Contains("1.00 POLLO 1/4", ticket);
+            }
+            finally
+            {
+                CambiaConfig("WL_COMANDA", comanda);
+                CambiaConfig("WL_IMP_COMANDAP", porId);
+                Sale();
+            }
+        }
+
+        [Fact]
+        public void CobroDeMesa_ConFacturacionElectronica_LaEnviaLaImprimeYLiberaLaMesa()
+        {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            // The invoice writes its QR code as c:\xmlpos\codigoqr.jpg and reads it back as C:\xmlpos\...
+            if (!System.IO.File.Exists("C:\\xmlpos\\codigoqr.jpg"))
+                System.Diagnostics.Process.Start("ln", "-sf 'c:\\xmlpos\\codigoqr.jpg' 'C:\\xmlpos\\codigoqr.jpg'").WaitForExit();
+            string impresora = Funciones.leerRegedit("TipoImpresora");
+            Funciones.grabarRegedit("TipoImpresora", "1", Microsoft.Win32.RegistryValueKind.String);
+            string sfe = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'"));
+            CambiaConfig("WL_ACT_FACT_SFE", "True");
+            var antes = new HashSet<string>(System.IO.Directory.GetFiles(Impresion));
+            int anterior = Convert.ToInt32(Valor("SELECT coalesce(max(FACTURACABECERAID), 0) FROM [COI].[SFE_FACTURACABECERA]"));
+            try
+            {
+                Ingresa();
+                PideParaMesa(5);
+                CamFrmFacturarMesa cobro = CobroMesa(5);
+                Control<TextBox>(cobro, "txtNit").Text = "5566778";
+                Control<TextBox>(cobro, "txtRazonSocial").Text = "MESA CINCO GARZON";
+                // The cashier leaves the NIT box: the customer is checked and ACEPTAR enabled.
+                typeof(CamFrmFacturarMesa).GetMethod("txtNit_Leave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(cobro, new object[] { null, EventArgs.Empty });
+                Pulsa(Control<Button>(cobro, "btnAceptar"));
+
+                string condicion = " FROM [COI].[SFE_FACTURACABECERA] WHERE FACTURACABECERAID > " + anterior + " AND NUMERODOCUMENTO = '5566778'";
+                Assert.Equal("MESA CINCO GARZON", Valor("SELECT NOMBRERAZONSOCIAL" + condicion));
+                Assert.Equal(5, Convert.ToInt32(Valor("SELECT MESA" + condicion)));
+                Assert.True(Convert.ToBoolean(Valor("SELECT ENVIADOSIN" + condicion)));
+                Assert.Equal(0, PedidosAbiertos(5));
+                string factura = Impreso(antes, "MESA CINCO GARZON");
+                Assert.Contains("POLLO", factura);
+                Assert.Contains("5566778", factura);
+            }
+            finally
+            {
+                CambiaConfig("WL_ACT_FACT_SFE", sfe);
+                Sale();
+                Principal.ActivaSFE = sfe == "True";
+                Funciones.grabarRegedit("TipoImpresora", impresora, Microsoft.Win32.RegistryValueKind.String);
+            }
+        }
+
+        [Fact]
+        public void CobroDeMesa_ACuentaDelPersonal_GrabaLaCuentaPorCobrarYLiberaLaMesa()
+        {
+            int anterior = Convert.ToInt32(Valor("SELECT coalesce(max(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
+            Ingresa();
+            try
+            {
+                PideParaMesa(4);
+                CamFrmFacturarMesa cobro = CobroMesa(4);
+                Pulsa(Control<Button>(cobro, "btnPersonal"));
+                CuentasporCobrarMesas cuenta = Application.OpenForms.OfType<CuentasporCobrarMesas>().Single();
+                cuenta.rbtPersonal.Checked = true;
+                cuenta.txtCodigo.Text = "G501";
+                Pulsa(cuenta.btnaceptarCxC);
+                Pulsa(Control<Button>(cobro, "btnAceptar"));
+
+                string condicion = " FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior + " AND NIT = '5010501'";
+                Assert.Equal("GARZON CUENTA", Valor("SELECT NOMBRE" + condicion));
+                Assert.Equal("", Valor("SELECT NUM_AUTORIZACION" + condicion));
+                Assert.Equal(Convert.ToDecimal(Valor("SELECT COBRADO" + condicion)), Convert.ToDecimal(Valor("SELECT CUENTAS_X_COBRAR" + condicion)));
+                Assert.Equal(0, PedidosAbiertos(4));
+            }
+            finally
+            {
                 Sale();
             }
         }

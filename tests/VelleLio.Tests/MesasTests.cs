@@ -64,6 +64,24 @@ namespace VelleLio.Tests
             return string.Join(";", filas);
         }
 
+        /// <summary>Text of the first PDF job after <paramref name="antes"/> that holds <paramref name="marca"/>.</summary>
+        private static string Impreso(HashSet<string> antes, string marca)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                foreach (string pdf in Directory.GetFiles(Impresion, "*.pdf").Where(f => !antes.Contains(f)))
+                {
+                    var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-raw '" + pdf + "' -")
+                        { RedirectStandardOutput = true, UseShellExecute = false });
+                    string texto = p.StandardOutput.ReadToEnd();
+                    p.WaitForExit();
+                    if (texto.Contains(marca)) return texto;
+                }
+                System.Threading.Thread.Sleep(200);
+            }
+            return "";
+        }
+
         private static string Config(string variable, string valor)
         {
             string anterior = Filas("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = '" + variable + "'");
@@ -75,8 +93,8 @@ namespace VelleLio.Tests
         private static string Pedido(int mesa) =>
             Filas("SELECT COD_PRODUCTO, CANTIDAD FROM [COI].[REGISTRO_MESA] WHERE MESA = " + mesa + " AND FACTURADO = 'false' ORDER BY ID_REGISTRO");
 
-        /// <summary>Logs in and opens the order of the table from VENTAS → MESAS.</summary>
-        private static FacturacionMesas AbreMesa(int mesa)
+        /// <summary>Leaves the table with no open order, logs in and opens VENTAS.</summary>
+        private static void Entra(int mesa)
         {
             Filas("UPDATE [COI].[REGISTRO_MESA] SET FACTURADO = 'true' WHERE MESA = " + mesa);
             Login.FLogin = new Login();
@@ -86,6 +104,12 @@ namespace VelleLio.Tests
             Login.FLogin.btnIngresar.PerformClick();
             Application.DoEvents();
             Pulsa(MenuPrincipal.MPrincipal, "VENTAS");
+        }
+
+        /// <summary>Logs in and opens the order of the table from VENTAS → MESAS.</summary>
+        private static FacturacionMesas AbreMesa(int mesa)
+        {
+            Entra(mesa);
             Pulsa(SubMenuVentas.SMVentas, "MESAS");
             Pulsa(ControlMesas.frmControlMesas, "MESA " + mesa);
             return Application.OpenForms.OfType<FacturacionMesas>().Single();
@@ -101,6 +125,23 @@ namespace VelleLio.Tests
                 f.Dispose();
             if (!Login.FLogin.IsDisposed)
                 Login.FLogin.Close();
+        }
+
+        /// <summary>Charges the table's order in COBRAR MESAS (FacturarMesas), cash, for that customer.</summary>
+        private static void Cobra(int mesa, string cliente)
+        {
+            // Back in the sales sub-menu (the table screens hide it).
+            SubMenuVentas.SMVentas.Visible = true;
+            Pulsa(SubMenuVentas.SMVentas, "COBRAR MESAS");
+            FacturarMesas cobro = Application.OpenForms.OfType<FacturarMesas>().Single();
+            FlexCell.Grid mesas = (FlexCell.Grid)cobro.Controls.Find("gridMesas", true).Single();
+            int fila = Enumerable.Range(1, mesas.Rows - 1).Single(f => mesas.Cell(f, 1).Text == mesa.ToString());
+            mesas.Range(fila, 1, fila, 1).SelectCells();
+            cobro.llenarpedido();
+            cobro.Controls.Find("txtNit", true).Single().Text = "7654321";
+            cobro.Controls.Find("txtRazonSocial", true).Single().Text = cliente;
+            Pulsa(cobro, "Agregar ↓");
+            Pulsa(cobro, "Aceptar");
         }
 
         [Fact]
@@ -136,8 +177,14 @@ namespace VelleLio.Tests
         }
 
         [Fact]
-        public void CobroDeMesa_GuardaLaFacturaYLiberaLaMesa()
+        public void CobroDeMesa_GuardaLaFacturaLaImprimeYLiberaLaMesa()
         {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            // The invoice writes its QR code as c:\xmlpos\codigoqr.jpg and reads it back as C:\xmlpos\...
+            if (!File.Exists("C:\\xmlpos\\codigoqr.jpg"))
+                System.Diagnostics.Process.Start("ln", "-sf 'c:\\xmlpos\\codigoqr.jpg' 'C:\\xmlpos\\codigoqr.jpg'").WaitForExit();
+            Funciones.grabarRegedit("TipoImpresora", "1", Microsoft.Win32.RegistryValueKind.String);
+            var antes = new HashSet<string>(Directory.GetFiles(Impresion, "*.pdf"));
             try
             {
                 FacturacionMesas pedido = AbreMesa(8);
@@ -146,24 +193,66 @@ namespace VelleLio.Tests
                 Assert.Equal("P001 1.00", Pedido(8));
                 int anterior = Convert.ToInt32(Filas("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
 
-                // Back in the sales sub-menu (the table screens hide it).
-                SubMenuVentas.SMVentas.Visible = true;
-                Pulsa(SubMenuVentas.SMVentas, "COBRAR MESAS");
-                FacturarMesas cobro = Application.OpenForms.OfType<FacturarMesas>().Single();
-                FlexCell.Grid mesas = (FlexCell.Grid)cobro.Controls.Find("gridMesas", true).Single();
-                int fila = Enumerable.Range(1, mesas.Rows - 1).Single(f => mesas.Cell(f, 1).Text == "8");
-                mesas.Range(fila, 1, fila, 1).SelectCells();
-                cobro.llenarpedido();
-                cobro.Controls.Find("txtNit", true).Single().Text = "7654321";
-                cobro.Controls.Find("txtRazonSocial", true).Single().Text = "CLIENTE MESA";
-                Pulsa(cobro, "Agregar ↓");
-                Pulsa(cobro, "Aceptar");
+                Cobra(8, "CLIENTE MESA OCHO");
 
-                Assert.Equal("25.00 7654321 CLIENTE MESA", Filas("SELECT TOTAL, NIT, NOMBRE FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior));
+                Assert.Equal("25.00 7654321 CLIENTE MESA OCHO", Filas("SELECT TOTAL, NIT, NOMBRE FROM [COI].[FACTUR] WHERE NIT = '7654321' AND ID_FACTUR > " + anterior));
                 Assert.Equal("", Pedido(8));
+                string factura = Impreso(antes, "CLIENTE MESA OCHO");
+                Assert.Contains("POLLO 1/4", factura);
+                Assert.Contains("25.00", factura);
+                Assert.Contains("VEINTICINCO 00/100 BOLIVIANOS", factura.Replace("\n", " "));
             }
             finally
             {
+                Cierra();
+            }
+        }
+
+        /// <summary>
+        /// VENTAS → VENTA MESAS (FacturacionMesasEstandar) at the counter: no table (0); the
+        /// quantity changed on the calculator, PREPARAR stores and prints the order, and COBRAR
+        /// MESAS invoices it.
+        /// </summary>
+        [Fact]
+        public void VentaMesasEnMostrador_SePreparaConSuCantidadYSeCobra()
+        {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            string comanda = Config("WL_COMANDA", "True");
+            string pantallas = Config("WL_IMP_COMANDAP", "True");
+            var antes = new HashSet<string>(Directory.GetFiles(Impresion));
+            try
+            {
+                Entra(0);
+                Pulsa(SubMenuVentas.SMVentas, "VENTA MESAS");
+                FacturacionMesasEstandar venta = Application.OpenForms.OfType<FacturacionMesasEstandar>().Single();
+                Pulsa(venta, "POLLO 1/4");
+                Pulsa(venta, "CAMBIAR CANTIDAD");
+                CalculadoraMesas calculadora = Application.OpenForms.OfType<CalculadoraMesas>().Single();
+                calculadora.txtnumeros.Text = "2";
+                calculadora.button2.PerformClick();
+                Assert.True(venta.Enabled);
+                Pulsa(venta, "PREPARAR");
+
+                Assert.Equal("P001 2.00", Pedido(0));
+                string impreso = "";
+                for (int i = 0; i < 50 && !impreso.Contains("Nro. Mesa: 0"); i++)
+                {
+                    System.Threading.Thread.Sleep(200);
+                    impreso = string.Join("\n", Directory.GetFiles(Impresion, "*.prn").Where(f => !antes.Contains(f))
+                        .Select(f => Encoding.GetEncoding(1252).GetString(File.ReadAllBytes(f))));
+                }
+                Assert.Contains("Nro. Mesa: 0", impreso);
+                Assert.Contains("POLLO 1/4", impreso);
+
+                int anterior = Convert.ToInt32(Filas("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
+                Cobra(0, "CLIENTE VENTA MESAS");
+                Assert.Equal("50.00 7654321 CLIENTE VENTA MESAS", Filas("SELECT TOTAL, NIT, NOMBRE FROM [COI].[FACTUR] WHERE NIT = '7654321' AND ID_FACTUR > " + anterior));
+                Assert.Equal("", Pedido(0));
+            }
+            finally
+            {
+                Config("WL_COMANDA", comanda);
+                Config("WL_IMP_COMANDAP", pantallas);
                 Cierra();
             }
         }

@@ -2,17 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CommonClass;
+using Microsoft.Win32;
 using Xunit;
 
 namespace VelleLio.Tests
 {
     /// <summary>
-    /// Refusals of the counter-sale option dialogs (issue 11), opened as Facturacion/Facturar open
-    /// them, with the data of database/55_opciones.sql (account C001 500 Bs, shift-manager and
-    /// reprint passwords 1234).
+    /// The counter-sale options of issue 11 run from Facturacion as the cashier runs them
+    /// (annulment, manual invoice, reprint, cash advance, quick cash count, courtesy), and refusals
+    /// of the option dialogs, with the data of database/55_opciones.sql (account C001 500 Bs,
+    /// shift-manager and reprint passwords 1234).
     /// </summary>
     [Collection("Programa")]
     public class OpcionesVentaTests
@@ -26,10 +29,14 @@ namespace VelleLio.Tests
             }
         }
 
-        /// <summary>Runs the action, closing (and collecting the text of) every message box it opens.</summary>
-        private static List<string> Ejecuta(Action accion)
+        /// <summary>
+        /// Runs the action, closing (and collecting the text of) every message box it opens; a modal
+        /// dialog it opens is handed once to <paramref name="modal"/>.
+        /// </summary>
+        private static List<string> Ejecuta(Action accion, Action<Form> modal = null)
         {
             var mensajes = new List<string>();
+            var vistos = new HashSet<Form>();
             using (var reloj = new Timer { Interval = 200 })
             {
                 reloj.Tick += (s, e) =>
@@ -41,6 +48,8 @@ namespace VelleLio.Tests
                         Button si = Botones(f).FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
                         if (si != null) si.PerformClick(); else f.Close();
                     }
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.GetType().Name != "MessageBoxForm").ToList())
+                        if (modal != null && vistos.Add(f)) modal(f);
                 };
                 reloj.Start();
                 accion();
@@ -49,8 +58,106 @@ namespace VelleLio.Tests
             return mensajes;
         }
 
-        private static List<string> Pulsa(Form dialogo, string texto) =>
-            Ejecuta(() => Botones(dialogo).First(b => b.Text == texto).PerformClick());
+        private static List<string> Pulsa(Form dialogo, string texto, Action<Form> modal = null) =>
+            Ejecuta(() => Botones(dialogo).First(b => b.Visible && b.Enabled && b.Text == texto).PerformClick(), modal);
+
+        private static object Valor(string sql)
+        {
+            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
+            using (var cmd = new SqlCommand(sql, cn))
+            {
+                cn.Open();
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        private static string Filas(string sql)
+        {
+            var filas = new List<string>();
+            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
+            using (var cmd = new SqlCommand(sql, cn))
+            {
+                cn.Open();
+                using (var rd = cmd.ExecuteReader())
+                    while (rd.Read())
+                        filas.Add(string.Join(" ", Enumerable.Range(0, rd.FieldCount).Select(i => Convert.ToString(rd.GetValue(i), System.Globalization.CultureInfo.InvariantCulture).Trim())));
+            }
+            return string.Join(";", filas);
+        }
+
+        private static readonly string Impresion = Environment.GetEnvironmentVariable("VELLELIO_IMPRESION") ?? "/tmp/vellelio-impresion";
+
+        private static HashSet<string> Trabajos() => new HashSet<string>(Directory.Exists(Impresion) ? Directory.GetFiles(Impresion) : new string[0]);
+
+        /// <summary>
+        /// Text of the first print job not in <paramref name="antes"/> that holds <paramref name="marca"/>:
+        /// PDF jobs read with pdftotext, raw tickets (.prn) as they were sent.
+        /// </summary>
+        private static string Impreso(HashSet<string> antes, string marca)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                foreach (string trabajo in Directory.GetFiles(Impresion).Where(f => !antes.Contains(f)))
+                {
+                    string texto = File.ReadAllText(trabajo);
+                    if (trabajo.EndsWith(".pdf"))
+                    {
+                        var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-raw '" + trabajo + "' -")
+                            { RedirectStandardOutput = true, UseShellExecute = false });
+                        texto = p.StandardOutput.ReadToEnd();
+                        p.WaitForExit();
+                    }
+                    if (texto.Contains(marca)) return texto;
+                }
+                System.Threading.Thread.Sleep(200);
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Logs in, opens VENTAS → VENTA MOSTRADOR and, unless <paramref name="nombre"/> is null,
+        /// sells a POLLO 1/4 (25.00 Bs) paid in cash to that name and closes the sale summary.
+        /// Returns the counter sale; the invoice is the newest [COI].[FACTUR] row of that name.
+        /// </summary>
+        private static Facturacion Vende(string nombre)
+        {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            if (!File.Exists("lucon.ttf"))
+                File.WriteAllBytes("lucon.ttf", RecursoNew.lucon);
+            RegistryKey clave = Registry.CurrentUser.CreateSubKey(@"Software\RalretorSrl");
+            clave.SetValue("TipoImpresora", "1");
+            clave.SetValue("Mostrador", "1");
+            Login.FLogin = new Login();
+            Login.FLogin.Show();
+            Login.FLogin.txtUsuario.Text = "0001";
+            Login.FLogin.txtPassword.Text = "1234";
+            Login.FLogin.btnIngresar.PerformClick();
+            Application.DoEvents();
+            Pulsa(MenuPrincipal.MPrincipal, "VENTAS");
+            Pulsa(SubMenuVentas.SMVentas, "VENTA MOSTRADOR");
+            Facturacion venta = Facturacion.frmFacturacion;
+            if (nombre == null) return venta;
+            Pulsa(venta, "POLLO 1/4");
+            Pulsa(venta, "FACTURACION");
+            Facturar cobro = Facturacion.frmFacturar;
+            Campo<TextBox>(cobro, "numero_1").Text = "1234567";
+            Campo<TextBox>(cobro, "txtRazonSocial").Text = nombre;
+            Campo<TextBox>(cobro, "numero_2").Text = "30";
+            Pulsa(cobro, "AGREGAR");
+            Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+            foreach (ReporteVenta r in Application.OpenForms.OfType<ReporteVenta>().ToList())
+                Pulsa(r, "ACEPTAR");
+            return venta;
+        }
+
+        private static void Cierra()
+        {
+            Ejecuta(() => Principal.FPrincipal?.Close());
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is Login)).Reverse().ToList())
+                f.Dispose();
+            if (!Login.FLogin.IsDisposed)
+                Login.FLogin.Close();
+        }
 
         private static T Campo<T>(Control padre, string nombre) where T : Control => (T)padre.Controls.Find(nombre, true).Single();
 
@@ -131,6 +238,168 @@ namespace VelleLio.Tests
                 Assert.Contains("No existe la factura 999999 en su turno o ya está anulada.", Pulsa(d, "ANULAR"));
                 Assert.True(d.Visible);
             });
+        }
+
+        [Fact]
+        public void AnulacionDeFacturaDelTurno_LaMarcaAnuladaConSuMotivo()
+        {
+            try
+            {
+                Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_ANUL_FACACT'");
+                Facturacion venta = Vende("CLIENTE ANULA 11");
+                string[] factura = Filas("SELECT ID_FACTUR, FACTURA FROM [COI].[FACTUR] WHERE NOMBRE = 'CLIENTE ANULA 11' ORDER BY ID_FACTUR DESC LIMIT 1").Split(' ');
+                Pulsa(venta, "ANULAR FACTURA", d => Botones(d).First(b => b.Text == "ACEPTAR").PerformClick());
+                Form anula = Application.OpenForms.OfType<AnulacionFactura>().Single();
+                Campo<TextBox>(anula, "txtFactura").Text = factura[1];
+                Campo<TextBox>(anula, "txtMotivo").Text = "ERROR DE COBRO 11";
+                Assert.Equal(new[] { "Factura " + factura[1] + " anulada." }, Pulsa(anula, "ANULAR"));
+                Assert.Equal("True ERROR DE COBRO 11", Filas("SELECT F.ANULADO, A.MOTIVO FROM [COI].[FACTUR] F JOIN [COI].[FACTURA_ANULADA] A ON A.ID_FACTUR = F.ID_FACTUR WHERE F.ID_FACTUR = " + factura[0]));
+                Assert.True(venta.Enabled);
+            }
+            finally
+            {
+                Cierra();
+                Valor("UPDATE [COI].[CONFIG] SET VALOR = 'False' WHERE VARIABLE = 'WL_ANUL_FACACT'");
+                Principal.WL_ANUL_FACACT = false;
+            }
+        }
+
+        [Fact]
+        public void FacturaManual_GuardaLaFacturaDelTalonarioYLaImprime()
+        {
+            var antes = Trabajos();
+            try
+            {
+                Facturacion venta = Vende(null);
+                Pulsa(venta, "POLLO 1/4");
+                Pulsa(venta, "MAS OPCIONES");
+                Pulsa(venta, "FACTURACION MANUAL");
+                Form manual = Application.OpenForms.OfType<FacturaManual>().Single();
+                Campo<TextBox>(manual, "txtAutorizacion").Text = "7904011";
+                Campo<TextBox>(manual, "txtNumero").Text = "5011";
+                Pulsa(manual, "ACEPTAR");
+                Facturar cobro = Facturacion.frmFacturar;
+                Campo<TextBox>(cobro, "numero_1").Text = "1234567";
+                Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE MANUAL 11";
+                Campo<TextBox>(cobro, "numero_2").Text = "30";
+                Pulsa(cobro, "AGREGAR");
+                Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+                Assert.Equal("7904011 5011 25.00 1234567", Filas("SELECT NUM_AUTORIZACION, FACTURA, TOTAL, NIT FROM [COI].[FACTUR] WHERE NOMBRE = 'CLIENTE MANUAL 11' ORDER BY ID_FACTUR DESC LIMIT 1"));
+                string ticket = Impreso(antes, "Numero de Factura: 5011");
+                Assert.Contains("Razon Social: CLIENTE MANUAL 11", ticket);
+                Assert.Contains("1.00 POLLO 1/4", ticket);
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void ReimpresionDeLaUltimaFactura_ConSuContrasena_ImprimeLaCopia()
+        {
+            var antes = Trabajos();
+            try
+            {
+                Facturacion venta = Vende("CLIENTE REIMPRIME 11");
+                string factura = Filas("SELECT FACTURA FROM [COI].[FACTUR] WHERE NOMBRE = 'CLIENTE REIMPRIME 11' ORDER BY ID_FACTUR DESC LIMIT 1");
+                Pulsa(venta, "MAS OPCIONES");
+                Pulsa(venta, "REIMPRESION ULTIMA FACTURA", d =>
+                {
+                    Campo<TextBox>(d, "txtPass").Text = "1234";
+                    Botones(d).First(b => b.Text == "ACEPTAR").PerformClick();
+                });
+                Pulsa(Application.OpenForms.OfType<ReimpresionUltimaFactura>().Single(), "IMPRIMIR");
+                // The copy is of the cashier's last invoice: this sale, or a later one when other
+                // runs sell as 0001 meanwhile. It shows that invoice as saved.
+                string copia = Impreso(antes, "COPIA\n");
+                string numero = System.Text.RegularExpressions.Regex.Match(copia, @"FACTURA No\. (\d+)\n").Groups[1].Value;
+                Assert.True(int.Parse(numero) >= int.Parse(factura), copia);
+                string[] guardada = Filas("SELECT TOTAL, NOMBRE FROM [COI].[FACTUR] WHERE NUM_AUTORIZACION = '1000000000001' AND FACTURA = " + numero + " ORDER BY ID_FACTUR DESC LIMIT 1").Split(new[] { ' ' }, 2);
+                Assert.Contains("Nombre: " + guardada[1] + "\n", copia);
+                Assert.Matches(@"TOTAL Bs\. +" + guardada[0].Replace(".", "\\."), copia);
+                Assert.True(venta.Enabled);
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void AnticipoDeCaja_SeGuardaEnLaHabilitacionYSeImprime()
+        {
+            var antes = Trabajos();
+            int anterior = Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID), 0) FROM [COI].[ANTICIPO]"));
+            try
+            {
+                Facturacion venta = Vende(null);
+                Pulsa(venta, "MAS OPCIONES");
+                Pulsa(venta, "ANTICIPOS DE CAJA");
+                Form anticipo = Application.OpenForms.OfType<Anticipos>().Single();
+                Campo<TextBox>(anticipo, "txtMonto").Text = "12.50";
+                Campo<TextBox>(anticipo, "txtConcepto").Text = "ANTICIPO PRUEBA 11";
+                Assert.Empty(Pulsa(anticipo, "ACEPTAR"));
+                string[] fila = Filas("SELECT ID, NRO_HABILITACION_CAJERO, MONTO, CONCEPTO FROM [COI].[ANTICIPO] WHERE ID > " + anterior + " AND COD_USUARIO = '0001'").Split(new[] { ' ' }, 4);
+                Assert.Equal(Convert.ToString(Valor("SELECT NRO FROM coi.habilitacion_abierta('0001')")) + " 12.50 ANTICIPO PRUEBA 11", string.Join(" ", fila.Skip(1)));
+                string ticket = Impreso(antes, "ANTICIPO DE CAJA No. " + fila[0]);
+                Assert.Contains("Concepto: ANTICIPO PRUEBA 11", ticket);
+                Assert.Matches(@"MONTO Bs\. +12\.50", ticket);
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void ArqueoRapido_ImprimeLaVentaLasTransaccionesYElPromedioDelTurno()
+        {
+            var antes = Trabajos();
+            const string turno = "FROM [COI].[FACTUR] WHERE NOT ANULADO AND NRO_HABILITACION_CAJERO = (SELECT NRO FROM coi.habilitacion_abierta('0001'))";
+            try
+            {
+                Facturacion venta = Vende("CLIENTE ARQUEO 11");
+                Pulsa(venta, "MAS OPCIONES");
+                object venta1 = Valor("SELECT SUM(TOTAL) " + turno), cuenta1 = Valor("SELECT COUNT(*) " + turno);
+                Assert.Empty(Pulsa(venta, "ARQUEO RAPIDO"));
+                object venta2 = Valor("SELECT SUM(TOTAL) " + turno), cuenta2 = Valor("SELECT COUNT(*) " + turno);
+                string ticket = Impreso(antes, "Transacciones");
+                // Other sales of the same cashier may land meanwhile: the ticket holds the figures of before or after.
+                Assert.True(ticket.Contains("Venta Bs.       " + venta1 + "\nTransacciones   " + cuenta1) ||
+                            ticket.Contains("Venta Bs.       " + venta2 + "\nTransacciones   " + cuenta2), ticket);
+                Assert.Contains("Promedio        " + Math.Round(Convert.ToDecimal(venta1) / Convert.ToDecimal(cuenta1), 2), ticket);
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void CortesiaConContrasenaDelJefeDeTurno_SeRegistraYSeImprime()
+        {
+            var antes = Trabajos();
+            int anterior = Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID), 0) FROM [COI].[CORTESIA]"));
+            try
+            {
+                Facturacion venta = Vende(null);
+                Pulsa(venta, "POLLO 1/4");
+                Pulsa(venta, "CORTESIAS");
+                Form jefe = Application.OpenForms.OfType<PasswordJefeTurnoCortesias>().Single();
+                Campo<TextBox>(jefe, "txtPass").Text = "1234";
+                Assert.Empty(Pulsa(jefe, "ACEPTAR"));
+                string[] fila = Filas("SELECT ID, COD_USUARIO_JEFE, PRODUCTOS->0->>'COD_PRODUCTO', PRODUCTOS->0->>'CANTIDAD' FROM [COI].[CORTESIA] WHERE ID > " + anterior + " AND COD_USUARIO = '0001'").Split(' ');
+                Assert.Equal("0001 P001 1.00", string.Join(" ", fila.Skip(1)));
+                string ticket = Impreso(antes, "CORTESIA No. " + fila[0]);
+                Assert.Contains("Autoriza: CAJERO PRINCIPAL", ticket);
+                Assert.Contains("P001 - POLLO 1/4", ticket);
+                Assert.Equal(1, venta.grid1.Rows);
+            }
+            finally
+            {
+                Cierra();
+            }
         }
 
         [Fact]

@@ -208,12 +208,14 @@ namespace VelleLio.Tests
                 List<string> mensajes = VendeAlContado("50", "CLIENTE EN LINEA", "7100002");
                 Assert.True(Principal.ActivaSFE);
                 // The SFE invoice keeps the CUF and, once the stand-in received it, its reception code.
-                string[] factura = Filas("SELECT CUF, ENVIADOSIN, CODIGORECEPCION, MONTOTOTAL FROM [COI].[SFE_FACTURACABECERA] " +
+                string[] factura = Filas("SELECT CUF, ENVIADOSIN, CODIGORECEPCION, MONTOTOTAL, NUMEROFACTURA, NUMAUTORIZACION FROM [COI].[SFE_FACTURACABECERA] " +
                     "WHERE NOMBRERAZONSOCIAL = 'CLIENTE EN LINEA' ORDER BY FACTURACABECERAID DESC LIMIT 1").Split(' ');
                 Assert.True(factura[0] != "", string.Join(" | ", mensajes));
                 Assert.Equal("True", factura[1]);
                 Assert.NotEqual("", factura[2]);
                 Assert.Equal(41m, Convert.ToDecimal(factura[3], System.Globalization.CultureInfo.InvariantCulture));
+                // Its number is used up: the next invoice of the authorization takes the following one.
+                Assert.Equal(factura[4], Convert.ToString(Valor("SELECT ULTIMA_FACTURA FROM [COI].[DOSIFICACION] WHERE NUM_AUTORIZACION = '" + factura[5] + "'")));
 
                 // The stand-in's status operation knows the CUF under the same reception code.
                 using (var web = new System.Net.WebClient())

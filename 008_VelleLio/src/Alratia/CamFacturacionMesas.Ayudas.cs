@@ -344,333 +344,167 @@ namespace VelleLio.Alratia
                 /*VERIFICACION DE STOCK*/
                 DataTable dt = MenuVentas.ObtieneInsumosNecesarios(1, CodigoProducto, CodSuc);
                 // Here stock is checked before the product is read. An empty result stops with a
-                // message and adds nothing. HabilitacionFacturacion does not run on that branch.
-                if (dt.Rows.Count > 0)
-                {
-
-                    // If the product query is empty, nothing is added, but HabilitacionFacturacion
-                    // below still runs.
-                    DataTable temporal = MenuVentas.ConsultaProductos(CodigoProducto);
-                    if (temporal.Rows.Count > 0)
-                    {
-                        string nitEmisor = temporal.Rows[0]["NIT"].ToString();
-                        string Producto, Producto2;
-
-                        #region Nombre del Producto
-                        // With UsarNombreBoton set, the caller's nombreProducto becomes the name
-                        // in both column 3 and column 10. Otherwise the first query column is
-                        // used.
-                        if (UsarNombreBoton)
-                            Producto = nombreProducto;
-                        else
-                            Producto = temporal.Rows[0][0].ToString();
-                        Producto2 = Producto;
-                        #endregion
-                        // The price is read by position, not by name. This relies on it being the
-                        // second column ConsultaProductos returns.
-                        string precio = temporal.Rows[0][1].ToString();
-
-                        #region LLEVAR
-                        string llevar = "";
-                        if (LocalLLevar)
-                        {
-                            llevar = "L";
-                        }
-                        else
-                        {
-                            llevar = "P";
-                        }
-                        #endregion
-                        string fav = "";
-                        int repetidos = BuscaRepetidos(CodigoProducto, llevar, fav, "");
-
-                        #region funciona
-                        if (repetidos == 0)
-                        {
-                            grid1.Rows = grid1.Rows + 1;
-                            grid1.Cell(grid1.Rows - 1, 10).Text = Producto2;
-                            #region MyRegion
-                            grid1.Cell(grid1.Rows - 1, 3).WrapText = true;
-                            grid1.Cell(grid1.Rows - 1, 2).Text = "1";
-                            grid1.Cell(grid1.Rows - 1, 3).Text = Producto;
-                            grid1.Cell(grid1.Rows - 1, 4).Text = precio;
-                            grid1.Cell(grid1.Rows - 1, 5).Text = precio;
-                            grid1.Cell(grid1.Rows - 1, 13).Text = nitEmisor;
-                            grid1.Cell(grid1.Rows - 1, 14).Text = fav;
-                            // The delivery path stores "" in column 15, which is
-                            // the same value used in the repeat lookup.
-                            grid1.Cell(grid1.Rows - 1, 15).Text = "";
-                            grid1.Cell(grid1.Rows - 1, 1).Text = CodigoProducto;
-                            #endregion
-                            grid1.Range(grid1.Rows - 1, 1, grid1.Rows - 1, 2).SelectCells();
-
-                            grid1.Row(grid1.Rows - 1).AutoFit();
-
-                            ActualizaBotonExtras();
-                            #region MyRegion
-                            #region llevar true
-                            if (LocalLLevar)
-                            {
-                                grid1.Cell(grid1.Rows - 1, 1).ForeColor = Color.DodgerBlue;
-                                grid1.Cell(grid1.Rows - 1, 2).ForeColor = Color.DodgerBlue;
-                                grid1.Cell(grid1.Rows - 1, 3).ForeColor = Color.DodgerBlue;
-                                grid1.Cell(grid1.Rows - 1, 4).ForeColor = Color.DodgerBlue;
-                                grid1.Cell(grid1.Rows - 1, 5).ForeColor = Color.DodgerBlue;
-                                grid1.Cell(grid1.Rows - 1, 11).Text = "L";
-                            }
-                            #endregion
-                            #region llevar false
-                            else
-                            {
-                                grid1.Cell(grid1.Rows - 1, 1).ForeColor = Color.Red;
-                                grid1.Cell(grid1.Rows - 1, 2).ForeColor = Color.Red;
-                                grid1.Cell(grid1.Rows - 1, 3).ForeColor = Color.Red;
-                                grid1.Cell(grid1.Rows - 1, 4).ForeColor = Color.Red;
-                                grid1.Cell(grid1.Rows - 1, 5).ForeColor = Color.Red;
-
-                                grid1.Cell(grid1.Rows - 1, 11).Text = "P";
-                            }
-                            #endregion
-                            #endregion
-                        }
-                        else
-                        {
-                            double d1 = TipoDouble(grid1.Cell(repetidos, 2).Text) + 1;
-                            d1 = Convert.ToDouble(d1);
-                            grid1.Cell(repetidos, 2).Text = d1.ToString("##,##0.00");
-
-                            double final = TipoDouble(precio) * d1;
-                            grid1.Cell(repetidos, 5).Text = final.ToString("##,##0.00");
-
-                            grid1.Cell(repetidos, 13).Text = nitEmisor;
-                            grid1.Cell(repetidos, 3).Text = Producto;
-
-                            grid1.Range(repetidos, 1, repetidos, 2).SelectCells();
-                            ActualizaBotonExtras();
-                            #region MyRegion
-                            grid1.Cell(repetidos, 3).WrapText = true;
-                            grid1.Row(repetidos).AutoFit();
-
-                            if (LocalLLevar)
-                            {
-                                grid1.Cell(repetidos, 1).ForeColor = Color.DodgerBlue;
-                                grid1.Cell(repetidos, 2).ForeColor = Color.DodgerBlue;
-                                grid1.Cell(repetidos, 3).ForeColor = Color.DodgerBlue;
-                                grid1.Cell(repetidos, 4).ForeColor = Color.DodgerBlue;
-                                grid1.Cell(repetidos, 5).ForeColor = Color.DodgerBlue;
-                                grid1.Cell(repetidos, 11).Text = "L";
-                            }
-                            #endregion
-                            else
-                            {
-                                grid1.Cell(repetidos, 1).ForeColor = Color.Red;
-                                grid1.Cell(repetidos, 2).ForeColor = Color.Red;
-                                grid1.Cell(repetidos, 3).ForeColor = Color.Red;
-                                grid1.Cell(repetidos, 4).ForeColor = Color.Red;
-                                grid1.Cell(repetidos, 5).ForeColor = Color.Red;
-
-                                grid1.Cell(repetidos, 11).Text = "P";
-                            }
-
-
-                        }
-                        #endregion
-                        #region Total
-                        // The totals are recomputed from the whole grid after the row changes.
-                        Bs.Text = SumaColumna(grid1, 5).ToString("##,##0.00");
-                        Literalbs = Numalet.ToCardinal(QuitarComas(Bs.Text));
-                        Literal.Text = Literalbs.ToUpper();
-                        #endregion
-                        #region Control de Color
-                        #region Venta vales por importe
-                        // This uses the same voucher threshold as the Caja path: red only when a
-                        // voucher amount is set and the total is strictly above it.
-                        if ((TipoDouble(Bs.Text) > Vales.ValorVale) & (Vales.ValorVale != 0))
-                        {
-                            Bs.ForeColor = Color.Red;
-                            Literal.ForeColor = Color.Red;
-                            label1.ForeColor = Color.Red;
-                            label2.ForeColor = Color.Red;
-                        }
-                        #endregion
-                        #region Venta normal
-                        else
-                        {
-                            Bs.ForeColor = Color.WhiteSmoke;
-                            Literal.ForeColor = Color.WhiteSmoke;
-                            label1.ForeColor = Color.WhiteSmoke;
-                            label2.ForeColor = Color.WhiteSmoke;
-                        }
-                        #endregion
-                        #endregion
-                    }
-                    // This runs whenever stock was available, including when the product lookup
-                    // came back empty.
-                    HabilitacionFacturacion();
-                }
-                else //Retornamos el flujo de la aplicacion a la seleccion de platos.	
+                // message and adds nothing.
+                if (dt.Rows.Count == 0) //Retornamos el flujo de la aplicacion a la seleccion de platos.
                 {
                     MessageBox.Show("NO EXISTEN INSUMOS SUFICIENTES CONSULTE CON EL RESPONSABLE", "ATENCION!!");
                     return;
                 }
             }
             #endregion
-            else
+            #region Funciona
+            // With WL_RECETA off no stock check is made; either way the product is added or
+            // incremented directly.
+            DataTable temporal = MenuVentas.ConsultaProductos(CodigoProducto);
+            if (temporal.Rows.Count > 0)
             {
-                #region Funciona
-                // With WL_RECETA off, no stock check is made and the product is added or
-                // incremented directly.
-                DataTable temporal = MenuVentas.ConsultaProductos(CodigoProducto);
-                if (temporal.Rows.Count > 0)
+                string nitEmisor = temporal.Rows[0]["NIT"].ToString();
+                string Producto, Producto2;
+
+                #region Nombre del Producto
+                if (UsarNombreBoton)
+                    Producto = nombreProducto;
+                else
+                    Producto = temporal.Rows[0][0].ToString();
+                Producto2 = Producto;
+                #endregion
+                string precio = temporal.Rows[0][1].ToString();
+
+                #region LLEVAR
+                string llevar = "";
+                if (LocalLLevar)
                 {
-                    string nitEmisor = temporal.Rows[0]["NIT"].ToString();
-                    string Producto, Producto2;
+                    llevar = "L";
+                }
+                else
+                {
+                    llevar = "P";
+                }
+                #endregion
+                string fav = "";
+                int repetidos = BuscaRepetidos(CodigoProducto, llevar, fav, "");
 
-                    #region Nombre del Producto
-                    if (UsarNombreBoton)
-                        Producto = nombreProducto;
-                    else
-                        Producto = temporal.Rows[0][0].ToString();
-                    Producto2 = Producto;
+                #region funciona
+                if (repetidos == 0)
+                {
+                    grid1.Rows = grid1.Rows + 1;
+                    grid1.Cell(grid1.Rows - 1, 10).Text = Producto2;
+                    #region MyRegion
+                    grid1.Cell(grid1.Rows - 1, 3).WrapText = true;
+                    grid1.Cell(grid1.Rows - 1, 2).Text = "1";
+                    grid1.Cell(grid1.Rows - 1, 3).Text = Producto;
+                    grid1.Cell(grid1.Rows - 1, 4).Text = precio;
+                    grid1.Cell(grid1.Rows - 1, 5).Text = precio;
+                    grid1.Cell(grid1.Rows - 1, 13).Text = nitEmisor;
+                    grid1.Cell(grid1.Rows - 1, 14).Text = fav;
+                    grid1.Cell(grid1.Rows - 1, 15).Text = "";
+                    grid1.Cell(grid1.Rows - 1, 1).Text = CodigoProducto;
                     #endregion
-                    string precio = temporal.Rows[0][1].ToString();
+                    grid1.Range(grid1.Rows - 1, 1, grid1.Rows - 1, 2).SelectCells();
 
-                    #region LLEVAR
-                    string llevar = "";
+                    grid1.Row(grid1.Rows - 1).AutoFit();
+
+                    ActualizaBotonExtras();
+                    #region MyRegion
+                    #region llevar true
                     if (LocalLLevar)
                     {
-                        llevar = "L";
+                        grid1.Cell(grid1.Rows - 1, 1).ForeColor = Color.DodgerBlue;
+                        grid1.Cell(grid1.Rows - 1, 2).ForeColor = Color.DodgerBlue;
+                        grid1.Cell(grid1.Rows - 1, 3).ForeColor = Color.DodgerBlue;
+                        grid1.Cell(grid1.Rows - 1, 4).ForeColor = Color.DodgerBlue;
+                        grid1.Cell(grid1.Rows - 1, 5).ForeColor = Color.DodgerBlue;
+                        grid1.Cell(grid1.Rows - 1, 11).Text = "L";
                     }
+                    #endregion
+                    #region llevar false
                     else
                     {
-                        llevar = "P";
-                    }
-                    #endregion
-                    string fav = "";
-                    int repetidos = BuscaRepetidos(CodigoProducto, llevar, fav, "");
+                        grid1.Cell(grid1.Rows - 1, 1).ForeColor = Color.Red;
+                        grid1.Cell(grid1.Rows - 1, 2).ForeColor = Color.Red;
+                        grid1.Cell(grid1.Rows - 1, 3).ForeColor = Color.Red;
+                        grid1.Cell(grid1.Rows - 1, 4).ForeColor = Color.Red;
+                        grid1.Cell(grid1.Rows - 1, 5).ForeColor = Color.Red;
 
-                    #region funciona
-                    if (repetidos == 0)
-                    {
-                        grid1.Rows = grid1.Rows + 1;
-                        grid1.Cell(grid1.Rows - 1, 10).Text = Producto2;
-                        #region MyRegion
-                        grid1.Cell(grid1.Rows - 1, 3).WrapText = true;
-                        grid1.Cell(grid1.Rows - 1, 2).Text = "1";
-                        grid1.Cell(grid1.Rows - 1, 3).Text = Producto;
-                        grid1.Cell(grid1.Rows - 1, 4).Text = precio;
-                        grid1.Cell(grid1.Rows - 1, 5).Text = precio;
-                        grid1.Cell(grid1.Rows - 1, 13).Text = nitEmisor;
-                        grid1.Cell(grid1.Rows - 1, 14).Text = fav;
-                        grid1.Cell(grid1.Rows - 1, 15).Text = "";
-                        grid1.Cell(grid1.Rows - 1, 1).Text = CodigoProducto;
-                        #endregion
-                        grid1.Range(grid1.Rows - 1, 1, grid1.Rows - 1, 2).SelectCells();
-
-                        grid1.Row(grid1.Rows - 1).AutoFit();
-
-                        ActualizaBotonExtras();
-                        #region MyRegion
-                        #region llevar true
-                        if (LocalLLevar)
-                        {
-                            grid1.Cell(grid1.Rows - 1, 1).ForeColor = Color.DodgerBlue;
-                            grid1.Cell(grid1.Rows - 1, 2).ForeColor = Color.DodgerBlue;
-                            grid1.Cell(grid1.Rows - 1, 3).ForeColor = Color.DodgerBlue;
-                            grid1.Cell(grid1.Rows - 1, 4).ForeColor = Color.DodgerBlue;
-                            grid1.Cell(grid1.Rows - 1, 5).ForeColor = Color.DodgerBlue;
-                            grid1.Cell(grid1.Rows - 1, 11).Text = "L";
-                        }
-                        #endregion
-                        #region llevar false
-                        else
-                        {
-                            grid1.Cell(grid1.Rows - 1, 1).ForeColor = Color.Red;
-                            grid1.Cell(grid1.Rows - 1, 2).ForeColor = Color.Red;
-                            grid1.Cell(grid1.Rows - 1, 3).ForeColor = Color.Red;
-                            grid1.Cell(grid1.Rows - 1, 4).ForeColor = Color.Red;
-                            grid1.Cell(grid1.Rows - 1, 5).ForeColor = Color.Red;
-
-                            grid1.Cell(grid1.Rows - 1, 11).Text = "P";
-                        }
-                        #endregion
-                        #endregion
-                    }
-                    else
-                    {
-                        double d1 = TipoDouble(grid1.Cell(repetidos, 2).Text) + 1;
-                        d1 = Convert.ToDouble(d1);
-                        grid1.Cell(repetidos, 2).Text = d1.ToString("##,##0.00");
-
-                        double final = TipoDouble(precio) * d1;
-                        grid1.Cell(repetidos, 5).Text = final.ToString("##,##0.00");
-
-                        grid1.Cell(repetidos, 13).Text = nitEmisor;
-                        grid1.Cell(repetidos, 3).Text = Producto;
-
-                        grid1.Range(repetidos, 1, repetidos, 2).SelectCells();
-                        ActualizaBotonExtras();
-                        #region MyRegion
-                        grid1.Cell(repetidos, 3).WrapText = true;
-                        grid1.Row(repetidos).AutoFit();
-
-                        if (LocalLLevar)
-                        {
-                            grid1.Cell(repetidos, 1).ForeColor = Color.DodgerBlue;
-                            grid1.Cell(repetidos, 2).ForeColor = Color.DodgerBlue;
-                            grid1.Cell(repetidos, 3).ForeColor = Color.DodgerBlue;
-                            grid1.Cell(repetidos, 4).ForeColor = Color.DodgerBlue;
-                            grid1.Cell(repetidos, 5).ForeColor = Color.DodgerBlue;
-                            grid1.Cell(repetidos, 11).Text = "L";
-                        }
-                        #endregion
-                        else
-                        {
-                            grid1.Cell(repetidos, 1).ForeColor = Color.Red;
-                            grid1.Cell(repetidos, 2).ForeColor = Color.Red;
-                            grid1.Cell(repetidos, 3).ForeColor = Color.Red;
-                            grid1.Cell(repetidos, 4).ForeColor = Color.Red;
-                            grid1.Cell(repetidos, 5).ForeColor = Color.Red;
-
-                            grid1.Cell(repetidos, 11).Text = "P";
-                        }
-
-
-                    }
-                    #endregion
-                    #region Total
-                    // The totals are recomputed from the whole grid, and the voucher colour is
-                    // then set from the new total.
-                    Bs.Text = SumaColumna(grid1, 5).ToString("##,##0.00");
-                    Literalbs = Numalet.ToCardinal(QuitarComas(Bs.Text));
-                    Literal.Text = Literalbs.ToUpper();
-                    #endregion
-                    #region Control de Color
-                    #region Venta vales por importe
-                    if ((TipoDouble(Bs.Text) > Vales.ValorVale) & (Vales.ValorVale != 0))
-                    {
-                        Bs.ForeColor = Color.Red;
-                        Literal.ForeColor = Color.Red;
-                        label1.ForeColor = Color.Red;
-                        label2.ForeColor = Color.Red;
-                    }
-                    #endregion
-                    #region Venta normal
-                    else
-                    {
-                        Bs.ForeColor = Color.WhiteSmoke;
-                        Literal.ForeColor = Color.WhiteSmoke;
-                        label1.ForeColor = Color.WhiteSmoke;
-                        label2.ForeColor = Color.WhiteSmoke;
+                        grid1.Cell(grid1.Rows - 1, 11).Text = "P";
                     }
                     #endregion
                     #endregion
                 }
-                // This runs whether or not the product was found. InsertaProductosAcumulados is
-                // not called in the delivery method.
-                HabilitacionFacturacion();
+                else
+                {
+                    double d1 = TipoDouble(grid1.Cell(repetidos, 2).Text) + 1;
+                    d1 = Convert.ToDouble(d1);
+                    grid1.Cell(repetidos, 2).Text = d1.ToString("##,##0.00");
+
+                    double final = TipoDouble(precio) * d1;
+                    grid1.Cell(repetidos, 5).Text = final.ToString("##,##0.00");
+
+                    grid1.Cell(repetidos, 13).Text = nitEmisor;
+                    grid1.Cell(repetidos, 3).Text = Producto;
+
+                    grid1.Range(repetidos, 1, repetidos, 2).SelectCells();
+                    ActualizaBotonExtras();
+                    #region MyRegion
+                    grid1.Cell(repetidos, 3).WrapText = true;
+                    grid1.Row(repetidos).AutoFit();
+
+                    if (LocalLLevar)
+                    {
+                        grid1.Cell(repetidos, 1).ForeColor = Color.DodgerBlue;
+                        grid1.Cell(repetidos, 2).ForeColor = Color.DodgerBlue;
+                        grid1.Cell(repetidos, 3).ForeColor = Color.DodgerBlue;
+                        grid1.Cell(repetidos, 4).ForeColor = Color.DodgerBlue;
+                        grid1.Cell(repetidos, 5).ForeColor = Color.DodgerBlue;
+                        grid1.Cell(repetidos, 11).Text = "L";
+                    }
+                    #endregion
+                    else
+                    {
+                        grid1.Cell(repetidos, 1).ForeColor = Color.Red;
+                        grid1.Cell(repetidos, 2).ForeColor = Color.Red;
+                        grid1.Cell(repetidos, 3).ForeColor = Color.Red;
+                        grid1.Cell(repetidos, 4).ForeColor = Color.Red;
+                        grid1.Cell(repetidos, 5).ForeColor = Color.Red;
+
+                        grid1.Cell(repetidos, 11).Text = "P";
+                    }
+
+
+                }
+                #endregion
+                #region Total
+                // The totals are recomputed from the whole grid, and the voucher colour is
+                // then set from the new total.
+                Bs.Text = SumaColumna(grid1, 5).ToString("##,##0.00");
+                Literalbs = Numalet.ToCardinal(QuitarComas(Bs.Text));
+                Literal.Text = Literalbs.ToUpper();
+                #endregion
+                #region Control de Color
+                #region Venta vales por importe
+                if ((TipoDouble(Bs.Text) > Vales.ValorVale) & (Vales.ValorVale != 0))
+                {
+                    Bs.ForeColor = Color.Red;
+                    Literal.ForeColor = Color.Red;
+                    label1.ForeColor = Color.Red;
+                    label2.ForeColor = Color.Red;
+                }
+                #endregion
+                #region Venta normal
+                else
+                {
+                    Bs.ForeColor = Color.WhiteSmoke;
+                    Literal.ForeColor = Color.WhiteSmoke;
+                    label1.ForeColor = Color.WhiteSmoke;
+                    label2.ForeColor = Color.WhiteSmoke;
+                }
+                #endregion
                 #endregion
             }
+            // This runs whether or not the product was found. InsertaProductosAcumulados is
+            // not called in the delivery method.
+            HabilitacionFacturacion();
+            #endregion
 
 
         }

@@ -4,6 +4,8 @@ using System.Windows.Forms;
 using FlexCell;
 using CommonClass;
 using BusinessLogic;
+using System.Linq;
+using DataAccessLayer.Pocos.Facturacion_SFE;
 
 namespace VelleLio.Alratia
 {
@@ -74,6 +76,49 @@ namespace VelleLio.Alratia
             row["N_DIRECCION"] = 0;
             row["ICE"] = 0;
             dtFACTUR.Rows.Add(row);
+            if (!ActivaSFE)
+                return;
+            // Con facturación electrónica la misma cabecera va en los Dto del gestor (como en
+            // CamFacturarExpress.llenarFactur); el número y la fecha los pone grabarFactura.
+            _FacturDto = new FacturDto
+            {
+                NumAutorizacion = num_autorizacion, Factura = 0, Comanda = Convert.ToInt32(row["COMANDA"]), Fecha = _FechaHoraServidor,
+                CodSucursal = _CodSuc, CodCliente = _Cod_Cliente, CodControl = "", Efectivo = Convert.ToDecimal(row["EFECTIVO"]),
+                Cambio = Convert.ToDecimal(row["CAMBIO"]), Anotado = (decimal)anotado, Cobrado = Convert.ToDecimal(row["COBRADO"]),
+                CuentasXCobrar = (decimal)cxCobrar, Vales = (decimal)_DescuentoVale, Tarjeta = (decimal)montoTarjeta, Descuento = (decimal)DESCUENTO,
+                Nombre = txtRazonSocial.Text, TipoConsumo = "L", Vale = _DescuentoVale > 0, NumCanje = 0, CodDescuento = COD_DESCUENTO,
+                CodUsuario = Principal.idUsuarioPrincipal, Nit = txtNit.Text, Jornalizacion = 0, FechaHoraJornalizacion = _FechaHoraServidor,
+                FechaHoraRegistro = _FechaHoraServidor, Estado = "", Jornalizado = false, CodReferencia = row["COD_REFERENCIA"].ToString(),
+                CodVale = Convert.ToInt32(row["COD_VALE"]), CodPuntoDeVenta = _CodPuntoVenta, NroHabilitacionCajero = Convert.ToInt32(row["NRO_HABILITACION_CAJERO"]),
+                Moneda = moneda, CobradoUsd = Convert.ToDecimal(row["COBRADO_USD"]), CodUsuarioVenta = row["COD_USUARIO_VENTA"].ToString(),
+                CodDelivery = "", NDireccion = 0, Ice = 0, Mesa = nromesa
+            };
+            _CufRequestDto = new CufRequestDto
+            {
+                Nit = Principal.SistemasImpuestosInternosDto.NitEmpresa, FechaEnvio = _FechaHoraServidor,
+                CodigoSucursal = Principal.CufdActivoDto.CodigoSucursal, CodigoPuntoVenta = Principal.CufdActivoDto.PuntoVentaId,
+                TipoFactura = Principal.WN_TIPOFACTURA, CodigoModalidad = Principal.WN_CODMODALIDAD, CodigoDocumentoSector = Principal.WN_TIPDOCSECTOR,
+                NumeroFactura = 0, CodigoControl = Principal.CufdActivoDto.CodigoControl, CodigoEmision = _TipoEmision
+            };
+            var leyenda = Convert.ToByte(_Random.Next(1, Principal.LeyendaDtos.Count));
+            var numeroDocumento = string.IsNullOrWhiteSpace(txtNit.Text) || Convert.ToInt64(txtNit.Text.Trim()) <= 0 ? "99002" : txtNit.Text.Trim();
+            decimal montoTotal = Convert.ToDecimal(row["COBRADO"]) - _DescuentoAdicional;
+            _Sfe_FacturaIceCabeceraDto = new Sfe_FacturaIceCabeceraDto
+            {
+                nitEmisor = Principal.SistemasImpuestosInternosDto.NitEmpresa.ToString(), razonSocialEmisor = _RazonSocialEmpresa,
+                municipio = Principal.WC_MUNICIPIO, telefono = "0", numeroFactura = "0", cuf = "", cufd = Principal.CufdActivoDto.CodigoCufd,
+                codigoSucursal = Principal.CufdActivoDto.CodigoSucursal.ToString(), direccion = Principal.WC_DIR_SUCURSAL,
+                codigoPuntoVenta = _PuntoVentaId.ToString(), fechaEmision = _FechaHoraServidor,
+                nombreRazonSocial = numeroDocumento == "99002" || string.IsNullOrWhiteSpace(txtRazonSocial.Text) ? "SIN NOMBRE" : txtRazonSocial.Text.Trim(),
+                codigoTipoDocumentoIdentidad = _TipoDocumentoId.ToString(), numeroDocumento = numeroDocumento,
+                complemento = _TipoDocumentoId == 1 && !string.IsNullOrEmpty(txtComplementoCi.Text) ? txtComplementoCi.Text : null,
+                codigoCliente = string.IsNullOrWhiteSpace(_Cod_Cliente) ? _CodUsuarioEventual : _Cod_Cliente, codigoMetodoPago = _TipoMetodoPagoId.ToString(),
+                montoTotal = montoTotal, montoTotalSujetoIva = montoTotal, codigoMoneda = "1", tipoCambio = "1", montoTotalMoneda = montoTotal,
+                montoGiftCard = _Giftcard ? montoTotal : 0M, descuentoAdicional = _DescuentoAdicional,
+                codigoExcepcion = (_TipoEmision != 1 ? 1 : _CodigoExcepcion).ToString(), cafc = CodigoCafc,
+                leyenda = Principal.LeyendaDtos.Where(x => x.LeyendaId == leyenda).First().DescripcionLeyenda,
+                usuario = Principal.CajeroHabilitadoDto.Nombre, codigoDocumentoSector = Principal.WN_TIPDOCSECTOR.ToString()
+            };
         }
 
         /// <summary>
@@ -105,6 +150,8 @@ namespace VelleLio.Alratia
                     dtFACTUR_DETALLE.Rows.Add(row);
                 }
             }
+            if (ActivaSFE)
+                LlenafacturDetalleDto(dtFACTUR_DETALLE);
         }
 
         /// <summary>

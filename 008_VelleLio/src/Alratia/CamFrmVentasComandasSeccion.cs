@@ -46,6 +46,8 @@ namespace VelleLio.Alratia
                 camFrmVentasComandasSeccion.Dispose();
             camFrmVentasComandasSeccion = this;
             NombreGarzon = Principal.nombrePersonal;
+            // El pedido se registra y se imprime a nombre de quien lo toma (como al abrir ControlMesas).
+            ControlMesas.usuarioCajero = Principal.idUsuarioPrincipal;
             lblGarzon.Text = "Garzón: " + NombreGarzon;
         }
 

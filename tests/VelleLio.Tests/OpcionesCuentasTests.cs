@@ -1,0 +1,501 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using CommonClass;
+using Microsoft.Win32;
+using Xunit;
+
+namespace VelleLio.Tests
+{
+    /// <summary>
+    /// Options of the counter sale (issue 11, first half) run as the cashier runs them: vouchers,
+    /// post-paid orders, charges to an account, delivery and the institutional sale. Each test
+    /// logs in as 0001, opens VENTA MOSTRADOR, presses the option and reads back the saved rows
+    /// and the printed slip (the printer stand-in's PDF in VELLELIO_IMPRESION).
+    /// </summary>
+    [Collection("Programa")]
+    public class OpcionesCuentasTests
+    {
+        private static readonly string Impresion = Environment.GetEnvironmentVariable("VELLELIO_IMPRESION") ?? "/tmp/vellelio-impresion";
+
+        private static IEnumerable<Button> Botones(Control padre)
+        {
+            foreach (Control c in padre.Controls)
+            {
+                if (c is Button b) yield return b;
+                foreach (Button h in Botones(c)) yield return h;
+            }
+        }
+
+        /// <summary>Runs the action, closing (and collecting the text of) every message box it opens.</summary>
+        private static List<string> Ejecuta(Action accion)
+        {
+            var mensajes = new List<string>();
+            using (var reloj = new Timer { Interval = 200 })
+            {
+                reloj.Tick += (s, e) =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        var campo = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                        mensajes.Add(Convert.ToString(campo?.GetValue(f)));
+                        Button si = Botones(f).FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+                        if (si != null) si.PerformClick(); else f.Close();
+                    }
+                };
+                reloj.Start();
+                accion();
+                Application.DoEvents();
+            }
+            return mensajes;
+        }
+
+        private static List<string> Pulsa(Control vista, string texto) =>
+            Ejecuta(() => Botones(vista).First(b => b.Visible && b.Enabled && b.Text == texto).PerformClick());
+
+        /// <summary>The open dialog of that type.</summary>
+        private static T Abierto<T>() where T : Form => Application.OpenForms.OfType<T>().Last();
+
+        private static T Campo<T>(Control padre, string nombre) where T : Control => (T)padre.Controls.Find(nombre, true).Single();
+
+        /// <summary>Types the text in the box and presses Enter, as a reader or the keyboard does.</summary>
+        private static List<string> Escribe(TextBox caja, string texto)
+        {
+            caja.Text = texto;
+            var tecla = typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            return Ejecuta(() => tecla.Invoke(caja, new object[] { new KeyEventArgs(Keys.Enter) }));
+        }
+
+        private static object Valor(string sql)
+        {
+            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
+            using (var cmd = new SqlCommand(sql, cn))
+            {
+                cn.Open();
+                return cmd.ExecuteScalar();
+            }
+        }
+
+        private static string Filas(string sql)
+        {
+            var filas = new List<string>();
+            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
+            using (var cmd = new SqlCommand(sql, cn))
+            {
+                cn.Open();
+                using (var rd = cmd.ExecuteReader())
+                    while (rd.Read())
+                        filas.Add(string.Join(" ", Enumerable.Range(0, rd.FieldCount).Select(i => Convert.ToString(rd.GetValue(i), System.Globalization.CultureInfo.InvariantCulture).Trim())));
+            }
+            return string.Join(";", filas);
+        }
+
+        /// <summary>A code of the test's own for names and keys.</summary>
+        private static string Unico() => DateTime.Now.ToString("yyMMddHHmmssf");
+
+        private static int UltimaFactura() => Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
+
+        private static HashSet<string> Impresos() =>
+            new HashSet<string>(Directory.Exists(Impresion) ? Directory.GetFiles(Impresion) : new string[0]);
+
+        /// <summary>
+        /// Text of the first print job after <paramref name="antes"/> that holds <paramref name="marca"/>:
+        /// a PDF (printed page) or a .prn (raw ticket sent to the printer).
+        /// </summary>
+        private static string Impreso(HashSet<string> antes, string marca)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                foreach (string trabajo in Directory.GetFiles(Impresion).Where(f => !antes.Contains(f)))
+                {
+                    string texto = File.ReadAllText(trabajo);
+                    if (trabajo.EndsWith(".pdf"))
+                    {
+                        var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-raw '" + trabajo + "' -")
+                            { RedirectStandardOutput = true, UseShellExecute = false });
+                        texto = p.StandardOutput.ReadToEnd();
+                        p.WaitForExit();
+                    }
+                    if (texto.Contains(marca)) return texto;
+                }
+                System.Threading.Thread.Sleep(200);
+            }
+            return "";
+        }
+
+        /// <summary>
+        /// Logs in as cashier 0001 and opens VENTAS → VENTA MOSTRADOR. With <paramref name="enLinea"/>
+        /// the login reads WL_ACT_FACT_SFE on (electronic invoicing); the setting is put back at once,
+        /// since only the login reads it.
+        /// </summary>
+        private static Facturacion AbreVenta(bool enLinea = false)
+        {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            if (!File.Exists("C:\\xmlpos\\codigoqr.jpg"))
+                System.Diagnostics.Process.Start("ln", "-sf 'c:\\xmlpos\\codigoqr.jpg' 'C:\\xmlpos\\codigoqr.jpg'").WaitForExit();
+            if (!File.Exists("lucon.ttf"))
+                File.WriteAllBytes("lucon.ttf", RecursoNew.lucon);
+            RegistryKey clave = Registry.CurrentUser.CreateSubKey(@"Software\RalretorSrl");
+            clave.SetValue("TipoImpresora", "1");
+            clave.SetValue("Mostrador", "1");
+
+            Login.FLogin = new Login();
+            Login.FLogin.Show();
+            Login.FLogin.txtUsuario.Text = "0001";
+            Login.FLogin.txtPassword.Text = "1234";
+            // Other sessions' tests may hold the setting on for a moment.
+            for (int i = 0; !enLinea && i < 120 && Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'")) == "True"; i++)
+                System.Threading.Thread.Sleep(500);
+            try
+            {
+                if (enLinea) Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
+                Login.FLogin.btnIngresar.PerformClick();
+                Application.DoEvents();
+            }
+            finally
+            {
+                if (enLinea) Valor("UPDATE [COI].[CONFIG] SET VALOR = 'False' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
+            }
+            Assert.Equal(enLinea, Principal.ActivaSFE);
+            // The vouchers are shown for the company's own branches; the branch sells to institutions.
+            Principal.WL_EMP_ALRERA = true;
+            Principal.WL_VEN_INSTITUC = true;
+            Assert.Empty(Pulsa(MenuPrincipal.MPrincipal, "VENTAS"));
+            Assert.Empty(Pulsa(SubMenuVentas.SMVentas, "VENTA MOSTRADOR"));
+            return Facturacion.frmFacturacion;
+        }
+
+        private static void Cierra()
+        {
+            Principal.WL_EMP_ALRERA = Principal.WL_VEN_INSTITUC = Principal.ActivaSFE = false;
+            Ejecuta(() => Principal.FPrincipal?.Close());
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is Login)).Reverse().ToList())
+                f.Dispose();
+            if (!Login.FLogin.IsDisposed)
+                Login.FLogin.Close();
+        }
+
+        [Fact]
+        public void ValeDeProducto_GuardaLaVentaSinCobroMarcaElValeCanjeadoEImprimeElVale()
+        {
+            // A product voucher for two POLLO 1/4 (P001).
+            string codigo = NuevoVale("P", 25, "P001");
+            int anterior = UltimaFactura();
+            var antes = Impresos();
+            try
+            {
+                Facturacion venta = AbreVenta();
+                Assert.Empty(Pulsa(venta, "MAS OPCIONES"));
+                Assert.Empty(Pulsa(venta, "VALES"));
+                ValesQR lectura = Abierto<ValesQR>();
+                Assert.Empty(Escribe(Campo<TextBox>(lectura, "txtCodigo"), codigo));
+                Assert.Empty(Pulsa(lectura, "ACEPTAR"));
+                Assert.Empty(Pulsa(venta, "IMPRIMIR VALE"));
+                DatosValeProducto datos = Abierto<DatosValeProducto>();
+                datos.txtnombre.Text = "VALE " + codigo;
+                Assert.Equal(new[] { "Transacción realizada exitosamente" }, Pulsa(datos, "IMPRIMIR"));
+
+                // Saved without invoice nor charge, the whole sale covered by the voucher, which is
+                // redeemed; the voucher slip is printed.
+                int id = Convert.ToInt32(Valor("SELECT MAX(ID_FACTUR) FROM [COI].[FACTUR] WHERE NOMBRE = 'VALE " + codigo + "'"));
+                Assert.True(id > anterior);
+                Assert.Equal("0 True 0.00 50.00", Filas("SELECT FACTURA, VALE, COBRADO, VALES FROM [COI].[FACTUR] WHERE ID_FACTUR = " + id));
+                Assert.Equal("P001 2.0000", Filas("SELECT COD_PRODUCTO, CANTIDAD FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = " + id));
+                Assert.Equal("True", Filas("SELECT CANJEADO FROM [dbo].[VALESLIBERADOS] WHERE CODVALEQR = '" + codigo + "'"));
+                string vale = Impreso(antes, codigo);
+                Assert.Contains("DETALLE DE VALE", vale);
+                Assert.Contains("Cliente: C001", vale);
+                Assert.Matches(codigo + @"\s*P001\s+25.00", vale);
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        /// <summary>A voucher of the test's own, released to customer C001.</summary>
+        private static string NuevoVale(string tipo, double valor, string observacion)
+        {
+            string codigo = "C001VQ" + tipo + (DateTime.Now.Ticks / 10000 % 1000000000).ToString("000000000");
+            Valor("INSERT INTO [dbo].[VALESLIBERADOS] (CODREFERENCIA, CODVALE, CODTIPOVALE, CODCLIENTE, NUMLIBERADO, VALOR, AUTORIZADO, ANULADO, " +
+                "SUCURSALES, CANJEADO, OBSERVACION, CODVALEQR, DESCUENTO) VALUES ('C001', " + int.Parse(codigo.Substring(7)) + ", '" + tipo +
+                "', 'C001', 2, " + valor + ", true, false, true, false, '" + observacion + "', '" + codigo + "', 0)");
+            return codigo;
+        }
+
+        [Fact]
+        public void ValeQrDeValor_PagaLaFacturaEnLineaYQuedaCanjeado()
+        {
+            string codigo = NuevoVale("V", 25, "VALE QR DE PRUEBA");
+            try
+            {
+                Facturacion venta = AbreVenta(true);
+                Assert.Empty(Pulsa(venta, "MAS OPCIONES"));
+                Assert.Empty(Pulsa(venta, "VALES"));
+                ValesQR lectura = Abierto<ValesQR>();
+                Assert.Empty(Escribe(Campo<TextBox>(lectura, "txtCodigo"), codigo));
+                Assert.Empty(Pulsa(lectura, "ACEPTAR"));
+                Assert.Empty(Pulsa(venta, "RETORNAR"));
+                Assert.Empty(Pulsa(venta, "POLLO 1/4"));
+                Assert.Empty(Pulsa(venta, "FACTURACION"));
+                Facturar cobro = Facturacion.frmFacturar;
+                Campo<TextBox>(cobro, "numero_1").Text = "1234567";
+                Campo<TextBox>(cobro, "txtRazonSocial").Text = codigo;
+                var antes = Impresos();
+                Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+
+                // The invoice is paid by the voucher (payment method 27, gift card) and the
+                // voucher is redeemed against it.
+                Assert.Equal("25.00 27 25.0", Filas("SELECT C.MONTOTOTAL, C.CODIGOMETODOPAGO, C.MONTOGIFTCARD FROM [COI].[SFE_FACTURACABECERA] C " +
+                    "JOIN [DBO].[VALESLIBERADOS] V ON V.NUMAUTORIZFACTEMITIDA = C.CUF AND V.FACTURARESPALDO = C.NUMEROFACTURA::INTEGER " +
+                    "WHERE V.CANJEADO AND V.CODVALEQR = '" + codigo + "'"));
+                Assert.Equal("C001 C001 True", Filas("SELECT COD_REFERENCIA, COD_CLIENTE, CON_FACTURA FROM [COI].[VALE_CANJEADO] WHERE COD_VALE = '" + int.Parse(codigo.Substring(7)) + "'"));
+                string factura = Impreso(antes, "Social: " + codigo);
+                // The slip shows the gift card and nothing left to pay.
+                Assert.Contains("MONTO GIFT CARD", factura);
+                Assert.Contains("SON: CERO 00/100 BOLIVIANOS", factura);
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        /// <summary>Sells a POLLO 1/4 (25.00 Bs) and goes to the charge screen (Facturar).</summary>
+        private static Facturar Cobro(Facturacion venta)
+        {
+            Assert.Empty(Pulsa(venta, "POLLO 1/4"));
+            Assert.Empty(Pulsa(venta, "FACTURACION"));
+            return Facturacion.frmFacturar;
+        }
+
+        /// <summary>
+        /// Sells a POLLO 1/4 and charges it to a new account of the test's own (a customer's, or
+        /// with <paramref name="personal"/> an employee's) with 100 Bs of balance, which the branch
+        /// keeps (WL_SALDCXC). Returns the account's name; the sale is saved on FACTURAR.
+        /// </summary>
+        private static string CargaACuenta(bool personal)
+        {
+            string codigo = (personal ? "E" : "C") + Unico();
+            Valor("INSERT INTO [COI].[CUENTA_CREDITO] (CODIGO, PERSONAL, NOMBRE, NIT, RAZON_SOCIAL) VALUES ('" + codigo + "', " + personal +
+                ", 'CUENTA " + codigo + "', '" + codigo.Substring(1) + "', 'CUENTA " + codigo + "')");
+            Valor("INSERT INTO [COI].[SALDO_CREDITO] (CODIGO, PERSONAL, SALDO) VALUES ('" + codigo + "', " + personal + ", 100)");
+            Facturar cobro = Cobro(AbreVenta());
+            Principal.WL_SALDCXC = true;
+            Assert.Empty(Pulsa(cobro, "CUENTAS POR COBRAR"));
+            CuentasporCobrar cuenta = Abierto<CuentasporCobrar>();
+            Assert.Equal("25.00", cuenta.Monto.Text);
+            cuenta.personal.Checked = personal;
+            Campo<TextBox>(cuenta, "txtCodigo").Text = codigo;
+            Assert.Empty(Pulsa(cuenta, "BUSCAR"));
+            Assert.Empty(Pulsa(cuenta, "ACEPTAR"));
+            Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+            Assert.Equal(75.0, Convert.ToDouble(Valor("SELECT SALDO FROM [COI].[SALDO_CREDITO] WHERE CODIGO = '" + codigo + "'")));
+            return "CUENTA " + codigo;
+        }
+
+        [Fact]
+        public void CargoACuentaDeCliente_GuardaLaVentaACreditoDescuentaElSaldoEImprimeLaNota()
+        {
+            var antes = Impresos();
+            try
+            {
+                string nombre = CargaACuenta(false);
+                // Without invoicing of account sales (WL_FACTCXC off) the sale is kept without an
+                // invoice number, all of it on account, for the customer's name.
+                Assert.Equal("0 25.00 25.00 0001", Filas("SELECT FACTURA, TOTAL, CUENTAS_X_COBRAR, COD_CLIENTE FROM [COI].[FACTUR] WHERE NOMBRE = '" + nombre + "'"));
+                string nota = Impreso(antes, "-" + nombre);
+                Assert.Matches(@"POLLO 1/4\s+1.00\s+25.00\s+25.00", nota);
+                Assert.Matches(@"TOTAL: Bs\s+25.00", nota);
+            }
+            finally
+            {
+                Principal.WL_SALDCXC = false;
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void CargoACuentaDelPersonal_GuardaLaVentaComoPersonalYDescuentaElSaldoDelEmpleado()
+        {
+            var antes = Impresos();
+            try
+            {
+                // Staff accounts are kept under customer code 0002.
+                string nombre = CargaACuenta(true);
+                Assert.Equal("0 25.00 25.00 0002", Filas("SELECT FACTURA, TOTAL, CUENTAS_X_COBRAR, COD_CLIENTE FROM [COI].[FACTUR] WHERE NOMBRE = '" + nombre + "'"));
+                Assert.Matches(@"TOTAL: Bs\s+25.00", Impreso(antes, "-" + nombre));
+            }
+            finally
+            {
+                Principal.WL_SALDCXC = false;
+                Cierra();
+            }
+        }
+
+        /// <summary>A delivery order as the telephonist's terminal saves it (Facturar.registrar_Click).</summary>
+        private static int NuevoPedido(string cliente)
+        {
+            return Convert.ToInt32(Valor("INSERT INTO [COI].[DELIVERY] (CLIENTE, TIPO_PAGO, PRODUCTOS, CALLE, ZONA) VALUES (" +
+                "'[{\"varCodigo\": \"D0001\", \"varNombre\": \"" + cliente + "\", \"varDireccion\": \"AV. BLANCO GALINDO 500\", \"varNDireccion\": \"1\", " +
+                "\"varNIT\": \"1234567\", \"varRazonSocial\": \"PEREZ\", \"varCostoEnvio\": \"5\"}]', '[]', " +
+                "'[{\"Cod_Producto\": \"P001\", \"Cantidad\": 2, \"Descripcion\": \"POLLO 1/4 - PIERNA\", \"Precio\": \"25.00\", \"Debe\": \"50.00\", " +
+                "\"Producto\": \"POLLO 1/4\", \"LocalLlevar\": \"LLEVAR\"}]', 'BLANCO GALINDO', 'OESTE') RETURNING DELIVERY"));
+        }
+
+        /// <summary>POST PAGO: the cashier opens the saved order in the sale.</summary>
+        private static Facturacion AbrePedido(int pedido)
+        {
+            Facturacion venta = AbreVenta();
+            Assert.Empty(Pulsa(venta, "POST PAGO"));
+            ReservasyDelivery reservas = Abierto<ReservasyDelivery>();
+            DataGridView pedidos = reservas.Controls.OfType<DataGridView>().Single();
+            pedidos.CurrentCell = pedidos.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToInt32(r.Cells["DELIVERY"].Value) == pedido).Cells[0];
+            Assert.Empty(Pulsa(reservas, "ABRIR"));
+            return venta;
+        }
+
+        [Fact]
+        public void PedidoDeDeliveryReservado_SeAbreConSusProductosSeFacturaYQuedaFacturado()
+        {
+            string cliente = "DELIVERY " + Unico();
+            int pedido = NuevoPedido(cliente);
+            int anterior = UltimaFactura();
+            var antes = Impresos();
+            try
+            {
+                Facturacion venta = AbrePedido(pedido);
+                Assert.Equal("True", Filas("SELECT EN_USO FROM [COI].[DELIVERY] WHERE DELIVERY = " + pedido));
+                Assert.Equal("POLLO 1/4 - PIERNA", venta.grid1.Cell(1, 3).Text);
+
+                Assert.Empty(Pulsa(venta, "FACTURACION"));
+                Facturar cobro = Facturacion.frmFacturar;
+                Campo<TextBox>(cobro, "numero_1").Text = "1234567";
+                Campo<TextBox>(cobro, "txtRazonSocial").Text = cliente;
+                Campo<TextBox>(cobro, "numero_2").Text = "50";
+                Assert.Empty(Pulsa(cobro, "AGREGAR"));
+                Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+
+                // The invoice holds the order's products and the order is marked invoiced.
+                int id = Convert.ToInt32(Valor("SELECT MAX(ID_FACTUR) FROM [COI].[FACTUR] WHERE NOMBRE = '" + cliente + "'"));
+                Assert.True(id > anterior);
+                Assert.Equal("50.00 50.00", Filas("SELECT TOTAL, EFECTIVO FROM [COI].[FACTUR] WHERE ID_FACTUR = " + id));
+                Assert.Equal("P001 2.0000 50.0000", Filas("SELECT COD_PRODUCTO, CANTIDAD, COBRADO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = " + id));
+                Assert.Equal("True False", Filas("SELECT FACTURADO, EN_USO FROM [COI].[DELIVERY] WHERE DELIVERY = " + pedido));
+                Assert.Contains("SON: CINCUENTA 00/100 BOLIVIANOS", Impreso(antes, cliente));
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void VentaInstitucional_FacturaAlCreditoDelEmpleadoYBajaSuSaldoInstitucional()
+        {
+            // An employee of an institution of the test's own, with 100 Bs of credit.
+            string ci = "9" + Unico();
+            Valor("INSERT INTO [COI].[CLIENTE_INSTITUCIONAL] (COD_EMP_INSTITUCIONAL, COD_CLIENTE_EMPRESA, EMPRESA, NOMBRES, APELLIDOS, CI, NIT, " +
+                "RAZON_SOCIAL, CREDITO) VALUES ('EI" + ci + "', 'C001', 'EMPRESA CLIENTE SRL', 'ANA', 'ROJAS', '" + ci + "', '" + ci + "', 'ROJAS " + ci + "', 100)");
+            var antes = Impresos();
+            try
+            {
+                Facturacion venta = AbreVenta(true);
+                // Account sales are invoiced; the balances are kept by the institutions' web service.
+                Principal.WL_FACTCXC = Principal.WL_EMPINSWEBAPI = true;
+                Assert.Empty(Pulsa(venta, "POLLO 1/4"));
+                Assert.Empty(Pulsa(venta, "VENTA INSTITUCIONAL"));
+                var busqueda = Abierto<VelleLio.ClienteInstitucional.BusquedaClienteInstitucional>();
+                Campo<TextBox>(busqueda, "txtCi").Text = ci;
+                Assert.Empty(Pulsa(busqueda, "BUSCAR"));
+                Assert.Empty(Pulsa(busqueda, "ACEPTAR"));
+                // The balance left after this sale.
+                Assert.Equal("75", venta.lblSaldoDisponible.Text);
+                Assert.Empty(Pulsa(venta, "FACTURACION"));
+                Ejecuta(() => Campo<Button>(Facturacion.frmFacturar, "button8").PerformClick());
+
+                // Invoiced on account (payment method 6) to the employee; the institution's web
+                // service adds the sale to what the employee consumed.
+
+                Assert.Equal("25.00 6 ROJAS " + ci, Filas("SELECT C.MONTOTOTAL, C.CODIGOMETODOPAGO, C.NOMBRERAZONSOCIAL FROM [COI].[SFE_FACTURACABECERA] C WHERE C.NUMERODOCUMENTO = '" + ci + "'"));
+                Assert.Equal("C001 25.0", Filas("SELECT CODCLIENTE, TOTALCONSUMIDO FROM [DBO].[EMPLEADOINSTITUCIONAL] WHERE CODEMPINSTITUCIONAL = 'EI" + ci + "'"));
+                Assert.Contains("SON: VEINTICINCO 00/100 BOLIVIANOS", Impreso(antes, "NIT/CI/CEX: " + ci));
+            }
+            finally
+            {
+                Principal.WL_FACTCXC = Principal.WL_EMPINSWEBAPI = false;
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void CancelarReserva_LiberaElPedidoYVaciaLaVenta()
+        {
+            int pedido = NuevoPedido("RESERVA " + Unico());
+            try
+            {
+                Facturacion venta = AbrePedido(pedido);
+                Assert.Empty(Pulsa(venta, "CANCELAR RESERVA"));
+                Assert.Equal("False False", Filas("SELECT EN_USO, FACTURADO FROM [COI].[DELIVERY] WHERE DELIVERY = " + pedido));
+                Assert.Equal(1, venta.grid1.Rows);
+                Assert.False(venta.b9.Visible);
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        [Fact]
+        public void Delivery_SeVendeAlClienteConSuNuevaDireccionYSeImprimeElEnvio()
+        {
+            // A delivery customer of the test's own.
+            string codigo = "D" + Unico();
+            Valor("INSERT INTO [COI].[CLIENTE_DELIVERY] (COD_CLIENTE, NOMBRE, TELEFONO, DIRECCION, ZONA, CALLE, COSTO_ENVIO) VALUES ('" + codigo +
+                "', 'CLIENTE " + codigo + "', '70000002', 'AV. AMERICA 100', 'NORTE', 'AMERICA', 5)");
+            var antes = Impresos();
+            try
+            {
+                // After the telephonist registers an order, Facturar opens the delivery customers.
+                Form padre = AbreVenta().MdiParent;
+                Facturacion.frmFacturacion.Dispose();
+                var clientes = new ClientesDelivery();
+                Funciones.EjecutarForm(padre, clientes, false);
+                Campo<TextBox>(clientes, "txtBuscar").Text = "CLIENTE " + codigo;
+                Assert.Empty(Pulsa(clientes, "VENDER"));
+                Facturacion venta = Facturacion.frmFacturacion;
+                Assert.Empty(Pulsa(venta, "POLLO 1/4"));
+
+                // The cashier changes the delivery address.
+                Ejecuta(() => Campo<Button>(venta, "RetornaDelivery").PerformClick());
+                ClientesDeliveryModif direccion = Abierto<ClientesDeliveryModif>();
+                Campo<TextBox>(direccion, "txtDireccion").Text = "CALLE " + codigo;
+                Assert.Empty(Pulsa(direccion, "ACEPTAR"));
+                Assert.Equal("CALLE " + codigo, Filas("SELECT DIRECCION FROM [COI].[CLIENTE_DELIVERY] WHERE COD_CLIENTE = '" + codigo + "'"));
+
+                Assert.Empty(Pulsa(venta, "FACTURACION"));
+                Facturar cobro = Facturacion.frmFacturar;
+                Campo<TextBox>(cobro, "numero_1").Text = "1234567";
+                Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE " + codigo;
+                Campo<TextBox>(cobro, "numero_2").Text = "25";
+                Assert.Empty(Pulsa(cobro, "AGREGAR"));
+                Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+
+                // The order is saved invoiced, the invoice points at it, and the delivery slip goes
+                // out with the new address.
+                string pedido = Filas("SELECT DELIVERY FROM [COI].[DELIVERY] WHERE CLIENTE->0->>'varCodigo' = '" + codigo + "' AND FACTURADO");
+                Assert.Equal("25.00 " + pedido, Filas("SELECT TOTAL, NUM_PEDIDO_DELIVERY FROM [COI].[FACTUR] WHERE NOMBRE = 'CLIENTE " + codigo + "'"));
+                string envio = Impreso(antes, "Nombre: CLIENTE " + codigo);
+                Assert.Contains("Referencia: CALLE " + codigo, envio);
+                Assert.Matches(@"Total Factura:\s+25.00", envio);
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+    }
+}
