@@ -203,10 +203,10 @@ namespace VelleLio
             numero_1.TextChanged += numero_1_TextChanged;
         }
 
-        /// <summary>FACTURAR solo con NIT y nombre (copiado de CamFacturarExpress).</summary>
+        /// <summary>FACTURAR solo con NIT (numero_1) y nombre.</summary>
         private void validaDatos()
         {
-            if (numero_4.Text != "" && txtRazonSocial.Text != "")
+            if (numero_1.Text != "" && txtRazonSocial.Text != "")
             {
                 button8.Enabled = true;
             }
@@ -215,8 +215,8 @@ namespace VelleLio
         }
 
         /// <summary>
-        /// Desde el monto máximo WN_MONTOMAXFAC se exige un NIT numérico distinto de cero y un
-        /// nombre que no sea "SIN NOMBRE" ni "SN" (copiado de CamFacturarExpress).
+        /// Desde el monto máximo WN_MONTOMAXFAC se exige un NIT (numero_1) numérico distinto de cero
+        /// y un nombre que no sea "SIN NOMBRE" ni "SN".
         /// </summary>
         private void validaMonto300()
         {
@@ -224,7 +224,7 @@ namespace VelleLio
             if (Convert.ToDouble(txtTotal.Text) >= monto300)
             {
                 double nitValor;
-                if (double.TryParse(numero_4.Text, out nitValor) && nitValor != 0)
+                if (double.TryParse(numero_1.Text, out nitValor) && nitValor != 0)
                     button8.Enabled = true;
                 else
                 {
@@ -275,7 +275,7 @@ namespace VelleLio
         /// </summary>
         public void VerificaNitSin()
         {
-            int respuesta = Principal.FPrincipal.VerificaNitSin(numero_4.Text, true);
+            int respuesta = Principal.FPrincipal.VerificaNitSin(numero_1.Text, true);
             _CodigoExcepcion = respuesta == 4 ? 1 : 0;
         }
 

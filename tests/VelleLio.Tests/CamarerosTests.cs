@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
 using CommonClass;
 using VelleLio.Alratia;
 using Xunit;
+using static VelleLio.Tests.Pantallas;
 
 namespace VelleLio.Tests
 {
@@ -18,28 +18,6 @@ namespace VelleLio.Tests
     [Collection("Programa")]
     public class CamarerosTests
     {
-        private static object Valor(string sql)
-        {
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand(sql, cn))
-            {
-                cn.Open();
-                return cmd.ExecuteScalar();
-            }
-        }
-
-        private static void CambiaConfig(string variable, string valor)
-        {
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand("UPDATE [COI].[CONFIG] SET VALOR = @valor WHERE VARIABLE = @v", cn))
-            {
-                cmd.Parameters.AddWithValue("@valor", valor);
-                cmd.Parameters.AddWithValue("@v", variable);
-                cn.Open();
-                cmd.ExecuteNonQuery();
-            }
-        }
-
         private static T Control<T>(Control padre, string nombre) where T : Control
         {
             return (T)padre.Controls.Find(nombre, true).First();
@@ -85,8 +63,6 @@ namespace VelleLio.Tests
             return mensajes;
         }
 
-        private static readonly string Impresion = Environment.GetEnvironmentVariable("VELLELIO_IMPRESION") ?? "/tmp/vellelio-impresion";
-
         /// <summary>The text of the print job (raw ticket or PDF) that appeared after <paramref name="antes"/> and holds <paramref name="texto"/>.</summary>
         private static string Impreso(HashSet<string> antes, string texto)
         {
@@ -114,12 +90,7 @@ namespace VelleLio.Tests
 
         private static void Ingresa()
         {
-            Login.FLogin = new Login();
-            Login.FLogin.Show();
-            Login.FLogin.txtUsuario.Text = "0001";
-            Login.FLogin.txtPassword.Text = "1234";
-            Login.FLogin.btnIngresar.PerformClick();
-            Application.DoEvents();
+            Pantallas.Ingresa();
             Pulsa(Boton(MenuPrincipal.MPrincipal, "VENTAS"));
         }
 
@@ -298,9 +269,7 @@ namespace VelleLio.Tests
         public void CobroDeMesa_ConFacturacionElectronica_LaEnviaLaImprimeYLiberaLaMesa()
         {
             Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
-            // The invoice writes its QR code as c:\xmlpos\codigoqr.jpg and reads it back as C:\xmlpos\...
-            if (!System.IO.File.Exists("C:\\xmlpos\\codigoqr.jpg"))
-                System.Diagnostics.Process.Start("ln", "-sf 'c:\\xmlpos\\codigoqr.jpg' 'C:\\xmlpos\\codigoqr.jpg'").WaitForExit();
+            EnlazaQr();
             string impresora = Funciones.leerRegedit("TipoImpresora");
             Funciones.grabarRegedit("TipoImpresora", "1", Microsoft.Win32.RegistryValueKind.String);
             string sfe = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'"));

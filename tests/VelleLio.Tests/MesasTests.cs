@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using CommonClass;
 using Xunit;
+using static VelleLio.Tests.Pantallas;
 
 namespace VelleLio.Tests
 {
@@ -18,70 +18,6 @@ namespace VelleLio.Tests
     [Collection("Programa")]
     public class MesasTests
     {
-        private static readonly string Impresion = Environment.GetEnvironmentVariable("VELLELIO_IMPRESION") ?? "/tmp/vellelio-impresion";
-
-        private static IEnumerable<Button> Botones(Control padre)
-        {
-            foreach (Control c in padre.Controls)
-            {
-                if (c is Button b) yield return b;
-                foreach (Button h in Botones(c)) yield return h;
-            }
-        }
-
-        /// <summary>Presses the visible button with that text; a message box it opens fails the test.</summary>
-        private static void Pulsa(Control vista, string texto)
-        {
-            var mensajes = new List<string>();
-            using (var reloj = new Timer { Interval = 200 })
-            {
-                reloj.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                    {
-                        mensajes.Add(f.Text);
-                        f.Close();
-                    }
-                };
-                reloj.Start();
-                Botones(vista).First(b => b.Visible && b.Enabled && b.Text == texto).PerformClick();
-                Application.DoEvents();
-            }
-            Assert.Empty(mensajes);
-        }
-
-        private static string Filas(string sql)
-        {
-            var filas = new List<string>();
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand(sql, cn))
-            {
-                cn.Open();
-                using (var rd = cmd.ExecuteReader())
-                    while (rd.Read())
-                        filas.Add(string.Join(" ", Enumerable.Range(0, rd.FieldCount).Select(i => Convert.ToString(rd.GetValue(i), System.Globalization.CultureInfo.InvariantCulture).Trim())));
-            }
-            return string.Join(";", filas);
-        }
-
-        /// <summary>Text of the first PDF job after <paramref name="antes"/> that holds <paramref name="marca"/>.</summary>
-        private static string Impreso(HashSet<string> antes, string marca)
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                foreach (string pdf in Directory.GetFiles(Impresion, "*.pdf").Where(f => !antes.Contains(f)))
-                {
-                    var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-raw '" + pdf + "' -")
-                        { RedirectStandardOutput = true, UseShellExecute = false });
-                    string texto = p.StandardOutput.ReadToEnd();
-                    p.WaitForExit();
-                    if (texto.Contains(marca)) return texto;
-                }
-                System.Threading.Thread.Sleep(200);
-            }
-            return "";
-        }
-
         private static string Config(string variable, string valor)
         {
             string anterior = Filas("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = '" + variable + "'");
@@ -97,21 +33,16 @@ namespace VelleLio.Tests
         private static void Entra(int mesa)
         {
             Filas("UPDATE [COI].[REGISTRO_MESA] SET FACTURADO = 'true' WHERE MESA = " + mesa);
-            Login.FLogin = new Login();
-            Login.FLogin.Show();
-            Login.FLogin.txtUsuario.Text = "0001";
-            Login.FLogin.txtPassword.Text = "1234";
-            Login.FLogin.btnIngresar.PerformClick();
-            Application.DoEvents();
-            Pulsa(MenuPrincipal.MPrincipal, "VENTAS");
+            Ingresa();
+            PulsaSinMensajes(MenuPrincipal.MPrincipal, "VENTAS");
         }
 
         /// <summary>Logs in and opens the order of the table from VENTAS → MESAS.</summary>
         private static FacturacionMesas AbreMesa(int mesa)
         {
             Entra(mesa);
-            Pulsa(SubMenuVentas.SMVentas, "MESAS");
-            Pulsa(ControlMesas.frmControlMesas, "MESA " + mesa);
+            PulsaSinMensajes(SubMenuVentas.SMVentas, "MESAS");
+            PulsaSinMensajes(ControlMesas.frmControlMesas, "MESA " + mesa);
             return Application.OpenForms.OfType<FacturacionMesas>().Single();
         }
 
@@ -132,7 +63,7 @@ namespace VelleLio.Tests
         {
             // Back in the sales sub-menu (the table screens hide it).
             SubMenuVentas.SMVentas.Visible = true;
-            Pulsa(SubMenuVentas.SMVentas, "COBRAR MESAS");
+            PulsaSinMensajes(SubMenuVentas.SMVentas, "COBRAR MESAS");
             FacturarMesas cobro = Application.OpenForms.OfType<FacturarMesas>().Single();
             FlexCell.Grid mesas = (FlexCell.Grid)cobro.Controls.Find("gridMesas", true).Single();
             int fila = Enumerable.Range(1, mesas.Rows - 1).Single(f => mesas.Cell(f, 1).Text == mesa.ToString());
@@ -140,8 +71,8 @@ namespace VelleLio.Tests
             cobro.llenarpedido();
             cobro.Controls.Find("txtNit", true).Single().Text = "7654321";
             cobro.Controls.Find("txtRazonSocial", true).Single().Text = cliente;
-            Pulsa(cobro, "Agregar ↓");
-            Pulsa(cobro, "Aceptar");
+            PulsaSinMensajes(cobro, "Agregar ↓");
+            PulsaSinMensajes(cobro, "Aceptar");
         }
 
         [Fact]
@@ -154,8 +85,8 @@ namespace VelleLio.Tests
             try
             {
                 FacturacionMesas pedido = AbreMesa(7);
-                Pulsa(pedido, "POLLO 1/4");
-                Pulsa(pedido, "PREPARAR");
+                PulsaSinMensajes(pedido, "POLLO 1/4");
+                PulsaSinMensajes(pedido, "PREPARAR");
 
                 Assert.Equal("P001 1.00", Pedido(7));
                 string impreso = "";
@@ -180,16 +111,14 @@ namespace VelleLio.Tests
         public void CobroDeMesa_GuardaLaFacturaLaImprimeYLiberaLaMesa()
         {
             Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
-            // The invoice writes its QR code as c:\xmlpos\codigoqr.jpg and reads it back as C:\xmlpos\...
-            if (!File.Exists("C:\\xmlpos\\codigoqr.jpg"))
-                System.Diagnostics.Process.Start("ln", "-sf 'c:\\xmlpos\\codigoqr.jpg' 'C:\\xmlpos\\codigoqr.jpg'").WaitForExit();
+            EnlazaQr();
             Funciones.grabarRegedit("TipoImpresora", "1", Microsoft.Win32.RegistryValueKind.String);
             var antes = new HashSet<string>(Directory.GetFiles(Impresion, "*.pdf"));
             try
             {
                 FacturacionMesas pedido = AbreMesa(8);
-                Pulsa(pedido, "POLLO 1/4");
-                Pulsa(pedido, "PREPARAR");
+                PulsaSinMensajes(pedido, "POLLO 1/4");
+                PulsaSinMensajes(pedido, "PREPARAR");
                 Assert.Equal("P001 1.00", Pedido(8));
                 int anterior = Convert.ToInt32(Filas("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
 
@@ -197,7 +126,7 @@ namespace VelleLio.Tests
 
                 Assert.Equal("25.00 7654321 CLIENTE MESA OCHO", Filas("SELECT TOTAL, NIT, NOMBRE FROM [COI].[FACTUR] WHERE NIT = '7654321' AND ID_FACTUR > " + anterior));
                 Assert.Equal("", Pedido(8));
-                string factura = Impreso(antes, "CLIENTE MESA OCHO");
+                string factura = ImpresoPdf(antes, "CLIENTE MESA OCHO");
                 Assert.Contains("POLLO 1/4", factura);
                 Assert.Contains("25.00", factura);
                 Assert.Contains("VEINTICINCO 00/100 BOLIVIANOS", factura.Replace("\n", " "));
@@ -223,15 +152,15 @@ namespace VelleLio.Tests
             try
             {
                 Entra(0);
-                Pulsa(SubMenuVentas.SMVentas, "VENTA MESAS");
+                PulsaSinMensajes(SubMenuVentas.SMVentas, "VENTA MESAS");
                 FacturacionMesasEstandar venta = Application.OpenForms.OfType<FacturacionMesasEstandar>().Single();
-                Pulsa(venta, "POLLO 1/4");
-                Pulsa(venta, "CAMBIAR CANTIDAD");
+                PulsaSinMensajes(venta, "POLLO 1/4");
+                PulsaSinMensajes(venta, "CAMBIAR CANTIDAD");
                 CalculadoraMesas calculadora = Application.OpenForms.OfType<CalculadoraMesas>().Single();
                 calculadora.txtnumeros.Text = "2";
                 calculadora.button2.PerformClick();
                 Assert.True(venta.Enabled);
-                Pulsa(venta, "PREPARAR");
+                PulsaSinMensajes(venta, "PREPARAR");
 
                 Assert.Equal("P001 2.00", Pedido(0));
                 string impreso = "";

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using CommonClass;
-using Microsoft.Win32;
 using Xunit;
+using static VelleLio.Tests.Pantallas;
 
 namespace VelleLio.Tests
 {
@@ -19,47 +17,8 @@ namespace VelleLio.Tests
     [Collection("Programa")]
     public class OpcionesCuentasTests
     {
-        private static readonly string Impresion = Environment.GetEnvironmentVariable("VELLELIO_IMPRESION") ?? "/tmp/vellelio-impresion";
-
-        private static IEnumerable<Button> Botones(Control padre)
-        {
-            foreach (Control c in padre.Controls)
-            {
-                if (c is Button b) yield return b;
-                foreach (Button h in Botones(c)) yield return h;
-            }
-        }
-
-        /// <summary>Runs the action, closing (and collecting the text of) every message box it opens.</summary>
-        private static List<string> Ejecuta(Action accion)
-        {
-            var mensajes = new List<string>();
-            using (var reloj = new Timer { Interval = 200 })
-            {
-                reloj.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                    {
-                        var campo = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                        mensajes.Add(Convert.ToString(campo?.GetValue(f)));
-                        Button si = Botones(f).FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
-                        if (si != null) si.PerformClick(); else f.Close();
-                    }
-                };
-                reloj.Start();
-                accion();
-                Application.DoEvents();
-            }
-            return mensajes;
-        }
-
-        private static List<string> Pulsa(Control vista, string texto) =>
-            Ejecuta(() => Botones(vista).First(b => b.Visible && b.Enabled && b.Text == texto).PerformClick());
-
         /// <summary>The open dialog of that type.</summary>
         private static T Abierto<T>() where T : Form => Application.OpenForms.OfType<T>().Last();
-
-        private static T Campo<T>(Control padre, string nombre) where T : Control => (T)padre.Controls.Find(nombre, true).Single();
 
         /// <summary>Types the text in the box and presses Enter, as a reader or the keyboard does.</summary>
         private static List<string> Escribe(TextBox caja, string texto)
@@ -69,62 +28,8 @@ namespace VelleLio.Tests
             return Ejecuta(() => tecla.Invoke(caja, new object[] { new KeyEventArgs(Keys.Enter) }));
         }
 
-        private static object Valor(string sql)
-        {
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand(sql, cn))
-            {
-                cn.Open();
-                return cmd.ExecuteScalar();
-            }
-        }
-
-        private static string Filas(string sql)
-        {
-            var filas = new List<string>();
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand(sql, cn))
-            {
-                cn.Open();
-                using (var rd = cmd.ExecuteReader())
-                    while (rd.Read())
-                        filas.Add(string.Join(" ", Enumerable.Range(0, rd.FieldCount).Select(i => Convert.ToString(rd.GetValue(i), System.Globalization.CultureInfo.InvariantCulture).Trim())));
-            }
-            return string.Join(";", filas);
-        }
-
         /// <summary>A code of the test's own for names and keys.</summary>
         private static string Unico() => DateTime.Now.ToString("yyMMddHHmmssf");
-
-        private static int UltimaFactura() => Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
-
-        private static HashSet<string> Impresos() =>
-            new HashSet<string>(Directory.Exists(Impresion) ? Directory.GetFiles(Impresion) : new string[0]);
-
-        /// <summary>
-        /// Text of the first print job after <paramref name="antes"/> that holds <paramref name="marca"/>:
-        /// a PDF (printed page) or a .prn (raw ticket sent to the printer).
-        /// </summary>
-        private static string Impreso(HashSet<string> antes, string marca)
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                foreach (string trabajo in Directory.GetFiles(Impresion).Where(f => !antes.Contains(f)))
-                {
-                    string texto = File.ReadAllText(trabajo);
-                    if (trabajo.EndsWith(".pdf"))
-                    {
-                        var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-raw '" + trabajo + "' -")
-                            { RedirectStandardOutput = true, UseShellExecute = false });
-                        texto = p.StandardOutput.ReadToEnd();
-                        p.WaitForExit();
-                    }
-                    if (texto.Contains(marca)) return texto;
-                }
-                System.Threading.Thread.Sleep(200);
-            }
-            return "";
-        }
 
         /// <summary>
         /// Logs in as cashier 0001 and opens VENTAS → VENTA MOSTRADOR. With <paramref name="enLinea"/>
@@ -133,27 +38,14 @@ namespace VelleLio.Tests
         /// </summary>
         private static Facturacion AbreVenta(bool enLinea = false)
         {
-            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
-            if (!File.Exists("C:\\xmlpos\\codigoqr.jpg"))
-                System.Diagnostics.Process.Start("ln", "-sf 'c:\\xmlpos\\codigoqr.jpg' 'C:\\xmlpos\\codigoqr.jpg'").WaitForExit();
-            if (!File.Exists("lucon.ttf"))
-                File.WriteAllBytes("lucon.ttf", RecursoNew.lucon);
-            RegistryKey clave = Registry.CurrentUser.CreateSubKey(@"Software\RalretorSrl");
-            clave.SetValue("TipoImpresora", "1");
-            clave.SetValue("Mostrador", "1");
-
-            Login.FLogin = new Login();
-            Login.FLogin.Show();
-            Login.FLogin.txtUsuario.Text = "0001";
-            Login.FLogin.txtPassword.Text = "1234";
+            PreparaMostrador();
             // Other sessions' tests may hold the setting on for a moment.
             for (int i = 0; !enLinea && i < 120 && Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'")) == "True"; i++)
                 System.Threading.Thread.Sleep(500);
             try
             {
                 if (enLinea) Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
-                Login.FLogin.btnIngresar.PerformClick();
-                Application.DoEvents();
+                Ingresa();
             }
             finally
             {
@@ -171,11 +63,7 @@ namespace VelleLio.Tests
         private static void Cierra()
         {
             Principal.WL_EMP_ALRERA = Principal.WL_VEN_INSTITUC = Principal.ActivaSFE = false;
-            Ejecuta(() => Principal.FPrincipal?.Close());
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is Login)).Reverse().ToList())
-                f.Dispose();
-            if (!Login.FLogin.IsDisposed)
-                Login.FLogin.Close();
+            Pantallas.Cierra();
         }
 
         [Fact]

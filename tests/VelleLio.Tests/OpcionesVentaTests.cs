@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using CommonClass;
-using Microsoft.Win32;
 using Xunit;
+using static VelleLio.Tests.Pantallas;
 
 namespace VelleLio.Tests
 {
@@ -20,100 +17,6 @@ namespace VelleLio.Tests
     [Collection("Programa")]
     public class OpcionesVentaTests
     {
-        private static IEnumerable<Button> Botones(Control padre)
-        {
-            foreach (Control c in padre.Controls)
-            {
-                if (c is Button b) yield return b;
-                foreach (Button h in Botones(c)) yield return h;
-            }
-        }
-
-        /// <summary>
-        /// Runs the action, closing (and collecting the text of) every message box it opens; a modal
-        /// dialog it opens is handed once to <paramref name="modal"/>.
-        /// </summary>
-        private static List<string> Ejecuta(Action accion, Action<Form> modal = null)
-        {
-            var mensajes = new List<string>();
-            var vistos = new HashSet<Form>();
-            using (var reloj = new Timer { Interval = 200 })
-            {
-                reloj.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                    {
-                        var campo = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                        mensajes.Add(Convert.ToString(campo?.GetValue(f)));
-                        Button si = Botones(f).FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
-                        if (si != null) si.PerformClick(); else f.Close();
-                    }
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.GetType().Name != "MessageBoxForm").ToList())
-                        if (modal != null && vistos.Add(f)) modal(f);
-                };
-                reloj.Start();
-                accion();
-                Application.DoEvents();
-            }
-            return mensajes;
-        }
-
-        private static List<string> Pulsa(Form dialogo, string texto, Action<Form> modal = null) =>
-            Ejecuta(() => Botones(dialogo).First(b => b.Visible && b.Enabled && b.Text == texto).PerformClick(), modal);
-
-        private static object Valor(string sql)
-        {
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand(sql, cn))
-            {
-                cn.Open();
-                return cmd.ExecuteScalar();
-            }
-        }
-
-        private static string Filas(string sql)
-        {
-            var filas = new List<string>();
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand(sql, cn))
-            {
-                cn.Open();
-                using (var rd = cmd.ExecuteReader())
-                    while (rd.Read())
-                        filas.Add(string.Join(" ", Enumerable.Range(0, rd.FieldCount).Select(i => Convert.ToString(rd.GetValue(i), System.Globalization.CultureInfo.InvariantCulture).Trim())));
-            }
-            return string.Join(";", filas);
-        }
-
-        private static readonly string Impresion = Environment.GetEnvironmentVariable("VELLELIO_IMPRESION") ?? "/tmp/vellelio-impresion";
-
-        private static HashSet<string> Trabajos() => new HashSet<string>(Directory.Exists(Impresion) ? Directory.GetFiles(Impresion) : new string[0]);
-
-        /// <summary>
-        /// Text of the first print job not in <paramref name="antes"/> that holds <paramref name="marca"/>:
-        /// PDF jobs read with pdftotext, raw tickets (.prn) as they were sent.
-        /// </summary>
-        private static string Impreso(HashSet<string> antes, string marca)
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                foreach (string trabajo in Directory.GetFiles(Impresion).Where(f => !antes.Contains(f)))
-                {
-                    string texto = File.ReadAllText(trabajo);
-                    if (trabajo.EndsWith(".pdf"))
-                    {
-                        var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-raw '" + trabajo + "' -")
-                            { RedirectStandardOutput = true, UseShellExecute = false });
-                        texto = p.StandardOutput.ReadToEnd();
-                        p.WaitForExit();
-                    }
-                    if (texto.Contains(marca)) return texto;
-                }
-                System.Threading.Thread.Sleep(200);
-            }
-            return "";
-        }
-
         /// <summary>
         /// Logs in, opens VENTAS → VENTA MOSTRADOR and, unless <paramref name="nombre"/> is null,
         /// sells a POLLO 1/4 (25.00 Bs) paid in cash to that name and closes the sale summary.
@@ -121,18 +24,8 @@ namespace VelleLio.Tests
         /// </summary>
         private static Facturacion Vende(string nombre)
         {
-            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
-            if (!File.Exists("lucon.ttf"))
-                File.WriteAllBytes("lucon.ttf", RecursoNew.lucon);
-            RegistryKey clave = Registry.CurrentUser.CreateSubKey(@"Software\RalretorSrl");
-            clave.SetValue("TipoImpresora", "1");
-            clave.SetValue("Mostrador", "1");
-            Login.FLogin = new Login();
-            Login.FLogin.Show();
-            Login.FLogin.txtUsuario.Text = "0001";
-            Login.FLogin.txtPassword.Text = "1234";
-            Login.FLogin.btnIngresar.PerformClick();
-            Application.DoEvents();
+            PreparaMostrador(enlazaQr: false);
+            Ingresa();
             Pulsa(MenuPrincipal.MPrincipal, "VENTAS");
             Pulsa(SubMenuVentas.SMVentas, "VENTA MOSTRADOR");
             Facturacion venta = Facturacion.frmFacturacion;
@@ -150,36 +43,12 @@ namespace VelleLio.Tests
             return venta;
         }
 
-        private static void Cierra()
-        {
-            Ejecuta(() => Principal.FPrincipal?.Close());
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is Login)).Reverse().ToList())
-                f.Dispose();
-            if (!Login.FLogin.IsDisposed)
-                Login.FLogin.Close();
-        }
-
-        private static T Campo<T>(Control padre, string nombre) where T : Control => (T)padre.Controls.Find(nombre, true).Single();
-
-        private static int Cuenta(string sql)
-        {
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand(sql, cn))
-            {
-                cn.Open();
-                return Convert.ToInt32(cmd.ExecuteScalar());
-            }
-        }
+        private static int Cuenta(string sql) => Convert.ToInt32(Valor(sql));
 
         /// <summary>Logs in as cashier 0001, runs the check on the open dialog and closes everything.</summary>
         private static void ConSesion(Func<Form> abre, Action<Form> prueba)
         {
-            Login.FLogin = new Login();
-            Login.FLogin.Show();
-            Login.FLogin.txtUsuario.Text = "0001";
-            Login.FLogin.txtPassword.Text = "1234";
-            Login.FLogin.btnIngresar.PerformClick();
-            Application.DoEvents();
+            Ingresa();
             Form dialogo = null;
             try
             {
@@ -191,11 +60,7 @@ namespace VelleLio.Tests
             finally
             {
                 if (dialogo != null && !dialogo.IsDisposed) dialogo.Dispose();
-                Ejecuta(() => Principal.FPrincipal?.Close());
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is Login)).Reverse().ToList())
-                    f.Dispose();
-                if (!Login.FLogin.IsDisposed)
-                    Login.FLogin.Close();
+                Cierra();
             }
         }
 
@@ -267,7 +132,7 @@ namespace VelleLio.Tests
         [Fact]
         public void FacturaManual_GuardaLaFacturaDelTalonarioYLaImprime()
         {
-            var antes = Trabajos();
+            var antes = Impresos();
             try
             {
                 Facturacion venta = Vende(null);
@@ -298,7 +163,7 @@ namespace VelleLio.Tests
         [Fact]
         public void ReimpresionDeLaUltimaFactura_ConSuContrasena_ImprimeLaCopia()
         {
-            var antes = Trabajos();
+            var antes = Impresos();
             try
             {
                 Facturacion venta = Vende("CLIENTE REIMPRIME 11");
@@ -329,7 +194,7 @@ namespace VelleLio.Tests
         [Fact]
         public void AnticipoDeCaja_SeGuardaEnLaHabilitacionYSeImprime()
         {
-            var antes = Trabajos();
+            var antes = Impresos();
             int anterior = Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID), 0) FROM [COI].[ANTICIPO]"));
             try
             {
@@ -355,7 +220,7 @@ namespace VelleLio.Tests
         [Fact]
         public void ArqueoRapido_ImprimeLaVentaLasTransaccionesYElPromedioDelTurno()
         {
-            var antes = Trabajos();
+            var antes = Impresos();
             const string turno = "FROM [COI].[FACTUR] WHERE NOT ANULADO AND NRO_HABILITACION_CAJERO = (SELECT NRO FROM coi.habilitacion_abierta('0001'))";
             try
             {
@@ -379,7 +244,7 @@ namespace VelleLio.Tests
         [Fact]
         public void CortesiaConContrasenaDelJefeDeTurno_SeRegistraYSeImprime()
         {
-            var antes = Trabajos();
+            var antes = Impresos();
             int anterior = Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID), 0) FROM [COI].[CORTESIA]"));
             try
             {

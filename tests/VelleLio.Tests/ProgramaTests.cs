@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using CommonClass;
 using Xunit;
+using static VelleLio.Tests.Pantallas;
 
 namespace VelleLio.Tests
 {
@@ -26,29 +27,6 @@ namespace VelleLio.Tests
                 cn.Open();
                 return cmd.ExecuteScalar().ToString();
             }
-        }
-
-        private static void CambiaConfig(string variable, string valor)
-        {
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand("UPDATE [COI].[CONFIG] SET VALOR = @valor WHERE VARIABLE = @v", cn))
-            {
-                cmd.Parameters.AddWithValue("@valor", valor);
-                cmd.Parameters.AddWithValue("@v", variable);
-                cn.Open();
-                cmd.ExecuteNonQuery();
-            }
-        }
-
-        private static Login Ingresa(string usuario, string pass)
-        {
-            Login.FLogin = new Login();
-            Login.FLogin.Show();
-            Login.FLogin.txtUsuario.Text = usuario;
-            Login.FLogin.txtPassword.Text = pass;
-            Login.FLogin.btnIngresar.PerformClick();
-            Application.DoEvents();
-            return Login.FLogin;
         }
 
         [Fact]

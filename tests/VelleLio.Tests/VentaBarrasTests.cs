@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using CommonClass;
 using Xunit;
+using static VelleLio.Tests.Pantallas;
 
 namespace VelleLio.Tests
 {
@@ -27,27 +25,6 @@ namespace VelleLio.Tests
             pantalla.Show();
             Application.DoEvents();
             return pantalla;
-        }
-
-        /// <summary>Ejecuta la acción cerrando (y juntando el texto de) cada mensaje que abre.</summary>
-        private static List<string> Ejecuta(Action accion)
-        {
-            var mensajes = new List<string>();
-            using (var reloj = new Timer { Interval = 200 })
-            {
-                reloj.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                    {
-                        mensajes.Add(f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f)?.ToString());
-                        f.Close();
-                    }
-                };
-                reloj.Start();
-                accion();
-                Application.DoEvents();
-            }
-            return mensajes;
         }
 
         /// <summary>Lee el código como el lector (texto y Enter); devuelve los mensajes que salieron.</summary>
@@ -116,18 +93,6 @@ namespace VelleLio.Tests
                 pantalla.Dispose();
             }
         }
-            private static object Valor(string sql)
-        {
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand(sql, cn))
-            {
-                cn.Open();
-                return cmd.ExecuteScalar();
-            }
-        }
-
-        private static T Campo<T>(Control padre, string nombre) where T : Control => (T)padre.Controls.Find(nombre, true).Single();
-
         /// <summary>
         /// Con WL_CODBARRA la venta leída pasa a Facturar (PREPARAR), se paga al contado y FACTURAR
         /// guarda la factura con el total de las dos líneas.
@@ -139,30 +104,24 @@ namespace VelleLio.Tests
             int ultima = Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
             Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_CODBARRA'");
             FacturacionBarras pantalla = null;
-            if (!File.Exists("lucon.ttf"))
-                File.WriteAllBytes("lucon.ttf", RecursoNew.lucon);
+            EscribeFuente();
             try
             {
-                Login.FLogin = new Login();
-                Login.FLogin.Show();
-                Login.FLogin.txtUsuario.Text = "0001";
-                Login.FLogin.txtPassword.Text = "1234";
-                Login.FLogin.btnIngresar.PerformClick();
-                Application.DoEvents();
+                Ingresa();
                 Principal.codigoBarraSinMostrador = true;
                 FacturacionBarras.dtDosificaciones = new BusinessLogic.InicioFacturacionControlador().ObtieneDosificacion(Principal.WC_SUC, false);
                 pantalla = new FacturacionBarras();
                 CommonClass.Funciones.EjecutarForm(Principal.FPrincipal, pantalla);
                 Lee(pantalla, "7770000000011");
                 Lee(pantalla, "7770000000035");
-                Assert.Empty(Ejecuta(() => pantalla.b1.PerformClick()));
+                Assert.Empty(Ejecuta(() => pantalla.b1.PerformClick(), responde: false));
                 Facturar cobro = FacturacionBarras.frmFacturar;
                 Assert.Equal("33.00", cobro.txtTotal.Text);
                 Campo<TextBox>(cobro, "numero_1").Text = "1234567";
                 Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE BARRAS";
                 Campo<TextBox>(cobro, "numero_2").Text = "50";
-                Ejecuta(() => Campo<Button>(cobro, "button3").PerformClick());
-                var mensajes = Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+                Ejecuta(() => Campo<Button>(cobro, "button3").PerformClick(), responde: false);
+                var mensajes = Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick(), responde: false);
                 int id = Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
                 Assert.True(id > ultima, string.Join(" | ", mensajes));
                 Assert.Equal("33.00 CLIENTE BARRAS", Convert.ToDecimal(Valor("SELECT TOTAL FROM [COI].[FACTUR] WHERE ID_FACTUR = " + id)).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)
@@ -180,7 +139,7 @@ namespace VelleLio.Tests
                     Principal.FPrincipal?.Close();
                     if (!Login.FLogin.IsDisposed)
                         Login.FLogin.Close();
-                });
+                }, responde: false);
             }
         }
     }

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
-using CommonClass;
-using Microsoft.Win32;
 using Xunit;
+using static VelleLio.Tests.Pantallas;
 
 namespace VelleLio.Tests
 {
@@ -19,92 +16,6 @@ namespace VelleLio.Tests
     [Collection("Programa")]
     public class VentaMostradorTests
     {
-        private static readonly string Impresion = Environment.GetEnvironmentVariable("VELLELIO_IMPRESION") ?? "/tmp/vellelio-impresion";
-
-        private static IEnumerable<Button> Botones(Control padre)
-        {
-            foreach (Control c in padre.Controls)
-            {
-                if (c is Button b) yield return b;
-                foreach (Button h in Botones(c)) yield return h;
-            }
-        }
-
-        /// <summary>Runs the action, closing (and collecting the text of) every message box it opens.</summary>
-        private static List<string> Ejecuta(Action accion)
-        {
-            var mensajes = new List<string>();
-            using (var reloj = new Timer { Interval = 200 })
-            {
-                reloj.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                    {
-                        var campo = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                        mensajes.Add(Convert.ToString(campo?.GetValue(f)));
-                        // A question (closing the sale: "¿Esta seguro que desea salir?") is answered Yes.
-                        Button si = Botones(f).FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
-                        if (si != null) si.PerformClick(); else f.Close();
-                    }
-                };
-                reloj.Start();
-                accion();
-                Application.DoEvents();
-            }
-            return mensajes;
-        }
-
-        private static void Pulsa(Control vista, string texto)
-        {
-            Assert.Empty(Ejecuta(() => Botones(vista).First(b => b.Visible && b.Enabled && b.Text == texto).PerformClick()));
-        }
-
-        private static object Valor(string sql)
-        {
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand(sql, cn))
-            {
-                cn.Open();
-                return cmd.ExecuteScalar();
-            }
-        }
-
-        private static string Filas(string sql)
-        {
-            var filas = new List<string>();
-            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
-            using (var cmd = new SqlCommand(sql, cn))
-            {
-                cn.Open();
-                using (var rd = cmd.ExecuteReader())
-                    while (rd.Read())
-                        filas.Add(string.Join(" ", Enumerable.Range(0, rd.FieldCount).Select(i => Convert.ToString(rd.GetValue(i), System.Globalization.CultureInfo.InvariantCulture).Trim())));
-            }
-            return string.Join(";", filas);
-        }
-
-        private static T Campo<T>(Control padre, string nombre) where T : Control => (T)padre.Controls.Find(nombre, true).Single();
-
-        private static int UltimaFactura() => Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
-
-        /// <summary>Text of the first PDF job after <paramref name="antes"/> that holds <paramref name="marca"/>.</summary>
-        private static string Impreso(HashSet<string> antes, string marca)
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                foreach (string pdf in Directory.GetFiles(Impresion, "*.pdf").Where(f => !antes.Contains(f)))
-                {
-                    var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-raw '" + pdf + "' -")
-                        { RedirectStandardOutput = true, UseShellExecute = false });
-                    string texto = p.StandardOutput.ReadToEnd();
-                    p.WaitForExit();
-                    if (texto.Contains(marca)) return texto;
-                }
-                System.Threading.Thread.Sleep(200);
-            }
-            return "";
-        }
-
         /// <summary>
         /// Logs in, sells a POLLO 1/4 and two COCA COLA 500ML (41.00 Bs) at the counter, pays
         /// <paramref name="efectivo"/> Bs cash for the customer <paramref name="nombre"/> and presses
@@ -114,8 +25,11 @@ namespace VelleLio.Tests
         {
             Facturar cobro = AbreCobro(nombre, nit);
             Campo<TextBox>(cobro, "numero_2").Text = efectivo;
-            Pulsa(cobro, "AGREGAR");
-            return Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+            PulsaSinMensajes(cobro, "AGREGAR");
+            // With the NIT and the name given, FACTURAR is there to press.
+            Button facturar = Campo<Button>(cobro, "button8");
+            Assert.True(facturar.Enabled);
+            return Ejecuta(() => facturar.PerformClick());
         }
 
         /// <summary>
@@ -125,51 +39,25 @@ namespace VelleLio.Tests
         /// </summary>
         private static Facturar AbreCobro(string nombre, string nit)
         {
-            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
-            // The invoice writes its QR code as c:\xmlpos\codigoqr.jpg and reads it back as
-            // C:\xmlpos\...; on Linux both are names in the working directory, linked as Windows
-            // would find them (as in CommonClassTests).
-            if (!File.Exists("C:\\xmlpos\\codigoqr.jpg"))
-                System.Diagnostics.Process.Start("ln", "-sf 'c:\\xmlpos\\codigoqr.jpg' 'C:\\xmlpos\\codigoqr.jpg'").WaitForExit();
-            if (!File.Exists("lucon.ttf"))
-                File.WriteAllBytes("lucon.ttf", RecursoNew.lucon);
-            RegistryKey clave = Registry.CurrentUser.CreateSubKey(@"Software\RalretorSrl");
-            clave.SetValue("TipoImpresora", "1");
-            clave.SetValue("Mostrador", "1");
+            PreparaMostrador();
+            Ingresa();
 
-            Login.FLogin = new Login();
-            Login.FLogin.Show();
-            Login.FLogin.txtUsuario.Text = "0001";
-            Login.FLogin.txtPassword.Text = "1234";
-            Login.FLogin.btnIngresar.PerformClick();
-            Application.DoEvents();
-
-            Pulsa(MenuPrincipal.MPrincipal, "VENTAS");
-            Pulsa(SubMenuVentas.SMVentas, "VENTA MOSTRADOR");
+            PulsaSinMensajes(MenuPrincipal.MPrincipal, "VENTAS");
+            PulsaSinMensajes(SubMenuVentas.SMVentas, "VENTA MOSTRADOR");
             Facturacion venta = Facturacion.frmFacturacion;
-            Pulsa(venta, "POLLO 1/4");
-            Pulsa(venta, "BEBIDAS");
-            Pulsa(venta, "COCA COLA 500ML");
-            Pulsa(venta, "CAMBIAR CANTIDAD");
+            PulsaSinMensajes(venta, "POLLO 1/4");
+            PulsaSinMensajes(venta, "BEBIDAS");
+            PulsaSinMensajes(venta, "COCA COLA 500ML");
+            PulsaSinMensajes(venta, "CAMBIAR CANTIDAD");
             Facturacion.frmCalculadora.txtnumeros.Text = "2";
-            Pulsa(Facturacion.frmCalculadora, "ACEPTAR");
+            PulsaSinMensajes(Facturacion.frmCalculadora, "ACEPTAR");
             Assert.Equal("41.00", Campo<Label>(venta, "Bs").Text);
 
-            Pulsa(venta, "FACTURACION");
+            PulsaSinMensajes(venta, "FACTURACION");
             Facturar cobro = Facturacion.frmFacturar;
             Campo<TextBox>(cobro, "numero_1").Text = nit;
             Campo<TextBox>(cobro, "txtRazonSocial").Text = nombre;
             return cobro;
-        }
-
-        private static void Cierra()
-        {
-            Ejecuta(() => Principal.FPrincipal?.Close());
-            // A sale screen whose closing was refused keeps the main window open: the test ends it.
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is Login)).Reverse().ToList())
-                f.Dispose();
-            if (!Login.FLogin.IsDisposed)
-                Login.FLogin.Close();
         }
 
         [Fact]
@@ -187,7 +75,7 @@ namespace VelleLio.Tests
                 Assert.Equal("P001 1.0000 25.0000;B001 2.0000 16.0000",
                     Filas("SELECT COD_PRODUCTO, CANTIDAD, COBRADO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = " + id + " ORDER BY LINEA"));
 
-                string factura = Impreso(antes, "CLIENTE MOSTRADOR");
+                string factura = ImpresoPdf(antes, "CLIENTE MOSTRADOR");
                 Assert.Contains("41.00", factura);
                 Assert.Contains("CUARENTA", factura);
                 Assert.Contains("UNO 00/100 BOLIVIANOS", factura.Replace("\n", " "));
@@ -247,7 +135,7 @@ namespace VelleLio.Tests
                 Assert.False(Facturar.VentaConcluida);
 
                 // The cashier cancels the charge.
-                Pulsa(Facturacion.frmFacturar, "CANCELAR");
+                PulsaSinMensajes(Facturacion.frmFacturar, "CANCELAR");
             }
             finally
             {
@@ -262,11 +150,11 @@ namespace VelleLio.Tests
             {
                 Facturar cobro = AbreCobro("CLIENTE MIXTO", "7100004");
                 Campo<TextBox>(cobro, "numero_2").Text = "20";
-                Pulsa(cobro, "AGREGAR");
+                PulsaSinMensajes(cobro, "AGREGAR");
                 // The card takes the balance that the cash left.
-                Pulsa(cobro, "TARJETA");
+                PulsaSinMensajes(cobro, "TARJETA");
                 Assert.Equal("21.00", Campo<TextBox>(cobro, "numero_2").Text);
-                Pulsa(cobro, "AGREGAR");
+                PulsaSinMensajes(cobro, "AGREGAR");
                 Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
                 Assert.Equal("41.00 20.00 21.00 0.00",
                     Filas("SELECT TOTAL, EFECTIVO, TARJETA, CAMBIO FROM [COI].[FACTUR] WHERE NOMBRE = 'CLIENTE MIXTO' ORDER BY ID_FACTUR DESC LIMIT 1"));
@@ -283,9 +171,9 @@ namespace VelleLio.Tests
             try
             {
                 Facturar cobro = AbreCobro("CLIENTE DOLARES", "7100005");
-                Pulsa(cobro, "Bs / $us");
+                PulsaSinMensajes(cobro, "Bs / $us");
                 Campo<TextBox>(cobro, "numero_3").Text = "10";
-                Pulsa(cobro, "AGREGAR");
+                PulsaSinMensajes(cobro, "AGREGAR");
                 Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
                 // 10 $us at the selling rate of database/50_ventas.sql (6.96) are 69.60 Bs.
                 Assert.Equal("41.00 69.60 28.60 True",

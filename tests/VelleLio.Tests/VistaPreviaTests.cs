@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using CommonClass;
 using Microsoft.Win32;
 using Xunit;
+using static VelleLio.Tests.Pantallas;
 
 namespace VelleLio.Tests
 {
@@ -20,8 +21,6 @@ namespace VelleLio.Tests
     [Collection("Programa")]
     public class VistaPreviaTests
     {
-        private static readonly string Impresion = Environment.GetEnvironmentVariable("VELLELIO_IMPRESION") ?? "/tmp/vellelio-impresion";
-
         /// <summary>Texts of the main-menu buttons (parent "0") of the restaurant or ice-cream menu.</summary>
         private static List<string> Categorias(bool heladeria)
         {
@@ -38,37 +37,6 @@ namespace VelleLio.Tests
                             categorias.Add(rd.GetString(0));
             }
             return categorias;
-        }
-
-        private static IEnumerable<Button> Botones(Control padre)
-        {
-            foreach (Control c in padre.Controls)
-            {
-                if (c is Button b) yield return b;
-                foreach (Button h in Botones(c)) yield return h;
-            }
-        }
-
-        /// <summary>Presses the visible button with that text; a message box it opens fails the test.</summary>
-        private static void Pulsa(Control vista, string texto)
-        {
-            var mensajes = new List<string>();
-            using (var reloj = new Timer { Interval = 200 })
-            {
-                reloj.Tick += (s, e) =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                    {
-                        var campo = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                        mensajes.Add(f.Text + ": " + campo?.GetValue(f));
-                        f.Close();
-                    }
-                };
-                reloj.Start();
-                Botones(vista).First(b => b.Visible && b.Enabled && b.Text == texto).PerformClick();
-                Application.DoEvents();
-            }
-            Assert.Empty(mensajes);
         }
 
         /// <summary>
@@ -101,27 +69,15 @@ namespace VelleLio.Tests
         private static string Prueba<T>(string opcion, bool heladeria, params string[] pulsar) where T : Form
         {
             Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
-            // The invoice writes its QR code as c:\xmlpos\codigoqr.jpg and reads it back as
-            // C:\xmlpos\...; on Linux both are names in the working directory, linked here as
-            // Windows would find them (as in CommonClassTests).
             foreach (var nombre in new[] { "codigoqr.jpg", "codigoqrYack.jpg", "imagen.jpg" })
-                if (!File.Exists("C:\\xmlpos\\" + nombre))
-                    System.Diagnostics.Process.Start("ln", "-sf 'c:\\xmlpos\\" + nombre + "' 'C:\\xmlpos\\" + nombre + "'").WaitForExit();
-            // The invoice copy (Facturar.generaCopiaDigital) reads its font as ./lucon.ttf, from the
-            // program's folder where it is installed.
-            if (!File.Exists("lucon.ttf"))
-                File.WriteAllBytes("lucon.ttf", RecursoNew.lucon);
+                EnlazaQr(nombre);
+            EscribeFuente();
             Registry.CurrentUser.CreateSubKey(@"Software\RalretorSrl").SetValue("TipoImpresora", "1");
-            Login.FLogin = new Login();
-            Login.FLogin.Show();
-            Login.FLogin.txtUsuario.Text = "0001";
-            Login.FLogin.txtPassword.Text = "1234";
-            Login.FLogin.btnIngresar.PerformClick();
-            Application.DoEvents();
+            Ingresa();
             try
             {
-                Pulsa(MenuPrincipal.MPrincipal, "CONFIGURACIÓN DEL SISTEMA");
-                Pulsa(SubMenuConfiguracionSistema.SMConfiguracionSistema, opcion);
+                PulsaSinMensajes(MenuPrincipal.MPrincipal, "CONFIGURACIÓN DEL SISTEMA");
+                PulsaSinMensajes(SubMenuConfiguracionSistema.SMConfiguracionSistema, opcion);
                 Form vista = Application.OpenForms.OfType<T>().Single();
 
                 List<string> categorias = Categorias(heladeria);
@@ -130,7 +86,7 @@ namespace VelleLio.Tests
                 Assert.All(categorias, c => Assert.Contains(c, visibles));
 
                 foreach (string texto in pulsar)
-                    Pulsa(vista, texto);
+                    PulsaSinMensajes(vista, texto);
 
                 // Every sample invoice is number 25 of the same authorization, so its digital copy
                 // is the same file each time; the PDF library leaves the previous copy's stream to
@@ -138,7 +94,7 @@ namespace VelleLio.Tests
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
                 var antes = new HashSet<string>(Directory.GetFiles(Impresion, "*.pdf"));
-                Pulsa(vista, "PRUEBA DE IMPRESION");
+                PulsaSinMensajes(vista, "PRUEBA DE IMPRESION");
                 vista.Close();
                 return FacturaImpresa(antes);
             }
