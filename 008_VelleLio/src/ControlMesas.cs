@@ -39,6 +39,8 @@ namespace VelleLio
                 Controls.Add(btnMesa[i]);
             }
             Load += (s, e) => vermesa(0);
+            // Al cerrar la lista de mesas se vuelve al menú de ventas, como al salir de la venta.
+            FormClosed += (s, e) => SubMenuVentas.SMVentas.Visible = true;
         }
 
         /// <summary>Pinta las mesas con cuentas abiertas; la mesa dada queda seleccionada.</summary>
