@@ -321,8 +321,8 @@ namespace VelleLio
                                 if (varDelivery) ArmaGrillaVentaDeliveryComboEspecial(str_ca, tagid);
                                 else ArmaGrillaVentaComboEspecial(str_ca, tagid);
                                 // The voucher balance is the voucher value minus the running
-                                // total: ValorVale 100 with a total of 35 leaves 65.00.
-                                double SaldoNuevo = Vales.ValorVale - TipoDouble(Bs.Text);
+                                // total: ValorValeQR 100 with a total of 35 leaves 65.00.
+                                double SaldoNuevo = ValesQR.ValorValeQR - TipoDouble(Bs.Text);
                                 Saldo.Text = SaldoNuevo.ToString("##,##0.00");
                             }
                             else

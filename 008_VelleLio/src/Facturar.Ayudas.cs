@@ -309,7 +309,7 @@ namespace VelleLio
         /// <summary>El botón y el costo de envío solo en ventas con pedido de delivery.</summary>
         public void Delivery()
         {
-            bool delivery = Facturacion.NumeroPedidoDelivery != 0;
+            bool delivery = (_VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.NumeroPedidoDelivery : Facturacion.NumeroPedidoDelivery) != 0;
             buttonDelivery.Enabled = delivery;
             txtCostodeEnvio.Enabled = delivery;
         }

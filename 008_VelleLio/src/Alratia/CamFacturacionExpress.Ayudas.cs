@@ -84,13 +84,13 @@ namespace VelleLio.Alratia
             Ice.Text = SumaColumna(grid1, 19).ToString("##,##0.00");
             _Literalbs = Numalet.ToCardinal(QuitarComas(Bs.Text));
             Literal.Text = _Literalbs.ToUpper();
-            Color color = TipoDouble(Bs.Text) > ValesQR.ValorValeQR && ValesQR.ValorValeQR != 0 ? Color.Red : Color.WhiteSmoke;
+            Color color = TipoDouble(Bs.Text) > Vales.ValorVale && Vales.ValorVale != 0 ? Color.Red : Color.WhiteSmoke;
             Bs.ForeColor = color;
             Literal.ForeColor = color;
             label1.ForeColor = color;
             label2.ForeColor = color;
-            if (ValesQR.ValorValeQR != 0)
-                Saldo.Text = (ValesQR.ValorValeQR - TipoDouble(Bs.Text)).ToString("##,##0.00");
+            if (Vales.ValorVale != 0)
+                Saldo.Text = (Vales.ValorVale - TipoDouble(Bs.Text)).ToString("##,##0.00");
             HabilitacionFacturacion();
             ActualizaBotonExtras();
         }
@@ -155,7 +155,7 @@ namespace VelleLio.Alratia
             Literal.ForeColor = Color.Black;
             label1.ForeColor = Color.Black;
             label2.ForeColor = Color.Black;
-            double sal = ValesQR.ValorValeQR - this.TipoDouble(Bs.Text);
+            double sal = Vales.ValorVale - this.TipoDouble(Bs.Text);
             Saldo.Text = sal.ToString("##,##0.00");
             this.InsertaProductosAcumulados();
         }
@@ -255,10 +255,10 @@ namespace VelleLio.Alratia
             return cadena.Replace(" ", "_");
         }
 
-        /// <summary>Botones del menú principal y del submenú (índices 0 a 29, copiado de FacturacionMesas).</summary>
+        /// <summary>Botones del menú principal y del submenú (índices 0 a 34, copiado de FacturacionMesas).</summary>
         public void HabilitaBotones()
         {
-            for (int i = 0; i <= 29; i++)
+            for (int i = 0; i <= 34; i++)
             {
                 _ArrayBtn[i].Enabled = true;
             }
@@ -266,21 +266,21 @@ namespace VelleLio.Alratia
 
         public void DeshabilitaBotones()
         {
-            for (int i = 0; i <= 29; i++)
+            for (int i = 0; i <= 34; i++)
             {
                 _ArrayBtn[i].Enabled = false;
             }
         }
 
-        /// <summary>Botones de productos del submenú (índices 5 a 29).</summary>
+        /// <summary>Botones de productos del submenú (índices 10 a 34).</summary>
         private void HabilitaBotonesSecundario()
         {
-            for (int i = 5; i <= 29; i++) _ArrayBtn[i].Enabled = true;
+            for (int i = 10; i <= 34; i++) _ArrayBtn[i].Enabled = true;
         }
 
         private void DeshabilitaBotonesSecundario()
         {
-            for (int i = 5; i <= 29; i++) _ArrayBtn[i].Enabled = false;
+            for (int i = 10; i <= 34; i++) _ArrayBtn[i].Enabled = false;
         }
 
         /// <summary>Botones de acción de la venta (b1 a b9), que no se usan con un combo abierto.</summary>
@@ -290,15 +290,15 @@ namespace VelleLio.Alratia
             HabilitacionFacturacion();
         }
 
-        /// <summary>Opciones del combo (índices 30 a 39) y del combo especial (índices 40 a 44).</summary>
+        /// <summary>Opciones del combo (índices 35 a 44) y del combo especial (índices 45 a 49).</summary>
         private void HabilitaBotonesNivel1()
         {
-            for (int i = 30; i <= 39; i++) _ArrayBtn[i].Enabled = true;
+            for (int i = 35; i <= 44; i++) _ArrayBtn[i].Enabled = true;
         }
 
         private void HabilitaBotonesNivel3()
         {
-            for (int i = 40; i <= 44; i++) _ArrayBtn[i].Enabled = true;
+            for (int i = 45; i <= 49; i++) _ArrayBtn[i].Enabled = true;
         }
 
         /// <summary>Opción de un combo: se agrega a la venta bajo el combo abierto.</summary>

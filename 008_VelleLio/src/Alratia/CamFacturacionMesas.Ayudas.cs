@@ -250,8 +250,8 @@ namespace VelleLio.Alratia
 
         public void HabilitaBotones()
         {
-            // Touches exactly indices 0 to 29, so btn must hold at least 30 buttons.
-            for (int i = 0; i <= 29; i++)
+            // Touches exactly indices 0 to 41 (main menu 0-11, sub-menu 12-41).
+            for (int i = 0; i <= 41; i++)
             {
                 btn[i].Enabled = true;
             }
@@ -259,7 +259,7 @@ namespace VelleLio.Alratia
 
         public void DeshabilitaBotones()
         {
-            for (int i = 0; i <= 29; i++)
+            for (int i = 0; i <= 41; i++)
             {
                 btn[i].Enabled = false;
             }
@@ -332,8 +332,8 @@ namespace VelleLio.Alratia
         public void ArmaGrillaVentaDelivery(string CodigoProducto, string nombreProducto)
         {
             #region Valida y concluye si corresponde
-            // The delivery path has the same validation gate but no voucher company check.
-            if (!Principal.FPrincipal.ValidaProductoSin(CodigoProducto))
+            // The delivery path has the same validation gate (only with SFE on) but no voucher company check.
+            if (Principal.ActivaSFE && !Principal.FPrincipal.ValidaProductoSin(CodigoProducto))
                 return;
             #endregion
 

@@ -285,10 +285,10 @@ namespace VelleLio.Alratia
             // 
             // txtMontoEntregadoUsd
             // 
-            this.txtMontoEntregadoUsd.Location = new System.Drawing.Point(885, 10);
+            this.txtMontoEntregadoUsd.Location = new System.Drawing.Point(170, 222);
             this.txtMontoEntregadoUsd.Name = "txtMontoEntregadoUsd";
-            this.txtMontoEntregadoUsd.Size = new System.Drawing.Size(120, 24);
-            this.Controls.Add(this.txtMontoEntregadoUsd);
+            this.txtMontoEntregadoUsd.Size = new System.Drawing.Size(150, 22);
+            this.groupBox4.Controls.Add(this.txtMontoEntregadoUsd);
             // 
             // label3
             // 
@@ -392,10 +392,10 @@ namespace VelleLio.Alratia
             // 
             // txtEntregado
             // 
-            this.txtEntregado.Location = new System.Drawing.Point(885, 38);
+            this.txtEntregado.Location = new System.Drawing.Point(170, 247);
             this.txtEntregado.Name = "txtEntregado";
-            this.txtEntregado.Size = new System.Drawing.Size(120, 24);
-            this.Controls.Add(this.txtEntregado);
+            this.txtEntregado.Size = new System.Drawing.Size(150, 22);
+            this.groupBox4.Controls.Add(this.txtEntregado);
             // 
             // buttonAceptar
             // 
@@ -492,11 +492,11 @@ namespace VelleLio.Alratia
             // 
             // numero_4
             // 
-            this.numero_4.Location = new System.Drawing.Point(10, 20);
+            this.numero_4.Location = new System.Drawing.Point(120, 342);
             this.numero_4.Name = "numero_4";
-            this.numero_4.Size = new System.Drawing.Size(310, 26);
+            this.numero_4.Size = new System.Drawing.Size(200, 24);
             this.numero_4.TabIndex = 61;
-            this.groupBox1.Controls.Add(this.numero_4);
+            this.Controls.Add(this.numero_4);
             this.numero_4.TextChanged += new System.EventHandler(this.numero_4_TextChanged);
             // 
             // button9
@@ -556,10 +556,10 @@ namespace VelleLio.Alratia
             // 
             // txtMontoEntregadoBs
             // 
-            this.txtMontoEntregadoBs.Location = new System.Drawing.Point(885, 164);
+            this.txtMontoEntregadoBs.Location = new System.Drawing.Point(10, 20);
             this.txtMontoEntregadoBs.Name = "txtMontoEntregadoBs";
-            this.txtMontoEntregadoBs.Size = new System.Drawing.Size(120, 24);
-            this.Controls.Add(this.txtMontoEntregadoBs);
+            this.txtMontoEntregadoBs.Size = new System.Drawing.Size(310, 26);
+            this.groupBox1.Controls.Add(this.txtMontoEntregadoBs);
             // 
             // fac
             // 

@@ -205,6 +205,7 @@ namespace VelleLio.Alratia
                     TipoDouble(fila["UNIT"].ToString()), TipoDouble(fila["IMPORTE"].ToString()));
             ticket.LineasTotales();
             ticket.AgregaTotales("TOTAL Bs.", TipoDouble(txtNetoPagar.Text));
+            ticket.ImprimirTodo();
             ticket.CortaTicket();
         }
     }
