@@ -28,7 +28,7 @@ namespace VelleLio.Tests
 
         /// <summary>
         /// Opens the screen as the branch cashier, lets cambiar set its controls and clicks Aceptar,
-        /// answering Yes to the confirmation and OK to the result box.
+        /// answering Yes to the confirmation and closing the result box.
         /// </summary>
         private static void Guardar(Action<Form> cambiar)
         {
@@ -40,15 +40,8 @@ namespace VelleLio.Tests
             var form = new ConfiguracionVariablesSistema();
             form.Show();
             cambiar(form);
-            var timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form dialogo in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                    dialogo.DialogResult = DialogResult.Yes;
-            };
-            timer.Start();
-            Control<Button>(form, "btnAceptar").PerformClick();
-            timer.Dispose();
+            // The confirmation's Yes button is pressed; the result box (CuadroMensaje) is closed.
+            Pantallas.Ejecuta(() => Control<Button>(form, "btnAceptar").PerformClick(), dialogo => dialogo.DialogResult = DialogResult.OK);
             Assert.True(form.IsDisposed);
         }
 
