@@ -98,7 +98,7 @@ namespace VelleLio.Tests
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.IsMdiChild).ToList())
                 f.Dispose();
-            Principal.FPrincipal?.Close();
+            Ejecuta(() => Principal.FPrincipal?.Close(), responde: false);
             if (!Login.FLogin.IsDisposed)
                 Login.FLogin.Close();
         }

@@ -41,8 +41,8 @@ namespace VelleLio.Tests
             form.Show();
             cambiar(form);
             // The confirmation's Yes button is pressed; the result box (CuadroMensaje) is closed.
-            Pantallas.Ejecuta(() => Control<Button>(form, "btnAceptar").PerformClick(), dialogo => dialogo.DialogResult = DialogResult.OK);
-            Assert.True(form.IsDisposed);
+            var mensajes = Pantallas.Ejecuta(() => Control<Button>(form, "btnAceptar").PerformClick(), dialogo => dialogo.DialogResult = DialogResult.OK);
+            Assert.True(form.IsDisposed, string.Join(" | ", mensajes));
         }
 
         [Fact]

@@ -50,7 +50,7 @@ namespace VelleLio.Tests
         {
             foreach (Form f in Application.OpenForms.OfType<FacturacionMesas>().ToList())
                 f.Dispose();
-            Principal.FPrincipal?.Close();
+            Ejecuta(() => Principal.FPrincipal?.Close(), responde: false);
             // A sale screen whose closing was refused keeps the main window open: the test ends it.
             foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is Login)).Reverse().ToList())
                 f.Dispose();
