@@ -832,10 +832,7 @@ BEGIN
   END LOOP;
 END $$;
 
--- The table's invoice (mesa) takes the account sent.
-CREATE OR REPLACE FUNCTION coi.sfe_facturasmesaupdateregmesa_temp(pentidad varchar, popciones integer)
-RETURNS TABLE(success integer, data varchar, mensajeerror varchar) LANGUAGE sql AS $$
-  SELECT * FROM coi.sfe_actualizafactura(pentidad) $$;
+-- ([COI].[Sfe_FacturasMesaUpdateRegMesa_TEMP], the table's invoice, is in 80_camareros.sql, after coi.registro_mesa.)
 
 -- 1 the emission data (CUF, XML, reception code, sent to SIAT) of the invoice; 2 it was printed.
 CREATE OR REPLACE FUNCTION coi.sfe_actualizacuf(pentidad varchar, popciones integer)

@@ -152,10 +152,9 @@ INSERT INTO coi.sfe_dato (catalogo, datoid, descripcion, activo) VALUES (11, 58,
 -- Kitchen products of the table's order ticket printed as one ticket (WL_IMP_COMANDAP: printer 0).
 INSERT INTO coi.impresora_producto (nro, cod_producto) VALUES (0, 'P001'), (0, 'P002') ON CONFLICT DO NOTHING;
 
--- [COI].[Sfe_FacturasMesaUpdateRegMesa_TEMP] (CamFrmFacturarMesa, with e-invoicing): as in 20_repository.sql the
--- invoice takes the table's account, and the account's orders (coi.registro_mesa, 70_mesas.sql) are marked invoiced
--- with the invoice's number, so the table is free again. Replaces the version of 20_repository.sql, which runs
--- before coi.registro_mesa exists.
+-- [COI].[Sfe_FacturasMesaUpdateRegMesa_TEMP] (CamFrmFacturarMesa, with e-invoicing): the invoice takes the table's
+-- account (coi.sfe_actualizafactura, 20_repository.sql), and the account's orders (coi.registro_mesa, 70_mesas.sql)
+-- are marked invoiced with the invoice's number, so the table is free again.
 CREATE OR REPLACE FUNCTION coi.sfe_facturasmesaupdateregmesa_temp(pentidad varchar, popciones integer)
 RETURNS TABLE(success integer, data varchar, mensajeerror varchar) LANGUAGE sql AS $$
   UPDATE coi.registro_mesa r SET facturado = true,
