@@ -1190,6 +1190,7 @@ CREATE OR REPLACE FUNCTION coi.sfe_facturapaqueteconsultas(pfecha varchar, popci
 RETURNS refcursor LANGUAGE plpgsql AS $$
 DECLARE c refcursor;
 BEGIN
+  IF pfecha = '' THEN pfecha := '1900-01-01'; END IF;  -- SQL Server reads '' as the date 1900-01-01
   IF popciones IN (1, 2) THEN
     OPEN c FOR SELECT fechaemision, numerofactura, numerodocumento, nombrerazonsocial, montototal, sucursalid, facturacabeceraid, xml, cufd,
         nullif(cafc, ''), codigodocumentosector, montogiftcard, cuf

@@ -2,7 +2,7 @@
 // here. A small HTTP SOAP server on the address in SiatServicios.json that serves each operation the program's
 // gestores call: it unpacks the invoice archive (gzip / tar.gz), checks its SHA-256 hash against hashArchivo,
 // reads the XML, keeps what it received in memory and answers reception, status and annulment from it; it
-// issues CUIS/CUFD with their validity, verifies NITs against padron_nit.csv, issues tokens, keeps points of
+// issues CUIS/CUFD with their validity, verifies NITs against padron_nit.csv, issues tokens (and takes the delegated one of SiatServicios.json), keeps points of
 // sale and significant events, closes operations and answers the date and time.
 using System.Collections.Concurrent;
 using System.Formats.Tar;
@@ -418,6 +418,8 @@ class Siat
     bool TokenValido(string cabecera)
     {
         if (cabecera == null || !cabecera.StartsWith("TokenApi ")) return false;
+        // El token delegado del sistema (el que la base de la sucursal guarda) vale como uno emitido.
+        if (cabecera.Substring(9) == config.GetProperty("TokenDelegado").GetString()) return true;
         lock (bloqueo) return tokens.TryGetValue(cabecera.Substring(9), out var v) && v > DateTime.Now;
     }
 }

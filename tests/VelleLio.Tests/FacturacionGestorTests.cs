@@ -299,6 +299,16 @@ namespace VelleLio.Tests
         }
 
         [Fact]
+        public async Task EnviarFacturaCliente_LlegaAlBuzonConElArchivo()
+        {
+            string para = "cliente" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@vellelio.local";
+            var r = await Operaciones().EnviarFacturaCliente(new FacturacionPoco.Operaciones.EnviarFacturaRequest
+            { CorreoDestino = para, Asunto = "Factura 9", Mensaje = "Su factura", NombreArchivo = "factura9.pdf", Archivo = System.Text.Encoding.ASCII.GetBytes("%PDF-1.4 factura 9") });
+            Assert.True(r.Correcto, r.Notificacion);
+            Assert.Contains("factura9.pdf", CommonClassTests.CorreoRecibido(para));
+        }
+
+        [Fact]
         public async Task VerificarComunicacion_YFechaHora()
         {
             var token = await Token();

@@ -97,6 +97,9 @@ namespace VelleLio.Tests
                     }
                 }
                 Assert.NotEmpty(Principal.LeyendaDtos);
+                // The NIT check reaches SIAT with the branch's delegated token: a known NIT is active, an unknown one refused.
+                Assert.Equal(1, Principal.FPrincipal.VerificaNitSin("4537102018", true));
+                Assert.Equal(4, Principal.FPrincipal.VerificaNitSin("123", true));
             }
             finally
             {
