@@ -469,8 +469,8 @@ namespace VelleLio
         }
 
         /// <summary>
-        /// This starts a new sale: it clears the missing-ingredient list and rebuilds the totals,
-        /// the amount in words and the button state from the grid.
+        /// This starts a new sale: it clears the sold lines and the missing-ingredient list and
+        /// rebuilds the totals, the amount in words and the button state from the emptied grid.
         /// </summary>
         public void button8_Click(object sender, EventArgs e)
         {
@@ -487,8 +487,9 @@ namespace VelleLio
                 Facturar.VentaConcluida = true;
                 ExisteInsumosFaltantes = false;
                 InsumosFaltantes = new string[100];
-                // Totals are recomputed from the grid and not carried over, so Bs and Ice always
-                // match the current rows.
+                // The sold lines are cleared, so the next sale starts empty and Bs and Ice show
+                // 0.00 until a product is read.
+                dgwProductos.Rows.Clear();
                 Bs.Text = SumaColumna(dgwProductos, "Debe").ToString("##,##0.00");
                 Ice.Text = SumaColumna(dgwProductos, "Montoice").ToString("##,##0.00");
                 // The formatted total carries thousands separators, so commas are removed before
