@@ -124,8 +124,8 @@ namespace VelleLio
                     if (grid1.Rows > 1)
                     {
                         FacturaManual aa = new FacturaManual();
-                        Funciones.EjecutarForm(MdiParent, (Form)aa, false);
                         FacturaManual.Costo = TipoDouble(Bs.Text);
+                        Funciones.EjecutarForm(MdiParent, (Form)aa, false);
                         Facturar.Grilla = grid1;
                         Facturar.Grilla.Rows = grid1.Rows;
                         Facturar.Grilla.Cols = grid1.Cols;
