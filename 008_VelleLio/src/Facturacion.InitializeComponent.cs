@@ -1479,7 +1479,7 @@ namespace VelleLio
             // 
             this.b9.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.b9.ForeColor = System.Drawing.Color.FromArgb(0, 70, 100);
-            this.b9.Location = new System.Drawing.Point(734, 613);
+            this.b9.Location = new System.Drawing.Point(734, 527);
             this.b9.Name = "b9";
             this.b9.Size = new System.Drawing.Size(85, 80);
             this.b9.TabIndex = 46;
