@@ -477,7 +477,7 @@ BEGIN
     INSERT INTO coi.factur (num_autorizacion, factura, comanda, fecha, cod_sucursal, cod_cliente, cod_control, cambio, efectivo,
         anotado, cobrado, cuentas_x_cobrar, vales, tarjeta, descuento, total, nombre, tipo_consumo, vale, num_canje, cod_descuento,
         cod_usuario, nit, cod_referencia, cod_vale, cod_punto_de_venta, nro_habilitacion_cajero, moneda, cobrado_usd, ice, pago_qr,
-        pago_delivery, num_pedido_delivery, cod_empleado_institucional)
+        pago_delivery, num_pedido_delivery, cod_empleado_institucional, cod_delivery, n_direccion)
     VALUES (aut, nfac, ncom, ahora, suc, h->>'COD_CLIENTE', coalesce(h->>'COD_CONTROL', ''),
         coalesce((h->>'CAMBIO')::numeric, 0), coalesce((h->>'EFECTIVO')::numeric, 0), coalesce((h->>'ANOTADO')::numeric, 0),
         coalesce((h->>'COBRADO')::numeric, 0), coalesce((h->>'CUENTAS_X_COBRAR')::numeric, 0), coalesce((h->>'VALES')::numeric, 0),
@@ -486,7 +486,8 @@ BEGIN
         h->>'COD_DESCUENTO', coalesce(h->>'COD_USUARIO', ''), coalesce(nullif(nit, ''), h->>'NIT', ''), h->>'COD_REFERENCIA',
         nullif(h->>'COD_VALE', '')::numeric, h->>'COD_PUNTO_DE_VENTA', (h->>'NRO_HABILITACION_CAJERO')::integer,
         coalesce((h->>'MONEDA')::boolean, false), coalesce((h->>'COBRADO_USD')::numeric, 0), coalesce((h->>'ICE')::numeric, 0),
-        pagoqr, pagodelivery, numpedidodelivery, coalesce(codempleadoinstitucional, ''))
+        pagoqr, pagodelivery, numpedidodelivery, coalesce(codempleadoinstitucional, ''), coalesce(h->>'COD_DELIVERY', ''),
+        coalesce(nullif(h->>'N_DIRECCION', '')::integer, 0))
     RETURNING id_factur INTO id;
     INSERT INTO coi.factur_detalle
     SELECT id, r.n, coalesce((r.d->>'ID_RECETA')::integer, 0), r.d->>'COD_PRODUCTO', (r.d->>'CANTIDAD')::numeric,
@@ -707,3 +708,8 @@ CREATE OR REPLACE FUNCTION coi.ejecuta_paquete(paquete varchar, ruta varchar)
 RETURNS TABLE ("ID" integer, "PAQUETE" varchar, "FECHA" timestamp) LANGUAGE sql AS $$
     INSERT INTO coi.paquete_ejecucion (paquete, ruta) VALUES (paquete, ruta) RETURNING id, paquete, fecha;
 $$;
+
+-- The delivery customer of the invoice and the number of the address the order went to
+-- (COD_DELIVERY and N_DIRECCION of the sale, '' and 0 for a sale that is not delivery).
+ALTER TABLE coi.factur ADD COLUMN IF NOT EXISTS cod_delivery varchar(20) NOT NULL DEFAULT '',
+    ADD COLUMN IF NOT EXISTS n_direccion integer NOT NULL DEFAULT 0;

@@ -26,7 +26,8 @@ namespace VelleLio
             Button btnAceptar = OpcionesVenta.Boton(this, "btnAceptar", "VENDER", 380, 280);
             btnAceptar.Click += btnAceptar_Click;
             Button btnCancelar = OpcionesVenta.Boton(this, "btnCancelar", "CANCELAR", 495, 280);
-            btnCancelar.Click += (s, e) => Close();
+            // Leaving the customer list ends the delivery sales and goes back to the sales menu.
+            btnCancelar.Click += (s, e) => { Close(); Facturacion.varDelivery = false; SubMenuVentas.SMVentas.Visible = true; };
             Load += (s, e) => Buscar();
         }
 
