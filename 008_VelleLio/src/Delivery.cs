@@ -60,6 +60,9 @@ namespace VelleLio
             Facturacion.varNumAutorizacion = "";
             Facturacion.varNumFactura = 0;
             Facturacion.varDelivery = true;
+            // The sale came from the customer list: closing it, also after the invoice (which
+            // clears varDelivery), goes back to the list (Facturacion_FormClosing).
+            Facturacion.BanderitaDelivery = true;
             Form padre = MdiParent;
             Close();
             Funciones.EjecutarForm(padre, new Facturacion(), false);
