@@ -126,6 +126,13 @@ namespace VelleLio.Tests
                 Assert.True(id > ultima, string.Join(" | ", mensajes));
                 Assert.Equal("33.00 CLIENTE BARRAS", Convert.ToDecimal(Valor("SELECT TOTAL FROM [COI].[FACTUR] WHERE ID_FACTUR = " + id)).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)
                     + " " + Convert.ToString(Valor("SELECT NOMBRE FROM [COI].[FACTUR] WHERE ID_FACTUR = " + id)).Trim());
+
+                // The next customer starts from an empty sale: the sold lines are gone and the next
+                // code read is the only line of the total.
+                Assert.Empty(Lineas(pantalla));
+                Assert.Equal("0.00", pantalla.Bs.Text);
+                Lee(pantalla, "7770000000042");
+                Assert.Equal("5.00", pantalla.Bs.Text);
             }
             finally
             {
