@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using static VelleLio.Tests.Pantallas;
@@ -178,6 +179,51 @@ namespace VelleLio.Tests
                 // 10 $us at the selling rate of database/50_ventas.sql (6.96) are 69.60 Bs.
                 Assert.Equal("41.00 69.60 28.60 True",
                     Filas("SELECT TOTAL, EFECTIVO, CAMBIO, MONEDA FROM [COI].[FACTUR] WHERE NOMBRE = 'CLIENTE DOLARES' ORDER BY ID_FACTUR DESC LIMIT 1"));
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        /// <summary>
+        /// VENTAS → VENTA DELIVERY opens the delivery customers (database/55_opciones.sql); VENDER opens
+        /// the counter sale for the customer chosen, which is charged, saved with the customer and the
+        /// number of its address and printed with the delivery slip. Closing the sale gives the
+        /// customer list back, and CANCELAR there the sales menu.
+        /// </summary>
+        [Fact]
+        public void VentaDelivery_DesdeElMenu_GuardaElClienteYSuDireccionYVuelveALaLista()
+        {
+            int anterior = UltimaFactura();
+            var antes = Impresos();
+            try
+            {
+                PreparaMostrador();
+                Ingresa();
+                PulsaSinMensajes(MenuPrincipal.MPrincipal, "VENTAS");
+                PulsaSinMensajes(SubMenuVentas.SMVentas, "VENTA DELIVERY");
+                ClientesDelivery clientes = Application.OpenForms.OfType<ClientesDelivery>().Single();
+                Campo<TextBox>(clientes, "txtBuscar").Text = "JUAN PEREZ";
+                PulsaSinMensajes(clientes, "VENDER");
+                Facturacion venta = Facturacion.frmFacturacion;
+                PulsaSinMensajes(venta, "POLLO 1/4");
+                PulsaSinMensajes(venta, "FACTURACION");
+                Facturar cobro = Facturacion.frmFacturar;
+                Campo<TextBox>(cobro, "numero_1").Text = "7100021";
+                Campo<TextBox>(cobro, "txtRazonSocial").Text = "JUAN PEREZ";
+                Campo<TextBox>(cobro, "numero_2").Text = "25";
+                PulsaSinMensajes(cobro, "AGREGAR");
+                Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+
+                Assert.Equal("25.00 D0001 1", Filas("SELECT TOTAL, COD_DELIVERY, N_DIRECCION FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior));
+                Assert.Matches(@"Total Factura:\s+25.00", Impreso(antes, "Nombre: JUAN PEREZ"));
+
+                PulsaSinMensajes(Application.OpenForms.OfType<ReporteVenta>().Single(), "ACEPTAR");
+                PulsaSinMensajes(venta, "SALIR");
+                PulsaSinMensajes(Application.OpenForms.OfType<ClientesDelivery>().Single(), "CANCELAR");
+                Assert.True(SubMenuVentas.SMVentas.Visible);
+                Assert.False(Facturacion.varDelivery);
             }
             finally
             {
