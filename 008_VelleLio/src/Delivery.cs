@@ -26,7 +26,8 @@ namespace VelleLio
             Button btnAceptar = OpcionesVenta.Boton(this, "btnAceptar", "VENDER", 380, 280);
             btnAceptar.Click += btnAceptar_Click;
             Button btnCancelar = OpcionesVenta.Boton(this, "btnCancelar", "CANCELAR", 495, 280);
-            btnCancelar.Click += (s, e) => Close();
+            // Leaving the customer list ends the delivery sales and goes back to the sales menu.
+            btnCancelar.Click += (s, e) => { Close(); Facturacion.varDelivery = false; SubMenuVentas.SMVentas.Visible = true; };
             Load += (s, e) => Buscar();
         }
 
@@ -59,6 +60,9 @@ namespace VelleLio
             Facturacion.varNumAutorizacion = "";
             Facturacion.varNumFactura = 0;
             Facturacion.varDelivery = true;
+            // The sale came from the customer list: closing it, also after the invoice (which
+            // clears varDelivery), goes back to the list (Facturacion_FormClosing).
+            Facturacion.BanderitaDelivery = true;
             Form padre = MdiParent;
             Close();
             Funciones.EjecutarForm(padre, new Facturacion(), false);
