@@ -754,6 +754,8 @@ FROM coi.sfe_facturacabecera;
 
 -- Stores an invoice (header, detail and its emission data) as every invoice procedure receives it,
 -- and answers with the stored invoice (GrabacionFacturaDto) in Data. A CUF already stored is refused.
+-- The sale it carries (FacturDto, FacturDetalleDtos) is stored as [COI].[INSERTA_FACTUR] stores it
+-- (coi.factur, 50_ventas.sql), under the invoice's number; the invoice takes its order number.
 CREATE OR REPLACE FUNCTION coi.sfe_guardafactura(pentidad varchar, pprocedimiento varchar)
 RETURNS TABLE(success integer, data varchar, mensajeerror varchar) LANGUAGE plpgsql AS $$
 #variable_conflict use_column
@@ -764,17 +766,37 @@ DECLARE
   em jsonb := coalesce(nullif(v->'facturaemitidadto', 'null'), '{}');
   fac jsonb := coalesce(nullif(v->'facturdto', 'null'), '{}');
   id integer;
+  ncom integer;
 BEGIN
   IF coalesce(cab->>'cuf', '') <> '' AND EXISTS (SELECT 1 FROM coi.sfe_facturacabecera WHERE cuf = cab->>'cuf' AND NOT eliminado) THEN
     RETURN QUERY SELECT 1, ''::varchar, ('La factura con CUF ' || (cab->>'cuf') || ' ya fue registrada')::varchar;
     RETURN;
+  END IF;
+  IF fac <> '{}' THEN
+    SELECT r."COMANDA" INTO ncom FROM coi.inserta_factur(
+      factur => jsonb_build_array(jsonb_build_object('COD_CLIENTE', fac->'codcliente', 'COD_CONTROL', fac->'codcontrol',
+        'CAMBIO', fac->'cambio', 'EFECTIVO', fac->'efectivo', 'ANOTADO', fac->'anotado', 'COBRADO', fac->'cobrado',
+        'CUENTAS_X_COBRAR', fac->'cuentasxcobrar', 'VALES', fac->'vales', 'TARJETA', fac->'tarjeta', 'DESCUENTO', fac->'descuento',
+        'NOMBRE', fac->'nombre', 'TIPO_CONSUMO', fac->'tipoconsumo', 'NUM_CANJE', fac->'numcanje', 'COD_DESCUENTO', fac->'coddescuento',
+        'COD_USUARIO', fac->'codusuario', 'COD_REFERENCIA', fac->'codreferencia', 'COD_VALE', fac->'codvale',
+        'COD_PUNTO_DE_VENTA', fac->'codpuntodeventa', 'NRO_HABILITACION_CAJERO', fac->'nrohabilitacioncajero', 'MONEDA', fac->'moneda',
+        'COBRADO_USD', fac->'cobradousd', 'ICE', fac->'ice'))::varchar,
+      detalle => (SELECT jsonb_agg(jsonb_build_object('ID_RECETA', d->'idreceta', 'COD_PRODUCTO', d->'codproducto', 'CANTIDAD', d->'cantidad',
+        'ANOTADO', d->'anotado', 'DESCUENTO', d->'descuento', 'COBRADO', d->'cobrado', 'ICE', d->'ice'))
+        FROM jsonb_array_elements(coi.sfe_lista(v->'facturdetalledtos')) AS d)::varchar,
+      numautorizacion => fac->>'numautorizacion', codsucursal => fac->>'codsucursal', total => (fac->>'cobrado')::double precision,
+      nit => fac->>'nit', vale => coalesce((fac->>'vale')::boolean, false), materialuso => NULL, estadistica => NULL,
+      numcomanda => coalesce((fac->>'comanda')::integer, 0), numpedidodelivery => coalesce((v->>'nropedidodelivery')::integer, 0),
+      comboespecial => NULL, preciodetalle => NULL, pagoqr => coalesce((v->>'ventapagoqr')::boolean, false),
+      pagodelivery => coalesce((v->>'ventapagodelivery')::boolean, false), codempleadoinstitucional => v->>'codempleadoinstitucional',
+      mesa => NULL, sinfactura => false, numfacturamanual => nullif(cab->>'numerofactura', '')::integer) AS r;
   END IF;
   id := nextval(pg_get_serial_sequence('coi.sfe_facturacabecera', 'facturacabeceraid'));
   INSERT INTO coi.sfe_facturacabecera
   SELECT (jsonb_populate_record(NULL::coi.sfe_facturacabecera, cab || jsonb_build_object(
     'facturacabeceraid', id,
     'sucursalid', coalesce(nullif(em->>'sucursalid', '0'), nullif(cab->>'codigosucursal', ''), '0')::integer,
-    'fecha', coalesce(fac->'fecha', to_jsonb(localtimestamp)), 'comanda', fac->'comanda',
+    'fecha', coalesce(fac->'fecha', to_jsonb(localtimestamp)), 'comanda', ncom,
     'nrohabilitacioncajero', fac->'nrohabilitacioncajero', 'numautorizacion', fac->'numautorizacion',
     'xml', em->'xml', 'codigorecepcion', em->'codigorecepcion', 'tipoemision', em->'tipoemision',
     'enviadosin', coalesce(em->'enviadosin', 'false'), 'impresion', coalesce(em->'impresion', 'false'),
@@ -834,7 +856,8 @@ END $$;
 
 -- ([COI].[Sfe_FacturasMesaUpdateRegMesa_TEMP], the table's invoice, is in 80_camareros.sql, after coi.registro_mesa.)
 
--- 1 the emission data (CUF, XML, reception code, sent to SIAT) of the invoice; 2 it was printed.
+-- 1 the emission data (CUF, XML, reception code, sent to SIAT) of the invoice (an emission type left 0 keeps
+-- the one stored); 2 it was printed.
 CREATE OR REPLACE FUNCTION coi.sfe_actualizacuf(pentidad varchar, popciones integer)
 RETURNS TABLE(success integer, data varchar, mensajeerror varchar) LANGUAGE plpgsql AS $$
 DECLARE e jsonb := coi.sfe_entidad(pentidad);
@@ -843,7 +866,8 @@ BEGIN
     UPDATE coi.sfe_facturacabecera SET impresion = true WHERE facturacabeceraid = (e->>'facturacabeceraid')::integer;
   ELSE
     UPDATE coi.sfe_facturacabecera SET cuf = coalesce(nullif(e->>'cuf', ''), cuf), xml = coalesce(e->>'xml', xml),
-      codigorecepcion = e->>'codigorecepcion', tipoemision = (e->>'tipoemision')::smallint, enviadosin = (e->>'enviadosin')::boolean,
+      codigorecepcion = e->>'codigorecepcion', tipoemision = coalesce(nullif((e->>'tipoemision')::smallint, 0), tipoemision),
+      enviadosin = (e->>'enviadosin')::boolean,
       codigoexcepcion = e->>'codigoexcepcion'
     WHERE facturacabeceraid = (e->>'facturacabeceraid')::integer;
   END IF;
