@@ -92,7 +92,8 @@ namespace VelleLio
 
         /// <summary>
         /// Imprime la copia, sin tildes ni "º": RawPrinterHelper envía tantos bytes como letras
-        /// tiene el ticket, y bajo Mono esas letras ocupan dos bytes (se perdería el final).
+        /// tiene el ticket, y bajo Mono esas letras ocupan dos bytes (se perdería el final). El CUF va
+        /// entero, en líneas de 40 letras, como en la factura.
         /// </summary>
         private void btnImprimir_Click(object sender, EventArgs e)
         {
@@ -106,7 +107,7 @@ namespace VelleLio
             ticket.TextoCentro(Principal.nombreEmpresa);
             ticket.TextoCentro("COPIA");
             ticket.TextoCentro("FACTURA No. " + f["FACTURA"]);
-            ticket.TextoIzquierda((_Sfe ? "CUF: " : "Autorizacion: ") + f["AUTORIZACION"]);
+            ticket.ImpresionInicio((_Sfe ? "CUF: " : "Autorizacion: ") + f["AUTORIZACION"]);
             ticket.TextoIzquierda("Fecha: " + Convert.ToDateTime(f["FECHA"]).ToString("dd/MM/yyyy HH:mm"));
             ticket.TextoIzquierda("Nombre: " + f["NOMBRE"]);
             ticket.TextoIzquierda("NIT/CI: " + f["NIT"]);
