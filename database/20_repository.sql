@@ -110,6 +110,15 @@ BEGIN
   END LOOP;
 END $$;
 
+-- Catalogue 4 (Catalogos.Sfe_MotivosAnulacion): the SIN's reasons for annulling an invoice, the code
+-- that the electronic invoice's annulment (AnulacionFacturaSFE) sends to SIAT.
+INSERT INTO coi.sfe_dato (catalogo, datoid, descripcion, activo) VALUES
+  (4, 1, 'FACTURA MAL EMITIDA', true),
+  (4, 2, 'NOTA DE CREDITO-DEBITO MAL EMITIDA', true),
+  (4, 3, 'DATOS DE EMISION INCORRECTOS', true),
+  (4, 4, 'FACTURA O NOTA DE CREDITO-DEBITO DEVUELTA', true)
+ON CONFLICT DO NOTHING;
+
 -- ---------------------------------------------------------------- warehouses
 CREATE TABLE IF NOT EXISTS coi.almacen (codalmacen varchar PRIMARY KEY, descripcionalmacen varchar, activo boolean);
 
@@ -1006,6 +1015,7 @@ END $$;
 
 -- ---------------------------------------------------------------- invoice annulment
 -- 1 annuls the invoice (refused when it does not exist or is already annulled), 2 updates its reason.
+-- Its counter sale (coi.factur, stored with it by coi.sfe_guardafactura) is annulled with it.
 CREATE OR REPLACE FUNCTION coi.sfe_facturaanuladainsertupdate(pentidad varchar, popciones integer)
 RETURNS TABLE(success integer, data varchar, mensajeerror varchar) LANGUAGE plpgsql AS $$
 DECLARE e jsonb := coi.sfe_entidad(pentidad); anulada boolean;
@@ -1020,6 +1030,8 @@ BEGIN
     UPDATE coi.sfe_facturacabecera SET anulado = true, fechaanulacion = (e->>'fechaanulacion')::timestamp, motivoanulacion = e->>'motivo',
       codusuarioanulacion = e->>'codusuario'
     WHERE facturacabeceraid = (e->>'facturacabeceraid')::integer;
+    UPDATE coi.factur f SET anulado = true FROM coi.sfe_facturacabecera c
+    WHERE c.facturacabeceraid = (e->>'facturacabeceraid')::integer AND f.num_autorizacion = c.numautorizacion AND f.factura::varchar = c.numerofactura;
     RETURN QUERY SELECT 0, ''::varchar, ''::varchar;
   END IF;
 END $$;

@@ -1,8 +1,11 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using BusinessLogic;
+using BusinessLogic.Interfaces.Facturacion_SFE;
 using BusinessLogic.Negocio.Facturacion_SFE;
+using BusinessLogic.Negocio.Facturacion_SFE.WebApi;
 using DataAccessLayer.Pocos;
 using DataAccessLayer.Pocos.Facturacion_SFE;
 
@@ -141,21 +144,29 @@ namespace VelleLio
     }
 
     /// <summary>
-    /// Anulación de una factura electrónica por su número y fecha de emisión, registrada con
-    /// GestorAnulaFactura (la factura queda anulada para enviarla al SIAT).
+    /// Anulación de una factura electrónica por su número y fecha de emisión: se envía al SIAT con
+    /// su CUF y el motivo elegido del catálogo de motivos de anulación, y sólo cuando el SIAT la
+    /// anula (905) se registra con GestorAnulaFactura; si la rechaza se muestra su respuesta.
     /// </summary>
     public class AnulacionFacturaSFE : AnulacionFacturaBase
     {
         private DateTimePicker dtpFecha;
+        private ComboBox cmbMotivo;
         private DataTable _Factura;
         private FacturasEmitidasControlador _FacturasEmitidasControlador = new FacturasEmitidasControlador();
         private GestorAnulaFactura _GestorAnulaFactura = new GestorAnulaFactura();
+        private IFacturacionServices _FacturacionServices = new FacturacionIceServices();
 
         public AnulacionFacturaSFE() : base("Anulación de Factura Electrónica", true, false)
         {
             OpcionesVenta.Etiqueta(this, "Fecha", 15, 115, 100);
-            dtpFecha = new DateTimePicker { Location = new System.Drawing.Point(120, 115), Format = DateTimePickerFormat.Short };
+            dtpFecha = new DateTimePicker { Location = new System.Drawing.Point(120, 115), Width = 120, Format = DateTimePickerFormat.Short };
             Controls.Add(dtpFecha);
+            cmbMotivo = new ComboBox { Name = "cmbMotivo", Location = new System.Drawing.Point(250, 115), Width = 175, DropDownStyle = ComboBoxStyle.DropDownList };
+            Controls.Add(cmbMotivo);
+            cmbMotivo.DataSource = new GestorCatalogos().ObtenerDatosCatalogo(Catalogos.Sfe_MotivosAnulacion, true);
+            cmbMotivo.ValueMember = "DatoId";
+            cmbMotivo.DisplayMember = "Descripcion";
         }
 
         protected override bool Buscar()
@@ -185,6 +196,28 @@ namespace VelleLio
             if (txtMotivo.Text.Trim() == "")
             {
                 OpcionesVenta.Aviso("Escriba el motivo.");
+                return;
+            }
+            AnulaFacturaResponseDto respuesta = _FacturacionServices.AnulacionComputarizada<AnulaFacturaRequestDto, AnulaFacturaResponseDto>(new AnulaFacturaRequestDto
+            {
+                codigoAmbiente = Principal.WN_CODAMBIENTE,
+                codigoDocumentoSector = Principal.WN_TIPDOCSECTOR,
+                codigoEmision = 1,
+                codigoModalidad = Principal.WN_CODMODALIDAD,
+                codigoPuntoVenta = Principal.CufdActivoDto.PuntoVentaId,
+                codigoSistema = Principal.SistemasImpuestosInternosDto.CodigoSistema,
+                codigoSucursal = Principal.CufdActivoDto.CodigoSucursal,
+                cufd = Principal.CufdActivoDto.CodigoCufd,
+                cuis = Principal.CuisDto.CodigoCuis,
+                nit = Principal.SistemasImpuestosInternosDto.NitEmpresa,
+                tipoFacturaDocumento = Principal.WN_TIPOFACTURA,
+                codigoMotivo = Convert.ToInt32(cmbMotivo.SelectedValue),
+                cuf = _Factura.Rows[0]["CUF"].ToString()
+            });
+            if (respuesta.codigoEstado != 905)
+            {
+                OpcionesVenta.Aviso("SIAT no anuló la factura: " + respuesta.codigoEstado + " " + respuesta.codigoDescripcion +
+                    (respuesta.mensajesList == null ? "" : string.Concat(respuesta.mensajesList.Select(m => "\n" + m.descripcion))));
                 return;
             }
             ResultadoDto res = _GestorAnulaFactura.Insert(new AnulaFacturaDto

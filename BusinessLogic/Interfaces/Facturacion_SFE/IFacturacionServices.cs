@@ -1,8 +1,8 @@
 namespace BusinessLogic.Interfaces.Facturacion_SFE
 {
     /// <summary>
-    /// Servicios de facturación (CUF, XML y recepción en SIAT) que las pantallas de venta llaman con
-    /// sus propios DTO de solicitud y de respuesta.
+    /// Servicios de facturación (CUF, XML, recepción y anulación en SIAT) que las pantallas de venta
+    /// llaman con sus propios DTO de solicitud y de respuesta.
     /// </summary>
     public interface IFacturacionServices
     {
@@ -17,5 +17,6 @@ namespace BusinessLogic.Interfaces.Facturacion_SFE
         TResponse RecepcionComputarizadaVale<TRequest, TResponse>(TRequest request);
         TResponse RecepcionComputarizadaIce<TRequest, TResponse>(TRequest request);
         TResponse RecepcionElectronicaIce<TRequest, TResponse>(TRequest request);
+        TResponse AnulacionComputarizada<TRequest, TResponse>(TRequest request);
     }
 }

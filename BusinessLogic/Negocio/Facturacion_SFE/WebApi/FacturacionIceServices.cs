@@ -62,5 +62,13 @@ namespace BusinessLogic.Negocio.Facturacion_SFE.WebApi
 
         public TResponse RecepcionElectronicaIce<TRequest, TResponse>(TRequest request)
             => Convertir<TResponse>(Esperar(() => _GestorIce.ElectronicaRecepcionFactura(Convertir<ElecAlcanceIceRecepcionRequest>(request))));
+
+        // La respuesta es la de SIAT (RespuestaServicioFacturacion): 905 cuando anuló la factura.
+        public TResponse AnulacionComputarizada<TRequest, TResponse>(TRequest request)
+        {
+            var solicitud = Convertir<CompraVenta.solicitudAnulacion>(request);
+            solicitud.codigoPuntoVentaSpecified = true;
+            return Convertir<TResponse>(Esperar(() => _GestorCompraVenta.AnulacionFactura(solicitud)).RespuestaServicioFacturacion);
+        }
     }
 }
