@@ -281,5 +281,69 @@ namespace VelleLio.Tests
                 Assert.True(d.Visible);
             });
         }
+
+        [Fact]
+        public void ReimpresionDeLaUltimaFacturaElectronica_LlevaElCufEntero()
+        {
+            var antes = Impresos();
+            try
+            {
+                CambiaConfig("WL_ACT_FACT_SFE", "True");
+                Facturacion venta = Vende("CLIENTE REIMPRIME SFE 20");
+                string cuf = Filas("SELECT CUF FROM [COI].[SFE_FACTURACABECERA] WHERE NOMBRERAZONSOCIAL = 'CLIENTE REIMPRIME SFE 20' ORDER BY FACTURACABECERAID DESC LIMIT 1");
+                Assert.True(cuf.Length > 40, cuf);
+                Pulsa(venta, "MAS OPCIONES");
+                Pulsa(venta, "REIMPRESION ULTIMA FACTURA", d =>
+                {
+                    Campo<TextBox>(d, "txtPass").Text = "1234";
+                    Botones(d).First(b => b.Text == "ACEPTAR").PerformClick();
+                });
+                Pulsa(Application.OpenForms.OfType<ReimpresionUltimaFacturaSFE>().Single(), "IMPRIMIR");
+                // The CUF goes on in the next line, as on the invoice.
+                string copia = Impreso(antes, "CUF: " + cuf.Substring(0, 35) + "\n");
+                Assert.Contains("CUF: " + cuf.Substring(0, 35) + "\n" + cuf.Substring(35) + "\n", copia);
+            }
+            finally
+            {
+                Cierra();
+                CambiaConfig("WL_ACT_FACT_SFE", "False");
+            }
+        }
+
+        [Fact]
+        public void AnulacionDeFacturaElectronica_LlegaAlSiatYSeRegistraAnulada()
+        {
+            try
+            {
+                CambiaConfig("WL_ACT_FACT_SFE", "True");
+                CambiaConfig("WL_ANUL_FACACT", "True");
+                Facturacion venta = Vende("CLIENTE ANULA SFE 20");
+                string[] factura = Filas("SELECT NUMEROFACTURA, CUF FROM [COI].[SFE_FACTURACABECERA] WHERE NOMBRERAZONSOCIAL = 'CLIENTE ANULA SFE 20' ORDER BY FACTURACABECERAID DESC LIMIT 1").Split(' ');
+                Pulsa(venta, "ANULAR FACTURA", d => Botones(d).First(b => b.Text == "ACEPTAR").PerformClick());
+                Form anula = Application.OpenForms.OfType<AnulacionFacturaSFE>().Single();
+                Campo<TextBox>(anula, "txtFactura").Text = factura[0];
+                Campo<TextBox>(anula, "txtMotivo").Text = "ERROR DE COBRO 20";
+                Assert.Equal(new[] { "Factura " + factura[0] + " anulada." }, Pulsa(anula, "ANULAR"));
+                Assert.Equal("True ERROR DE COBRO 20 True", Filas("SELECT C.ANULADO, C.MOTIVOANULACION, F.ANULADO FROM [COI].[SFE_FACTURACABECERA] C " +
+                    "JOIN [COI].[FACTUR] F ON F.NUM_AUTORIZACION = C.NUMAUTORIZACION AND F.FACTURA::varchar = C.NUMEROFACTURA WHERE C.CUF = '" + factura[1] + "'"));
+                // The SIAT stand-in answers the CUF's status as annulled.
+                using (var web = new System.Net.WebClient())
+                {
+                    web.Headers[System.Net.HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
+                    string estado = web.UploadString("http://127.0.0.1:18085/ServicioFacturacionCompraVenta",
+                        "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
+                        "<verificacionEstadoFactura xmlns=\"https://siat.impuestos.gob.bo/\"><SolicitudServicioVerificacionEstadoFactura>" +
+                        "<cuf>" + factura[1] + "</cuf></SolicitudServicioVerificacionEstadoFactura></verificacionEstadoFactura></soap:Body></soap:Envelope>");
+                    Assert.Contains("<codigoEstado>905</codigoEstado>", estado);
+                }
+            }
+            finally
+            {
+                Cierra();
+                CambiaConfig("WL_ACT_FACT_SFE", "False");
+                CambiaConfig("WL_ANUL_FACACT", "False");
+                Principal.WL_ANUL_FACACT = false;
+            }
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using static VelleLio.Tests.Pantallas;
@@ -182,6 +183,44 @@ namespace VelleLio.Tests
             finally
             {
                 Cierra();
+            }
+        }
+
+        [Fact]
+        public void VentaAlContado_ConFacturacionEnLinea_GuardaLaVentaConSuPedidoYEntraEnElArqueoRapido()
+        {
+            string anterior = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'"));
+            var antes = Impresos();
+            try
+            {
+                Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
+                List<string> mensajes = VendeAlContado("50", "CLIENTE PEDIDO 20", "7120041");
+                string[] factura = Filas("SELECT NUMEROFACTURA, NUMAUTORIZACION, COMANDA, TIPOEMISION FROM [COI].[SFE_FACTURACABECERA] " +
+                    "WHERE NOMBRERAZONSOCIAL = 'CLIENTE PEDIDO 20' ORDER BY FACTURACABECERAID DESC LIMIT 1").Split(' ');
+                Assert.True(factura.Length == 4, string.Join(" | ", mensajes));
+                Assert.Equal("1", factura[3]);
+                // The sale is stored with the e-invoice, under its number, with the order number the invoice prints.
+                Assert.Equal("41.00 " + factura[2] + " " + Valor("SELECT NRO FROM coi.habilitacion_abierta('0001')"),
+                    Filas("SELECT TOTAL, COMANDA, NRO_HABILITACION_CAJERO FROM [COI].[FACTUR] WHERE NUM_AUTORIZACION = '" + factura[1] + "' AND FACTURA = " + factura[0]));
+                Assert.Equal(2, Convert.ToInt32(Valor("SELECT COUNT(*) FROM [COI].[FACTUR_DETALLE] D JOIN [COI].[FACTUR] F ON F.ID_FACTUR = D.ID_FACTUR " +
+                    "WHERE F.NUM_AUTORIZACION = '" + factura[1] + "' AND F.FACTURA = " + factura[0])));
+                Assert.NotEqual("0", factura[2]);
+                Assert.Contains("Pedido: " + factura[2] + "\n", ImpresoPdf(antes, "Codigo Cliente: 7120041"));
+
+                // The quick count of the shift holds it.
+                foreach (ReporteVenta r in Application.OpenForms.OfType<ReporteVenta>().ToList())
+                    PulsaSinMensajes(r, "ACEPTAR");
+                Facturacion venta = Facturacion.frmFacturacion;
+                PulsaSinMensajes(venta, "MAS OPCIONES");
+                PulsaSinMensajes(venta, "ARQUEO RAPIDO");
+                const string turno = "FROM [COI].[FACTUR] WHERE NOT ANULADO AND NRO_HABILITACION_CAJERO = (SELECT NRO FROM coi.habilitacion_abierta('0001'))";
+                string arqueo = "Venta Bs.       " + Valor("SELECT SUM(TOTAL) " + turno) + "\nTransacciones   " + Valor("SELECT COUNT(*) " + turno);
+                Assert.Contains(arqueo, Impreso(antes, arqueo));
+            }
+            finally
+            {
+                Cierra();
+                Valor("UPDATE [COI].[CONFIG] SET VALOR = '" + anterior + "' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
             }
         }
     }
