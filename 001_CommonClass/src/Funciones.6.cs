@@ -449,7 +449,7 @@ namespace CommonClass
 
 
         /// <summary>
-        /// Saves a PDF of the printed texts to root\yyyyMMdd\Dosif_Number.PDF. It embeds the QR
+        /// Saves a PDF of the printed texts to root\yyyyMMdd\Dosif_Number.pdf. It embeds the QR
         /// file from the last generaQR call, so it must follow the print of the same note.
         /// </summary>
         public static Boolean generaCopiaDigitalSfe(DateTime pFecha, Int32 pNroFactura, string pCuf,
@@ -481,9 +481,9 @@ namespace CommonClass
 
                 Document doc0 = new Document();
                 // The file name is the trimmed dosification value joined to the invoice number by
-                // an underscore.
-                string pdfPath = rutacopisdigital + "\\\\" + sFechaR + "\\\\" + pDosif.Trim() + "_" + nroFactura.Trim() + ".PDF";
-                PdfWriter.GetInstance(doc0, new FileStream(rutacopisdigital + "\\\\" + sFechaR + "\\\\" + pDosif.Trim() + "_" + nroFactura.Trim() + ".PDF", FileMode.OpenOrCreate));
+                // an underscore, spelled as the mail senders build the attachment path.
+                string pdfPath = rutacopisdigital + "\\" + sFechaR + "\\" + pDosif.Trim() + "_" + nroFactura.Trim() + ".pdf";
+                PdfWriter.GetInstance(doc0, new FileStream(pdfPath, FileMode.OpenOrCreate));
                 doc0.Open();
                 doc0.Add(new iTextSharp.text.Paragraph(pFacturaImpresionDto.Cabecera.ToString(),
                 new iTextSharp.text.Font(bf, fontResgitros)));

@@ -278,8 +278,8 @@ namespace VelleLio.Tests
 
             Assert.True(Funciones.generaCopiaDigitalSfe(new DateTime(2025, 3, 14), 77, "46A1B2C3", impresion, carpeta, "SFE", letra));
 
-            // The code joins the folders with "\\\\" (Windows paths); on Linux that is part of the name.
-            string pdf = carpeta + "\\\\20250314\\\\SFE_77.PDF";
+            // The code joins the folders with "\\" (Windows paths); on Linux that is part of the name.
+            string pdf = carpeta + "\\20250314\\SFE_77.pdf";
             Assert.Contains("Nombre/Razon Social: CLIENTE COPIA", TextoPdf(pdf).Replace("\n", ""));
             Assert.Contains("SON: TREINTA Y OCHO 50/100 BOLIVIANOS", TextoPdf(pdf).Replace("\n", ""));
             Assert.Contains("http://127.0.0.1:18085/consulta/QR?nit=1020304050&cuf=46A1B2C3D4E5F60718293A4B5C6D7E8F90A1B2C3D4E5F6071829&numero=77&t=1", QrDelPdf(pdf));
