@@ -42,10 +42,11 @@ namespace CommonClass
                 correoMsg.Body = mCuerpo.ToString();
                 correoMsg.BodyEncoding = System.Text.Encoding.UTF8;
                 // An empty path means no attachment, so one or both documents can be left out.
+                // Each attachment is named after its file alone, also where "\\" is no separator.
                 if (pDocumento1 != "")
-                    correoMsg.Attachments.Add(new Attachment(pDocumento1));
+                    correoMsg.Attachments.Add(new Attachment(pDocumento1) { Name = Path.GetFileName(pDocumento1.Replace('\\', '/')) });
                 if (pDocumento2 != "")
-                    correoMsg.Attachments.Add(new Attachment(pDocumento2));
+                    correoMsg.Attachments.Add(new Attachment(pDocumento2) { Name = Path.GetFileName(pDocumento2.Replace('\\', '/')) });
                 SmtpClient smtpClient = new SmtpClient();
                 smtpClient.Port = pPuerto;
                 smtpClient.Host = pHostSmtp;

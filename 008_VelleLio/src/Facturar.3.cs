@@ -828,6 +828,8 @@ namespace VelleLio
                                             {
                                                 string envioSiat = res.datoAdicional.ToString();
                                                 var datoAdicionalrespuestaCorrecta = CommonClass.Json.SerializarJson.DesSerializar<DatoAdicionalCorrectoDto>(envioSiat);
+                                                // The XML SIAT returned is also the one mailed below.
+                                                resXML = datoAdicionalrespuestaCorrecta.xml;
 
                                                 _FacturaEmitidaDto = new FacturaEmitidaDto
                                                 {
