@@ -88,18 +88,18 @@ namespace FacturacionGestor.Negocio
                 // The emission date is overwritten with the send date, so the two always match in
                 // the encoded file.
                 request.Factura.cabecera.fechaEmision = fechaEnvio;
-                // The code returned as CodigoControl is written into fechaEmisionReq through out;
-                // Empresa.Value throws when Empresa is null.
+                // The generated XML is written into fechaEmisionReq through out; Empresa.Value
+                // throws when Empresa is null.
                 var responseGenerarArchivo = codifUtils.GeneracionArchivoCodificado(
                       datosFactura: JsonConvert.SerializeObject(request.Factura).ToString(), tipoFactura: request.TipoFactura, xmlGenerado: out fechaEmisionReq, request.Empresa.Value);
-                // When not sent, the caller still gets the CUF, the code filled in by out, and the
-                // send date.
+                // When not sent, the caller still gets the CUF, the XML filled in by out and the
+                // send date, under the names a sent invoice's reply uses (xml, fechaEnviada).
                 if (request.codigoEmision != 1)
                 {
                     return new Resultado()
                     {
                         Correcto = true,
-                        DatoAdicional = new { cuf = request.Factura.cabecera.cuf, CodigoControl = fechaEmisionReq, fechaEnvio = fechaEnvio}
+                        DatoAdicional = new { cuf = request.Factura.cabecera.cuf, xml = fechaEmisionReq, fechaEnviada = fechaEnvio}
                     }; 
                 }
                 request.archivo = responseGenerarArchivo;
