@@ -776,8 +776,9 @@ namespace VelleLio
             }
             else
             {
-                // FechaEmision is cleared before validation so a value from an earlier sale is not
-                // reused by AceptarFacturacion.
+                // The CAFC code and FechaEmision are cleared before validation so a contingency
+                // sale before this one is not reused by AceptarFacturacion.
+                CodigoCafc = null;
                 FechaEmision = null;
                 if (ValidaVersionProceso())
                     return;               
