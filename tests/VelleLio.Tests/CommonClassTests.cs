@@ -286,10 +286,10 @@ namespace VelleLio.Tests
         }
 
 
-        private static readonly string Correo = Environment.GetEnvironmentVariable("VELLELIO_CORREO") ?? "/tmp/vellelio-correo";
+        internal static readonly string Correo = Environment.GetEnvironmentVariable("VELLELIO_CORREO") ?? "/tmp/vellelio-correo";
 
         /// <summary>The message the SMTP stand-in kept for <paramref name="para"/>.</summary>
-        private static string CorreoRecibido(string para)
+        internal static string CorreoRecibido(string para)
         {
             for (int i = 0; i < 50; i++)
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 using static VelleLio.Tests.Pantallas;
@@ -18,12 +19,22 @@ namespace VelleLio.Tests
     {
         /// <summary>
         /// Logs in, sells a POLLO 1/4 and two COCA COLA 500ML (41.00 Bs) at the counter, pays
-        /// <paramref name="efectivo"/> Bs cash for the customer <paramref name="nombre"/> and presses
-        /// FACTURAR. Returns the messages shown while charging.
+        /// <paramref name="efectivo"/> Bs cash for the customer <paramref name="nombre"/> (whose
+        /// e-mail is <paramref name="correo"/>) and presses FACTURAR. Returns the messages shown while charging.
         /// </summary>
-        private static List<string> VendeAlContado(string efectivo, string nombre, string nit)
+        private static List<string> VendeAlContado(string efectivo, string nombre, string nit, string correo = "")
         {
             Facturar cobro = AbreCobro(nombre, nit);
+            Campo<TextBox>(cobro, "txtEmail").Text = correo;
+            return Cobra(cobro, efectivo);
+        }
+
+        /// <summary>
+        /// Pays <paramref name="efectivo"/> Bs cash in the open charge and presses FACTURAR. Returns
+        /// the messages shown while charging.
+        /// </summary>
+        private static List<string> Cobra(Facturar cobro, string efectivo)
+        {
             Campo<TextBox>(cobro, "numero_2").Text = efectivo;
             PulsaSinMensajes(cobro, "AGREGAR");
             // With the NIT and the name given, FACTURAR is there to press.
@@ -90,10 +101,14 @@ namespace VelleLio.Tests
         public void VentaAlContado_ConFacturacionEnLinea_LlegaAlSiatYGuardaElCuf()
         {
             string anterior = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'"));
+            string correo = "cliente.linea." + Guid.NewGuid().ToString("N").Substring(0, 8) + "@ejemplo.bo";
+            // The SMTP stand-in's certificate is self-signed: trusted here as installing it would.
+            var certificado = new System.Security.Cryptography.X509Certificates.X509Certificate2(Path.Combine(CommonClassTests.Correo, "certificado.pem"));
+            System.Net.ServicePointManager.ServerCertificateValidationCallback = (o, c, cadena, errores) => c.GetCertHashString() == certificado.GetCertHashString();
             try
             {
                 Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
-                List<string> mensajes = VendeAlContado("50", "CLIENTE EN LINEA", "7100002");
+                List<string> mensajes = VendeAlContado("50", "CLIENTE EN LINEA", "7100002", correo);
                 Assert.True(Principal.ActivaSFE);
                 // The SFE invoice keeps the CUF and, once the stand-in received it, its reception code.
                 string[] factura = Filas("SELECT CUF, ENVIADOSIN, CODIGORECEPCION, MONTOTOTAL, NUMEROFACTURA, NUMAUTORIZACION FROM [COI].[SFE_FACTURACABECERA] " +
@@ -115,6 +130,67 @@ namespace VelleLio.Tests
                         "<cuf>" + factura[0] + "</cuf></SolicitudServicioVerificacionEstadoFactura></verificacionEstadoFactura></soap:Body></soap:Envelope>");
                     Assert.Contains("<codigoRecepcion>" + factura[2] + "</codigoRecepcion>", estado);
                 }
+
+                // The customer's mail carries the invoice copy and the stored XML, named auth_number.pdf/.xml.
+                string mensaje = CommonClassTests.CorreoRecibido(correo).Replace("\r", "").Replace("\n", "");
+                Assert.Contains("filename=" + factura[5] + "_" + factura[4] + ".pdf", mensaje);
+                Assert.Contains("JVBERi0xLj", mensaje);
+                Assert.Contains("filename=" + factura[5] + "_" + factura[4] + ".xml", mensaje);
+                string xml = Convert.ToString(Valor("SELECT XML FROM [COI].[SFE_FACTURACABECERA] WHERE CUF = '" + factura[0] + "'"));
+                Assert.Contains(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(xml)), mensaje);
+            }
+            finally
+            {
+                System.Net.ServicePointManager.ServerCertificateValidationCallback = null;
+                Cierra();
+                Valor("UPDATE [COI].[CONFIG] SET VALOR = '" + anterior + "' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
+            }
+        }
+
+        [Fact]
+        public void VentaDeContingencia_GuardaSuXml_YLaVentaSiguienteSeEnviaEnLinea()
+        {
+            string anterior = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'"));
+            try
+            {
+                Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
+                PreparaMostrador();
+                Ingresa();
+                PulsaSinMensajes(MenuPrincipal.MPrincipal, "VENTAS");
+                PulsaSinMensajes(SubMenuVentas.SMVentas, "VENTA MOSTRADOR");
+                Facturacion venta = Facturacion.frmFacturacion;
+
+                // MAS OPCIONES > FACTURACION MANUAL: the paper invoice's CAFC and number.
+                PulsaSinMensajes(venta, "POLLO 1/4");
+                PulsaSinMensajes(venta, "MAS OPCIONES");
+                PulsaSinMensajes(venta, "FACTURACION MANUAL");
+                Form contingencia = Application.OpenForms.OfType<VelleLio.Facturacion_SFE.FacturaContingencias>().Single();
+                string numero = (1 + Convert.ToInt32(Valor("SELECT COUNT(*) FROM [COI].[SFE_FACTURACABECERA] WHERE CAFC = 'CAFC7120'"))).ToString();
+                Campo<TextBox>(contingencia, "txtCafc").Text = "CAFC7120";
+                Campo<TextBox>(contingencia, "txtNumero").Text = numero;
+                PulsaSinMensajes(contingencia, "ACEPTAR");
+                Campo<TextBox>(Facturacion.frmFacturar, "numero_1").Text = "7120001";
+                Campo<TextBox>(Facturacion.frmFacturar, "txtRazonSocial").Text = "CLIENTE CONTINGENCIA";
+                Assert.Contains("Se registro la factura como tipo de emision OFFLINE, por favor revise.", Cobra(Facturacion.frmFacturar, "50"));
+                // It is kept unsent with its XML, to go later in a package.
+                string[] factura = Filas("SELECT CUF, ENVIADOSIN FROM [COI].[SFE_FACTURACABECERA] WHERE CAFC = 'CAFC7120' AND NUMEROFACTURA = '" + numero + "'").Split(' ');
+                Assert.Equal("False", factura[1]);
+                string xml = Convert.ToString(Valor("SELECT XML FROM [COI].[SFE_FACTURACABECERA] WHERE CUF = '" + factura[0] + "'"));
+                Assert.Contains("<cuf>" + factura[0] + "</cuf>", xml);
+                Assert.Contains("<cafc>CAFC7120</cafc>", xml);
+
+                // After the sale summary, the next sale on the same screen is an e-invoice that reaches SIAT.
+                PulsaSinMensajes(Application.OpenForms.OfType<ReporteVenta>().Single(), "ACEPTAR");
+                string ultima = Convert.ToString(Valor("SELECT MAX(FACTURACABECERAID) FROM [COI].[SFE_FACTURACABECERA]"));
+                PulsaSinMensajes(venta, "POLLO 1/4");
+                PulsaSinMensajes(venta, "FACTURACION");
+                Campo<TextBox>(Facturacion.frmFacturar, "numero_1").Text = "7120002";
+                Campo<TextBox>(Facturacion.frmFacturar, "txtRazonSocial").Text = "CLIENTE TRAS CONTINGENCIA";
+                List<string> mensajes = Cobra(Facturacion.frmFacturar, "50");
+                string[] siguiente = Filas("SELECT ENVIADOSIN, CODIGORECEPCION, CAFC FROM [COI].[SFE_FACTURACABECERA] WHERE FACTURACABECERAID > " + ultima).Split(' ');
+                Assert.True(siguiente[0] == "True", string.Join(" | ", mensajes));
+                Assert.NotEqual("", siguiente[1]);
+                Assert.Equal("", siguiente[2]);
             }
             finally
             {
