@@ -20,7 +20,7 @@ INSERT INTO coi.config (variable, valor) VALUES
     ('WC_ENL_QR', ''),
     ('WC_HORAINVEN', '07:00:00'),
     ('WC_HORA_TURNOT', '15:00:00'),
-    ('WC_HOST_SMPT', '127.0.0.1'),
+    ('WC_HOST_SMPT', 'localhost'),
     ('WC_MAIL_DE', 'facturacion@vellelio.local'),
     ('WC_MAIL_PUERTO', '2525'),
     ('WC_MSG_PROMO', ''),

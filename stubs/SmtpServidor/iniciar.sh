@@ -20,6 +20,9 @@ if [ ! -f "$CARPETA/certificado.pem" ]; then
         -keyout "$CARPETA/clave.pem" -out "$CARPETA/certificado.pem" -subj "/CN=127.0.0.1" \
         -addext "subjectAltName=IP:127.0.0.1,DNS:localhost" 2>/dev/null
 fi
+# Mono programs of this user (the program's EnviaMailSfe on 2525) trust the certificate; Mono checks
+# it by name, so the program's setting WC_HOST_SMPT is localhost.
+cert-sync --user --quiet "$CARPETA/certificado.pem" >/dev/null
 nohup /usr/bin/python3 "$DIR/smtp_servidor.py" --buzon "$CARPETA/buzon" --puerto 2525 --puerto-simple 25 \
     --certificado "$CARPETA/certificado.pem" --clave-privada "$CARPETA/clave.pem" \
     --usuario "$USUARIO" --clave "$CLAVE" >"$CARPETA/servidor.log" 2>&1 &

@@ -286,7 +286,7 @@ namespace VelleLio.Tests
         }
 
 
-        internal static readonly string Correo = Environment.GetEnvironmentVariable("VELLELIO_CORREO") ?? "/tmp/vellelio-correo";
+        private static readonly string Correo = Environment.GetEnvironmentVariable("VELLELIO_CORREO") ?? "/tmp/vellelio-correo";
 
         /// <summary>The message the SMTP stand-in kept for <paramref name="para"/>.</summary>
         internal static string CorreoRecibido(string para)

@@ -102,9 +102,6 @@ namespace VelleLio.Tests
         {
             string anterior = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'"));
             string correo = "cliente.linea." + Guid.NewGuid().ToString("N").Substring(0, 8) + "@ejemplo.bo";
-            // The SMTP stand-in's certificate is self-signed: trusted here as installing it would.
-            var certificado = new System.Security.Cryptography.X509Certificates.X509Certificate2(Path.Combine(CommonClassTests.Correo, "certificado.pem"));
-            System.Net.ServicePointManager.ServerCertificateValidationCallback = (o, c, cadena, errores) => c.GetCertHashString() == certificado.GetCertHashString();
             try
             {
                 Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
@@ -141,7 +138,6 @@ namespace VelleLio.Tests
             }
             finally
             {
-                System.Net.ServicePointManager.ServerCertificateValidationCallback = null;
                 Cierra();
                 Valor("UPDATE [COI].[CONFIG] SET VALOR = '" + anterior + "' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
             }
