@@ -172,45 +172,39 @@ namespace VelleLio
         {
             for (int i = 1; i <= (grilla.Rows - 1); i++)
             {
-                // Combo components (column 15 = "2") are left out of the invoice lines. They are
-                // written by llenaFacturDetalleComboEspecial instead.
-                if (grilla.Cell(i, 15).Text.Trim() != "2")
+                int ID_RECETA = MenuVentas.ObtieneIdReceta(grilla.Cell(i, 1).Text);
+                DataRow row = dtFACTUR_DETALLE.NewRow();
+                row["ID_RECETA"] = ID_RECETA;
+                row["COD_PRODUCTO"] = grilla.Cell(i, 1).Text;
+                // Quantity and amount are scaled by porcentaje, which is this company's share
+                // of each line.
+                row["CANTIDAD"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)porcentaje;
+                row["ANOTADO"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue * (decimal)porcentaje;
+                if (cbxDescuento.Checked)
                 {
-                    int ID_RECETA = MenuVentas.ObtieneIdReceta(grilla.Cell(i, 1).Text);
-                    DataRow row = dtFACTUR_DETALLE.NewRow();
-                    row["ID_RECETA"] = ID_RECETA;
-                    row["COD_PRODUCTO"] = grilla.Cell(i, 1).Text;
-                    // Quantity and amount are scaled by porcentaje, which is this company's share
-                    // of each line.
-                    row["CANTIDAD"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)porcentaje;
-                    row["ANOTADO"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue * (decimal)porcentaje;
-                    if (cbxDescuento.Checked)
+                    if (txtPorcentaje.Text != "")
                     {
-                        if (txtPorcentaje.Text != "")
-                        {
-                            row["DESCUENTO"] = (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
-                        }
-                        if (txtMonto.Text != "")
-                        {
-                            row["DESCUENTO"] = (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
-                        }
+                        row["DESCUENTO"] = (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
                     }
-                    else
+                    if (txtMonto.Text != "")
                     {
-                        row["DESCUENTO"] = decimal.Zero;
+                        row["DESCUENTO"] = (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
                     }
-                    // COBRADO subtracts a discount based on txtPorcentaje even when cbxDescuento
-                    // is unchecked, while DESCUENTO is then stored as zero.
-                    row["COBRADO"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue * (decimal)porcentaje - (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
-                    row["NUM_AUTORIZACION"] = NUM_AUTORIZACION;
-                    row["FACTURA"] = 0;
-                    row["FECHA"] = FechaHoraServidor;
-                    // COMANDA takes column 15, the combo flag, so this cast needs that cell to
-                    // hold an integer.
-                    row["COMANDA"] = Convert.ToInt32(grilla.Cell(i, 15).Text);
-                    row["ICE"] = 0;
-                    dtFACTUR_DETALLE.Rows.Add(row);
                 }
+                else
+                {
+                    row["DESCUENTO"] = decimal.Zero;
+                }
+                // COBRADO subtracts a discount based on txtPorcentaje even when cbxDescuento
+                // is unchecked, while DESCUENTO is then stored as zero.
+                row["COBRADO"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue * (decimal)porcentaje - (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
+                row["NUM_AUTORIZACION"] = NUM_AUTORIZACION;
+                row["FACTURA"] = 0;
+                row["FECHA"] = FechaHoraServidor;
+                // COMANDA takes column 15, the order number of the line.
+                row["COMANDA"] = Convert.ToInt32(grilla.Cell(i, 15).Text);
+                row["ICE"] = 0;
+                dtFACTUR_DETALLE.Rows.Add(row);
             }
         }
 

@@ -122,8 +122,8 @@ namespace VelleLio.Alratia
         }
 
         /// <summary>
-        /// Líneas de la factura (copiado de FacturarMesas): las del combo especial (columna 15 "2")
-        /// van en llenaFacturDetalleComboEspecial; el descuento se reparte en proporción al total.
+        /// Líneas de la factura (copiado de FacturarMesas): cada línea del pedido, con su comanda
+        /// (columna 15); el descuento se reparte en proporción al total.
         /// </summary>
         private void llenaFacturDetalle(string NUM_AUTORIZACION, DataTable dtFACTUR_DETALLE, Grid grilla, double porcentaje)
         {
@@ -131,24 +131,21 @@ namespace VelleLio.Alratia
             double proporcionDescuento = total > 0 ? TipoDouble(txtDescuento.Text) / total : 0;
             for (int i = 1; i <= (grilla.Rows - 1); i++)
             {
-                if (grilla.Cell(i, 15).Text.Trim() != "2")
-                {
-                    int ID_RECETA = _MenuVentasControlador.ObtieneIdReceta(grilla.Cell(i, 1).Text);
-                    DataRow row = dtFACTUR_DETALLE.NewRow();
-                    row["ID_RECETA"] = ID_RECETA;
-                    row["COD_PRODUCTO"] = grilla.Cell(i, 1).Text;
-                    decimal anotado = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue * (decimal)porcentaje;
-                    row["CANTIDAD"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)porcentaje;
-                    row["ANOTADO"] = anotado;
-                    row["DESCUENTO"] = Math.Round(anotado * (decimal)proporcionDescuento, 2);
-                    row["COBRADO"] = anotado - Math.Round(anotado * (decimal)proporcionDescuento, 2);
-                    row["NUM_AUTORIZACION"] = NUM_AUTORIZACION;
-                    row["FACTURA"] = 0;
-                    row["FECHA"] = _FechaHoraServidor;
-                    row["COMANDA"] = Convert.ToInt32(grilla.Cell(i, 15).Text);
-                    row["ICE"] = 0;
-                    dtFACTUR_DETALLE.Rows.Add(row);
-                }
+                int ID_RECETA = _MenuVentasControlador.ObtieneIdReceta(grilla.Cell(i, 1).Text);
+                DataRow row = dtFACTUR_DETALLE.NewRow();
+                row["ID_RECETA"] = ID_RECETA;
+                row["COD_PRODUCTO"] = grilla.Cell(i, 1).Text;
+                decimal anotado = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue * (decimal)porcentaje;
+                row["CANTIDAD"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)porcentaje;
+                row["ANOTADO"] = anotado;
+                row["DESCUENTO"] = Math.Round(anotado * (decimal)proporcionDescuento, 2);
+                row["COBRADO"] = anotado - Math.Round(anotado * (decimal)proporcionDescuento, 2);
+                row["NUM_AUTORIZACION"] = NUM_AUTORIZACION;
+                row["FACTURA"] = 0;
+                row["FECHA"] = _FechaHoraServidor;
+                row["COMANDA"] = Convert.ToInt32(grilla.Cell(i, 15).Text);
+                row["ICE"] = 0;
+                dtFACTUR_DETALLE.Rows.Add(row);
             }
             if (ActivaSFE)
                 LlenafacturDetalleDto(dtFACTUR_DETALLE);
