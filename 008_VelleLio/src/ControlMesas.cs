@@ -26,6 +26,7 @@ namespace VelleLio
         {
             frmControlMesas = this;
             usuarioCajero = Principal.idUsuarioPrincipal;
+            Name = "ControlMesas";
             Text = "MESAS";
             ClientSize = new Size(560, 330);
             for (int i = 0; i < btnMesa.Length; i++)

@@ -22,6 +22,7 @@ namespace VelleLio.Reservas_y_FacturacionMesas.Reportes
 
         public ReporteVentaMesas()
         {
+            Name = "ReporteVentaMesas";
             Text = "VENTA MESA";
             ClientSize = new Size(300, 330);
             string[] titulos = { "TOTAL A PAGAR", "DESCUENTO", "TOTAL FACTURA", "EFECTIVO", "TARJETA", "CORTESIA", "VALES", "CxC", "REFRIGERIO", "CAMBIO" };
