@@ -607,7 +607,7 @@ namespace VelleLio.Alratia
                 // is opened on it. A second manual-invoice form is opened below in every case.
                 if (verificaMesa() == true)
                 {
-                    FacturarMesas.frmFacturarMesas.Enabled = false;
+                    frmFacturarMesas.Enabled = false;
                     frmFacturaManualMesas = new FacturaManualMesas();
                     Funciones.EjecutarForm(this.MdiParent, frmFacturaManualMesas);
                 }
