@@ -35,7 +35,9 @@ namespace VelleLio
             panelMenu.Controls.Add(MenuPrincipal.BotonMenu("VENTA MESAS", (s, e) => { Visible = false; FacturacionMesasEstandar.dtDosificaciones = new BusinessLogic.InicioFacturacionControlador().ObtieneDosificacion(Principal.WC_SUC, false); new ControlMesas().MdiParent = MdiParent; Funciones.EjecutarForm(MdiParent, new FacturacionMesasEstandar()); }));
             panelMenu.Controls.Add(MenuPrincipal.BotonMenu("VENTA EXPRESS", (s, e) => { Visible = false; Alratia.CamFacturacionExpress.dtDosificaciones = new BusinessLogic.InicioFacturacionControlador().ObtieneDosificacion(Principal.WC_SUC, false); Funciones.EjecutarForm(MdiParent, new Alratia.CamFacturacionExpress()); }));
             panelMenu.Controls.Add(MenuPrincipal.BotonMenu("COMANDAS GARZON", (s, e) => { Visible = false; Funciones.EjecutarForm(MdiParent, new Alratia.CamFrmVentasComandasSeccion()); }));
-            panelMenu.Controls.Add(MenuPrincipal.BotonMenu("COBRAR MESAS GARZON", (s, e) => { Visible = false; Funciones.EjecutarForm(MdiParent, new Alratia.CamFrmFacturarMesa()); }));
+            // Con facturación separada (FacMesaSeparada 1) las mesas del garzón se cobran desde este menú; con 0, desde la sección del garzón.
+            if (Funciones.leerRegedit("FacMesaSeparada") == "1")
+                panelMenu.Controls.Add(MenuPrincipal.BotonMenu("COBRAR MESAS GARZON", (s, e) => { Visible = false; Funciones.EjecutarForm(MdiParent, new Alratia.CamFrmFacturarMesa()); }));
             panelMenu.Controls.Add(btnVolver);
             this.Controls.Add(panelMenu);
             this.ControlBox = false;

@@ -37,6 +37,7 @@ namespace VelleLio.Alratia
         private Label lblGarzon;
         private Button btnAtender;
         private Button btnSalir;
+        private Button btnCobrar;
 
         public CamFrmVentasComandasSeccion()
         {
@@ -125,6 +126,13 @@ namespace VelleLio.Alratia
             Funciones.EjecutarForm(MdiParent, new CamFacturacionMesas(), false);
         }
 
+        /// <summary>Sin facturación separada (FacMesaSeparada 0) las mesas se cobran desde aquí; al salir del cobro se vuelve aquí.</summary>
+        private void btnCobrar_Click(object sender, EventArgs e)
+        {
+            this.Visible = false;
+            Funciones.EjecutarForm(MdiParent, new CamFrmFacturarMesa());
+        }
+
         private void btnSalir_Click(object sender, EventArgs e)
         {
             camFrmVentasComandasSeccion = null;
@@ -196,7 +204,12 @@ namespace VelleLio.Alratia
             this.btnSalir.Location = new Point(290, 300);
             this.btnSalir.Name = "btnSalir";
             this.btnSalir.TabIndex = 4;
-            this.Controls.AddRange(new Control[] { lblGarzon, lblComanda, txtComanda, lblTarjeta, txtTarjeta, lblMesa, txtMesa, lblSalon, btnAtender, btnSalir });
+            this.btnCobrar = MenuPrincipal.BotonMenu("COBRAR MESAS", this.btnCobrar_Click);
+            this.btnCobrar.Location = new Point(540, 300);
+            this.btnCobrar.Name = "btnCobrar";
+            this.btnCobrar.TabIndex = 5;
+            this.btnCobrar.Visible = Funciones.leerRegedit("FacMesaSeparada") == "0";
+            this.Controls.AddRange(new Control[] { lblGarzon, lblComanda, txtComanda, lblTarjeta, txtTarjeta, lblMesa, txtMesa, lblSalon, btnAtender, btnSalir, btnCobrar });
             this.ControlBox = false;
             this.FormBorderStyle = FormBorderStyle.None;
             this.Name = "CamFrmVentasComandasSeccion";
