@@ -803,7 +803,7 @@ CREATE OR REPLACE FUNCTION coi.sfe_actualizafactura(pentidad varchar)
 RETURNS TABLE(success integer, data varchar, mensajeerror varchar) LANGUAGE plpgsql AS $$
 DECLARE
   v jsonb := coi.sfe_entidad(pentidad);
-  cab jsonb := coalesce(v->'sfe_facturaicecabeceradto', v#>'{sfefacturacionstandarddto,facturacompraventacabeceradto}');
+  cab jsonb := coalesce(nullif(v->'sfe_facturaicecabeceradto', 'null'), v#>'{sfefacturacionstandarddto,facturacompraventacabeceradto}');
   em jsonb := coalesce(nullif(v->'facturaemitidadto', 'null'), '{}');
 BEGIN
   UPDATE coi.sfe_facturacabecera f SET montototal = n.montototal, montototalsujetoiva = n.montototalsujetoiva, nombrerazonsocial = n.nombrerazonsocial,

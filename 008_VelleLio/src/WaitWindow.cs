@@ -39,9 +39,14 @@ namespace VelleLio
             lblTitulo.Text = tituloWaitWindows;
             Text = tituloWaitWindows;
             Task tarea = Task.Run(_Tarea);
-            // El cierre vuelve al hilo de la ventana por su cola de mensajes, sea cual sea el
-            // contexto de sincronización del hilo que la mostró.
-            Task.WhenAny(tarea, Task.Delay(TimeSpan.FromSeconds(MaxSegundos))).ContinueWith(t => BeginInvoke(new Action(Close)));
+            DateTime limite = DateTime.Now.AddSeconds(MaxSegundos);
+            // Un reloj del hilo de la ventana la cierra, sea cual sea el contexto de sincronización
+            // del hilo que la mostró, y reintenta hasta que se cierra: mientras la tarea muestra un
+            // mensaje (MessageBox desde su hilo) la ventana queda deshabilitada y no se deja cerrar.
+            Timer reloj = new Timer { Interval = 100 };
+            reloj.Tick += (s, a) => { if (tarea.IsCompleted || DateTime.Now >= limite) Close(); };
+            FormClosed += (s, a) => reloj.Dispose();
+            reloj.Start();
         }
     }
 }
