@@ -90,6 +90,8 @@ namespace VelleLio.Tests
 
         private static void Ingresa()
         {
+            // COBRAR MESAS GARZON is in the sales menu with separate table invoicing (FacMesaSeparada 1).
+            Funciones.grabarRegedit("FacMesaSeparada", "1", Microsoft.Win32.RegistryValueKind.String);
             Pantallas.Ingresa();
             Pulsa(Boton(MenuPrincipal.MPrincipal, "VENTAS"));
         }

@@ -120,11 +120,14 @@ namespace VelleLio.Tests
                 PulsaSinMensajes(pedido, "POLLO 1/4");
                 PulsaSinMensajes(pedido, "PREPARAR");
                 Assert.Equal("P001 1.00", Pedido(8));
+                // The table's order is comanda 2: its lines are invoiced like any other's.
+                Filas("UPDATE [COI].[REGISTRO_MESA] SET COMANDA = 2 WHERE MESA = 8 AND FACTURADO = 'false'");
                 int anterior = Convert.ToInt32(Filas("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
 
                 Cobra(8, "CLIENTE MESA OCHO");
 
                 Assert.Equal("25.00 7654321 CLIENTE MESA OCHO", Filas("SELECT TOTAL, NIT, NOMBRE FROM [COI].[FACTUR] WHERE NIT = '7654321' AND ID_FACTUR > " + anterior));
+                Assert.Equal("P001 1.0000", Filas("SELECT D.COD_PRODUCTO, D.CANTIDAD FROM [COI].[FACTUR_DETALLE] D JOIN [COI].[FACTUR] F ON F.ID_FACTUR = D.ID_FACTUR WHERE F.NIT = '7654321' AND F.ID_FACTUR > " + anterior));
                 Assert.Equal("", Pedido(8));
                 string factura = ImpresoPdf(antes, "CLIENTE MESA OCHO");
                 Assert.Contains("POLLO 1/4", factura);
