@@ -68,6 +68,8 @@ namespace VelleLio
         public static List<ObtenerUnidadesConProductoDto> _ObtenerUnidadesConProductoDtos = new List<ObtenerUnidadesConProductoDto>();
 
         private ToolStripMenuItem menuSalir;
+        // Una pantalla visible que cancela su cierre (su pregunta respondida No) retiene la ventana principal.
+        private bool pantallaRetiene;
 
         public Principal()
         {
@@ -87,6 +89,8 @@ namespace VelleLio
             this.MainMenuStrip = menuPrin;
             this.Controls.Add(menuPrin);
             this.IsMdiContainer = true;
+            this.Controls.OfType<MdiClient>().Single().ControlAdded += (s, a) => ((Form)a.Control).FormClosing += Pantalla_FormClosing;
+            this.FormClosing += new FormClosingEventHandler(Principal_FormClosing);
             this.Name = "Principal";
             this.Text = "VelleLio";
             this.Size = Screen.PrimaryScreen.WorkingArea.Size;
@@ -108,6 +112,26 @@ namespace VelleLio
         private void menuSalir_Click(object sender, EventArgs e)
         {
             this.Close();
+        }
+
+        /// <summary>
+        /// Corre después del FormClosing propio de cada pantalla al cerrarse la ventana principal. El
+        /// cobro (Facturar) queda oculto para la venta siguiente y cancela siempre su cierre: una
+        /// pantalla oculta no retiene la ventana principal.
+        /// </summary>
+        private void Pantalla_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (e.CloseReason != CloseReason.MdiFormClosing)
+                return;
+            if (((Form)sender).Visible)
+                pantallaRetiene |= e.Cancel;
+            else
+                e.Cancel = pantallaRetiene;
+        }
+
+        private void Principal_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            pantallaRetiene = false;
         }
 
         /// <summary>

@@ -107,6 +107,46 @@ namespace VelleLio.Tests
             }
         }
 
+        /// <summary>
+        /// A counter sale charged in cash, the sale screen closed (Yes), VOLVER and SALIR. The charge
+        /// screen (Facturar) stays hidden for the next sale and refuses its own closing; SALIR still
+        /// closes the main window and with it the login, the InactivityTimer's form, whose closing
+        /// ends Application.Run in Program.Main.
+        /// </summary>
+        [Fact]
+        public void Salir_TrasUnaVenta_CierraPrincipalYElLogin()
+        {
+            PreparaMostrador();
+            try
+            {
+                Ingresa();
+                PulsaSinMensajes(MenuPrincipal.MPrincipal, "VENTAS");
+                PulsaSinMensajes(SubMenuVentas.SMVentas, "VENTA MOSTRADOR");
+                Facturacion venta = Facturacion.frmFacturacion;
+                PulsaSinMensajes(venta, "POLLO 1/4");
+                PulsaSinMensajes(venta, "FACTURACION");
+                Facturar cobro = Facturacion.frmFacturar;
+                Campo<TextBox>(cobro, "numero_1").Text = "7100006";
+                Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE SALIR";
+                Campo<TextBox>(cobro, "numero_2").Text = "30";
+                PulsaSinMensajes(cobro, "AGREGAR");
+                Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+                Pulsa(Application.OpenForms.OfType<ReporteVenta>().Single(), "ACEPTAR");
+                Assert.False(cobro.Visible);
+                Pulsa(venta, "SALIR");
+                PulsaSinMensajes(SubMenuVentas.SMVentas, "VOLVER");
+
+                PulsaSinMensajes(MenuPrincipal.MPrincipal, "SALIR");
+                Assert.True(Principal.FPrincipal.IsDisposed);
+                Assert.True(cobro.IsDisposed);
+                Assert.True(Login.FLogin.IsDisposed);
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
         [Fact]
         public void LlenarVariablesConfig_CargaLaFilaCambiada()
         {
