@@ -94,6 +94,7 @@ namespace VelleLio
             this.Controls.Add(lblMensaje);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(Login_FormClosing);
             this.Name = "Login";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "VelleLio - Ingreso al sistema";

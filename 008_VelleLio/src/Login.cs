@@ -65,6 +65,20 @@ namespace VelleLio
             this.Close();
         }
 
+        /// <summary>
+        /// Application.Exit (el InactivityTimer) cierra primero el login, cuyo cierre termina el bucle
+        /// de mensajes: con la ventana principal abierta se cierra antes ella, con las preguntas de sus
+        /// pantallas, y al cerrarse cierra el login; si una pantalla la retiene, el programa sigue.
+        /// </summary>
+        private void Login_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (e.CloseReason == CloseReason.ApplicationExitCall && Principal.FPrincipal != null && !Principal.FPrincipal.IsDisposed)
+            {
+                e.Cancel = true;
+                Principal.FPrincipal.Close();
+            }
+        }
+
         private void txtUsuario_KeyPress(object sender, KeyPressEventArgs e)
         {
             if (e.KeyChar == 13)
