@@ -108,38 +108,70 @@ namespace VelleLio.Tests
         }
 
         /// <summary>
-        /// A counter sale charged in cash, the sale screen closed (Yes), VOLVER and SALIR. The charge
-        /// screen (Facturar) stays hidden for the next sale and refuses its own closing; SALIR still
-        /// closes the main window and with it the login, the InactivityTimer's form, whose closing
-        /// ends Application.Run in Program.Main.
+        /// From the program's start, as Program.Main runs it (the login inside the InactivityTimer's
+        /// Application.Run): a counter sale charged in cash, the sale screen closed (Yes), VOLVER and
+        /// SALIR. The charge screen (Facturar) stays hidden for the next sale and refuses its own
+        /// closing; SALIR still closes the main window and the login, and Application.Run returns.
+        /// SALIR is pressed without Ejecuta, whose DoEvents would take the loop's quit message; if the
+        /// program stays open, the step timer closes the login after a while and the test fails.
         /// </summary>
         [Fact]
-        public void Salir_TrasUnaVenta_CierraPrincipalYElLogin()
+        public void Salir_TrasUnaVenta_TerminaElPrograma()
         {
             PreparaMostrador();
+            Login.FLogin = new Login();
+            Exception falla = null;
+            bool hecho = false, sigueAbierto = false;
+            Facturar cobro = null;
+            var paso = new Timer { Interval = 200 };
+            paso.Tick += (s, a) =>
+            {
+                paso.Stop();
+                if (hecho)
+                {
+                    sigueAbierto = true;
+                    Login.FLogin.Close();
+                    return;
+                }
+                hecho = true;
+                try
+                {
+                    Login.FLogin.txtUsuario.Text = "0001";
+                    Login.FLogin.txtPassword.Text = "1234";
+                    Login.FLogin.btnIngresar.PerformClick();
+                    PulsaSinMensajes(MenuPrincipal.MPrincipal, "VENTAS");
+                    PulsaSinMensajes(SubMenuVentas.SMVentas, "VENTA MOSTRADOR");
+                    Facturacion venta = Facturacion.frmFacturacion;
+                    PulsaSinMensajes(venta, "POLLO 1/4");
+                    PulsaSinMensajes(venta, "FACTURACION");
+                    cobro = Facturacion.frmFacturar;
+                    Campo<TextBox>(cobro, "numero_1").Text = "7100006";
+                    Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE SALIR";
+                    Campo<TextBox>(cobro, "numero_2").Text = "30";
+                    PulsaSinMensajes(cobro, "AGREGAR");
+                    Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+                    Pulsa(Application.OpenForms.OfType<ReporteVenta>().Single(), "ACEPTAR");
+                    Assert.False(cobro.Visible);
+                    Pulsa(venta, "SALIR");
+                    PulsaSinMensajes(SubMenuVentas.SMVentas, "VOLVER");
+                    Botones(MenuPrincipal.MPrincipal).First(b => b.Text == "SALIR").PerformClick();
+                }
+                catch (Exception ex)
+                {
+                    falla = ex;
+                }
+                paso.Interval = 10000;
+                paso.Start();
+            };
             try
             {
-                Ingresa();
-                PulsaSinMensajes(MenuPrincipal.MPrincipal, "VENTAS");
-                PulsaSinMensajes(SubMenuVentas.SMVentas, "VENTA MOSTRADOR");
-                Facturacion venta = Facturacion.frmFacturacion;
-                PulsaSinMensajes(venta, "POLLO 1/4");
-                PulsaSinMensajes(venta, "FACTURACION");
-                Facturar cobro = Facturacion.frmFacturar;
-                Campo<TextBox>(cobro, "numero_1").Text = "7100006";
-                Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE SALIR";
-                Campo<TextBox>(cobro, "numero_2").Text = "30";
-                PulsaSinMensajes(cobro, "AGREGAR");
-                Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
-                Pulsa(Application.OpenForms.OfType<ReporteVenta>().Single(), "ACEPTAR");
-                Assert.False(cobro.Visible);
-                Pulsa(venta, "SALIR");
-                PulsaSinMensajes(SubMenuVentas.SMVentas, "VOLVER");
-
-                PulsaSinMensajes(MenuPrincipal.MPrincipal, "SALIR");
+                paso.Start();
+                Application.Run(new InactivityTimer(Login.FLogin));
+                paso.Dispose();
+                Assert.Null(falla);
+                Assert.False(sigueAbierto);
                 Assert.True(Principal.FPrincipal.IsDisposed);
                 Assert.True(cobro.IsDisposed);
-                Assert.True(Login.FLogin.IsDisposed);
             }
             finally
             {
