@@ -877,7 +877,7 @@ BEGIN
     UPDATE coi.sfe_facturacabecera SET cuf = coalesce(nullif(e->>'cuf', ''), cuf), xml = coalesce(e->>'xml', xml),
       codigorecepcion = e->>'codigorecepcion', tipoemision = coalesce(nullif((e->>'tipoemision')::smallint, 0), tipoemision),
       enviadosin = (e->>'enviadosin')::boolean,
-      codigoexcepcion = e->>'codigoexcepcion'
+      codigoexcepcion = coalesce(nullif(e->>'codigoexcepcion', '0'), codigoexcepcion)
     WHERE facturacabeceraid = (e->>'facturacabeceraid')::integer;
   END IF;
   IF NOT FOUND THEN

@@ -311,10 +311,12 @@ namespace VelleLio.Tests
             {
                 Valor("UPDATE [COI].[CONFIG] SET VALOR = 'True' WHERE VARIABLE = 'WL_ACT_FACT_SFE'");
                 List<string> mensajes = VendeAlContado("50", "CLIENTE PEDIDO 20", "7120041");
-                string[] factura = Filas("SELECT NUMEROFACTURA, NUMAUTORIZACION, COMANDA, TIPOEMISION FROM [COI].[SFE_FACTURACABECERA] " +
+                string[] factura = Filas("SELECT NUMEROFACTURA, NUMAUTORIZACION, COMANDA, TIPOEMISION, CODIGOEXCEPCION FROM [COI].[SFE_FACTURACABECERA] " +
                     "WHERE NOMBRERAZONSOCIAL = 'CLIENTE PEDIDO 20' ORDER BY FACTURACABECERAID DESC LIMIT 1").Split(' ');
-                Assert.True(factura.Length == 4, string.Join(" | ", mensajes));
+                Assert.True(factura.Length == 5, string.Join(" | ", mensajes));
                 Assert.Equal("1", factura[3]);
+                // SIAT does not know the NIT: the invoice keeps its exception code 1.
+                Assert.Equal("1", factura[4]);
                 // The sale is stored with the e-invoice, under its number, with the order number the invoice prints.
                 Assert.Equal("41.00 " + factura[2] + " " + Valor("SELECT NRO FROM coi.habilitacion_abierta('0001')"),
                     Filas("SELECT TOTAL, COMANDA, NRO_HABILITACION_CAJERO FROM [COI].[FACTUR] WHERE NUM_AUTORIZACION = '" + factura[1] + "' AND FACTURA = " + factura[0]));
