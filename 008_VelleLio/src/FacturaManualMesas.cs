@@ -5,7 +5,8 @@ using System.Windows.Forms;
 namespace VelleLio
 {
     /// <summary>
-    /// Número del talonario de la factura manual con que se cobra una mesa (FacturarMesas).
+    /// Número del talonario de la factura manual con que se cobra una mesa (FacturarMesas y
+    /// COBRAR MESAS GARZON).
     /// </summary>
     public class FacturaManualMesas : Form
     {
@@ -37,6 +38,12 @@ namespace VelleLio
                 return;
             }
             DialogResult = DialogResult.OK;
+            // COBRAR MESAS GARZON la abre sin ShowDialog y queda deshabilitada hasta que se acepta.
+            if (!Modal)
+            {
+                Close();
+                Alratia.CamFrmFacturarMesa.frmFacturarMesas.Enabled = true;
+            }
         }
     }
 }
