@@ -327,15 +327,7 @@ namespace VelleLio.Tests
                 Assert.Equal("True ERROR DE COBRO 20 True", Filas("SELECT C.ANULADO, C.MOTIVOANULACION, F.ANULADO FROM [COI].[SFE_FACTURACABECERA] C " +
                     "JOIN [COI].[FACTUR] F ON F.NUM_AUTORIZACION = C.NUMAUTORIZACION AND F.FACTURA::varchar = C.NUMEROFACTURA WHERE C.CUF = '" + factura[1] + "'"));
                 // The SIAT stand-in answers the CUF's status as annulled.
-                using (var web = new System.Net.WebClient())
-                {
-                    web.Headers[System.Net.HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
-                    string estado = web.UploadString("http://127.0.0.1:18085/ServicioFacturacionCompraVenta",
-                        "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
-                        "<verificacionEstadoFactura xmlns=\"https://siat.impuestos.gob.bo/\"><SolicitudServicioVerificacionEstadoFactura>" +
-                        "<cuf>" + factura[1] + "</cuf></SolicitudServicioVerificacionEstadoFactura></verificacionEstadoFactura></soap:Body></soap:Envelope>");
-                    Assert.Contains("<codigoEstado>905</codigoEstado>", estado);
-                }
+                Assert.Contains("<codigoEstado>905</codigoEstado>", EstadoEnSiat(factura[1]));
             }
             finally
             {

@@ -221,5 +221,18 @@ namespace VelleLio.Tests
             p.WaitForExit();
             return texto;
         }
+
+        /// <summary>The SIAT stand-in's answer to the status request for <paramref name="cuf"/>.</summary>
+        internal static string EstadoEnSiat(string cuf)
+        {
+            using (var web = new System.Net.WebClient())
+            {
+                web.Headers[System.Net.HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
+                return web.UploadString("http://127.0.0.1:18085/ServicioFacturacionCompraVenta",
+                    "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
+                    "<verificacionEstadoFactura xmlns=\"https://siat.impuestos.gob.bo/\"><SolicitudServicioVerificacionEstadoFactura>" +
+                    "<cuf>" + cuf + "</cuf></SolicitudServicioVerificacionEstadoFactura></verificacionEstadoFactura></soap:Body></soap:Envelope>");
+            }
+        }
     }
 }

@@ -118,15 +118,7 @@ namespace VelleLio.Tests
                 Assert.Equal(factura[4], Convert.ToString(Valor("SELECT ULTIMA_FACTURA FROM [COI].[DOSIFICACION] WHERE NUM_AUTORIZACION = '" + factura[5] + "'")));
 
                 // The stand-in's status operation knows the CUF under the same reception code.
-                using (var web = new System.Net.WebClient())
-                {
-                    web.Headers[System.Net.HttpRequestHeader.ContentType] = "text/xml; charset=utf-8";
-                    string estado = web.UploadString("http://127.0.0.1:18085/ServicioFacturacionCompraVenta",
-                        "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
-                        "<verificacionEstadoFactura xmlns=\"https://siat.impuestos.gob.bo/\"><SolicitudServicioVerificacionEstadoFactura>" +
-                        "<cuf>" + factura[0] + "</cuf></SolicitudServicioVerificacionEstadoFactura></verificacionEstadoFactura></soap:Body></soap:Envelope>");
-                    Assert.Contains("<codigoRecepcion>" + factura[2] + "</codigoRecepcion>", estado);
-                }
+                Assert.Contains("<codigoRecepcion>" + factura[2] + "</codigoRecepcion>", EstadoEnSiat(factura[0]));
 
                 // The customer's mail carries the invoice copy and the stored XML, named auth_number.pdf/.xml.
                 string mensaje = CommonClassTests.CorreoRecibido(correo).Replace("\r", "").Replace("\n", "");
