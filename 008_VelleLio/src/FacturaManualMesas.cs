@@ -38,9 +38,11 @@ namespace VelleLio
                 return;
             }
             DialogResult = DialogResult.OK;
-            // COBRAR MESAS GARZON la abre sin ShowDialog y queda deshabilitada hasta que se acepta.
+            // COBRAR MESAS GARZON la abre sin ShowDialog y queda deshabilitada hasta que se acepta;
+            // el número pasa a su "Número de Factura a Emitir", con el que graba la factura manual.
             if (!Modal)
             {
+                Alratia.CamFrmFacturarMesa.frmFacturarMesas.txtFactura.Text = NumeroFactura.ToString();
                 Close();
                 Alratia.CamFrmFacturarMesa.frmFacturarMesas.Enabled = true;
             }

@@ -108,10 +108,11 @@ namespace VelleLio.Alratia
                         // exists.
                         nroMesa = Convert.ToInt32(gridDetalle.Cell(1, 14).Text);
 
-                        // In manual-invoice mode nothing is recorded here, because the sale goes
-                        // through the FacturaManualMesas form.
+                        // In manual-invoice mode the sale is recorded under the number typed in
+                        // the FacturaManualMesas form.
                         if (pagoFacturaManual == true)
                         {
+                            grabarFacturaManual();
                         }
                         else
                         {
@@ -588,8 +589,10 @@ namespace VelleLio.Alratia
                 btnEfectivo.Enabled = false;
                 btnCashTarjeta.Enabled = false;
                 btnPersonal.Enabled = false;
-                // While pagoFacturaManual is true, btnAceptar_Click records nothing itself.
+                // While pagoFacturaManual is true, btnAceptar_Click records a manual invoice,
+                // paid in cash (kind 1, which the amount check accepts).
                 pagoFacturaManual = true;
+                _TipoMetodoPagoId = 1;
                 lblModalidadPago.Text = "Modalidad de Pago Factura Manual";
                 lblEfectivo.Text = "EFECTIVO";
                 btnEfectivo.BackColor = Color.Yellow;
@@ -620,6 +623,7 @@ namespace VelleLio.Alratia
             else
             {
                 btnFacturaManual.Text = "&Factura Manual";
+                pagoFacturaManual = false;
                 btnEfectivo.Enabled = true;
                 btnCashTarjeta.Enabled = true;
                 btnPersonal.Enabled = true;

@@ -184,6 +184,53 @@ namespace VelleLio.Alratia
         }
 
         /// <summary>
+        /// Factura manual de la cuenta de la mesa (como FacturarMesas.ImprimeFacturaManual): se graba
+        /// con la autorización de la dosificación y el número del talonario que FacturaManualMesas
+        /// dejó en txtFactura, la mesa queda libre y se imprime como la factura manual del mostrador.
+        /// </summary>
+        private void grabarFacturaManual()
+        {
+            int numeroFactura = Convert.ToInt32(txtFactura.Text);
+            string numAutorizacion = dtDosificacionNueva.Rows.Count > 0 ? dtDosificacionNueva.Rows[0]["NUM_AUTORIZACION"].ToString() : "";
+            montoEfectivo = Convert.ToDouble(txtEntregadoBs.Text) - Convert.ToDouble(txtTarjetaBs.Text);
+            DataTable factur = _TransferenciaControlador.FACTURDataTable();
+            llenarFactur(Convert.ToDouble(txtDescuento.Text), txtDescuento.Text != "" ? CodigoDescuento : "", montoEfectivo, numAutorizacion, factur, nroMesa);
+            DataTable facturdetalle = _TransferenciaControlador.FACTUR_DETALLEDataTable();
+            llenaFacturDetalle(numAutorizacion, facturdetalle, Grilla, 1);
+            DataTable material = _TransferenciaControlador.MATERIAL_USO_PRODUCCION_TEMPORALDataTable();
+            llenarMaterialUsoProduccion(material, Grilla);
+            DataTable resultado = _FacturarControlador.InsertaFacturManualMesas(cuenta, factur, facturdetalle, numAutorizacion, _CodSuc,
+                TipoDouble(txtNetoPagar.Text), txtNit.Text, false, numeroFactura, material, EstadisticaPresas(Grilla, numAutorizacion, numeroFactura), dtMesa);
+            VentaConcluida = resultado.Rows.Count > 0;
+            if (!VentaConcluida)
+            {
+                MessageBox.Show("No se pudo generar el codigo de control Intente Nuevamente");
+                return;
+            }
+            Funciones.CreaTicket ticket = new Funciones.CreaTicket(true, "");
+            ticket.TextoCentro(Principal.nombreEmpresa);
+            ticket.TextoCentro("RESTAURANTE: " + Principal.WC_TITULO2);
+            ticket.TextoCentro("Facturacion Manual");
+            ticket.TextoCentro("Numero de Autorizacion: " + numAutorizacion);
+            ticket.TextoCentro("Numero de Factura: " + numeroFactura);
+            ticket.LineasGuion();
+            ticket.TextoIzquierda("Cajero: " + _FacturarControlador.ObtieneNombre(Principal.idUsuarioPrincipal).Rows[0][0].ToString());
+            ticket.TextoIzquierda("Fecha: " + _FacturarControlador.FechaHAbCaj(int.Parse(_NumHabilitacionCajero)).ToShortDateString());
+            ticket.TextoIzquierda("Razon Social: " + txtRazonSocial.Text);
+            ticket.TextoIzquierda("NIT: " + txtNit.Text);
+            ticket.TextoCentro("-------PRODUCTOS-------");
+            for (int i = 1; i <= Grilla.Rows - 1; i++)
+                ticket.TextoIzquierda(Grilla.Cell(i, 2).Text + " " + Grilla.Cell(i, 10).Text);
+            ticket.TextoExtremos("Monto:", "Bs. " + txtNetoPagar.Text);
+            ticket.ImprimirTodo();
+            ticket.CortaTicket();
+            // Cada factura manual pide su número: la pantalla vuelve a la factura computarizada.
+            pagoFacturaManual = false;
+            btnFacturaManual.Text = "&Factura Manual";
+            asignaNumeroFactura();
+        }
+
+        /// <summary>
         /// Voucher de la venta cobrada con un medio que no imprime factura: mesa, número y detalle
         /// (DESCRIPCION, CANTIDAD, UNIT, IMPORTE de CrearDetalle) con el total.
         /// </summary>
