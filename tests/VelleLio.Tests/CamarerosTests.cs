@@ -337,6 +337,43 @@ namespace VelleLio.Tests
         }
 
         [Fact]
+        public void CobroDeMesa_ConFacturaManual_GrabaLaCuentaConSuNumeroLaImprimeYLiberaLaMesa()
+        {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            var antes = new HashSet<string>(System.IO.Directory.GetFiles(Impresion));
+            int anterior = UltimaFactura();
+            Ingresa();
+            try
+            {
+                PideParaMesa(72);
+                CamFrmFacturarMesa cobro = CobroMesa(72);
+                Pulsa(Control<Button>(cobro, "btnFacturaManual"));
+                FacturaManualMesas numero = Application.OpenForms.OfType<FacturaManualMesas>().Single();
+                numero.txtNumeroFactura.Text = "7701";
+                Pulsa(numero.btnAceptar);
+                Control<TextBox>(cobro, "txtEfectivoBs").Text = "30";
+                Control<TextBox>(cobro, "txtNit").Text = "6677889";
+                Control<TextBox>(cobro, "txtRazonSocial").Text = "MESA MANUAL GARZON";
+                typeof(CamFrmFacturarMesa).GetMethod("txtNit_Leave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(cobro, new object[] { null, EventArgs.Empty });
+                Pulsa(Control<Button>(cobro, "btnAceptar"));
+
+                string condicion = " FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior + " AND NIT = '6677889'";
+                Assert.Equal(7701, Convert.ToInt32(Valor("SELECT FACTURA" + condicion)));
+                Assert.Equal(5m, Convert.ToDecimal(Valor("SELECT CAMBIO" + condicion)));
+                Assert.Equal("P001", Valor("SELECT COD_PRODUCTO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = (SELECT ID_FACTUR" + condicion + ")"));
+                Assert.Equal(0, PedidosAbiertos(72));
+                string factura = Impreso(antes, "MESA MANUAL GARZON");
+                Assert.Contains("Numero de Factura: 7701", factura);
+                Assert.Contains("POLLO 1/4", factura);
+            }
+            finally
+            {
+                Sale();
+            }
+        }
+
+        [Fact]
         public void CobroMesaACuenta_SinAutorizacion_SeRechaza()
         {
             CambiaConfig("WL_FAC_PASS_CXC", "True");
