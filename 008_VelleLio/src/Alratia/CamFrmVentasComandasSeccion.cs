@@ -42,7 +42,7 @@ namespace VelleLio.Alratia
         public CamFrmVentasComandasSeccion()
         {
             InitializeComponent();
-            // La pantalla anterior (oculta mientras se tomaba el pedido) deja su lugar a esta.
+            // La pantalla anterior (oculta mientras se tomaba el pedido o tras su SALIR) deja su lugar a esta.
             if (camFrmVentasComandasSeccion != null && !camFrmVentasComandasSeccion.IsDisposed)
                 camFrmVentasComandasSeccion.Dispose();
             camFrmVentasComandasSeccion = this;
@@ -133,10 +133,13 @@ namespace VelleLio.Alratia
             Funciones.EjecutarForm(MdiParent, new CamFrmFacturarMesa());
         }
 
+        /// <summary>
+        /// Queda oculta, como al tomar el pedido: la pantalla del pedido que PREPARAR dejó oculta la
+        /// vuelve a mostrar al cerrarse (al salir del programa); al volver a COMANDAS GARZON la nueva la desecha.
+        /// </summary>
         private void btnSalir_Click(object sender, EventArgs e)
         {
-            camFrmVentasComandasSeccion = null;
-            this.Close();
+            this.Visible = false;
             SubMenuVentas.SMVentas.Visible = true;
         }
 
