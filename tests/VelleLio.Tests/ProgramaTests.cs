@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Windows.Forms;
 using CommonClass;
+using VelleLio.Alratia;
 using Xunit;
 using static VelleLio.Tests.Pantallas;
 
@@ -112,20 +113,37 @@ namespace VelleLio.Tests
 
         /// <summary>
         /// From the program's start, as Program.Main runs it (the login inside the InactivityTimer's
-        /// Application.Run): a counter sale charged in cash, the sale screen closed (Yes), VOLVER and
-        /// SALIR. The charge screen (Facturar) stays hidden for the next sale and refuses its own
-        /// closing; SALIR still closes the main window and the login, and Application.Run returns.
-        /// SALIR is pressed without Ejecuta, whose DoEvents would take the loop's quit message; if the
-        /// program stays open, the step timer closes the login after a while and the test fails.
+        /// Application.Run): a counter sale charged in cash, the sale screen closed (Yes); the waiter's
+        /// order for table 2 sent with PREPARAR, the section screen's SALIR (also after going back in),
+        /// COBRAR MESAS GARZON and its Salir; VOLVER and SALIR. The charge screen (Facturar) stays hidden
+        /// for the next sale and refuses its own closing; the order screen PREPARAR left hidden asks once
+        /// (Yes); SALIR still closes the main window and the login, and Application.Run returns.
+        /// SALIR is pressed without Ejecuta, whose DoEvents would take the loop's quit message (a timer
+        /// answers its question); if the program stays open, the step timer closes the login
+        /// after a while and the test fails.
         /// </summary>
         [Fact]
-        public void Salir_TrasUnaVenta_TerminaElPrograma()
+        public void Salir_TrasUnaVentaYLosPedidosDelGarzon_TerminaElPrograma()
         {
             PreparaMostrador();
+            // COBRAR MESAS GARZON is in the sales menu with separate table invoicing (FacMesaSeparada 1).
+            Funciones.grabarRegedit("FacMesaSeparada", "1", Microsoft.Win32.RegistryValueKind.String);
             Login.FLogin = new Login();
             Exception falla = null;
             bool hecho = false, sigueAbierto = false;
+            int preguntas = 0;
             Facturar cobro = null;
+            CamFacturacionMesas pedido = null;
+            // A timer does not tick again while its own Tick runs: SALIR's questions are answered by another.
+            var responde = new Timer { Interval = 200 };
+            responde.Tick += (s, a) =>
+            {
+                foreach (Form pregunta in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    preguntas++;
+                    Botones(pregunta).First(b => b.Text.Replace("&", "") == "Yes").PerformClick();
+                }
+            };
             var paso = new Timer { Interval = 200 };
             paso.Tick += (s, a) =>
             {
@@ -156,7 +174,20 @@ namespace VelleLio.Tests
                     Pulsa(Application.OpenForms.OfType<ReporteVenta>().Single(), "ACEPTAR");
                     Assert.False(cobro.Visible);
                     Pulsa(venta, "SALIR");
+                    PulsaSinMensajes(SubMenuVentas.SMVentas, "COMANDAS GARZON");
+                    Campo<TextBox>(CamFrmVentasComandasSeccion.camFrmVentasComandasSeccion, "txtComanda").Text = "601";
+                    Campo<TextBox>(CamFrmVentasComandasSeccion.camFrmVentasComandasSeccion, "txtMesa").Text = "2";
+                    PulsaSinMensajes(CamFrmVentasComandasSeccion.camFrmVentasComandasSeccion, "ATENDER");
+                    pedido = Application.OpenForms.OfType<CamFacturacionMesas>().Single();
+                    PulsaSinMensajes(pedido, "POLLO 1/4");
+                    PulsaSinMensajes(pedido, "PREPARAR");
+                    PulsaSinMensajes(CamFrmVentasComandasSeccion.camFrmVentasComandasSeccion, "SALIR");
+                    PulsaSinMensajes(SubMenuVentas.SMVentas, "COMANDAS GARZON");
+                    PulsaSinMensajes(CamFrmVentasComandasSeccion.camFrmVentasComandasSeccion, "SALIR");
+                    Pulsa(SubMenuVentas.SMVentas, "COBRAR MESAS GARZON");
+                    PulsaSinMensajes(Application.OpenForms.OfType<CamFrmFacturarMesa>().Single(), "Salir");
                     PulsaSinMensajes(SubMenuVentas.SMVentas, "VOLVER");
+                    responde.Start();
                     Botones(MenuPrincipal.MPrincipal).First(b => b.Text == "SALIR").PerformClick();
                 }
                 catch (Exception ex)
@@ -171,14 +202,18 @@ namespace VelleLio.Tests
                 paso.Start();
                 Application.Run(new InactivityTimer(Login.FLogin));
                 paso.Dispose();
+                responde.Dispose();
                 Assert.Null(falla);
                 Assert.False(sigueAbierto);
                 Assert.True(Principal.FPrincipal.IsDisposed);
                 Assert.True(cobro.IsDisposed);
+                Assert.Equal(1, preguntas);
+                Assert.True(pedido.IsDisposed);
             }
             finally
             {
                 Cierra();
+                Valor("UPDATE [COI].[REGISTRO_MESA] SET FACTURADO = 'true' WHERE MESA = 2");
             }
         }
 
