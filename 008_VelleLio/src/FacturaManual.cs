@@ -11,6 +11,8 @@ namespace VelleLio
     public class FacturaManual : Form
     {
         public static double Costo;
+        /// <summary>La pantalla de venta que abrió el cuadro; sin ella, la venta de mostrador.</summary>
+        public Form Venta;
         private TextBox txtAutorizacion, txtNumero;
         private Label lblCosto;
 
@@ -25,8 +27,9 @@ namespace VelleLio
             Button btnAceptar = OpcionesVenta.Boton(this, "btnAceptar", "ACEPTAR", 110, 120);
             btnAceptar.Click += btnAceptar_Click;
             Button btnCancelar = OpcionesVenta.Boton(this, "btnCancelar", "CANCELAR", 230, 120);
-            btnCancelar.Click += (s, e) => { Close(); OpcionesVenta.HabilitaVenta(); };
-            Shown += (s, e) => lblCosto.Text = "Total Bs. " + Costo.ToString("##,##0.00");
+            btnCancelar.Click += (s, e) => { Close(); if (Venta != null) Venta.Enabled = true; else OpcionesVenta.HabilitaVenta(); };
+            // The sales screens set Costo after opening the form: it is read once they are done.
+            Shown += (s, e) => BeginInvoke((Action)(() => lblCosto.Text = "Total Bs. " + Costo.ToString("##,##0.00")));
         }
 
         private void btnAceptar_Click(object sender, EventArgs e)
@@ -40,6 +43,30 @@ namespace VelleLio
             Facturar.NumerodeAutorizacion = txtAutorizacion.Text.Trim();
             Facturar.NumerodeFactura = numero;
             Close();
+            // The barcode sale and the express sale continue through their own charge.
+            if (Venta is FacturacionBarras barras)
+            {
+                barras.Enabled = true;
+                if (barras.b8.Text == "RETORNAR") barras.b8.PerformClick();
+                barras.b1.Text = "FACTURACION";
+                barras.button34_Click(sender, e);
+                if (FacturacionBarras.frmFacturar != null && !FacturacionBarras.frmFacturar.IsDisposed)
+                    FacturacionBarras.frmFacturar.lblFacComputarizada.Enabled = false;
+                return;
+            }
+            if (Venta is Alratia.CamFacturacionExpress express)
+            {
+                Alratia.CamFacturarExpress.NumerodeAutorizacion = Facturar.NumerodeAutorizacion;
+                Alratia.CamFacturarExpress.NumerodeFactura = numero;
+                express.Enabled = true;
+                if (express.b8.Text == "RETORNAR") express.b8.PerformClick();
+                express.b1.Text = "FACTURACION";
+                express.button34_Click(sender, e);
+                // Sin factura computarizada el cobro graba la factura manual (CamFacturarExpress.buttonAceptar_Click).
+                if (Alratia.CamFacturacionExpress.frmCamFacturarExpress != null && !Alratia.CamFacturacionExpress.frmCamFacturarExpress.IsDisposed)
+                    Alratia.CamFacturacionExpress.frmCamFacturarExpress.fac.Enabled = false;
+                return;
+            }
             Facturacion venta = Facturacion.frmFacturacion;
             venta.Enabled = true;
             // La factura manual se pide desde "MAS OPCIONES": se vuelve al menú de venta, cuyo
@@ -63,6 +90,8 @@ namespace VelleLio.Facturacion_SFE
     /// </summary>
     public class FacturaContingencias : Form
     {
+        /// <summary>La pantalla de venta que abrió el cuadro; sin ella, la venta de mostrador.</summary>
+        public Form Venta;
         private TextBox txtCafc, txtNumero;
         private DateTimePicker dtpFecha;
 
@@ -85,7 +114,7 @@ namespace VelleLio.Facturacion_SFE
             Button btnAceptar = OpcionesVenta.Boton(this, "btnAceptar", "ACEPTAR", 130, 135);
             btnAceptar.Click += btnAceptar_Click;
             Button btnCancelar = OpcionesVenta.Boton(this, "btnCancelar", "CANCELAR", 250, 135);
-            btnCancelar.Click += (s, e) => { Close(); OpcionesVenta.HabilitaVenta(); };
+            btnCancelar.Click += (s, e) => { Close(); if (Venta != null) Venta.Enabled = true; else OpcionesVenta.HabilitaVenta(); };
         }
 
         private void btnAceptar_Click(object sender, EventArgs e)
@@ -94,6 +123,21 @@ namespace VelleLio.Facturacion_SFE
             if (txtCafc.Text.Trim() == "" || !int.TryParse(txtNumero.Text.Trim(), out numero) || numero <= 0)
             {
                 OpcionesVenta.Aviso("Escriba el código CAFC y el número de la factura.");
+                return;
+            }
+            // The express sale keeps its own contingency data and continues through its own charge.
+            if (Venta is Alratia.CamFacturacionExpress express)
+            {
+                express.CodigoCafc = txtCafc.Text.Trim();
+                express.NrofacturaContigencia = numero;
+                express.FechaEmision = dtpFecha.Value.ToString("yyyy-MM-ddTHH:mm:ss.fff");
+                Alratia.CamFacturacionExpress.fechaContingencia = dtpFecha.Value.ToString("yyyy-MM-dd HH:mm:ss");
+                Alratia.CamFacturacionExpress.fechaFacturaContingencia = dtpFecha.Value.ToString("yyyy-MM-dd HH:mm:ss");
+                Close();
+                express.Enabled = true;
+                if (express.b8.Text == "RETORNAR") express.b8.PerformClick();
+                express.b1.Text = "FACTURACION";
+                express.button34_Click(sender, e);
                 return;
             }
             Facturacion venta = Facturacion.frmFacturacion;

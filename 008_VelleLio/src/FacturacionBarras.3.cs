@@ -621,6 +621,7 @@ namespace VelleLio
                 if (grilla.Rows > 1)
                 {
                     FacturaManual frmFacturaManual = new FacturaManual();
+                    frmFacturaManual.Venta = this;
                     CommonClass.Funciones.EjecutarForm(this.MdiParent, frmFacturaManual, false);
                     // The cost and grid are passed through static fields after the form is opened.
                     // The form has to read them later, not while it loads.

@@ -149,5 +149,65 @@ namespace VelleLio.Tests
                 }, responde: false);
             }
         }
+
+        /// <summary>
+        /// MAS OPCIONES > FACTURACION MANUAL de la venta leída: el cuadro muestra su total, rechaza el
+        /// número vacío, CANCELAR devuelve la venta habilitada y ACEPTAR abre el cobro de la venta
+        /// leída, que guarda la factura manual con esa autorización, ese número y sus líneas.
+        /// </summary>
+        [Fact]
+        public void FacturaManual_SeCobraEnLaVentaLeidaConSuAutorizacionYNumero()
+        {
+            string anterior = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_CODBARRA'"));
+            int ultima = UltimaFactura();
+            CambiaConfig("WL_CODBARRA", "True");
+            FacturacionBarras pantalla = null;
+            try
+            {
+                Ingresa();
+                Pulsa(MenuPrincipal.MPrincipal, "VENTAS");
+                Pulsa(SubMenuVentas.SMVentas, "VENTA CODIGO BARRAS");
+                pantalla = FacturacionBarras.frmFacturacionBarras;
+                Lee(pantalla, "7770000000011");
+                Lee(pantalla, "7770000000028");
+                Pulsa(pantalla, "MAS OPCIONES");
+                Pulsa(pantalla, "FACTURACION MANUAL");
+                Pulsa(Application.OpenForms.OfType<FacturaManual>().Single(), "CANCELAR");
+                Assert.True(pantalla.Enabled);
+
+                Pulsa(pantalla, "FACTURACION MANUAL");
+                Form manual = Application.OpenForms.OfType<FacturaManual>().Single();
+                Application.DoEvents();
+                Assert.Contains(manual.Controls.OfType<Label>(), l => l.Text == "Total Bs. 70.00");
+                Campo<TextBox>(manual, "txtAutorizacion").Text = "7904021";
+                Assert.Contains("Escriba la autorización y el número de la factura manual.", Pulsa(manual, "ACEPTAR"));
+                Campo<TextBox>(manual, "txtNumero").Text = "5021";
+                Pulsa(manual, "ACEPTAR");
+                Facturar cobro = FacturacionBarras.frmFacturar;
+                Assert.Equal("70.00", cobro.txtTotal.Text);
+                Campo<TextBox>(cobro, "numero_1").Text = "1234567";
+                Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE MANUAL BARRAS";
+                Campo<TextBox>(cobro, "numero_2").Text = "70";
+                Pulsa(cobro, "AGREGAR");
+                Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+                string condicion = " FROM [COI].[FACTUR] WHERE ID_FACTUR > " + ultima + " AND NOMBRE = 'CLIENTE MANUAL BARRAS'";
+                Assert.Equal("7904021 5021 70.00", Filas("SELECT NUM_AUTORIZACION, FACTURA, TOTAL" + condicion));
+                Assert.Equal("P001;P002", Filas("SELECT COD_PRODUCTO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = (SELECT ID_FACTUR" + condicion + ") ORDER BY LINEA"));
+            }
+            finally
+            {
+                CambiaConfig("WL_CODBARRA", anterior);
+                Principal.codigoBarraSinMostrador = false;
+                // La pantalla pregunta antes de salir; se descarta sin cerrarla.
+                Ejecuta(() =>
+                {
+                    FacturacionBarras.frmFacturar?.Dispose();
+                    pantalla?.Dispose();
+                    Principal.FPrincipal?.Close();
+                    if (!Login.FLogin.IsDisposed)
+                        Login.FLogin.Close();
+                }, responde: false);
+            }
+        }
     }
 }

@@ -133,6 +133,7 @@ namespace VelleLio.Alratia
                     if (grid1.Rows > 1)
                     {
                         Facturacion_SFE.FacturaContingencias frmFacturaManual = new Facturacion_SFE.FacturaContingencias();
+                        frmFacturaManual.Venta = this;
                         Funciones.EjecutarForm(MdiParent, frmFacturaManual);
                         // The form above is already constructed when Costo and Grilla are set, so
                         // it can only read them afterwards. Grilla refers to this form's grid1
@@ -154,6 +155,7 @@ namespace VelleLio.Alratia
                     if (grid1.Rows > 1)
                     {
                         FacturaManual frmFacturaManual = new FacturaManual();
+                        frmFacturaManual.Venta = this;
                         Funciones.EjecutarForm(MdiParent, frmFacturaManual);
                         FacturaManual.Costo = TipoDouble(Bs.Text);
                         CamFacturarExpress.Grilla = grid1;
