@@ -207,6 +207,94 @@ namespace VelleLio.Tests
             }
         }
 
+        /// <summary>
+        /// MAS OPCIONES > FACTURACION MANUAL of the express sale: the dialog shows its total, refuses
+        /// an empty number, CANCELAR gives the sale back, and ACEPTAR opens the express charge, which
+        /// saves the manual invoice with that authorization, that number and the sale's line.
+        /// </summary>
+        [Fact]
+        public void VentaExpress_FacturaManual_SeGuardaConSuAutorizacionYNumero()
+        {
+            int anterior = UltimaFactura();
+            Ingresa();
+            try
+            {
+                Pulsa(Boton(SubMenuVentas.SMVentas, "VENTA EXPRESS"));
+                Form venta = Application.OpenForms.OfType<CamFacturacionExpress>().Single();
+                Pulsa(Boton(venta, "POLLO 1/4"));
+                Pulsa(Boton(venta, "MAS OPCIONES"));
+                Pulsa(Boton(venta, "FACTURACION MANUAL"));
+                Pulsa(Boton(Application.OpenForms.OfType<FacturaManual>().Single(), "CANCELAR"));
+                Assert.True(venta.Enabled);
+
+                Pulsa(Boton(venta, "FACTURACION MANUAL"));
+                Form manual = Application.OpenForms.OfType<FacturaManual>().Single();
+                Assert.Contains(manual.Controls.OfType<Label>(), l => l.Text == "Total Bs. 25.00");
+                Control<TextBox>(manual, "txtAutorizacion").Text = "7904031";
+                Assert.Contains("Escriba la autorización y el número de la factura manual.", Pulsa(Boton(manual, "ACEPTAR")));
+                Control<TextBox>(manual, "txtNumero").Text = "5031";
+                Pulsa(Boton(manual, "ACEPTAR"));
+                Form cobro = Application.OpenForms.OfType<CamFacturarExpress>().Single();
+                Pulsa(Control<Button>(cobro, "ButtonEfectivo"));
+                Pulsa(Control<Button>(cobro, "buttonAgregar"));
+                Control<TextBox>(cobro, "numero_4").Text = "4455668";
+                Control<TextBox>(cobro, "txtRazonSocial").Text = "MANUAL GARZON";
+                Pulsa(Control<Button>(cobro, "buttonAceptar"));
+
+                string condicion = " FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior + " AND NIT = '4455668'";
+                Assert.Equal("7904031 5031 25.00", Filas("SELECT NUM_AUTORIZACION, FACTURA, TOTAL" + condicion));
+                Assert.Equal("P001", Filas("SELECT COD_PRODUCTO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = (SELECT ID_FACTUR" + condicion + ")"));
+            }
+            finally
+            {
+                Sale();
+            }
+        }
+
+        /// <summary>
+        /// With e-invoicing on, MAS OPCIONES > FACTURACION MANUAL of the express sale takes the
+        /// paper invoice's CAFC and number, and the express charge stores the contingency invoice
+        /// with them and its XML.
+        /// </summary>
+        [Fact]
+        public void VentaExpress_FacturaDeContingencia_GuardaSuCafcNumeroYXml()
+        {
+            string sfe = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'"));
+            CambiaConfig("WL_ACT_FACT_SFE", "True");
+            EnlazaQr();
+            try
+            {
+                Ingresa();
+                Pulsa(Boton(SubMenuVentas.SMVentas, "VENTA EXPRESS"));
+                Form venta = Application.OpenForms.OfType<CamFacturacionExpress>().Single();
+                Pulsa(Boton(venta, "POLLO 1/4"));
+                Pulsa(Boton(venta, "MAS OPCIONES"));
+                Pulsa(Boton(venta, "FACTURACION MANUAL"));
+                Form contingencia = Application.OpenForms.OfType<VelleLio.Facturacion_SFE.FacturaContingencias>().Single();
+                string numero = (1 + Convert.ToInt32(Valor("SELECT COUNT(*) FROM [COI].[SFE_FACTURACABECERA] WHERE CAFC = 'CAFC7127'"))).ToString();
+                Control<TextBox>(contingencia, "txtCafc").Text = "CAFC7127";
+                Control<TextBox>(contingencia, "txtNumero").Text = numero;
+                Pulsa(Boton(contingencia, "ACEPTAR"));
+                Form cobro = Application.OpenForms.OfType<CamFacturarExpress>().Single();
+                Pulsa(Control<Button>(cobro, "ButtonEfectivo"));
+                Pulsa(Control<Button>(cobro, "buttonAgregar"));
+                Control<TextBox>(cobro, "numero_4").Text = "4455669";
+                Control<TextBox>(cobro, "txtRazonSocial").Text = "CONTINGENCIA GARZON";
+                List<string> mensajes = Pulsa(Control<Button>(cobro, "buttonAceptar"));
+
+                string cuf = Convert.ToString(Valor("SELECT CUF FROM [COI].[SFE_FACTURACABECERA] WHERE CAFC = 'CAFC7127' AND NUMEROFACTURA = '" + numero + "'"));
+                Assert.True(cuf != "", string.Join(" | ", mensajes));
+                string xml = Convert.ToString(Valor("SELECT XML FROM [COI].[SFE_FACTURACABECERA] WHERE CUF = '" + cuf + "'"));
+                Assert.Contains("<cafc>CAFC7127</cafc>", xml);
+                Assert.Contains("<numeroFactura>" + numero + "</numeroFactura>", xml);
+            }
+            finally
+            {
+                CambiaConfig("WL_ACT_FACT_SFE", sfe);
+                Sale();
+            }
+        }
+
         /// <summary>The waiter sends a quarter chicken for the table from the section screen.</summary>
         private static void PideParaMesa(int mesa)
         {

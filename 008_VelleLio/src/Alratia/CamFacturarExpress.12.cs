@@ -84,7 +84,7 @@ namespace VelleLio.Alratia
                 else
                     _Fila1["TIPO_CONSUMO"] = "P";
             }
-            _Fila1["_Vale"] = _Vale;
+            _Fila1["VALE"] = _Vale;
             _Fila1["NUM_CANJE"] = 0;
             _Fila1["COD_DESCUENTO"] = CodDescuento;
             _Fila1["COD_USUARIO"] = Principal.idUsuarioPrincipal;
@@ -94,8 +94,8 @@ namespace VelleLio.Alratia
             _Fila1["FECHA_HORA_REGISTRO"] = _FechaHoraServidor;
             _Fila1["ESTADO"] = "";
             _Fila1["JORNALIZADO"] = false;
-            _Fila1["_Cod_Referencia"] = _Cod_Referencia;
-            _Fila1["_Cod_Vale"] = _Cod_Vale;
+            _Fila1["COD_REFERENCIA"] = _Cod_Referencia;
+            _Fila1["COD_VALE"] = _Cod_Vale == "" ? 0 : Convert.ToDecimal(_Cod_Vale);
             _Fila1["COD_PUNTO_DE_VENTA"] = _PuntoDeVenta;
             // Stays "0" and parses to 0 when the cashier has no row. A non-numeric value there
             // throws before anything is saved.
