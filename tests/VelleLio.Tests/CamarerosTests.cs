@@ -295,6 +295,38 @@ namespace VelleLio.Tests
             }
         }
 
+        /// <summary>
+        /// MAS OPCIONES > FACTURACION MANUAL of the waiter's table screen: the dialog shows the
+        /// order's total, refuses an empty number, and CANCELAR gives the table screen back enabled.
+        /// </summary>
+        [Fact]
+        public void PedidoDeMesa_FacturaManual_MuestraSuTotalYCancelarDevuelveLaPantalla()
+        {
+            Ingresa();
+            try
+            {
+                Pulsa(Boton(SubMenuVentas.SMVentas, "COMANDAS GARZON"));
+                Form seccion = Application.OpenForms.OfType<CamFrmVentasComandasSeccion>().Single();
+                Control<TextBox>(seccion, "txtComanda").Text = "501";
+                Control<TextBox>(seccion, "txtMesa").Text = "2";
+                Pulsa(Control<Button>(seccion, "btnAtender"));
+                Form pedido = Application.OpenForms.OfType<CamFacturacionMesas>().Single();
+                Pulsa(Boton(pedido, "POLLO 1/4"));
+                Pulsa(Boton(pedido, "MAS OPCIONES"));
+                Pulsa(Boton(pedido, "FACTURACION MANUAL"));
+                Form manual = Application.OpenForms.OfType<FacturaManual>().Single();
+                Assert.Contains(manual.Controls.OfType<Label>(), l => l.Text == "Total Bs. 25.00");
+                Control<TextBox>(manual, "txtAutorizacion").Text = "7904041";
+                Assert.Contains("Escriba la autorización y el número de la factura manual.", Pulsa(Boton(manual, "ACEPTAR")));
+                Pulsa(Boton(manual, "CANCELAR"));
+                Assert.True(pedido.Enabled);
+            }
+            finally
+            {
+                Sale();
+            }
+        }
+
         /// <summary>The waiter sends a quarter chicken for the table from the section screen.</summary>
         private static void PideParaMesa(int mesa)
         {

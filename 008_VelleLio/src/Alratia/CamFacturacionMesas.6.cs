@@ -731,6 +731,7 @@ namespace VelleLio.Alratia
                 if (grid1.Rows > 1)
                 {
                     FacturaManual frmFacturaManual = new FacturaManual();
+                    frmFacturaManual.Venta = this;
                     Funciones.EjecutarForm(MdiParent, frmFacturaManual, false);
                     FacturaManual.Costo = TipoDouble(Bs.Text);
                     Facturar.Grilla = grid1;
