@@ -67,6 +67,19 @@ namespace VelleLio
                     Alratia.CamFacturacionExpress.frmCamFacturarExpress.fac.Enabled = false;
                 return;
             }
+            // The waiter's tables screen has no charge of its own: a Facturar charges its lines
+            // (Facturar.Grilla, set by the screen) and gives the screen back (Facturar.Mesas).
+            if (Venta is Alratia.CamFacturacionMesas mesas)
+            {
+                Facturar cobro = new Facturar();
+                cobro.Mesas = mesas;
+                cobro.lblFacComputarizada.Enabled = false;
+                CommonClass.Funciones.EjecutarForm(mesas.MdiParent, cobro, false);
+                cobro.total = cobro.SinIcetotal = Costo;
+                cobro.txtTotal.Text = cobro.txtSinIceTotal.Text = cobro.Total_Neto.Text = Costo.ToString("##,##0.00");
+                cobro.PosicionInicial();
+                return;
+            }
             Facturacion venta = Facturacion.frmFacturacion;
             venta.Enabled = true;
             // La factura manual se pide desde "MAS OPCIONES": se vuelve al menú de venta, cuyo

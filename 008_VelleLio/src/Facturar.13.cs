@@ -122,9 +122,10 @@ namespace VelleLio
                         {
                             Facturar.EsFacturaManual = false;
                             // The CAFC code comes from whichever sales screen is active, the
-                            // barcode screen or the regular one. A non-empty code allows the
-                            // computerized path even when the label is disabled.
-                            string strCafc = this._VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.frmFacturacionBarras.CodigoCafc : Facturacion.frmFacturacion.CodigoCafc;
+                            // barcode screen or the regular one (the waiter's tables screen has
+                            // none). A non-empty code allows the computerized path even when the
+                            // label is disabled.
+                            string strCafc = Mesas != null ? null : this._VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.frmFacturacionBarras.CodigoCafc : Facturacion.frmFacturacion.CodigoCafc;
                             if (this.lblFacComputarizada.Enabled || !string.IsNullOrEmpty(strCafc))
                             {
                                 if (Facturacion.varDelivery)
@@ -304,7 +305,16 @@ namespace VelleLio
                                 }
                                 else
                                 {
-                                    if (_VentascodigoBarra && Principal.codigoBarraSinMostrador)
+                                    if (Mesas != null)
+                                    {
+                                        // The tables screen resets itself once its own charge
+                                        // (FacturarMesas) is concluded, as its button28_Click does.
+                                        FacturarMesas.VentaConcluida = true;
+                                        Alratia.CamFacturacionMesas.frmFacturarMesas = new FacturarMesas();
+                                        Facturar.VentaConcluida = true;
+                                        Mesas.button8_Click(sender, e);
+                                    }
+                                    else if (_VentascodigoBarra && Principal.codigoBarraSinMostrador)
                                     {
                                         FacturacionBarras.EsFacturaManual = true;
                                         // VentaConcluida is set before calling the screen's
@@ -399,7 +409,9 @@ namespace VelleLio
                                 }
                                 else
                                 {
-                                    if (_VentascodigoBarra && Principal.codigoBarraSinMostrador)
+                                    if (Mesas != null)
+                                        Mesas.HabilitaBotones();
+                                    else if (_VentascodigoBarra && Principal.codigoBarraSinMostrador)
                                     {
                                         FacturacionBarras.frmFacturacionBarras.b9.Visible = false;
                                         FacturacionBarras.frmFacturacionBarras.b5.Enabled = true;

@@ -803,7 +803,7 @@ namespace VelleLio
                 button2.Enabled = !FacturacionBarras.frmFacturacionBarras.esVentaInstitucional || frmFacturar.EmpleadoInstiEncontrado.Contado ? true : false;
             }
 
-            else
+            else if (Mesas == null)
             {
                 numero_2.Enabled = !Facturacion.frmFacturacion.esVentaInstitucional || frmFacturar.EmpleadoInstiEncontrado.Contado ? true : false;
                 button2.Enabled = !Facturacion.frmFacturacion.esVentaInstitucional || frmFacturar.EmpleadoInstiEncontrado.Contado ? true : false;

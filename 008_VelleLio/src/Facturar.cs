@@ -109,6 +109,8 @@ namespace VelleLio
         private System.Data.DataTable _DtDatosCajero = null;
         public int contadorEmpresas = 0;
         public int nroMesa = 0;
+        /// <summary>The waiter's tables screen when it opened this charge (its manual invoice); otherwise null.</summary>
+        public Alratia.CamFacturacionMesas Mesas;
         private int _FacturaPantalla = 0;
         private string _PuntoV = "";
         private string _CodPuntoVenta = "";
@@ -585,7 +587,12 @@ namespace VelleLio
             }
             else
             {
-                if (_VentascodigoBarra == true && Principal.codigoBarraSinMostrador == true)
+                if (Mesas != null)
+                {
+                    this.Hide();
+                    Mesas.Enabled = true;
+                }
+                else if (_VentascodigoBarra == true && Principal.codigoBarraSinMostrador == true)
                 {
                     
                     // The copied voucher value is cleared on every close so it does not leak into

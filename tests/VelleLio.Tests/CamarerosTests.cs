@@ -297,11 +297,14 @@ namespace VelleLio.Tests
 
         /// <summary>
         /// MAS OPCIONES > FACTURACION MANUAL of the waiter's table screen: the dialog shows the
-        /// order's total, refuses an empty number, and CANCELAR gives the table screen back enabled.
+        /// order's total, refuses an empty number, CANCELAR gives the table screen back enabled, and
+        /// ACEPTAR opens a charge that saves the manual invoice with that authorization, that number
+        /// and the order's line, and gives the table screen back enabled.
         /// </summary>
         [Fact]
-        public void PedidoDeMesa_FacturaManual_MuestraSuTotalYCancelarDevuelveLaPantalla()
+        public void PedidoDeMesa_FacturaManual_SeGuardaConSuAutorizacionYNumeroYDevuelveLaPantalla()
         {
+            int anterior = UltimaFactura();
             Ingresa();
             try
             {
@@ -319,6 +322,25 @@ namespace VelleLio.Tests
                 Control<TextBox>(manual, "txtAutorizacion").Text = "7904041";
                 Assert.Contains("Escriba la autorización y el número de la factura manual.", Pulsa(Boton(manual, "ACEPTAR")));
                 Pulsa(Boton(manual, "CANCELAR"));
+                Assert.True(pedido.Enabled);
+
+                Pulsa(Boton(pedido, "FACTURACION MANUAL"));
+                manual = Application.OpenForms.OfType<FacturaManual>().Single();
+                Control<TextBox>(manual, "txtAutorizacion").Text = "7904041";
+                Control<TextBox>(manual, "txtNumero").Text = "5041";
+                Pulsa(Boton(manual, "ACEPTAR"));
+                Facturar cobro = Application.OpenForms.OfType<Facturar>().Single();
+                Assert.Equal("25.00", cobro.txtTotal.Text);
+                Pulsa(Control<Button>(cobro, "ButtonEfectivo"));
+                Control<TextBox>(cobro, "numero_1").Text = "4455669";
+                Control<TextBox>(cobro, "txtRazonSocial").Text = "MANUAL MESA";
+                Control<TextBox>(cobro, "numero_2").Text = "25";
+                Pulsa(Control<Button>(cobro, "button3"));
+                Pulsa(Control<Button>(cobro, "button8"));
+
+                string condicion = " FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior + " AND NIT = '4455669'";
+                Assert.Equal("7904041 5041 25.00", Filas("SELECT NUM_AUTORIZACION, FACTURA, TOTAL" + condicion));
+                Assert.Equal("P001", Filas("SELECT COD_PRODUCTO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = (SELECT ID_FACTUR" + condicion + ")"));
                 Assert.True(pedido.Enabled);
             }
             finally
