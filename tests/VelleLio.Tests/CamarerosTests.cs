@@ -299,7 +299,8 @@ namespace VelleLio.Tests
         /// MAS OPCIONES > FACTURACION MANUAL of the waiter's table screen: the dialog shows the
         /// order's total, refuses an empty number, CANCELAR gives the table screen back enabled, and
         /// ACEPTAR opens a charge that saves the manual invoice with that authorization, that number
-        /// and the order's line, and gives the table screen back enabled.
+        /// and the order's line, and gives the table screen back enabled; its SALIR gives the
+        /// section screen back enabled.
         /// </summary>
         [Fact]
         public void PedidoDeMesa_FacturaManual_SeGuardaConSuAutorizacionYNumeroYDevuelveLaPantalla()
@@ -342,6 +343,9 @@ namespace VelleLio.Tests
                 Assert.Equal("7904041 5041 25.00", Filas("SELECT NUM_AUTORIZACION, FACTURA, TOTAL" + condicion));
                 Assert.Equal("P001", Filas("SELECT COD_PRODUCTO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = (SELECT ID_FACTUR" + condicion + ")"));
                 Assert.True(pedido.Enabled);
+                // Leaving the table screen gives the section screen back, ready for the next table.
+                Pantallas.Pulsa(pedido, "SALIR");
+                Assert.True(seccion.Visible && seccion.Enabled);
             }
             finally
             {

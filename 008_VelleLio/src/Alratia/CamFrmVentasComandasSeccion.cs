@@ -121,7 +121,6 @@ namespace VelleLio.Alratia
             mesaComanda.codUsuarioGarzon = Principal.idUsuarioPrincipal;
             NumeroComanda = comanda.ToString();
 
-            this.Enabled = false;
             this.Visible = false;
             Funciones.EjecutarForm(MdiParent, new CamFacturacionMesas(), false);
         }
