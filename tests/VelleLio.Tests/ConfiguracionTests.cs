@@ -42,6 +42,9 @@ namespace VelleLio.Tests
             cambiar(form);
             // The confirmation's Yes button is pressed; the result box (CuadroMensaje) is closed.
             var mensajes = Pantallas.Ejecuta(() => Control<Button>(form, "btnAceptar").PerformClick(), dialogo => dialogo.DialogResult = DialogResult.OK);
+            // Closing the screen shows the submenu again; with no main window here it is a window
+            // of its own, which the test closes.
+            SubMenuConfiguracionSistema.SMConfiguracionSistema.Dispose();
             Assert.True(form.IsDisposed, string.Join(" | ", mensajes));
         }
 
