@@ -136,17 +136,7 @@ namespace VelleLio.Tests
             }
             finally
             {
-                Valor("UPDATE [COI].[CONFIG] SET VALOR = '" + anterior + "' WHERE VARIABLE = 'WL_CODBARRA'");
-                Principal.codigoBarraSinMostrador = false;
-                // La pantalla pregunta antes de salir; se descarta sin cerrarla.
-                Ejecuta(() =>
-                {
-                    FacturacionBarras.frmFacturar?.Dispose();
-                    pantalla?.Dispose();
-                    Principal.FPrincipal?.Close();
-                    if (!Login.FLogin.IsDisposed)
-                        Login.FLogin.Close();
-                }, responde: false);
+                Sale(pantalla, anterior);
             }
         }
 
@@ -196,18 +186,23 @@ namespace VelleLio.Tests
             }
             finally
             {
-                CambiaConfig("WL_CODBARRA", anterior);
-                Principal.codigoBarraSinMostrador = false;
-                // La pantalla pregunta antes de salir; se descarta sin cerrarla.
-                Ejecuta(() =>
-                {
-                    FacturacionBarras.frmFacturar?.Dispose();
-                    pantalla?.Dispose();
-                    Principal.FPrincipal?.Close();
-                    if (!Login.FLogin.IsDisposed)
-                        Login.FLogin.Close();
-                }, responde: false);
+                Sale(pantalla, anterior);
             }
+        }
+
+        /// <summary>Restores WL_CODBARRA; the screen asks before closing, so it is discarded without closing.</summary>
+        private static void Sale(FacturacionBarras pantalla, string codBarra)
+        {
+            CambiaConfig("WL_CODBARRA", codBarra);
+            Principal.codigoBarraSinMostrador = false;
+            Ejecuta(() =>
+            {
+                FacturacionBarras.frmFacturar?.Dispose();
+                pantalla?.Dispose();
+                Principal.FPrincipal?.Close();
+                if (!Login.FLogin.IsDisposed)
+                    Login.FLogin.Close();
+            }, responde: false);
         }
     }
 }
