@@ -548,7 +548,11 @@ namespace VelleLio
             }
             else
             {
-                if (_VentascodigoBarra && Principal.codigoBarraSinMostrador)
+                // The waiter's tables screen (its manual invoice) is given back as closing this
+                // form does (Facturar_FormClosing).
+                if (Mesas != null)
+                    Mesas.Enabled = true;
+                else if (_VentascodigoBarra && Principal.codigoBarraSinMostrador)
                 {
                     FacturacionBarras.frmFacturacionBarras.Enabled = true;
                     if (!label13.Enabled) VentaConcluida = true;

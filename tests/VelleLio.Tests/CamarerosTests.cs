@@ -210,11 +210,17 @@ namespace VelleLio.Tests
         /// <summary>
         /// MAS OPCIONES > FACTURACION MANUAL of the express sale: the dialog shows its total, refuses
         /// an empty number, CANCELAR gives the sale back, and ACEPTAR opens the express charge, which
-        /// saves the manual invoice with that authorization, that number and the sale's line.
+        /// saves the manual invoice with that authorization, that number and the sale's line. The
+        /// next express sale is a computerized one again: it prints its order ticket and closes its charge.
         /// </summary>
         [Fact]
         public void VentaExpress_FacturaManual_SeGuardaConSuAutorizacionYNumero()
         {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            string comanda = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_COMANDA'"));
+            string porId = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_IMP_COMANDAP'"));
+            CambiaConfig("WL_COMANDA", "True");
+            CambiaConfig("WL_IMP_COMANDAP", "True");
             int anterior = UltimaFactura();
             Ingresa();
             try
@@ -244,9 +250,23 @@ namespace VelleLio.Tests
                 string condicion = " FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior + " AND NIT = '4455668'";
                 Assert.Equal("7904031 5031 25.00", Filas("SELECT NUM_AUTORIZACION, FACTURA, TOTAL" + condicion));
                 Assert.Equal("P001", Filas("SELECT COD_PRODUCTO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = (SELECT ID_FACTUR" + condicion + ")"));
+
+                var impresos = new HashSet<string>(System.IO.Directory.GetFiles(Impresion));
+                Pulsa(Boton(venta, "POLLO 1/4"));
+                Pulsa(Boton(venta, "FACTURACION"));
+                cobro = Application.OpenForms.OfType<CamFacturarExpress>().Single(f => f.Visible);
+                Pulsa(Control<Button>(cobro, "ButtonEfectivo"));
+                Pulsa(Control<Button>(cobro, "buttonAgregar"));
+                Control<TextBox>(cobro, "numero_4").Text = "4455667";
+                Control<TextBox>(cobro, "txtRazonSocial").Text = "EXPRESS LUEGO";
+                Pulsa(Control<Button>(cobro, "buttonAceptar"));
+                Assert.Contains("EXPRESS LUEGO", Impreso(impresos, "Nro. Pedido"));
+                Assert.False(cobro.Visible);
             }
             finally
             {
+                CambiaConfig("WL_COMANDA", comanda);
+                CambiaConfig("WL_IMP_COMANDAP", porId);
                 Sale();
             }
         }
@@ -298,8 +318,9 @@ namespace VelleLio.Tests
         /// <summary>
         /// MAS OPCIONES > FACTURACION MANUAL of the waiter's table screen: the dialog shows the
         /// order's total, refuses an empty number, CANCELAR gives the table screen back enabled, and
-        /// ACEPTAR opens a charge that saves the manual invoice with that authorization, that number
-        /// and the order's line, and gives the table screen back enabled; its SALIR gives the
+        /// ACEPTAR opens a charge whose CANCELAR saves nothing and gives the table screen back, and
+        /// which saves the manual invoice with that authorization, that number and the order's line,
+        /// and gives the table screen back enabled; its SALIR gives the
         /// section screen back enabled.
         /// </summary>
         [Fact]
@@ -325,12 +346,21 @@ namespace VelleLio.Tests
                 Pulsa(Boton(manual, "CANCELAR"));
                 Assert.True(pedido.Enabled);
 
-                Pulsa(Boton(pedido, "FACTURACION MANUAL"));
-                manual = Application.OpenForms.OfType<FacturaManual>().Single();
-                Control<TextBox>(manual, "txtAutorizacion").Text = "7904041";
-                Control<TextBox>(manual, "txtNumero").Text = "5041";
-                Pulsa(Boton(manual, "ACEPTAR"));
-                Facturar cobro = Application.OpenForms.OfType<Facturar>().Single();
+                Facturar AbreCobro()
+                {
+                    Pulsa(Boton(pedido, "FACTURACION MANUAL"));
+                    Form dialogo = Application.OpenForms.OfType<FacturaManual>().Single();
+                    Control<TextBox>(dialogo, "txtAutorizacion").Text = "7904041";
+                    Control<TextBox>(dialogo, "txtNumero").Text = "5041";
+                    Pulsa(Boton(dialogo, "ACEPTAR"));
+                    return Application.OpenForms.OfType<Facturar>().Single(f => f.Visible);
+                }
+                // The charge's CANCELAR (ANULAR) saves nothing and gives the table screen back, as its X does.
+                Assert.Empty(Pulsa(Control<Button>(AbreCobro(), "button5")));
+                Assert.True(pedido.Enabled);
+                Assert.Equal(anterior, UltimaFactura());
+
+                Facturar cobro = AbreCobro();
                 Assert.Equal("25.00", cobro.txtTotal.Text);
                 Pulsa(Control<Button>(cobro, "ButtonEfectivo"));
                 Control<TextBox>(cobro, "numero_1").Text = "4455669";

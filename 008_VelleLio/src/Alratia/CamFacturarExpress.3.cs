@@ -103,6 +103,9 @@ namespace VelleLio.Alratia
 
                                 if (fac.Enabled)
                                 {
+                                    // A computerized invoice is not a manual one, whatever the
+                                    // previous sale was (as Facturar clears its own flag).
+                                    EsFacturaManual = false;
                                     // Delivery sales ignore the payment type and go straight to
                                     // the delivery invoice once the delivered amount covers the
                                     // net total.
