@@ -105,6 +105,16 @@ namespace VelleLio.Tests
                 Login.FLogin.Close();
         }
 
+        /// <summary>Sets WL_COMANDA and WL_IMP_COMANDAP (the order ticket, on the main printer); returns the values they had.</summary>
+        private static string[] Comanda(string comanda, string principal)
+        {
+            string[] antes = { Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_COMANDA'")),
+                               Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_IMP_COMANDAP'")) };
+            CambiaConfig("WL_COMANDA", comanda);
+            CambiaConfig("WL_IMP_COMANDAP", principal);
+            return antes;
+        }
+
         /// <summary>A quarter chicken sold from the express sale; its payment screen.</summary>
         private static Form CobroExpress()
         {
@@ -217,10 +227,7 @@ namespace VelleLio.Tests
         public void VentaExpress_FacturaManual_SeGuardaConSuAutorizacionYNumero()
         {
             Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
-            string comanda = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_COMANDA'"));
-            string porId = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_IMP_COMANDAP'"));
-            CambiaConfig("WL_COMANDA", "True");
-            CambiaConfig("WL_IMP_COMANDAP", "True");
+            string[] comanda = Comanda("True", "True");
             int anterior = UltimaFactura();
             Ingresa();
             try
@@ -265,8 +272,7 @@ namespace VelleLio.Tests
             }
             finally
             {
-                CambiaConfig("WL_COMANDA", comanda);
-                CambiaConfig("WL_IMP_COMANDAP", porId);
+                Comanda(comanda[0], comanda[1]);
                 Sale();
             }
         }
@@ -415,10 +421,7 @@ namespace VelleLio.Tests
         public void PedidoDeMesa_DesdeLaSeccion_SeGuardaYSeImprimeParaCocina()
         {
             Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
-            string comanda = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_COMANDA'"));
-            string porId = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_IMP_COMANDAP'"));
-            CambiaConfig("WL_COMANDA", "True");
-            CambiaConfig("WL_IMP_COMANDAP", "True");
+            string[] comanda = Comanda("True", "True");
             var antes = new HashSet<string>(System.IO.Directory.GetFiles(Impresion));
             int anterior = Convert.ToInt32(Valor("SELECT coalesce(max(ID_REGISTRO), 0) FROM [COI].[REGISTRO_MESA]"));
             try
@@ -437,8 +440,7 @@ namespace VelleLio.Tests
             }
             finally
             {
-                CambiaConfig("WL_COMANDA", comanda);
-                CambiaConfig("WL_IMP_COMANDAP", porId);
+                Comanda(comanda[0], comanda[1]);
                 Sale();
             }
         }
