@@ -534,7 +534,13 @@ namespace CommonClass
                 else
                 {
                     if (!formdialogo)
+                    {
                         formhijo.Show();
+                        // Under Mono a kept form shown again after Hide keeps its place at the front of the
+                        // list but stays behind its caller on screen; moving it back and forth raises it.
+                        formhijo.SendToBack();
+                        formhijo.BringToFront();
+                    }
                     else
                         formhijo.ShowDialog();
                 }

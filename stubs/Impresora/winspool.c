@@ -4,7 +4,8 @@
  * EndPagePrinter, EndDocPrinter, ClosePrinter. There is no printer here: every document
  * (print job) is kept as one file in the folder named by the setting VELLELIO_IMPRESION,
  * named <date>_<time>_<pid>_<number>_<printer>.prn and holding exactly the bytes sent.
- * With no folder set, OpenPrinterA fails as for a printer that does not exist.
+ * With the setting unset or empty, the folder is /tmp/vellelio-impresion, the default that
+ * instalar.sh and scripts/servicios.sh use.
  * Mono reaches it through <dllmap dll="i:winspool.drv" target=".../libwinspool.so"/>.
  */
 #include <stdio.h>
@@ -36,7 +37,9 @@ int OpenPrinterA(const char *nombre, void **hPrinter, void *pDefault)
     size_t i;
     (void)pDefault;
     *hPrinter = NULL;
-    if (carpeta == NULL || carpeta[0] == '\0' || nombre == NULL)
+    if (carpeta == NULL || carpeta[0] == '\0')
+        carpeta = "/tmp/vellelio-impresion";
+    if (nombre == NULL)
         return 0;
     mkdir(carpeta, 0777);
     p = calloc(1, sizeof(IMPRESORA));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
 using static VelleLio.Tests.Pantallas;
@@ -205,6 +206,70 @@ namespace VelleLio.Tests
             {
                 Cierra();
             }
+        }
+
+        [Fact]
+        public void CobroCancelado_AlFacturarDeNuevo_ElCobroVuelveDelanteYGuardaUnaFactura()
+        {
+            int anterior = UltimaFactura();
+            try
+            {
+                Facturar cobro = AbreCobro("CLIENTE OTRA VEZ", "7100007");
+                PulsaSinMensajes(cobro, "CANCELAR");
+                Facturacion venta = Facturacion.frmFacturacion;
+                Assert.True(venta.Enabled);
+
+                // The same charge, kept hidden, is shown again: on the screen it lies above the sale.
+                PulsaSinMensajes(venta, "FACTURACION");
+                Assert.Same(cobro, Facturacion.frmFacturar);
+                Assert.True(Delante(cobro, venta));
+                Campo<TextBox>(cobro, "numero_1").Text = "7100007";
+                Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE OTRA VEZ";
+                Cobra(cobro, "50");
+                Assert.Equal("41.00 50.00 7100007", Filas("SELECT TOTAL, EFECTIVO, NIT FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior));
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        [DllImport("libX11.so.6")] private static extern IntPtr XOpenDisplay(IntPtr nombre);
+        [DllImport("libX11.so.6")] private static extern int XCloseDisplay(IntPtr pantalla);
+        [DllImport("libX11.so.6")] private static extern int XFree(IntPtr datos);
+        [DllImport("libX11.so.6")]
+        private static extern int XQueryTree(IntPtr pantalla, IntPtr ventana, out IntPtr raiz, out IntPtr padre, out IntPtr hijos, out int cuantos);
+
+        /// <summary>
+        /// Whether <paramref name="forma"/> lies above <paramref name="otra"/> in the X server, which is
+        /// where the cashier's clicks land. Under Mono a form's handle is a window inside its frame;
+        /// XQueryTree lists the frames inside their parent from the bottom up.
+        /// </summary>
+        private static bool Delante(Form forma, Form otra)
+        {
+            Application.DoEvents();
+            IntPtr pantalla = XOpenDisplay(IntPtr.Zero);
+            try
+            {
+                IntPtr marco = Padre(pantalla, forma.Handle, out _), otroMarco = Padre(pantalla, otra.Handle, out _);
+                Padre(pantalla, Padre(pantalla, marco, out _), out IntPtr[] marcos);
+                return Array.IndexOf(marcos, marco) > Array.IndexOf(marcos, otroMarco);
+            }
+            finally
+            {
+                XCloseDisplay(pantalla);
+            }
+        }
+
+        /// <summary>The parent of an X window; <paramref name="hijos"/> are its own children from the bottom up.</summary>
+        private static IntPtr Padre(IntPtr pantalla, IntPtr ventana, out IntPtr[] hijos)
+        {
+            XQueryTree(pantalla, ventana, out _, out IntPtr padre, out IntPtr lista, out int cuantos);
+            hijos = new IntPtr[cuantos];
+            if (cuantos > 0)
+                Marshal.Copy(lista, hijos, 0, cuantos);
+            XFree(lista);
+            return padre;
         }
 
         [Fact]
