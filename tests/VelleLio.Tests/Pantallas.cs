@@ -113,9 +113,19 @@ namespace VelleLio.Tests
         /// <summary>The newest invoice's ID_FACTUR (0 when there is none).</summary>
         internal static int UltimaFactura() => Convert.ToInt32(Valor("SELECT COALESCE(MAX(ID_FACTUR), 0) FROM [COI].[FACTUR]"));
 
-        /// <summary>Opens a new Login and signs in (as cashier 0001 unless told); returns the Login.</summary>
+        /// <summary>
+        /// Opens a new Login and signs in (as cashier 0001 unless told); returns the Login. The
+        /// cashier's open enablement is dated now, as the sales refuse one of an earlier day.
+        /// </summary>
         internal static Login Ingresa(string usuario = "0001", string pass = "1234")
         {
+            using (var cn = new SqlConnection(new ConexionBDCOI().Cadena()))
+            using (var cmd = new SqlCommand("UPDATE coi.sfe_cajero SET fechahora = LOCALTIMESTAMP WHERE codusuariocajero = @u AND NOT cerrado", cn))
+            {
+                cmd.Parameters.AddWithValue("@u", usuario);
+                cn.Open();
+                cmd.ExecuteNonQuery();
+            }
             Login.FLogin = new Login();
             Login.FLogin.Show();
             Login.FLogin.txtUsuario.Text = usuario;

@@ -244,12 +244,17 @@ namespace VelleLio.Tests
         {
             string usuario = Codigo();
             int habilitacion = Numero();
-            new CajerosRepository().Insert(new CajeroDto { NroHablitacionCajero = habilitacion, CodUsuarioCajero = usuario, Activo = true, Terminal = "CAJA1", FechaHora = Dia, MontoInicio = 100, CodUsuario = "admin", FechaHoraCerrado = Dia, CotizCompra = 6.86m });
+            var abierta = new CajeroDto { NroHablitacionCajero = habilitacion, CodUsuarioCajero = usuario, Activo = true, Terminal = "CAJA1", FechaHora = Dia, MontoInicio = 100, CodUsuario = "admin", FechaHoraCerrado = Dia, CotizCompra = 6.86m };
+            new CajerosRepository().Insert(abierta);
 
             var cajero = new GestorCajeros().ObtenerDatosCajeroHabilitadoUsuario(usuario, true);
+            int verificada = new CajerosRepository().VerificaCajeroConsultas(3, true, habilitacion.ToString()).Success;
+            // Closed again: the sales refuse to sell while an enablement of an earlier day is open.
+            abierta.Cerrado = true;
+            new CajerosRepository().Update(abierta);
 
             Assert.Equal((habilitacion, "CAJA1", Dia, 6.86m), (cajero.NroHablitacionCajero, cajero.Terminal, cajero.FechaHora, cajero.CotizCompra));
-            Assert.Equal(0, new CajerosRepository().VerificaCajeroConsultas(3, true, habilitacion.ToString()).Success);
+            Assert.Equal((0, 1), (verificada, new CajerosRepository().VerificaCajeroConsultas(3, true, habilitacion.ToString()).Success));
         }
 
         [Fact]
