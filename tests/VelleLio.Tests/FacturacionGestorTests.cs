@@ -267,11 +267,12 @@ namespace VelleLio.Tests
         {
             var (token, cuis, cufd) = await Codigos(sucursal: 3);
             var req = new ObtenerRequest(Config);
+            DateTime inicio = DateTime.Now.AddMinutes(-30);
             var registro = await Operaciones().RegistroEventoSignificativo(req.ObtenerRegistroEventoSignificativoRequest(new RegistroEventoSignificativoRequestDto
-            { codigoSucursal = 3, cuis = cuis, cufd = cufd.codigo, cufdEvento = cufd.codigo, codigoMotivoEvento = 2, descripcion = "SIN ENERGIA", fechaHoraInicioEvento = DateTime.Now.AddMinutes(-30), fechaHoraFinEvento = DateTime.Now }), token);
+            { codigoSucursal = 3, cuis = cuis, cufd = cufd.codigo, cufdEvento = cufd.codigo, codigoMotivoEvento = 2, descripcion = "SIN ENERGIA", fechaHoraInicioEvento = inicio, fechaHoraFinEvento = DateTime.Now }), token);
             Assert.True(registro.RespuestaListaEventos.transaccion);
             var consulta = await Operaciones().ConsultaEventoSignificativo(req.ObtenerConsultaEventoRequest(new ConsultaEventoRequestDto
-            { codigoSucursal = 3, cuis = cuis, cufd = cufd.codigo, fechaEvento = DateTime.Now.ToString("yyyy-MM-dd") }), token);
+            { codigoSucursal = 3, cuis = cuis, cufd = cufd.codigo, fechaEvento = inicio.ToString("yyyy-MM-dd") }), token);
             Assert.Contains(consulta.RespuestaListaEventos.listaCodigos, e => e.codigoRecepcionEventoSignificativo == registro.RespuestaListaEventos.codigoRecepcionEventoSignificativo && e.descripcion == "SIN ENERGIA");
         }
 
