@@ -56,8 +56,7 @@ namespace CommonClass
         }
         /// <summary>
         /// Plain text variant with a fixed subject. Only Send errors are caught: they are printed
-        /// and the call waits for console input, so in a service without a console it may block;
-        /// the method then returns false.
+        /// to the console and the method then returns false.
         /// </summary>
         public bool EnviaCorreo(string Para, string CC, string Mensaje, List<string> ArchivosAdjuntos)
         {
@@ -87,8 +86,7 @@ namespace CommonClass
             }
             catch (Exception ex)
             {
-                Console.Write(ex.Message);
-                Console.ReadLine();
+                Console.WriteLine(ex.Message);
             }
             return envio;
         }
