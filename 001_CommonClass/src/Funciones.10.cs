@@ -331,7 +331,7 @@ namespace CommonClass
                 generaQR(Nit_Empresa + "|" + Factura.ToString() + "|" + Autorizacion + "|" + fechaFactura.ToShortDateString() + "|" + ticket.textoDecimal((decimal)sumaSubTotal) + "|" + ticket.textoDecimal((decimal)total) + "|" + CodigoControl + "|" + Nit + "|0.00|0.00|0.00|" + ticket.textoDecimal((decimal)Descuento), 2, 15, @"c:\xmlpos\");
 
                 if (!dosificacionEspecial)
-                    ticket.HeaderImage = Image.FromFile(@"C:\xmlpos\codigoqr.jpg");
+                    ticket.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(@"C:\xmlpos\codigoqr.jpg")));
                 if (dosificacionEspecial)
                     ticket.AddTotal("TOTAL A PAGAR: Bs   ", ticket.textoDecimal((decimal)subtotalespecial));
                 else
@@ -365,7 +365,7 @@ namespace CommonClass
                             ticket.AddTotal("Efectivo: Bs ", ticket.textoDecimal((decimal)Efectivo));
                         else if (Cambio != 0)
                             ticket.AddTotal("Efectivo: Bs ", ticket.textoDecimal((decimal)subtotalespecial));
-                    if (Cambio != 0) TicketDTF.AgregaTotales("Efectivo: Bs ", total);
+                    TicketDTF.AgregaTotales("Efectivo: Bs ", Efectivo);
                 }
 
                 if (Tarjeta != 0)
@@ -429,6 +429,8 @@ namespace CommonClass
                 MemoryStream ms = new MemoryStream();
                 pictureBox1.Image.Save(ms, ImageFormat.Jpeg);
                 dr1["grafico"] = ms.GetBuffer();
+                pictureBox1.Image.Dispose();
+                pictureBox1.Dispose();
 
                 #region Datagrama para impresion
                 // TicketDTF.ticket is cleared after each segment so that detalle, pie1 and pie2
