@@ -309,7 +309,7 @@ namespace CommonClass
                     + "|" + CodigoControl + "|" + Nit + "|" + "0.00|0.00|0.00|"
                     + ticket2_.textoDecimal(Convert.ToDecimal(Descuento)), 2, 15, @"c:\xmlpos\");
                 if (!dosificacionEspecial)
-                    ticket2_.HeaderImage = Image.FromFile(@"C:\xmlpos\codigoqr.jpg");
+                    ticket2_.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(@"C:\xmlpos\codigoqr.jpg")));
                 if (dosificacionEspecial)
                     ticket2_.AddTotal("TOTAL A PAGAR: Bs   ", ticket2_.textoDecimal(Convert.ToDecimal(num2)));
                 else
@@ -339,8 +339,7 @@ namespace CommonClass
                            ticket2_.AddTotal("Efectivo: Bs ", ticket2_.textoDecimal(Convert.ToDecimal(Efectivo)));
                         else if(Cambio != 0.0)
                             ticket2_.AddTotal("Efectivo: Bs ", ticket2_.textoDecimal(Convert.ToDecimal(num2)));
-                    if(Cambio != 0.0)
-                        crearTicket.AgregaTotales("Efectivo: Bs ", num6);
+                    crearTicket.AgregaTotales("Efectivo: Bs ", Efectivo);
                 }
                 if (Tarjeta != 0.0)
                 {
@@ -405,6 +404,8 @@ namespace CommonClass
 
                     MemoryStream memoryStream = new MemoryStream();
                 pictureBox.Image.Save(memoryStream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                pictureBox.Image.Dispose();
+                pictureBox.Dispose();
 
                 dataRow2["grafico"] = memoryStream.GetBuffer();
                 // Clearing the text buffer after each section keeps detalle, pie1 and pie2
@@ -499,7 +500,7 @@ namespace CommonClass
         /// </summary>
         private static void PrintPage( object o, PrintPageEventArgs e)
         {
-            Image img = Image.FromFile("c:\\xmlpos\\codigoqr.jpg");
+            Image img = Image.FromStream(new MemoryStream(File.ReadAllBytes("c:\\xmlpos\\codigoqr.jpg")));
             Point loc = new Point(40, 10);
             e.Graphics.DrawImage(img, loc);
         }
