@@ -635,7 +635,7 @@ namespace CommonClass
             else
             {
                 double num6 = ((double)num3) / Math.Pow(10.0, (double)num5);
-                num4 = ((double)num2) + num6;
+                num4 = num.StartsWith("-") ? ((double)num2) - num6 : ((double)num2) + num6;
             }
             return num4;
         }
