@@ -251,9 +251,9 @@ namespace CommonClass
                 // separator.
                 a.Save(ruta + "codigoqr.jpg", ImageFormat.Jpeg);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                MessageBox.Show("Existe un error en la generacion del codigo QR, consulte con sistemas " + '\n' + ex.Message.ToString(), "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -300,9 +300,9 @@ namespace CommonClass
                 // exist in the same folder.
                 a.Save(ruta + "codigoqrYack.jpg", ImageFormat.Jpeg);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                MessageBox.Show("Existe un error en la generacion del codigo QR, consulte con sistemas " + '\n' + ex.Message.ToString(), "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
