@@ -288,16 +288,17 @@ namespace CommonClass
             public static String RutaImpresora(String Ruta)
             {
                 String s = "";
+                Ruta = Ruta.Trim();
                 for (Int32 i = 0; i < Ruta.Trim().Length; i++)
                 {
                     Char c = Ruta[i];
-                    // Characters that are not a letter, digit, punctuation, backslash or one of
-                    // the listed control characters, such as spaces, are dropped.
+                    // Characters that are not a letter, digit, punctuation, symbol, space,
+                    // backslash or one of the listed control characters are dropped.
                     if (Ruta != "" && c == '\\')
                     {
                         s = s + Ruta.Substring(i, 1) + "\\";
                     }
-                    else if (Ruta != "" && (Char.IsLetterOrDigit(c) || Char.IsPunctuation(c)))
+                    else if (Ruta != "" && (Char.IsLetterOrDigit(c) || Char.IsPunctuation(c) || Char.IsSymbol(c) || c == ' '))
                     {
                         s += Ruta.Substring(i, 1).ToString();
                     }
@@ -770,7 +771,7 @@ namespace CommonClass
 
                     // When the wrapped text already ends in a break no further break is added, so
                     // no blank line follows.
-                    if (ticket.Substring(ticket.Length - 2) == "\n")
+                    if (aux2.EndsWith("\n"))
                         ticket += aux2;
                     else
                         ticket = ticket + aux2 + "\n";
@@ -795,7 +796,7 @@ namespace CommonClass
                             aux2 += "\n   ";
                         }
                     }
-                    if (ticket.Substring(ticket.Length - 2) == "\n")
+                    if (ticket.Length >= 2 && ticket.Substring(ticket.Length - 2) == "\n")
                         ticket = ticket + "   " + aux2;
                     else
                         ticket = ticket + "   " + aux2 + "\n";
@@ -855,7 +856,7 @@ namespace CommonClass
                     max = 17 - parte1.Length;
                     for (int i = 0; i < max; i++)
                     {
-                        parte1 += "\n";
+                        parte1 += " ";
                     }
                     ticket += parte1;
 
