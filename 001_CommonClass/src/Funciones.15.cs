@@ -94,7 +94,7 @@ namespace CommonClass
                 {
                     ticket += " ";
                 }
-                ticket += cant.ToString("##,##0.00");
+                ticket += cant.ToString();
                 //parte tres
                 max = 24 - (string.Format("{0:0.00}", decimal.Parse(precio.ToString(), NumberStyles.Currency)).Length);
                 for (int x = 0; x < max; x++)
@@ -291,9 +291,9 @@ namespace CommonClass
                         }
 
                     }
-                    // This branch runs only for text over 36 characters, and ticket must already
-                    // hold at least two characters or Substring(ticket.Length - 2) throws.
-                    if ((ticket.Substring(ticket.Length - 2)) == "\n")
+                    // When the wrapped text already ends in a break no further break is added, so
+                    // no blank line follows.
+                    if (var.EndsWith("\n"))
                         ticket = ticket + var;
                     else
                         ticket = ticket + var + "\n";
@@ -325,7 +325,7 @@ namespace CommonClass
                         }
 
                     }
-                    if ((ticket.Substring(ticket.Length - 2)) == "\n")
+                    if (var.EndsWith("\n"))
                         ticket = ticket + "   " + var;
                     else
                         ticket = ticket + "   " + var + "\n";
@@ -379,7 +379,7 @@ namespace CommonClass
                     max = 13 - parte1.Length;
                     for (int x = 0; x < max; x++)
                     {
-                        parte1 = parte1 + "\n";
+                        parte1 = parte1 + " ";
                     }
                     ticket += parte1;
                     //parte tres
