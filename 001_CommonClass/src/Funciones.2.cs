@@ -327,7 +327,7 @@ namespace CommonClass
                     // down, because both places read the same fixed file path.
                     generaQR(qrParametros, 2, 15, "c:\\xmlpos\\");
 
-                    p.HeaderImage = Image.FromFile("C:\\xmlpos\\codigoqr.jpg");
+                    p.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes("C:\\xmlpos\\codigoqr.jpg")));
                     p.AddTotal("                  SUBTOTAL: Bs ", p.textoDecimal((decimal)swtotal - (decimal)swdscto));
                     g.LiteralImporte("                  SUBTOTAL: Bs " + (swtotal - swdscto).ToString().PadLeft(9));
                     if (pDatosComplementoImpresionDto.DescuentoAdicional != 0)
@@ -368,7 +368,7 @@ namespace CommonClass
                     generaQR(qrParametros, 2, 15, "c:\\xmlpos\\");
 
 
-                    p.HeaderImage = Image.FromFile("C:\\xmlpos\\codigoqr.jpg");
+                    p.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes("C:\\xmlpos\\codigoqr.jpg")));
                     p.AddTotal("                  SUBTOTAL: Bs ", p.textoDecimal((decimal)sTotal));
                     g.LiteralImporte("                  SUBTOTAL: Bs " + sTotal.ToString().PadLeft(9));
                     if (pDatosComplementoImpresionDto.DescuentoAdicional != 0)
@@ -390,11 +390,10 @@ namespace CommonClass
                 }
 
 
-                // The amount in words uses the total after line discounts. The additional discount
-                // is not subtracted here, so with a nonzero additional discount the words differ
-                // from the amount to pay.
-                p.AddSumaryLine("SON: " + Numaletras.ToCardinal(sTotal.ToString()).ToUpper());
-                g.LiteralImporte("SON: " + Numaletras.ToCardinal(sTotal.ToString()).ToUpper());
+                // The amount in words uses the total after line discounts minus the additional
+                // discount, so the words match the amount to pay.
+                p.AddSumaryLine("SON: " + Numaletras.ToCardinal(((decimal)sTotal - pDatosComplementoImpresionDto.DescuentoAdicional).ToString()).ToUpper());
+                g.LiteralImporte("SON: " + Numaletras.ToCardinal(((decimal)sTotal - pDatosComplementoImpresionDto.DescuentoAdicional).ToString()).ToUpper());
                 p.AddSumaryLine("----------------------------------------");
                 g.TextoIzquierda("----------------------------------------");
                 string direccionXml = "c:\\xmlpos\\factura.xml";
@@ -410,6 +409,8 @@ namespace CommonClass
                 picqr.Image = new Bitmap("c:\\xmlpos\\codigoqr.jpg", false);
                 MemoryStream imgstream = new MemoryStream();
                 picqr.Image.Save(imgstream, ImageFormat.Jpeg);
+                picqr.Image.Dispose();
+                picqr.Dispose();
                 // GetBuffer returns the whole internal array, which can be longer than the JPEG
                 // data written to it.
                 fila["grafico"] = imgstream.GetBuffer();
