@@ -85,8 +85,13 @@ namespace CommonClass
                 string ruta = System.IO.Path.Combine(rutaQr, @"codigoqr.jpg");
                 // When the image file is missing, the ticket is printed without a QR image and no
                 // error is raised.
+                Image imagenQr = null;
                 if (System.IO.File.Exists(ruta))
-                    printer.HeaderImage = Image.FromFile(ruta);
+                {
+                    using (Image imagenArchivo = Image.FromFile(ruta))
+                        imagenQr = new Bitmap(imagenArchivo);
+                    printer.HeaderImage = imagenQr;
+                }
 
                 printer.AddSumaryLine("También puede ingresar a");
                 printer.AddSumaryLine(Url);
@@ -103,6 +108,7 @@ namespace CommonClass
                 }
 
                 printer.PrintTicketSimple(printer.NombreImpresora());
+                if (imagenQr != null) imagenQr.Dispose();
 
                 PrintRecibo.ticket = "";
 
