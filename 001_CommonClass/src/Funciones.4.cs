@@ -324,7 +324,7 @@ namespace CommonClass
                     // The QR image is written to codigoqr.jpg and then loaded from it. The later
                     // Bitmap load and the returned bytes depend on the same file.
                     generaQR(qrData, 2, 15, @"c:\xmlpos\");
-                    ticket.HeaderImage = Image.FromFile(@"C:\xmlpos\codigoqr.jpg");
+                    ticket.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(@"C:\xmlpos\codigoqr.jpg")));
                     ticket.AddTotal("                  SUBTOTAL: Bs ", ticket.textoDecimal((decimal)total - (decimal)descuento));
                     TK.LiteralImporte("                  SUBTOTAL: Bs " + (total - descuento).ToString().PadLeft(9));
                     if (pDatosComplementoImpresionDto.DescuentoAdicional != 0)
@@ -353,7 +353,7 @@ namespace CommonClass
                 else
                 {
                     generaQR(qrData, 2, 15, @"c:\xmlpos\");
-                    ticket.HeaderImage = Image.FromFile(@"C:\xmlpos\codigoqr.jpg");
+                    ticket.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(@"C:\xmlpos\codigoqr.jpg")));
                     ticket.AddTotal("                  SUBTOTAL: Bs ", ticket.textoDecimal((decimal)subtotal));
                     TK.LiteralImporte("                  SUBTOTAL: Bs " + subtotal.ToString().PadLeft(9));
                     if (pDatosComplementoImpresionDto.DescuentoAdicional != 0)
@@ -375,8 +375,8 @@ namespace CommonClass
                         ticket.AddTotal("IMPORTE BASE CRÉDITO FISCAL Bs ", ticket.textoDecimal((decimal)subtotal - pDatosComplementoImpresionDto.MontoGifcard - pDatosComplementoImpresionDto.DescuentoAdicional));
                         TK.LiteralImporte("IMPORTE BASE CRÉDITO FISCAL Bs " + (Convert.ToDecimal(subTotalFactInt) - pDatosComplementoImpresionDto.MontoGifcard - pDatosComplementoImpresionDto.DescuentoAdicional).ToString().PadLeft(9));
                         // From here on, subtotal is reduced by the gift card so that the amount in
-                        // words below matches the net figure. The extra discount is not taken out
-                        // of it.
+                        // words below matches the net figure. The extra discount is taken out at
+                        // the amount in words.
                         subtotal -= (double)pDatosComplementoImpresionDto.MontoGifcard;
                     }
                     else
@@ -388,9 +388,9 @@ namespace CommonClass
                     }
                 }
                 // The amount in words is written from subtotal. In the excise layout this is the
-                // rounded net of line discounts, without the extra discount.
-                ticket.AddSumaryLine("SON: " + Numaletras.ToCardinal(subtotal.ToString()).ToUpper());
-                TK.LiteralImporte("SON: " + Numaletras.ToCardinal(subtotal.ToString()).ToUpper());
+                // rounded net of line discounts, and the extra discount is taken out here.
+                ticket.AddSumaryLine("SON: " + Numaletras.ToCardinal((subtotal - (double)pDatosComplementoImpresionDto.DescuentoAdicional).ToString()).ToUpper());
+                TK.LiteralImporte("SON: " + Numaletras.ToCardinal((subtotal - (double)pDatosComplementoImpresionDto.DescuentoAdicional).ToString()).ToUpper());
                 ticket.AddSumaryLine("----------------------------------------");
                 TK.TextoIzquierda("----------------------------------------");
                 string archivo = @"c:\xmlpos\factura.xml";
@@ -403,7 +403,7 @@ namespace CommonClass
                 row["detalle"] = TK.ticket;
 
                 PictureBox imagenQR = new PictureBox();
-                imagenQR.Image = new Bitmap(@"c:\xmlpos\codigoqr.jpg", false);
+                imagenQR.Image = new Bitmap(new MemoryStream(File.ReadAllBytes(@"c:\xmlpos\codigoqr.jpg")), false);
                 MemoryStream stream = new MemoryStream();
                 imagenQR.Image.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
                 // GetBuffer returns the whole internal buffer, which can be longer than the JPEG
