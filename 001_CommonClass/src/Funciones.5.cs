@@ -326,7 +326,7 @@ namespace CommonClass
                     // overwritten on each invoice.
                     generaQR(veriffincomp, 2, 15, @"c:\xmlpos\");
 
-                    Ticket.HeaderImage = Image.FromFile(@"C:\xmlpos\codigoqr.jpg");
+                    Ticket.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(@"C:\xmlpos\codigoqr.jpg")));
                     Ticket.AddTotal("              SUBTOTAL: Bs ", Ticket.textoDecimal(Convert.ToDecimal(wsubtotal) - Convert.ToDecimal(wdescuento)));
                     Ticket36.LiteralImporte("              SUBTOTAL: Bs " + (wsubtotal - wdescuento).ToString().PadLeft(9));
 
@@ -361,7 +361,7 @@ namespace CommonClass
                 {
                     generaQR(veriffincomp, 2, 15, @"c:\xmlpos\");
 
-                    Ticket.HeaderImage = Image.FromFile(@"C:\xmlpos\codigoqr.jpg");
+                    Ticket.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(@"C:\xmlpos\codigoqr.jpg")));
                     Ticket.AddTotal("              SUBTOTAL: Bs ", Ticket.textoDecimal(Convert.ToDecimal(witem)));
 
                     Ticket36.LiteralImporte("              SUBTOTAL: Bs " + witem.ToString().PadLeft(9));
@@ -386,9 +386,9 @@ namespace CommonClass
                 }         
                 #endregion
                 // The amount in words comes from witem, which is net of line discounts only.
-                // DescuentoAdicional is not subtracted here.
-                Ticket.AddSumaryLine("SON: " + Numaletras.ToCardinal(witem.ToString()).ToUpper());
-                Ticket36.LiteralImporte("SON: " + Numaletras.ToCardinal(witem.ToString()).ToUpper());
+                // DescuentoAdicional is subtracted here so it matches TOTAL.
+                Ticket.AddSumaryLine("SON: " + Numaletras.ToCardinal((Convert.ToDecimal(witem) - pDatosComplementoImpresionDto.DescuentoAdicional).ToString()).ToUpper());
+                Ticket36.LiteralImporte("SON: " + Numaletras.ToCardinal((Convert.ToDecimal(witem) - pDatosComplementoImpresionDto.DescuentoAdicional).ToString()).ToUpper());
 
 
                 Ticket.AddSumaryLine("------------------------------------");
@@ -408,9 +408,11 @@ namespace CommonClass
                 filainsertada["detalle"] = Ticket36.ticket;
               
                 PictureBox pb = new PictureBox();
-                pb.Image = new Bitmap(@"c:\xmlpos\codigoqr.jpg");
+                using (Bitmap bmp = new Bitmap(@"c:\xmlpos\codigoqr.jpg")) { pb.Image = new Bitmap(bmp); }
                 MemoryStream m = new MemoryStream();
                 pb.Image.Save(m, ImageFormat.Jpeg);
+                pb.Image.Dispose();
+                pb.Dispose();
                 // The same stream buffer is reused as Grafico in the returned DTO.
                 filainsertada["grafico"] = m.GetBuffer();
 
