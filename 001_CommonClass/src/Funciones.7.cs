@@ -414,7 +414,8 @@ namespace CommonClass
                     //-------------genero qr
                     generaQR(Nit_Empresa + "|" + Factura.ToString() + "|" + Autorizacion + "|" + fecha.ToShortDateString() + "|" + t.textoDecimal((decimal)total) + "|" + t.textoDecimal((decimal)SujetoIva) + "|" + CodigoControl + "|" + Nit + "|" + t.textoDecimal((decimal)MontoICE) + "|0.00|0.00|" + t.textoDecimal((decimal)Descuento), 2, 15, "c:\\xmlpos\\");
                     //--------------fin genero qr
-                    t.HeaderImage = Image.FromFile("C:\\xmlpos\\codigoqr.jpg");
+                    using (Image imgQr = Image.FromFile("C:\\xmlpos\\codigoqr.jpg"))
+                        t.HeaderImage = new Bitmap(imgQr);
                     t.AddTotal("TOTAL : Bs   ", t.textoDecimal((decimal)SubTotal));
                     ticket.AgregaTotales("TOTAL : Bs   ", SubTotal);
                     t.AddTotal("MONTO ICE: Bs   ", t.textoDecimal((decimal)MontoICE));
@@ -446,7 +447,8 @@ namespace CommonClass
                     //-------------genero qr
                     generaQR(Nit_Empresa + "|" + Factura.ToString() + "|" + Autorizacion + "|" + fecha.ToShortDateString() + "|" + t.textoDecimal((decimal)SubTotal) + "|" + t.textoDecimal((decimal)total) + "|" + CodigoControl + "|" + Nit + "|0.00|0.00|0.00|" + t.textoDecimal((decimal)Descuento), 2, 15, "c:\\xmlpos\\");
                     //--------------fin genero qr
-                    t.HeaderImage = Image.FromFile("C:\\xmlpos\\codigoqr.jpg");
+                    using (Image imgQr = Image.FromFile("C:\\xmlpos\\codigoqr.jpg"))
+                        t.HeaderImage = new Bitmap(imgQr);
                     //---------sfv bolivia
                     t.AddTotal("TOTAL A PAGAR: Bs   ", t.textoDecimal((decimal)SubTotal));
                     ticket.AgregaTotales("TOTAL A PAGAR: Bs   ", SubTotal);
@@ -522,7 +524,8 @@ namespace CommonClass
                 PictureBox pbBarCode = new PictureBox();
                 // The QR JPEG is read back from disk and re-encoded. GetBuffer returns the
                 // stream's internal array, which can be longer than the written data.
-                pbBarCode.Image = new Bitmap("c:\\xmlpos\\codigoqr.jpg", false);
+                using (Bitmap bmpQr = new Bitmap("c:\\xmlpos\\codigoqr.jpg", false))
+                    pbBarCode.Image = new Bitmap(bmpQr);
                 MemoryStream stream = new MemoryStream();
                 pbBarCode.Image.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
                 r["grafico"] = stream.GetBuffer();
