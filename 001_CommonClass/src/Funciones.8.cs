@@ -307,7 +307,8 @@ namespace CommonClass
                 // This must run before both file reads of codigoqr.jpg below, since both load the
                 // image it writes.
                 generaQR(xmlString, 2, 15, "c:\\xmlpos\\");
-                ticket2.HeaderImage = Image.FromFile("C:\\xmlpos\\codigoqr.jpg");
+                Image imagenQR = Image.FromFile("C:\\xmlpos\\codigoqr.jpg");
+                ticket2.HeaderImage = imagenQR;
 
                 ticket2.AddTotal("TOTAL A PAGAR: Bs   ", ticket2.textoDecimal(Convert.ToDecimal(Importes)));
                 tiket.AgregaTotales("TOTAL A PAGAR: Bs   ", Importes);
@@ -391,6 +392,8 @@ namespace CommonClass
                 pictureBox1.Image = new Bitmap("c:\\xmlpos\\codigoqr.jpg", false);
                 MemoryStream stream = new MemoryStream();
                 pictureBox1.Image.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                pictureBox1.Image.Dispose();
+                pictureBox1.Dispose();
                 // GetBuffer returns the whole underlying buffer, which can be longer than the
                 // image data (stream.Length).
                 row["grafico"] = stream.GetBuffer();
@@ -467,6 +470,7 @@ namespace CommonClass
                 // Only ticket2 is sent to the printer here. tiket supplies the returned text and
                 // the drawer and cut commands.
                 ticket2.PrintTicket(ticket2.NombreImpresora());
+                imagenQR.Dispose();
                 tiket.ticket = "";
 
                 // The PEDIDOS terminal gets no paper cut.
