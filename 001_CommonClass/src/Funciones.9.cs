@@ -277,9 +277,12 @@ namespace CommonClass
                 // 100.00|90.00|…|10.00.
                 if (Descuento != 0) importeTotal = Descontar - Convert.ToDouble(Descuento); else importeTotal = Descontar;
                 generaQR(Nit_Empresa + "|" + Factura + "|" + Autorizacion + "|" + FechaImpresion.ToShortDateString() + "|" + t.textoDecimal(Convert.ToDecimal(Descontar)) + "|" + t.textoDecimal(Convert.ToDecimal(importeTotal)) + "|" + CodigoControl + "|" + Nit + "|0.00|0.00|0.00|" + t.textoDecimal(Convert.ToDecimal(Descuento)), 2, 15, @"c:\xmlpos\");
-                // Image.FromFile keeps the file open while the image lives; the same file is
-                // opened again below as a Bitmap.
-                t.HeaderImage = Image.FromFile(@"C:\xmlpos\codigoqr.jpg");
+                // The image is copied into memory so the file is released at once; the same file
+                // is opened again below as a Bitmap.
+                using (Image imgArchivo = Image.FromFile(@"C:\xmlpos\codigoqr.jpg"))
+                {
+                    t.HeaderImage = new Bitmap(imgArchivo);
+                }
 
 
                 t.AddTotal("TOTAL A PAGAR: Bs   ", t.textoDecimal(Convert.ToDecimal(Descontar)));
@@ -363,13 +366,17 @@ namespace CommonClass
                 DataRow row = dtimpresion.NewRow();
                 row["detalle"] = pCom.ticket;
 
-                PictureBox imgqr = new PictureBox();
-                imgqr.Image = (System.Drawing.Image)(new Bitmap("c:\\xmlpos\\codigoqr.jpg", false));
-                MemoryStream ms = new MemoryStream();
-                imgqr.Image.Save(ms, ImageFormat.Jpeg);
-                // GetBuffer returns the whole internal buffer, which can be longer than the JPEG
-                // data it holds.
-                row["grafico"] = ms.GetBuffer();
+                using (PictureBox imgqr = new PictureBox())
+                using (Bitmap bmpqr = new Bitmap("c:\\xmlpos\\codigoqr.jpg", false))
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    imgqr.Image = (System.Drawing.Image)bmpqr;
+                    imgqr.Image.Save(ms, ImageFormat.Jpeg);
+                    // GetBuffer returns the whole internal buffer, which can be longer than the JPEG
+                    // data it holds.
+                    row["grafico"] = ms.GetBuffer();
+                    imgqr.Image = null;
+                }
 
                 pCom.ticket = "";
 
