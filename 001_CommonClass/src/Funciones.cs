@@ -591,8 +591,9 @@ namespace CommonClass
 
         public static void FormatoDecimal(TextBox txtFormato)
         {
-            txtFormato.Text = string.Format("{0:0.00}",
-                                decimal.Parse(txtFormato.Text, System.Globalization.NumberStyles.Currency));
+            decimal valor;
+            if (decimal.TryParse(txtFormato.Text, System.Globalization.NumberStyles.Currency, null, out valor))
+                txtFormato.Text = string.Format("{0:0.00}", valor);
         }
 
         public static void SelecionTexto(TextBox txtSelecion)
