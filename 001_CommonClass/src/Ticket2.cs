@@ -269,6 +269,8 @@ namespace CommonClass
             // only work in this unit of measurement
             e.Graphics.PageUnit = GraphicsUnit.Millimeter;
             _gfx = e.Graphics;
+            _count = 0;
+            _imageHeight = 10;
             // Sections are drawn in this order because each one reads and advances the shared
             // _count. Moving a call moves where every later section lands on the page.
             DrawHeader();
@@ -1087,16 +1089,15 @@ namespace CommonClass
             String Aux = "";
             int i;
 
-            // The loop limit uses the trimmed length, while the indexing uses the untrimmed
-            // string, so leading spaces shift which characters are read.
+            Ruta = Ruta.Trim();
             for (i = 0; i < Ruta.Trim().Length; i++)
             {
-                // Letters, digits and punctuation are copied as they are, each backslash is
-                // doubled, and the listed control characters become their escape sequences. Any
-                // other character, such as a space, is dropped, and the result is made lower case.
+                // Letters, digits, punctuation, symbols and spaces are copied as they are, each
+                // backslash is doubled, and the listed control characters become their escape
+                // sequences. Any other character is dropped, and the result is made lower case.
                 if ((Ruta != "") && (Ruta[i] == '\\'))
                     Aux = Aux + Ruta.Substring(i, 1) + "\\";
-                else if ((Ruta != "") && (char.IsLetterOrDigit(Ruta[i]) || char.IsPunctuation(Ruta[i])))
+                else if ((Ruta != "") && (char.IsLetterOrDigit(Ruta[i]) || char.IsPunctuation(Ruta[i]) || char.IsSymbol(Ruta[i]) || Ruta[i] == ' '))
                     Aux = Aux + Ruta.Substring(i, 1);
                 else
                 {
@@ -1161,11 +1162,10 @@ namespace CommonClass
 
             iTextSharp.text.Document doc = new iTextSharp.text.Document();
             // The file name is built from the date folder, the authorization and the invoice
-            // number, each trimmed. OpenOrCreate overwrites the file from its start without
-            // truncating it, so if an older file was longer, its tail stays in the new file.
+            // number, each trimmed. Create replaces any existing file with the same name.
             iTextSharp.text.pdf.PdfWriter.GetInstance(doc, new System.IO.FileStream(
                 "c:\\xmlpos\\\\" + cfecha + "\\\\" + autoriz.Trim() +
-                "_" + fact.Trim() + ".PDF", System.IO.FileMode.OpenOrCreate));
+                "_" + fact.Trim() + ".PDF", System.IO.FileMode.Create));
             iTextSharp.text.Chunk PChunk = new iTextSharp.text.Chunk();
             doc.Open();
             part.Clear();
