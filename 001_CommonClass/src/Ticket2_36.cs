@@ -558,13 +558,14 @@ namespace CommonClass
         public string RutaImpresora(string Ruta)
         {
             string ruta = "";
+            Ruta = Ruta.Trim();
             for (int i = 0; i < Ruta.Trim().Length; i++)
             {
                 if (Ruta != "" && Ruta[i] == '\\')
                 {
                     ruta += Ruta.Substring(i, 1) + "\\";
                 }
-                else if (Ruta != "" && (Char.IsLetterOrDigit(Ruta[i]) || Char.IsPunctuation(Ruta[i])))
+                else if (Ruta != "" && (Char.IsLetterOrDigit(Ruta[i]) || Char.IsPunctuation(Ruta[i]) || Char.IsSymbol(Ruta[i]) || Ruta[i] == ' '))
                 {
                     ruta += Ruta.Substring(i, 1);
                 }
@@ -622,7 +623,7 @@ namespace CommonClass
             Paragraph paragraph = new Paragraph();
             Document document = new Document();
             string path = ("c:\\xmlpos\\\\" + cfecha + "\\\\" + autoriz.Trim() + "_" + fact.Trim() + ".PDF");
-            PdfWriter.GetInstance(document, new System.IO.FileStream(path, System.IO.FileMode.OpenOrCreate));
+            PdfWriter.GetInstance(document, new System.IO.FileStream(path, System.IO.FileMode.Create));
             Chunk tituloPdf = new Chunk();
             document.Open();
             paragraph.Clear();
