@@ -28,8 +28,8 @@ namespace CommonClass
         private int _maxChar = 36;
         private int _maxCharDescription = 13;
         /// <summary>
-        /// Starts at 10 and is reset only by DrawImage, so it offsets every row from the top
-        /// margin.
+        /// Starts at 10 on each PrintTicket and is changed only by DrawImage, so it offsets every
+        /// row from the top margin.
         /// </summary>
         private int _imageHeight = 10;
         private float _leftMargin = 0;
@@ -190,6 +190,8 @@ namespace CommonClass
         {
             System.Drawing.Printing.PrintDocument pr = new System.Drawing.Printing.PrintDocument();
             _printFont = new System.Drawing.Font(_fontName, _fontSize, FontStyle.Regular);
+            _count = 0;
+            _imageHeight = 10;
             pr.PrinterSettings.PrinterName = impresora;
 
             pr.PrintPage += new PrintPageEventHandler(pr_PrintPage);
@@ -471,21 +473,21 @@ namespace CommonClass
             _count++;
         }
         /// <summary>
-        /// The path is walked by its trimmed length but indexed in the untrimmed string, so leading
-        /// spaces shift which characters are read. Backslashes are doubled and control characters
-        /// become escape sequences. Other characters that are neither letters, digits nor
-        /// punctuation, such as spaces, are dropped. The result is lower-cased.
+        /// The path is trimmed first. Backslashes are doubled and control characters become escape
+        /// sequences. Letters, digits, punctuation, symbols and spaces are kept; other characters
+        /// are dropped. The result is lower-cased.
         /// </summary>
         public string RutaImpresora(string Ruta)
         {
             string rut = "";
+            Ruta = Ruta.Trim();
             for (int i = 0; i < Ruta.Trim().Length; i++)
             {
                 if (Ruta != "" && Ruta[i] == '\\')
                 {
                     rut += Ruta.Substring(i, 1) + "\\";
                 }
-                else if (Ruta != "" && (Char.IsLetterOrDigit(Ruta[i]) || Char.IsPunctuation(Ruta[i])))
+                else if (Ruta != "" && (Char.IsLetterOrDigit(Ruta[i]) || Char.IsPunctuation(Ruta[i]) || Char.IsSymbol(Ruta[i]) || Ruta[i] == ' '))
                     rut += Ruta.Substring(i, 1);
                 else
                 {
@@ -539,9 +541,9 @@ namespace CommonClass
             Document documento = new Document();
             Paragraph datos = new Paragraph();
             // The file name is built from the date folder, the authorization and the invoice
-            // number under a fixed root. FileMode.OpenOrCreate does not truncate, so writing over
-            // a longer existing file can leave trailing bytes from it.
-            PdfWriter writer = PdfWriter.GetInstance(documento, new FileStream("c:\\xmlpos\\\\" + cfecha + "\\\\" + autoriz.Trim() + "_" + fact.Trim() + ".PDF", FileMode.OpenOrCreate));
+            // number under a fixed root. FileMode.Create replaces any existing file with the same
+            // name.
+            PdfWriter writer = PdfWriter.GetInstance(documento, new FileStream("c:\\xmlpos\\\\" + cfecha + "\\\\" + autoriz.Trim() + "_" + fact.Trim() + ".PDF", FileMode.Create));
 
             Chunk encabezado = new Chunk();
 
