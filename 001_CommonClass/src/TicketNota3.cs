@@ -495,8 +495,8 @@ namespace CommonClass
                     int _in = sMedio.Length;
 
                     // Emits _maxCharDescription-sized pieces while more than that many characters
-                    // remain. For example, 40 characters at 17 per row give two rows, starting at
-                    // offsets 0 and 17.
+                    // remain, and the tail goes on a final row. For example, 40 characters at 17
+                    // per row give three rows, starting at offsets 0, 17 and 34.
                     while (_in > _maxCharDescription)
                     {
                         _line = oi.GetItemName(stringItem);
@@ -507,6 +507,10 @@ namespace CommonClass
                         _in = _in - _maxCharDescription;
 
                     }
+                    _line = oi.GetItemName(stringItem);
+                    _gfx.DrawString("      " + _line.Substring(_n, _line.Length - _n), _printFont, _myBrush,
+                                _leftMargin, YPosition(), new StringFormat());
+                    _count++;
                 }
                 else
                 {
@@ -638,6 +642,10 @@ namespace CommonClass
                         _in = _in - _maxCharDescription;
 
                     }
+                    _line = oi.GetItemName(stringItem);
+                    _gfx.DrawString("      " + _line.Substring(_n, _line.Length - _n), _printFont, _myBrush,
+                                _leftMargin, YPosition(), new StringFormat());
+                    _count++;
                 }
                 else
                 {
@@ -915,20 +923,19 @@ namespace CommonClass
         #region Utilitarios
 
         /// <summary>
-        /// Doubles each backslash, keeps letters, digits and punctuation, writes the listed control
-        /// characters as two-character escapes, drops any other character such as a space, and
-        /// lowercases the result. For example, \\Srv\Tk becomes \\\\srv\\tk.
+        /// Trims the path, doubles each backslash, keeps letters, digits, punctuation, symbols and
+        /// spaces, writes the listed control characters as two-character escapes, drops any other
+        /// character, and lowercases the result. For example, \\Srv\Tk becomes \\\\srv\\tk.
         /// </summary>
         public string RutaImpresora(string Ruta)
         {
             string cadena = "";
-            // The loop length is taken from the trimmed text, but indexing is done on the
-            // untrimmed text.
+            Ruta = Ruta.Trim();
             for (int i = 0; i < Ruta.Trim().Length; i++)
             {
                 if (Ruta != "" && Ruta[i].Equals('\\'))
                     cadena += Ruta.Substring(i, 1) + "\\";
-                else if (Ruta != "" && (char.IsLetterOrDigit(Ruta[i]) || char.IsPunctuation(Ruta[i])))
+                else if (Ruta != "" && (char.IsLetterOrDigit(Ruta[i]) || char.IsPunctuation(Ruta[i]) || char.IsSymbol(Ruta[i]) || Ruta[i] == ' '))
                     cadena += Ruta.Substring(i, 1);
                 else
                 {
@@ -986,9 +993,9 @@ namespace CommonClass
             iTextSharp.text.Document reporte = new iTextSharp.text.Document();
 
             // The PDF name is the trimmed autoriz and fact joined by an underscore, inside a
-            // folder named after cfecha, and that folder must already exist. OpenOrCreate does not
-            // truncate an existing file, so a shorter new PDF leaves old trailing bytes.
-            iTextSharp.text.pdf.PdfWriter.GetInstance(reporte, new FileStream("c:\\xmlpos\\\\" + cfecha + "\\\\" + autoriz.Trim() + "_" + fact.Trim() + ".PDF", FileMode.OpenOrCreate));//Indicamos cual Reporte es
+            // folder named after cfecha, and that folder must already exist. Create truncates an
+            // existing file, so an older PDF with the same name is fully replaced.
+            iTextSharp.text.pdf.PdfWriter.GetInstance(reporte, new FileStream("c:\\xmlpos\\\\" + cfecha + "\\\\" + autoriz.Trim() + "_" + fact.Trim() + ".PDF", FileMode.Create));//Indicamos cual Reporte es
 
             iTextSharp.text.Chunk chunk = new iTextSharp.text.Chunk();
             reporte.Open();
