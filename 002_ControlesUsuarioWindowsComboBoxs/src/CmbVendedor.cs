@@ -29,6 +29,7 @@ namespace ControlesUsuarioWindows.ComboBoxs
         public CmbVendedor()
         {
             InitializeComponent();
+            Propiedades();
         }
 
 
