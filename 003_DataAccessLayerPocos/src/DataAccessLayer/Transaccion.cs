@@ -55,7 +55,7 @@ namespace DataAccessLayer
                                 Consulta.SelectCommand.CommandTimeout = 200;
 
                                 for (int i = 0; i < Lote[Item].Items.Count; i++)
-                                    Consulta.SelectCommand.Parameters.AddWithValue(Lote[Item].Items[i].NombreParametro, Lote[Item].Items[i].ValorParametro);
+                                    Consulta.SelectCommand.Parameters.AddWithValue(Lote[Item].Items[i].NombreParametro, (object)Lote[Item].Items[i].ValorParametro ?? DBNull.Value);
 
                                 // Every command on a connection with an open local transaction
                                 // must be enlisted in it, or SqlClient refuses to execute it.
