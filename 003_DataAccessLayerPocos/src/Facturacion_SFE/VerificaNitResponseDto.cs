@@ -7,7 +7,7 @@ namespace DataAccessLayer.Pocos.Facturacion_SFE
     /// </summary>
     public class VerificaNitResponseDto
     {
-        List<VerificaNitMensajeListDto> mensajesList { get; set; }
+        public List<VerificaNitMensajeListDto> mensajesList { get; set; }
         public bool transaccion { get; set; }
         public bool transaccionSpecified { get; set; }
     }
