@@ -13,11 +13,12 @@ namespace FacturacionComun.Utils
         private readonly Encoding stringWriterEncoding;
 
         /// <summary>
-        /// The builder argument is not passed to the base class, so the writer uses its own
-        /// internal buffer.
+        /// The builder argument is passed to the base class, so the writer appends its output
+        /// to that builder.
         /// </summary>
         public ExtentedStringWriter(StringBuilder builder,
             Encoding desiredEncoding)
+            : base(builder)
         {
             this.stringWriterEncoding = desiredEncoding;
         }
