@@ -313,12 +313,12 @@ namespace FacturacionGestor.Negocio
                     tipoFacturaDocumento = request.tipoFacturaDocumento
                 });
             }
-            // The electronic branch sends emission code 3.
+            // The electronic branch also sends emission code 2.
             return await elecClient.validacionRecepcionPaqueteFacturaAsync(new ElectronicaIce.solicitudValidacionRecepcion()
             {
                 codigoAmbiente = _CodigoAmbiente,
                 codigoDocumentoSector = request.codigoDocumentoSector,
-                codigoEmision = 3,
+                codigoEmision = 2,
                 codigoModalidad = request.codigoModalidad,
                 codigoPuntoVenta = request.codigoPuntoVenta,
                 codigoPuntoVentaSpecified = true,
