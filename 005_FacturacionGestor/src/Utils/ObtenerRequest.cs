@@ -43,34 +43,32 @@ namespace FacturacionGestor.Utils
         }
 
         /// <summary>
-        /// Builds a credit/debit note reception request. It overwrites the instance fields
-        /// _TipoFactura and _CodigoDocumentoSector, so every later call on this same object also
-        /// sees the changed values.
+        /// Builds a credit/debit note reception request. The note invoice type and sector are kept
+        /// in locals, so _TipoFactura and _CodigoDocumentoSector keep their configured values.
         /// </summary>
         public CompDebitoCreditoRecepcionRequest ObtenerNotaCredDebRecepcionRequest(NotaCreditoDebitoRequestDto pNotaCredDebRequestDto)
         {
-            // The three checks run in order on the same field: 1 becomes 4, then 2 or 6 becomes 5.
+            // The three checks run in order on the same value: 1 becomes 4, then 2 or 6 becomes 5.
             // A value already turned into 4 or 5 matches none of the later checks, so one call
             // never remaps twice.
-            if (_TipoFactura == 1)
+            int TipoFacturaNota = _TipoFactura;
+            if (TipoFacturaNota == 1)
             {
-                _TipoFactura = 4;
+                TipoFacturaNota = 4;
             }
 
-            if (_TipoFactura == 2)
+            if (TipoFacturaNota == 2)
             {
-                _TipoFactura = 5;
+                TipoFacturaNota = 5;
             }
 
-            if (_TipoFactura == 6)
+            if (TipoFacturaNota == 6)
             {
-                _TipoFactura = 5;
+                TipoFacturaNota = 5;
             }
 
-            // This value stays on the instance. After this method,
-            // ObtenerComputarizadaRecepcionRequest, ObtenerAnulacionRequest and the other builders
-            // that read _CodigoDocumentoSector send 24 too, unless a new instance is built.
-            _CodigoDocumentoSector = 24;
+            // The note sector is used only for this request.
+            int SectorNota = 24;
 
             decimal Total = 0;
 
@@ -86,7 +84,7 @@ namespace FacturacionGestor.Utils
             notaFiscalComputarizadaCreditoDebitoCabecera Cabecera = new()
             {
                 codigoCliente = pNotaCredDebRequestDto.notaCreditoDebito.cabecera.codigoCliente,
-                codigoDocumentoSector = _CodigoDocumentoSector,
+                codigoDocumentoSector = SectorNota,
 
                 codigoExcepcion = pNotaCredDebRequestDto.notaCreditoDebito.cabecera.codigoExcepcion,
                 codigoPuntoVenta = pNotaCredDebRequestDto.codigoPuntoVenta,
@@ -151,7 +149,7 @@ namespace FacturacionGestor.Utils
                 archivo = null,
                 codigoAmbiente = _CodigoAmbiente,
                 hashArchivo = null,
-                codigoDocumentoSector = _CodigoDocumentoSector,
+                codigoDocumentoSector = SectorNota,
                 codigoEmision = pNotaCredDebRequestDto.codigoEmision,
                 codigoModalidad = _CodigoModalidad,
                 codigoPuntoVenta = pNotaCredDebRequestDto.codigoPuntoVenta,
@@ -166,20 +164,16 @@ namespace FacturacionGestor.Utils
                 tipoFacturaDocumento = 3,
                 CodigoControl = pNotaCredDebRequestDto.codigoControl,
                 Factura = notaFiscal,
-                TipoFactura = _TipoFactura,
+                TipoFactura = TipoFacturaNota,
             };
         }
 
         /// <summary>
         /// Cancels a credit/debit note. The emission code is fixed at 1 and the reason code at 2.
-        /// The sector is sent as the literal 24, and the field assignment before it changes the
-        /// sector for later calls on this instance.
+        /// The sector is sent as the literal 24.
         /// </summary>
         public CreditoDebito.solicitudAnulacion ObtenerAnulacionNotaRequest(AnulacionRequestDto pAnulacionRequestDto)
         {
-
-            _CodigoDocumentoSector = 24;
-
             return new CreditoDebito.solicitudAnulacion()
             {
                 codigoAmbiente = _CodigoAmbiente,
@@ -321,8 +315,7 @@ namespace FacturacionGestor.Utils
         }
 
         /// <summary>
-        /// Cancels a sales invoice. It reads the current _CodigoDocumentoSector, which is 24 if a
-        /// note method ran earlier on this instance.
+        /// Cancels a sales invoice with the configured _CodigoDocumentoSector.
         /// </summary>
         public CompraVenta.solicitudAnulacion ObtenerAnulacionRequest(AnulacionRequestDto pAnulacionRequestDto)
         {
@@ -482,16 +475,15 @@ namespace FacturacionGestor.Utils
         }
 
         /// <summary>
-        /// For notes, the sector is set to 24 on the instance and the document type is fixed at 3,
+        /// For notes, the sector is 24 and the document type is fixed at 3,
         /// matching the note reception request.
         /// </summary>
         public CufRequest ObtenerCufNotaRequest(CufRequestDto pCufRequestDto)
         {
-            _CodigoDocumentoSector = 24;
             return new CufRequest()
             {
                 CodigoControl = pCufRequestDto.CodigoControl,
-                CodigoDocumentoSector = _CodigoDocumentoSector,
+                CodigoDocumentoSector = 24,
                 CodigoEmision = pCufRequestDto.CodigoEmision,
                 CodigoModalidad = _CodigoModalidad,
                 CodigoPuntoVenta = pCufRequestDto.CodigoPuntoVenta,
