@@ -32,8 +32,8 @@ namespace Repository.SqlServer
                     {
                         while (reader.Read())
                         {
-                            // Expects seventeen columns in fixed order, none of them NULL; a shift
-                            // without a close time would make GetDateTime at ordinal 8 throw.
+                            // Expects seventeen columns in fixed order; only the close time at
+                            // ordinal 8 may be NULL, for a shift that is still open.
                             list.Add(MapToCajeroDto(reader));
                         }
                     }
@@ -169,7 +169,7 @@ namespace Repository.SqlServer
                 MontoInicio = reader.GetDecimal(5),
                 CodUsuario = reader.GetString(6),
                 Cerrado = reader.GetBoolean(7),
-                FechaHoraCerrado = reader.GetDateTime(8),
+                FechaHoraCerrado = reader.IsDBNull(8) ? default(DateTime) : reader.GetDateTime(8),
                 DeclaradoBs = reader.GetDecimal(9),
                 DeclaradoUs = reader.GetDecimal(10), 
                 Turno = reader.GetBoolean(11),
