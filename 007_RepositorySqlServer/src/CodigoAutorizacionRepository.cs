@@ -132,14 +132,14 @@ namespace Repository.SqlServer
         }
 
         /// <summary>
-        /// Passes OpcionesUpdate.Insert, not Update, to the insert/update procedure, so the
-        /// procedure receives the insert option value for this call.
+        /// Passes OpcionesUpdate.Update to the insert/update procedure, so the
+        /// procedure receives the update option value for this call.
         /// </summary>
         public ResultadoDto UpdateCodigoAutorizacion(CodigoAutorizacionDto pEntidad)
         {
             try
             {
-                var result = InsertUpdate(pEntidad, OpcionesUpdate.Insert);
+                var result = InsertUpdate(pEntidad, OpcionesUpdate.Update);
                 return result.First();
             }
             catch (Exception ex)
