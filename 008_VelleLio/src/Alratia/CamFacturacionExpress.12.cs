@@ -383,6 +383,10 @@ namespace VelleLio.Alratia
                                 }
                             }
                         }
+                        if (Texto1 != "")
+                            dk.ImpresionInicio("  " + Texto1);
+                        Texto1 = "";
+                        ContadorLoop = 2;
                         // Column 12, when filled, is printed as its own line under the item.
                         if (gridflex.Cell(i2, 12).Text != "")
                             dk.ImpresionInicio(gridflex.Cell(i2, 12).Text);
@@ -473,6 +477,10 @@ namespace VelleLio.Alratia
                                 }
                             }
                         }
+                        if (Texto1 != "")
+                            dk.ImpresionInicio("  " + Texto1);
+                        Texto1 = "";
+                        ContadorLoop = 2;
                         if (gridflex.Cell(i2, 12).Text != "")
                             dk.ImpresionInicio(gridflex.Cell(i2, 12).Text);
                     }
@@ -506,8 +514,9 @@ namespace VelleLio.Alratia
         private DataTable EstadisticaPresas(FlexCell.Grid gridflex, string NumAutorizacion, int Factura)
         {
             // Each grid row rebuilds the shared arrays and replaces their codes with presa or
-            // flavour codes. The table below is built from the arrays as they stand after this
-            // loop.
+            // flavour codes. The table gets that row's pieces from the arrays before the next
+            // row rebuilds them.
+            DataTable check = _TransferenciaControlador.ESTADISTICA_PRESAS_SABORESDataTable();
             for (int i = 1; i <= (gridflex.Rows - 1); i++)
             {
                 _ArrayNumero = new string[100];
@@ -536,11 +545,9 @@ namespace VelleLio.Alratia
                     if (dtSabor.Rows.Count > 0)
                         _ArrayTexto[i2] = dtSabor.Rows[0][0].ToString();
                 }
-            }
             int Check = 2;
-            DataTable check = _TransferenciaControlador.ESTADISTICA_PRESAS_SABORESDataTable();
             // Builds one row per filled slot, from 2 up to the first null slot. Slot 1 supplies
-            // CANTIDAD and COD_PRODUCTO for every row. If slot 2 is empty, the returned table has
+            // CANTIDAD and COD_PRODUCTO for every row. If slot 2 is empty, that grid row adds
             // no rows.
             while (_ArrayTexto[Check] != null)
             {
@@ -561,6 +568,7 @@ namespace VelleLio.Alratia
                 check1["COD_PRESA_SABOR"] = _ArrayTexto[Check];
                 check.Rows.Add(check1);
                 Check++;
+            }
             }
             return check;
         }
