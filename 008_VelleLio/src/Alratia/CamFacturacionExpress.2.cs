@@ -66,7 +66,7 @@ namespace VelleLio.Alratia
                             FuncionRecalculo();
 
                         }
-                        FacturacionMesas.frmFacturacionMesas.Enabled = true;
+                        frmCamFacturacionExpress.Enabled = true;
                         frmCalculadora.Close();
                     }
                     else
@@ -113,6 +113,7 @@ namespace VelleLio.Alratia
                                 if (!validarCantidadComboEspecial(grid1.Cell(indice_por_combo_especial_nivel_2, 14).Text, grid1.Cell(indice_por_combo_especial_nivel_2, 16).Text, Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(indice_por_combo_especial_nivel_2, 1).Text))
                                 {
                                     MessageBox.Show("La cantidad no debe ser superior a: " + _CantidadItemComboEspecial);
+                                    if (dtInsumosR.Rows.Count > 0) _MenuVentasControlador.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(i, 2).Text), grid1.Cell(i, 1).Text);
                                     return;
                                 }
                             }
@@ -163,7 +164,7 @@ namespace VelleLio.Alratia
                                 double ii = Convert.ToDouble(j);
                                 if (j == sumaInsumo)
                                 {
-                                    ii = cantidadRecibida - (j - 1);
+                                    ii = cantidadRecibida;
                                     dt2 = _MenuVentasControlador.ObtieneInsumosNecesarios(ii, grid1.Cell(i, 1).Text, _CodSucursal);
                                     if (dt2.Rows.Count > 0)
                                     {
@@ -246,7 +247,7 @@ namespace VelleLio.Alratia
                             else
                             {
                                 #region Elimina el Producto
-                                int i2 = grid1.FixedRows;
+                                int i2 = i;
                                 DataTable dtInsumosV = _MenuVentasControlador.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(i2, 2).Text), grid1.Cell(i2, 1).Text);
                                 bool rspta = _MenuVentasControlador.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(i2, 2).Text), grid1.Cell(i2, 1).Text);
                                 if (!rspta) return;
@@ -794,7 +795,8 @@ namespace VelleLio.Alratia
                             bool rspta = _MenuVentasControlador.IncrementainsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(j, 2).Text), grid1.Cell(j, 1).Text);
                             if (!rspta) return;
                             #endregion
-
+                        }
+                        {
                             // ADAPTACIÓN NIVEL COMBOS ANIDADOS.
                             string cpcp_nivel_1_item = "";
                             decimal cpcp_nivel_1_item_cantidad = 0;
