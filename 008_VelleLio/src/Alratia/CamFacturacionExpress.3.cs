@@ -136,11 +136,17 @@ namespace VelleLio.Alratia
                     }
 
                     frmCamFacturarExpress.Delivery();
+                    frmCamFacturarExpress.buttonAceptar.Click -=
+                        new EventHandler(button8_Click);
                     frmCamFacturarExpress.buttonAceptar.Click +=
                         new EventHandler(button8_Click);
 
+                    frmCamFacturarExpress.buttonCancelar.Click -=
+                     new EventHandler(button5_Click);
                     frmCamFacturarExpress.buttonCancelar.Click +=
                      new EventHandler(button5_Click);
+                    frmCamFacturarExpress.FormClosing -=
+                        new FormClosingEventHandler(Facturar_FormClosing);
                     frmCamFacturarExpress.FormClosing +=
                         new FormClosingEventHandler(Facturar_FormClosing);
                     frmCamFacturarExpress.contadorEmpresas = 1;
@@ -655,8 +661,8 @@ namespace VelleLio.Alratia
 
             DataTable dtFacturDetalleValeProducto = _TransferenciaControlador.FACTUR_DETALLEDataTable();
 
-            // Annotated, discounted and collected all take column 5. Quantity must be a whole
-            // number, or int.Parse throws.
+            // Annotated and discounted take column 5, with nothing collected. Quantity must be a
+            // whole number, or int.Parse throws.
             for (int i = 1; i <= grid1.Rows - 1; i++)
             {
                 int _IdReceta = _MenuVentasControlador.ObtieneIdReceta(grid1.Cell(i, 1).Text);
@@ -666,7 +672,7 @@ namespace VelleLio.Alratia
                 drDetalle["CANTIDAD"] = int.Parse(grid1.Cell(i, 2).Text);
                 drDetalle["ANOTADO"] = TipoDouble(grid1.Cell(i, 5).Text);
                 drDetalle["DESCUENTO"] = TipoDouble(grid1.Cell(i, 5).Text);
-                drDetalle["COBRADO"] = TipoDouble(grid1.Cell(i, 5).Text);
+                drDetalle["COBRADO"] = 0;
                 drDetalle["NUM_AUTORIZACION"] = "0";
                 drDetalle["FACTURA"] = 0;
                 drDetalle["COMANDA"] = 0;
@@ -739,9 +745,9 @@ namespace VelleLio.Alratia
 
             // Column 1 of the first result row is the order number used for kitchen screens and
             // printing.
-            NumComanda = Convert.ToInt32(dtResultado.Rows[0][1].ToString());
             if (dtResultado.Rows.Count > 0)
             {
+                NumComanda = Convert.ToInt32(dtResultado.Rows[0][1].ToString());
                 // Kitchen screen rows are written only for non-table sales, with one row per
                 // product per screen assigned to it.
                 if (nroMesa == 0)
