@@ -94,14 +94,15 @@ namespace VelleLio.Alratia
 
                 //NUEVOS CAMPOS PARA DOBLE UMD
                 string _Ed = dt.Rows[0]["EQUIVALENCIA_DETALLE"].ToString();
-                // _VerificadorED keeps the raw EQUIVALENCIA_DETALLE, taken before the zero
-                // substitution below. The unit-pass ICE divides by this value, not by _Ed.
+                // _VerificadorED is read from EQUIVALENCIA_DETALLE separately from _Ed and gets
+                // the same zero substitution below. The unit-pass ICE divides by this value.
                 string _VerificadorED = dt.Rows[0]["EQUIVALENCIA_DETALLE"].ToString();
 
                 // _Ed divides _precio for the unit price and is the threshold for switching to
                 // that price. A zero equivalence is treated as 1 so that those divisions stay
                 // finite.
                 if (Convert.ToDouble(_Ed) == 0) _Ed = "1";
+                if (Convert.ToDouble(_VerificadorED) == 0) _VerificadorED = "1";
                 //EQUIVALENCIA ES LA CANTIDAD QUE SE DESCARGARA POR CADA DETALLE
 
                 string _CantPromocion = dt.Rows[0]["CANT_PROMOCION"].ToString();
@@ -689,10 +690,11 @@ namespace VelleLio.Alratia
                                                 Convert.ToDouble(_cantidad);
                             _AuxCantPrincipal = Convert.ToDouble(_AuxCantPrincipal);
 
-                            // In the unit merge, the threshold test and the amount both use the
-                            // whole column 2 quantity, CANT_PROMOCION included. For example, 4.00
-                            // already on the row plus 3 at CANT_PROMOCION 2 gives 10.00, and that
-                            // figure is compared with _Ed and multiplied by the price.
+                            // In the unit merge, column 2 keeps the whole quantity, CANT_PROMOCION
+                            // included, while the threshold test and the amount use the units
+                            // charged. For example, 4.00 already on the row plus 3 at
+                            // CANT_PROMOCION 2 gives 10.00 in column 2, and 5 units are compared
+                            // with _Ed and multiplied by the price.
                             _sumaQty = TipoDouble(grid1.Cell(_currentRow, 2).Text) +
                                        Convert.ToDouble(_cantidad) * Convert.ToDouble(_CantPromocion);
                             grid1.Cell(_currentRow, 2).Text = _sumaQty.ToString("##,##0.00");
@@ -703,20 +705,20 @@ namespace VelleLio.Alratia
                                 // wholesale-derived price and rewrites column 4. Staying below it
                                 // leaves column 4 as it was. With _precio 120 and _Ed 12, a row at
                                 // 8 plus 4 more gives 12, charged 10.00 × 12 = 120.00.
-                                if (Convert.ToDouble(_sumaQty) < Convert.ToDouble(_Ed))
+                                if (Convert.ToDouble(_AuxCantPrincipal) < Convert.ToDouble(_Ed))
                                 {
-                                    _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _sumaQty;
+                                    _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _AuxCantPrincipal;
                                 }
                                 else
                                 {
                                     _sumaImporte = Convert.ToDouble(_precio) /
-                                                   Convert.ToDouble(_Ed) * _sumaQty;
+                                                   Convert.ToDouble(_Ed) * _AuxCantPrincipal;
                                     grid1.Cell(_currentRow, 4).Text = (Convert.ToDouble(_precio) / Convert.ToDouble(_Ed)).ToString("##,##0.00");
                                 }
                             }
                             else
                             {
-                                _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _sumaQty;
+                                _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _AuxCantPrincipal;
                             }
 
                             grid1.Cell(_currentRow, 5).Text = _sumaImporte.ToString("##,##0.00");
@@ -907,20 +909,20 @@ namespace VelleLio.Alratia
 
                                 if (_PrecioMayoristaCantidadMayor == true)
                                 {
-                                    if (Convert.ToDouble(_sumaQty) < Convert.ToDouble(_Ed))
+                                    if (Convert.ToDouble(_AuxCantPrincipal) < Convert.ToDouble(_Ed))
                                     {
-                                        _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _sumaQty;
+                                        _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _AuxCantPrincipal;
                                     }
                                     else
                                     {
                                         _sumaImporte = Convert.ToDouble(_precio) /
-                                                       Convert.ToDouble(_Ed) * _sumaQty;
+                                                       Convert.ToDouble(_Ed) * _AuxCantPrincipal;
                                         grid1.Cell(_currentRow, 4).Text = (Convert.ToDouble(_precio) / Convert.ToDouble(_Ed)).ToString("##,##0.00");
                                     }
                                 }
                                 else
                                 {
-                                    _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _sumaQty;
+                                    _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _AuxCantPrincipal;
                                 }
                                 grid1.Cell(_currentRow, 5).Text = _sumaImporte.ToString("##,##0.00");
 
@@ -1068,20 +1070,20 @@ namespace VelleLio.Alratia
                         grid1.Cell(_currentRow, 2).Text = _sumaQty.ToString("##,##0.00");
                         if (_PrecioMayoristaCantidadMayor == true)
                         {
-                            if (Convert.ToDouble(_sumaQty) < Convert.ToDouble(_Ed))
+                            if (Convert.ToDouble(_AuxCantPrincipal) < Convert.ToDouble(_Ed))
                             {
-                                _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _sumaQty;
+                                _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _AuxCantPrincipal;
                             }
                             else
                             {
                                 _sumaImporte = Convert.ToDouble(_precio) /
-                                               Convert.ToDouble(_Ed) * _sumaQty;
+                                               Convert.ToDouble(_Ed) * _AuxCantPrincipal;
                                 grid1.Cell(_currentRow, 4).Text = (Convert.ToDouble(_precio) / Convert.ToDouble(_Ed)).ToString("##,##0.00");
                             }
                         }
                         else
                         {
-                            _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _sumaQty;
+                            _sumaImporte = TipoDouble(_PrecioUnitDetalle) * _AuxCantPrincipal;
                         }
                         grid1.Cell(_currentRow, 5).Text = _sumaImporte.ToString("##,##0.00");
 
