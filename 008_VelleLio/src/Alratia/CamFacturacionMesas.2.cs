@@ -39,8 +39,8 @@ namespace VelleLio.Alratia
                     i = x + 2;
                 }
                 // Flushes the last part. If the string ends in a dash, i has already moved past
-                // the end, the length goes negative and Substring throws.
-                if (x == cadena.Length - 1)
+                // the end and there is no last part left.
+                if (x == cadena.Length - 1 && i <= x + 1)
                 {
                     temporal = cadena.Substring(i, x - i + 1);
                     Completo[contCompleto++] = temporal;
@@ -673,35 +673,35 @@ namespace VelleLio.Alratia
             }
         }
         /// <summary>
-        /// Buttons 12–41 are the 30 product slots. The index is 42 × TrackBar − 41 + (i − 12), so
-        /// TrackBar 1 shows entries 1–30. TrackBar must be 1 or 2 for the index to stay within the
-        /// 100-slot arrays.
+        /// Buttons 12–41 are the 30 product slots. The index is 30 × TrackBar − 29 + (i − 12), so
+        /// TrackBar 1 shows entries 1–30. TrackBar must be from 1 to 3 for the index to stay within
+        /// the 100-slot arrays.
         /// </summary>
         private void ConstruccionMenuSecundario()
         {
             for (int i = 12; i <= 41; i++)
             {
-                if (colorboton2[(42 * TrackBar) - 41 + i - 12] != null)
+                if (colorboton2[(30 * TrackBar) - 29 + i - 12] != null)
                 {
-                    btn[i].Text = nombre2[(42 * TrackBar) - 41 + i - 12];
+                    btn[i].Text = nombre2[(30 * TrackBar) - 29 + i - 12];
                     btn[i].TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-                    btn[i].BackColor = ColorTranslator.FromHtml(colorboton2[(42 * TrackBar) - 41 + i - 12]);
-                    btn[i].Tag = hijo2[(42 * TrackBar) - 41 + i - 12];
+                    btn[i].BackColor = ColorTranslator.FromHtml(colorboton2[(30 * TrackBar) - 29 + i - 12]);
+                    btn[i].Tag = hijo2[(30 * TrackBar) - 29 + i - 12];
                 }
-                else if (imagen2[(42 * TrackBar) - 41 + i - 12] != null)
+                else if (imagen2[(30 * TrackBar) - 29 + i - 12] != null)
                 {
-                    btn[i].Text = nombre2[(42 * TrackBar) - 41 + i - 12];
-                    btn[i].Image = imagen2[(42 * TrackBar) - 41 + i - 12];
+                    btn[i].Text = nombre2[(30 * TrackBar) - 29 + i - 12];
+                    btn[i].Image = imagen2[(30 * TrackBar) - 29 + i - 12];
                     btn[i].ImageAlign = ContentAlignment.TopCenter;
-                    btn[i].Tag = hijo2[(42 * TrackBar) - 41 + i - 12];
+                    btn[i].Tag = hijo2[(30 * TrackBar) - 29 + i - 12];
                 }
                 else
                 {
-                    btn[i].Text = nombre2[(42 * TrackBar) - 41 + i - 12];
+                    btn[i].Text = nombre2[(30 * TrackBar) - 29 + i - 12];
                     btn[i].TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
                     btn[i].Image = null;
                     btn[i].ImageAlign = ContentAlignment.TopCenter;
-                    btn[i].Tag = hijo2[(42 * TrackBar) - 41 + i - 12];
+                    btn[i].Tag = hijo2[(30 * TrackBar) - 29 + i - 12];
                 }
             }
         }
