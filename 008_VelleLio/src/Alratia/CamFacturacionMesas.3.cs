@@ -302,6 +302,9 @@ namespace VelleLio.Alratia
                             grid1.Cell(grid1.Rows - 1, 4).Text = precio;
                             grid1.Cell(grid1.Rows - 1, 5).Text = precio;
                             grid1.Cell(grid1.Rows - 1, 13).Text = Nit;
+                            grid1.Cell(grid1.Rows - 1, 14).Text = pdreNF;
+                            grid1.Cell(grid1.Rows - 1, 15).Text = Elementohijo;
+                            grid1.Cell(grid1.Rows - 1, 16).Text = pdreMod;
                             grid1.Cell(grid1.Rows - 1, 1).Text = CodigoProducto;
                             grid1.Range(grid1.Rows - 1, 1, grid1.Rows - 1, 2).SelectCells();
                             grid1.Row(grid1.Rows - 1).AutoFit();
