@@ -182,6 +182,10 @@ namespace VelleLio.Alratia
                                 }
                             }
                         }
+                        if (linea != "")
+                            ticket.ImpresionInicio("  " + linea);
+                        linea = "";
+                        DestinoProducto = 2;
                     }
 
                 }
@@ -275,6 +279,10 @@ namespace VelleLio.Alratia
                                 }
                             }
                         }
+                        if (linea != "")
+                            ticket.ImpresionInicio("  " + linea);
+                        linea = "";
+                        DestinoProducto = 2;
                     }
 
                 }
@@ -510,6 +518,7 @@ namespace VelleLio.Alratia
         /// </summary>
         System.Data.DataTable EstadisticaPresas(FlexCell.Grid gridflex, string NumAutorizacion, int Factura)
         {
+            System.Data.DataTable dtPresasSabores = tran.ESTADISTICA_PRESAS_SABORESDataTable();
             for (int j = 1; j <= gridflex.Rows - 1; j++)
             {
                 Numero = new string[100];
@@ -536,10 +545,8 @@ namespace VelleLio.Alratia
                     if (dtSabores.Rows.Count > 0)
                         Texto[i] = dtSabores.Rows[0][0].ToString();
                 }
-            }
             int i1;
             i1 = 2;
-            System.Data.DataTable dtPresasSabores = tran.ESTADISTICA_PRESAS_SABORESDataTable();
             while (Texto[i1] != null)
             {
 
@@ -558,6 +565,7 @@ namespace VelleLio.Alratia
                 drPresasSabores["COD_PRESA_SABOR"] = Texto[i1];
                 dtPresasSabores.Rows.Add(drPresasSabores);
                 i1++;
+            }
             }
             return dtPresasSabores;
         }
@@ -580,7 +588,8 @@ namespace VelleLio.Alratia
             {
                 if (grid1.Cell(i, 9).Text != "")
                     si = true;
-                return si;
+                if (si)
+                    return si;
             }
             return si;
         }
