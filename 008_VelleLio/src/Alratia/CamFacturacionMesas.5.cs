@@ -39,10 +39,10 @@ namespace VelleLio.Alratia
                 ApareceBotones();
                 ArmaMenuSecundario(((Button)sender).Tag.ToString());
 
-                // More than 36 menu entries need the scroll bar to page through them.
-                if (contador2 > 36)
+                // More than 30 menu entries need the scroll bar to page through them.
+                if (contador2 > 30)
                 {
-                    trackBar2.Maximum = Redondea(contador2, 36);
+                    trackBar2.Maximum = Redondea(contador2, 30);
                     // Value starts at Maximum, which makes TrackBar evaluate to page 1 (Maximum -
                     // Value + 1).
                     trackBar2.Value = trackBar2.Maximum;
@@ -252,7 +252,7 @@ namespace VelleLio.Alratia
                                 double k12 = Convert.ToDouble(j);
                                 if (j == k)
                                 {
-                                    k12 = k1 - (j - 1);
+                                    k12 = k1;
 
                                     dtIngredientes2 = Menu3.ObtieneInsumosNecesarios(k12, grid1.Cell(row, 1).Text, CodSuc);
                                     if (dtIngredientes2.Rows.Count > 0)
@@ -309,7 +309,7 @@ namespace VelleLio.Alratia
                             }
                             else
                             {
-                                int columnallena = grid1.FixedRows;
+                                int columnallena = row;
                                 DataTable dtIngredientesnada = Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(columnallena, 2).Text), grid1.Cell(columnallena, 1).Text);
                                 bool control2 = Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(columnallena, 2).Text), grid1.Cell(columnallena, 1).Text);
                                 if (control2 == false)
@@ -371,9 +371,9 @@ namespace VelleLio.Alratia
             ApareceBotones();
             ArmaMenuSecundario(((Button)sender).Tag.ToString());
 
-            if (contador2 > 36)
+            if (contador2 > 30)
             {
-                trackBar2.Maximum = Redondea(contador2, 36);
+                trackBar2.Maximum = Redondea(contador2, 30);
                 trackBar2.Value = trackBar2.Maximum;
                 trackBar2.Visible = true;
             }
@@ -687,7 +687,8 @@ namespace VelleLio.Alratia
                                 bool control = Menu3.IncrementainsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(row5, 2).Text), grid1.Cell(row5, 1).Text);
                                 if (control == false)
                                     return;
-
+                            }
+                            {
                                 string auxCod;
                                 decimal auxCant;
                                 auxCant = 0;
