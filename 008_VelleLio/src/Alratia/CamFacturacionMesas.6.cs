@@ -524,7 +524,7 @@ namespace VelleLio.Alratia
                 filaFacturacionDetalle["CANTIDAD"] = Convert.ToInt32((Convert.ToDouble(grid1.Cell(j, 2).Text)));
                 filaFacturacionDetalle["ANOTADO"] = (Decimal)TipoDouble(grid1.Cell(j, 5).Text);
                 filaFacturacionDetalle["DESCUENTO"] = (Decimal)TipoDouble(grid1.Cell(j, 5).Text);
-                filaFacturacionDetalle["COBRADO"] = (Decimal)TipoDouble(grid1.Cell(j, 5).Text);
+                filaFacturacionDetalle["COBRADO"] = 0;
                 filaFacturacionDetalle["NUM_AUTORIZACION"] = "0";
                 filaFacturacionDetalle["FACTURA"] = 0;
                 filaFacturacionDetalle["COMANDA"] = 0;
