@@ -264,7 +264,7 @@ namespace VelleLio.Alratia
                             // With a contingency code, the contingency date typed by the user
                             // becomes the invoice time and counts as a valid transaction. The tax
                             // service clock is not queried.
-                            var codigoCafc = CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
+                            var codigoCafc = _VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.frmFacturacionBarras.CodigoCafc : CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
                             if (!string.IsNullOrEmpty(codigoCafc))
                             {
                               var fechaHoraFacturaContingencia = _VentascodigoBarra && Principal.codigoBarraSinMostrador ? Convert.ToDateTime(FacturacionBarras.fechaFacturaContingencia) : Convert.ToDateTime(CamFacturacionExpress.fechaFacturaContingencia);
@@ -331,10 +331,10 @@ namespace VelleLio.Alratia
                             // emission type 2.
                             datosfechaservidor = false;
                             _TipoEmision = 2;  // CODIGO QUE INDICA QUE EN MAL ESTADO
-                            fechaSin.fechaHora = _FechaHoraServidor;
+                            fechaSin = new HoraFechaDto() { fechaHora = _FechaHoraServidor, mensajesList = null, transaccion = true };
                           }
 
-                          var codigoCafc2 = CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
+                          var codigoCafc2 = _VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.frmFacturacionBarras.CodigoCafc : CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
                             // Offline invoices whose server date falls before the configured
                             // control date are refused, unless a contingency code is in force. The
                             // whole checkout then stops with VentaConcluida false.
@@ -345,12 +345,12 @@ namespace VelleLio.Alratia
                                 return;
                             }
 
-                            // Contingency invoices take the number typed on the express form.
+                            // Contingency invoices take the number typed on the sale's form.
                             // Otherwise the next number for this branch and authorisation is
                             // requested.
                             if (!string.IsNullOrEmpty(codigoCafc2))
                             {
-                                numeroFacturaSin = CamFacturacionExpress.frmCamFacturacionExpress.NrofacturaContigencia.ToString();
+                                numeroFacturaSin = _VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.frmFacturacionBarras.NrofacturaContigencia.ToString() : CamFacturacionExpress.frmCamFacturacionExpress.NrofacturaContigencia.ToString();
                             }
                             else
                             {
@@ -581,7 +581,7 @@ namespace VelleLio.Alratia
                                     codigoSucursal = Principal.CufdActivoDto.CodigoSucursal,
                                     cufd = Principal.CufdActivoDto.CodigoCufd,
                                     cuis = Principal.CuisDto.CodigoCuis,
-                                    nit = Convert.ToInt32(nit),
+                                    nit = Convert.ToInt64(nit),
                                     tipoFacturaDocumento = 1,
                                     fechaEnvio = _Sfe_FacturaIceCabeceraDto.fechaEmision.ToString("yyyy-MM-ddTHH:mm:ss.fff"),
                                     tipoFactura = Principal.WN_TIPOFACTURA,
@@ -659,11 +659,11 @@ namespace VelleLio.Alratia
                         form.MaxSegundos = Principal.WN_TIMEOUTHILO;
                         form.tituloWaitWindows = "Enviando Factura a SIAT";
                         form.ShowDialog(this);
-                        // If the service never answered and the invoice was meant to be online, a
-                        // successful response with code 908 is built locally. The sale then
-                        // continues, and SinRespuestaSIAT marks it so the emitted record uses the
-                        // locally generated CUF.
-                        if (res == null && _TipoEmision == 1)
+                        // If the service never answered, online or offline, a successful response
+                        // with code 908 is built locally. The sale then continues, and
+                        // SinRespuestaSIAT marks it so the emitted record uses the locally
+                        // generated CUF.
+                        if (res == null)
                         {
                             SinRespuestaSIAT = true;
 
@@ -683,7 +683,7 @@ namespace VelleLio.Alratia
                         {
 
                             // With no reply, there is no XML or reception code. The record stores
-                            // the local CUF and marks it as sent.
+                            // the local CUF and marks it as sent only when it was online.
                             FacturaEmitidaDto _FacturaEmitidaDtonueva = new FacturaEmitidaDto
                             {
 
@@ -693,7 +693,7 @@ namespace VelleLio.Alratia
                                 xml = "",
                                 CodigoRecepcion = "",
                                 TipoEmision = datosfechaservidor ? (byte)1 : (byte)2,
-                                EnviadoSin = true,
+                                EnviadoSin = datosfechaservidor ? true : false,
                                 CodigoExcepcion = _TipoEmision != 1 ? 1 : _CodigoExcepcion,
 
                             };
@@ -916,9 +916,9 @@ namespace VelleLio.Alratia
                         }
                     }
 
-                    // Printing needs both a successful invoice and a result from either the local
-                    // save path (rows in dtGuardado) or the electronic path (Success 0).
-                    if (insertarfactura && (dtGuardado.Rows.Count > 0 || resultado.Success == 0))
+                    // Printing needs both a successful invoice and a result from the electronic
+                    // path (Success 0) or, without it, from the local save path (rows in dtGuardado).
+                    if (insertarfactura && (ActivaSFE ? resultado.Success == 0 : dtGuardado.Rows.Count > 0))
                     {
 
             // Electronic, locally saved and non-electronic invoices each take their printed
@@ -1314,13 +1314,13 @@ namespace VelleLio.Alratia
                        DateTime dFechaHab = _FacturarControlador.FechaHAbCaj(int.Parse(_NumHabilitacionCajero));
                         if (_VentascodigoBarra && Principal.codigoBarraSinMostrador)
                         {
-                          // The voucher carries the change `a`, the order number (column 1) and
-                          // the invoice number (column 2) of this company's saved invoice.
-                          CommonClass.Funciones.ImpresionCuentasPorCobrar(dFechaHab, dtCuenta, txtRazonSocial.Text, int.Parse(dtGuardado.Rows[0][1].ToString()), Modo, dCajero.Rows[0][0].ToString(), fecha, int.Parse(dtGuardado.Rows[0][2].ToString()), FacturacionBarras.NombreClienteCxC, CommonClass.Funciones.ObtieneValorConfig("WC_TITULO2", Principal.ListaConfig).ToString(), a, Convert.ToBoolean(DatoCajero.Rows[0][3]), CodCxC, COI, FacturacionBarras.DocumentoNombreClienteCxC, _UsarICE, 0.0,WL_RESTAURANTE, true);
+                          // The voucher carries the change `a`, the order number and the invoice
+                          // number of this company's saved invoice.
+                          CommonClass.Funciones.ImpresionCuentasPorCobrar(dFechaHab, dtCuenta, txtRazonSocial.Text, NumComanda, Modo, dCajero.Rows[0][0].ToString(), fecha, _FacturaPantalla, FacturacionBarras.NombreClienteCxC, CommonClass.Funciones.ObtieneValorConfig("WC_TITULO2", Principal.ListaConfig).ToString(), a, Convert.ToBoolean(DatoCajero.Rows[0][3]), CodCxC, COI, FacturacionBarras.DocumentoNombreClienteCxC, _UsarICE, 0.0,WL_RESTAURANTE, true);
                         }
                         else
                         {
-                          CommonClass.Funciones.ImpresionCuentasPorCobrar(dFechaHab, dtCuenta, txtRazonSocial.Text, int.Parse(dtGuardado.Rows[0][1].ToString()), Modo, dCajero.Rows[0][0].ToString(), fecha, int.Parse(dtGuardado.Rows[0][2].ToString()), CamFacturacionExpress.NombreClienteCxC, CommonClass.Funciones.ObtieneValorConfig("WC_TITULO2", Principal.ListaConfig).ToString(), a, Convert.ToBoolean(DatoCajero.Rows[0][3]), CodCxC, COI, CamFacturacionExpress.DocumentoNombreClienteCxC, _UsarICE, 0.0,WL_RESTAURANTE, true);
+                          CommonClass.Funciones.ImpresionCuentasPorCobrar(dFechaHab, dtCuenta, txtRazonSocial.Text, NumComanda, Modo, dCajero.Rows[0][0].ToString(), fecha, _FacturaPantalla, CamFacturacionExpress.NombreClienteCxC, CommonClass.Funciones.ObtieneValorConfig("WC_TITULO2", Principal.ListaConfig).ToString(), a, Convert.ToBoolean(DatoCajero.Rows[0][3]), CodCxC, COI, CamFacturacionExpress.DocumentoNombreClienteCxC, _UsarICE, 0.0,WL_RESTAURANTE, true);
                         }
 
                             // Package files are produced on a background thread, over FTP or not,
