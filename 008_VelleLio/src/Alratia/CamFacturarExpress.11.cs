@@ -367,9 +367,8 @@ namespace VelleLio.Alratia
             for (int num = 1; num <= this.grid1.Rows - 1; num++)
             {
                 text = this.grid1.Cell(num, 1).Text;
-                // Substring(0, 4) throws ArgumentOutOfRangeException when a payment-type cell
-                // holds fewer than four characters.
-                if (text.Substring(0, 4) == "_Vale")
+                // A payment-type cell that begins with the voucher prefix marks a voucher row.
+                if (text.StartsWith("VALE", StringComparison.Ordinal))
                 {
                     this._Cod_Referencia = this.grid1.Cell(num, 5).Text;
                     this._Cod_Vale = this.grid1.Cell(num, 6).Text;
