@@ -165,10 +165,10 @@ namespace VelleLio.Alratia
                     _Fila2["CANTIDAD"] = Grilla.Cell(i, 2).SingleValue * Grilla.Cell(i, 18).SingleValue;
 
                 _Fila2["ANOTADO"] = Grilla.Cell(i, 2).SingleValue * Grilla.Cell(i, 4).SingleValue;
-                // The discount applies to the column 5 base per unit. Here COBRADO multiplies by
-                // quantity, while the line DESCUENTO is not multiplied by it.
+                // The discount applies to the column 5 line amount, which already covers every
+                // unit. COBRADO is the line amount less that discount.
                 _Fila2["DESCUENTO"] = Grilla.Cell(i, 5).SingleValue * TipoDouble(Porcentaje.Text) / 100;
-                _Fila2["COBRADO"] = (Grilla.Cell(i, 4).SingleValue - (Grilla.Cell(i, 5).SingleValue * TipoDouble(Porcentaje.Text) / 100)) * Grilla.Cell(i, 2).SingleValue;
+                _Fila2["COBRADO"] = Grilla.Cell(i, 2).SingleValue * Grilla.Cell(i, 4).SingleValue - (Grilla.Cell(i, 5).SingleValue * TipoDouble(Porcentaje.Text) / 100);
                 _Fila2["NUM_AUTORIZACION"] = NumerodeAutorizacion;
                 _Fila2["FACTURA"] = NumerodeFactura;
                 _Fila2["COMANDA"] = 0;
@@ -622,6 +622,10 @@ namespace VelleLio.Alratia
                                 }
                             }
                         }
+                        if (Tiempo != "")
+                            MiTicket.ImpresionInicio("  " + Tiempo);
+                        Tiempo = "";
+                        NumeroImpresora = 2;
                     }
 
                 }
@@ -667,10 +671,9 @@ namespace VelleLio.Alratia
                         {
                             DataTable _IdValido = _FacturarControlador.ObtieneProductoValido(int.Parse(_Impresora.Rows[i - 1][1].ToString()),
                                 Texto[i2]);
-                            // This branch is also entered when column 3 is non-empty, even if no
-                            // product row came back. _IdValido.Rows[0] is read right after, so
-                            // this path expects at least one row to be returned.
-                            if (_IdValido.Rows.Count > 0 || gridflex.Cell(j, 3).Text.Trim() != "")
+                            // This branch is entered only when a product row came back, since
+                            // _IdValido.Rows[0] is read right after.
+                            if (_IdValido.Rows.Count > 0)
                             {
                                 ok = true;
                                 string NombreProducto = _IdValido.Rows[0][0].ToString();
@@ -712,6 +715,10 @@ namespace VelleLio.Alratia
                                 }
                             }
                         }
+                        if (Tiempo != "")
+                            MiTicket.ImpresionInicio("  " + Tiempo);
+                        Tiempo = "";
+                        NumeroImpresora = 2;
                     }
 
                 }
