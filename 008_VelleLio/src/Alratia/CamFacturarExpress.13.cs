@@ -907,7 +907,7 @@ namespace VelleLio.Alratia
             for (int i = 1; i <= grid1.Rows - 1; i++)
             {
                 formaPago = grid1.Cell(i, 1).Text;
-                if (formaPago.Substring(0, 4) == "_Vale")
+                if (formaPago.StartsWith("VALE"))
                 {
                     monto = monto + grid1.Cell(i, 4).SingleValue;
                 }
@@ -963,7 +963,7 @@ namespace VelleLio.Alratia
 
                 iTextSharp.text.Document document = new iTextSharp.text.Document();
 
-                iTextSharp.text.pdf.PdfWriter.GetInstance(document, new FileStream(directorio + "\\\\" + carpeta + "\\\\" + num_control.Trim() + "_" + nroFactura.Trim() + ".PDF", FileMode.OpenOrCreate));
+                iTextSharp.text.pdf.PdfWriter.GetInstance(document, new FileStream(directorio + "\\\\" + carpeta + "\\\\" + num_control.Trim() + "_" + nroFactura.Trim() + ".PDF", FileMode.Create));
 
                 document.Open();
 
