@@ -28,20 +28,23 @@ namespace VelleLio.Alratia
             // having no connection.
             int valida = 10000;
             using (cts = new CancellationTokenSource()) { 
-            Task tarea = Task.Run(() => {
+            string nitCliente = numero_4.Text.Trim();
+            var tarea = Task.Run(() => {
                 
-                verifica = Principal.FPrincipal.VerificaNitSin(numero_4.Text.Trim(), true);
+                return Principal.FPrincipal.VerificaNitSin(nitCliente, true);
             }, cts.Token);
             // Wait returns false on timeout. The code is then forced to 5 so the cashier sees the
             // "no connection" prompt instead of waiting on the call.
             if(!tarea.Wait(valida))
                 {
                     // Cancelling only affects a task that has not started yet. A call that is
-                    // already running keeps going and may still write to verifica after the
+                    // already running keeps going, but its result is ignored after the
                     // timeout.
                     cts.Cancel();
                     verifica = 5;
                 }
+                else
+                    verifica = tarea.Result;
             
             switch (verifica)
             {
