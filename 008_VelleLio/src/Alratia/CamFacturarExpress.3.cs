@@ -26,8 +26,8 @@ namespace VelleLio.Alratia
         /// </summary>
         private void buttonAceptar_Click(object sender, EventArgs e)
         {
-            // The button stays disabled on the early returns below. It is only re-enabled at the
-            // end of the main branch.
+            // The button is disabled while the sale is processed. The early returns below and the
+            // end of the main branch re-enable it.
             buttonAceptar.Enabled = false;
             // The server time is read before any charging, so every step of this sale uses the
             // same timestamp.
@@ -36,6 +36,7 @@ namespace VelleLio.Alratia
             if (VerificaPagosMixtos())
             {
                 MessageBox.Show("El pago mixto con Efectivo/Cuentas por Cobrar no es valido, elimine uno de los Pagos.", "mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                buttonAceptar.Enabled = true;
                 return;
             }
 
@@ -43,6 +44,7 @@ namespace VelleLio.Alratia
                 if (!Funciones.isMail(this.txtEmail.Text.Trim()))
                 {
                     MessageBox.Show("El dato EMAIL no es correcto, digite un correo valido");
+                    buttonAceptar.Enabled = true;
                     return;
                 }
             // The mixed accounts-receivable amount is reset on every attempt. A value from an
@@ -125,6 +127,8 @@ namespace VelleLio.Alratia
                                             ImprimeFacturaDelivery();
 
                                             #endregion
+
+                                            i = this.grid1.Rows;
 
                                         }
                                         else
@@ -542,9 +546,9 @@ namespace VelleLio.Alratia
                                 {
                                     MonVale = grid1.Cell(X, 1).Text;
 
-                                    // Voucher payments are recognized by the "_Vale" prefix of
+                                    // Voucher payments are recognized by the "VALE" prefix of
                                     // their row name. Every matching row is added.
-                                    if (MonVale.StartsWith("_Vale"))
+                                    if (MonVale.StartsWith("VALE"))
                                     {
                                         MontVale += grid1.Cell(X, 4).SingleValue;
                                     }
@@ -630,10 +634,10 @@ namespace VelleLio.Alratia
 
                                 #endregion
 
-                                // The delivery priority is always read with
-                                // CamFacturacionExpress's order number, in barcode mode too. No
-                                // row means the order is not deferred.
-                                DataTable dtPrioridadPedido = _ReservasyDeliveryControlador.ObtienePrioridadDelivery(CamFacturacionExpress.NumeroPedidoDelivery);
+                                // The delivery priority is read with the order number of the
+                                // screen that opened this dialog. No row means the order is not
+                                // deferred.
+                                DataTable dtPrioridadPedido = _ReservasyDeliveryControlador.ObtienePrioridadDelivery(this._VentascodigoBarra && Principal.codigoBarraSinMostrador == true ? FacturacionBarras.NumeroPedidoDelivery : CamFacturacionExpress.NumeroPedidoDelivery);
 
                                 if (dtPrioridadPedido.Rows.Count > 0)
                                 {
@@ -873,8 +877,9 @@ namespace VelleLio.Alratia
                     if (this.grid1.Rows <= 1) MessageBox.Show("Debe elegir el monto de Pago, por favor revise.", "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     if (this.txtRazonSocial.Text.Trim() == "") MessageBox.Show("Debe digitar el Nombre del cliente, por favor revise.", "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
-                // Re-enabled only after the full checkout branch. The early returns and the
-                // version-check close never reach here.
+                // Re-enabled after the full checkout branch. The early returns re-enable it
+                // themselves, and the version-check close never reaches here.
+                if (ActivaSFE && _DescuentoAdicional > 0 && CamFacturarExpress.VentaConcluida == false) Total_Neto.Text = (Convert.ToDecimal(Total_Neto.Text) - _DescuentoAdicional).ToString();
                 buttonAceptar.Enabled = true;
             }
         }
@@ -916,9 +921,8 @@ namespace VelleLio.Alratia
             // the server's. An executable with a newer major never blocks the sale.
             if (ConvertirCadenaNumerico(versionMajor) <= ConvertirCadenaNumerico(versionMajorServidor))
             {
-                // Both sides go through ConvertirCadenaNumerico, so "3.2.1" is compared as 321
-                // against the server value with its dots removed the same way.
-                if (ConvertirCadenaNumerico(versionEjecutable) < ConvertirCadenaNumerico(versionServidor))
+                // The versions are compared part by part, each dot-separated part as a number.
+                if (CompararVersiones(versionEjecutable, versionServidor) < 0)
                 {
                     MessageBox.Show("La version del ejecutable " + versionEjecutable + " es menor a la version de la base de datos " + versionServidor + ", por favor verifique que la version del ejecutable sea la correcta.\n\n Cierre el programa y vuelva a ingresar.", "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     // A true result makes the caller close the dialog instead of charging.
@@ -928,6 +932,19 @@ namespace VelleLio.Alratia
 
             return resultado;
 
+        }
+
+        private int CompararVersiones(string pVersion1, string pVersion2)
+        {
+            string[] partes1 = pVersion1.Split('.');
+            string[] partes2 = pVersion2.Split('.');
+            for (int i = 0; i < Math.Max(partes1.Length, partes2.Length); i++)
+            {
+                int p1 = i < partes1.Length ? ConvertirCadenaNumerico(partes1[i]) : 0;
+                int p2 = i < partes2.Length ? ConvertirCadenaNumerico(partes2[i]) : 0;
+                if (p1 != p2) return p1.CompareTo(p2);
+            }
+            return 0;
         }
 
         /// <summary>
