@@ -298,7 +298,7 @@ namespace VelleLio.Alratia
                 // This runs before DeleteByRow because it still needs to read the row's amount.
                 TotalTarjeta = TotalTarjeta - TipoDouble(grid1.Cell(i, 3).Text);
             }
-            if (grid1.Cell(i, 1).Text.Substring(0, 4) == "_Vale")
+            if (grid1.Cell(i, 1).Text.StartsWith("VALE", StringComparison.Ordinal))
             {
                 Vales.ValorVale -= grid1.Cell(i, 3).SingleValue;
             }
@@ -385,12 +385,12 @@ namespace VelleLio.Alratia
             {
                 producto = grid1.Cell(i, 1).Text;
 
-                if (producto.Substring(0, 4) == "_Vale")
+                if (producto.StartsWith("VALE", StringComparison.Ordinal))
                 {
                     //Definicion de la estructura//
                     DataRow row = dt.NewRow();
                     row["NUMERO"] = grid1.Cell(i, 6).Text;
-                    row["DESCRIPCION"] = "_Vale";
+                    row["DESCRIPCION"] = "VALE";
                     row["MONTO"] = grid1.Cell(i, 4).Text;
                     dt.Rows.Add(row);
                 }
@@ -440,7 +440,7 @@ namespace VelleLio.Alratia
             FACTURRow["NOMBRE"] = txtRazonSocial.Text;
             if (CamFacturacionExpress.LocalLLevar) FACTURRow["TIPO_CONSUMO"] = "L";
             else FACTURRow["TIPO_CONSUMO"] = "P";
-            FACTURRow["_Vale"] = true;
+            FACTURRow["VALE"] = true;
             FACTURRow["NUM_CANJE"] = 0;
             FACTURRow["COD_DESCUENTO"] = "";
             FACTURRow["COD_USUARIO"] = Principal.idUsuarioPrincipal;
@@ -450,8 +450,8 @@ namespace VelleLio.Alratia
             FACTURRow["FECHA_HORA_REGISTRO"] = _FechaHoraServidor;
             FACTURRow["ESTADO"] = "";
             FACTURRow["JORNALIZADO"] = false;
-            FACTURRow["_Cod_Referencia"] = grid1.Cell(1, 5).Text;
-            FACTURRow["_Cod_Vale"] = grid1.Cell(1, 6).Text;
+            FACTURRow["COD_REFERENCIA"] = grid1.Cell(1, 5).Text;
+            FACTURRow["COD_VALE"] = grid1.Cell(1, 6).Text;
             FACTURRow["COD_PUNTO_DE_VENTA"] = pCodPuntoDeVenta;
             FACTURRow["NRO_HABILITACION_CAJERO"] = int.Parse(pNroHabilitacionCajero);
             FACTURRow["MONEDA"] = false;
@@ -531,16 +531,16 @@ namespace VelleLio.Alratia
                 kitchs = _FacturarControlador.InsertaFacturValeProducto(FACTURDataTable, FAC_DET_dt, MPTdt, EstadisticaPresas(Grilla, "", 0), null);
 
             //parte añadida para jerarquia
-            NumComanda = int.Parse(kitchs.Rows[0][1].ToString());
-            _FacturaPantalla = int.Parse(kitchs.Rows[0][2].ToString());
             if (kitchs.Rows.Count > 0)
             { //Busca en con condicion que la comanda sea mayor a 0, que sea mayor a 0 ya que el valor retornado es el numero de comanda que se asigno, si es 0 no se asigno correctamente
+                NumComanda = int.Parse(kitchs.Rows[0][1].ToString());
+                _FacturaPantalla = int.Parse(kitchs.Rows[0][2].ToString());
 
                 string producto = "";
                 for (int i = 1; i <= grid1.Rows - 1; i++)
                 {
                     producto = grid1.Cell(i, 1).Text;
-                    if (producto.Substring(0, 4) == "_Vale")
+                    if (producto.StartsWith("VALE", StringComparison.Ordinal))
                     {
                         Paquete_Vales = _FacturarControlador.ModificaValesSinFactura(grid1.Cell(i, 5).Text, grid1.Cell(i, 6).Text, grid1.Cell(i, 7).Text, _CodSuc);
                     }
