@@ -211,7 +211,7 @@ namespace VelleLio.Alratia
                                     // With a CAFC code the invoice is a contingency invoice. It
                                     // takes its date from the screen that started the sale instead
                                     // of asking the tax service for the time.
-                                    var vCafc = CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
+                                    var vCafc = _VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.frmFacturacionBarras.CodigoCafc : CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
                                     if (!string.IsNullOrEmpty(vCafc))
                                     {
                                         DateTime vFechaFacturaContingenciaLocal;
@@ -292,12 +292,11 @@ namespace VelleLio.Alratia
                                 catch (Exception)
                                 {
                                     // Any failure while getting the time turns the emission
-                                    // offline with the server time. If fechaSin is still null
-                                    // here, the assignment throws, and the outer handler closes
-                                    // the form.
+                                    // offline with the server time, even when fechaSin is still
+                                    // null here.
                                     vIntentaReconectar = false;
                                     _TipoEmision = 2;
-                                    fechaSin.fechaHora = _FechaHoraServidor;
+                                    fechaSin = new HoraFechaDto() { fechaHora = _FechaHoraServidor, mensajesList = null, transaccion = true };
                                     // An offline invoice may not be dated before the configured
                                     // control date. If it would be, the method returns without
                                     // issuing.
@@ -308,7 +307,7 @@ namespace VelleLio.Alratia
                                         return; }
                                 }
 
-                                var vCafc2 = CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
+                                var vCafc2 = _VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.frmFacturacionBarras.CodigoCafc : CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
                                 // The control date is checked again after the try. Contingency
                                 // invoices with a CAFC code skip this check because they carry
                                 // their own date.
@@ -324,7 +323,7 @@ namespace VelleLio.Alratia
                                 // screen. Any other invoice takes the next number from the dosage.
                                 if (!string.IsNullOrEmpty(vCafc2))
                                 {
-                                    vNumeroFactura = CamFacturacionExpress.frmCamFacturacionExpress.NrofacturaContigencia.ToString();
+                                    vNumeroFactura = _VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.frmFacturacionBarras.NrofacturaContigencia.ToString() : CamFacturacionExpress.frmCamFacturacionExpress.NrofacturaContigencia.ToString();
                                 }
                                 else
                                 {
@@ -1035,9 +1034,9 @@ namespace VelleLio.Alratia
                             }
                         }
                         int cont1 = 0;
-                        // This is the same condition that gated the send. On the electronic path,
-                        // resultadoDto now holds the result of the last update.
-                        if (vFacturaNoSigue && (DtMensajerosCafc.Rows.Count > 0 || resultadoDto.Success == 0))
+                        // On the electronic path, resultadoDto now holds the result of the last
+                        // update. On the older path the insert must have returned a row.
+                        if (vFacturaNoSigue && (ActivaSFE ? resultadoDto.Success == 0 : DtMensajerosCafc.Rows.Count > 0))
                         {
                             DataTable dtSucursalII = null;
                             if (!ActivaSFE)
@@ -1247,12 +1246,13 @@ namespace VelleLio.Alratia
                                 DataRow[] vCons = GridFValeVigente.Select("FACTURA_RESPALDO =" + 0);
                                 if (vCons.Length > 0)
                                 {
+                                    GridFValeVigente.AcceptChanges();
                                     foreach (DataRow row in vCons)
                                     {
                                         // This takes the invoice number from DtMensajerosCafc. On
                                         // the electronic path that table can be empty, and then
-                                        // this line throws.
-                                        row["FACTURA_RESPALDO"] = int.Parse(DtMensajerosCafc.Rows[0][2].ToString());
+                                        // the number of the saved invoice is used.
+                                        row["FACTURA_RESPALDO"] = DtMensajerosCafc.Rows.Count > 0 ? int.Parse(DtMensajerosCafc.Rows[0][2].ToString()) : Convert.ToInt32(vGrabacionFacturaDto.NumeroFactura);
                                         row["NUM_AUTORIZ_FACT_EMITIDA"] = NroAutoFactura;
                                         row["COD_SUCURSAL_CANJEADO"] = _CodSuc;
                                         row["NUM_CANJE"] = cont;
@@ -1260,7 +1260,7 @@ namespace VelleLio.Alratia
                                         // AcceptChanges followed by SetModified marks each row as
                                         // modified. That state is what the update calls below look
                                         // for.
-                                        GridFValeVigente.AcceptChanges();
+                                        row.AcceptChanges();
                                         row.SetModified();
                                     }
                                 }
@@ -1355,6 +1355,7 @@ namespace VelleLio.Alratia
                     CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc = null;
                     CamFacturacionExpress.frmCamFacturacionExpress.FechaEmision = null;
                     Close();
+                    return;
                 }
             }
         }
