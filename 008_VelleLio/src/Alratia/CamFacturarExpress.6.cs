@@ -230,6 +230,21 @@ namespace VelleLio.Alratia
                                     myDataRow["COD_TIPO_PRODUCCION"] = "F";
                                 myDataRow["COD_SECCION_INVENT"] = dtInsumos.Rows[k - 1][4].ToString();
                                 dtMATERIAL_USO_PRODUCCION_TEMPORAL.Rows.Add(myDataRow);
+                                if (ActivaSFE)
+                                {
+                                    MaterialUsoProduccionSecInvDto ff = new MaterialUsoProduccionSecInvDto
+                                    {
+                                        NroHabilitacionCajero = int.Parse(cajeroNroHabilitacion.Rows[0][0].ToString()),
+                                        Factura = 0,
+                                        CodProducto = codigoPadre,
+                                        CodInsumo = dtInsumos.Rows[k - 1][1].ToString(),
+                                        Cantidad = (decimal)TipoDouble(dtInsumos.Rows[k - 1][2].ToString()),
+                                        CodTipoProduccion = _CxCobrarEmpresa > 0 ? "P" : (_Vale ? "V" : "F"),
+                                        CodSucursal = _CodSuc,
+                                        CodSeccionInvent = dtInsumos.Rows[k - 1][4].ToString()
+                                    };
+                                    _MaterialUsoProduccionSecInvDtos.Add(ff);
+                                }
                             }
                         }
                     }
@@ -529,9 +544,10 @@ namespace VelleLio.Alratia
                         descuentoSabor = (decimal)(grilla.Cell(i, 5).SingleValue * porcentajeVenta * TipoDouble(Porcentaje.Text) / 100);
                     if (label12.Text == "Descuento")
                         descuentoSabor = Convert.ToDecimal(myDataRow["ANOTADO"]) / (Convert.ToDecimal(txtTotal.Text) - (decimal)montoCxcMixta) * Convert.ToDecimal(Porcentaje.Text);
-                    // Flavor discounts are added to the running discount total, but flavor amounts
-                    // are not added to cantidad.
+                    // Flavor discounts are added to the running discount total, and flavor amounts
+                    // are added to cantidad.
                     myDataRow["DESCUENTO"] = descuentoSabor; descuento += descuentoSabor;
+                    cantidad += Convert.ToDecimal(myDataRow["ANOTADO"]);
                     myDataRow["COBRADO"] = (hijoAnotado * (decimal)porcentajeVenta) / padreCantidad;
                     myDataRow["NUM_AUTORIZACION"] = NUM_AUTORIZACION;
                     myDataRow["FACTURA"] = 0; myDataRow["COMANDA"] = 0;
