@@ -80,8 +80,11 @@ namespace VelleLio.Alratia
                     Fila["ID_RECETA"] = idReceta;
                     Fila["COD_PRODUCTO"] = grilla.Cell(i, 1).Text;
 
-                    // Flavour rows with a price type in column 17 get no CANTIDAD here.
+                    // Flavour rows share the header quantity. A price type other than blank or "U"
+                    // multiplies by the equivalence in column 18.
                     if (grilla.Cell(i, 17).Text.Trim() == "") Fila["CANTIDAD"] = cantidad / canMenu;
+                    else if (grilla.Cell(i, 17).Text.Trim() == "U") Fila["CANTIDAD"] = cantidad / canMenu;
+                    else Fila["CANTIDAD"] = cantidad / canMenu * (decimal)grilla.Cell(i, 18).SingleValue;
 
                     // Each flavour gets an equal share of the header amount. A header of 2 x 30
                     // with 3 flavours gives 20 per flavour.
