@@ -346,8 +346,9 @@ namespace VelleLio.Alratia
             var leyenda = Convert.ToByte(_Random.Next(1, Principal.LeyendaDtos.Count));
             var Leyenda = Principal.LeyendaDtos.Where(x => x.LeyendaId == leyenda).ToList().First();
             // An empty or non-positive NIT falls back to the fixed document number "99002".
-            // Convert.ToInt64 throws if the text is not numeric.
-            var numeroDcoumento = string.IsNullOrWhiteSpace(numero_4.Text.Trim()) ? "99002" : Convert.ToInt64(numero_4.Text.Trim()) > 0 ? numero_4.Text.Trim() : "99002";
+            // A non-numeric document number is sent as entered.
+            long nitNumerico;
+            var numeroDcoumento = string.IsNullOrWhiteSpace(numero_4.Text.Trim()) ? "99002" : !long.TryParse(numero_4.Text.Trim(), out nitNumerico) || nitNumerico > 0 ? numero_4.Text.Trim() : "99002";
             // With the fallback document number the name is always "SIN NOMBRE", whatever the name
             // box holds.
             var razonSocial = numeroDcoumento == "99002" ? "SIN NOMBRE" : string.IsNullOrWhiteSpace(txtRazonSocial.Text) ? "SIN NOMBRE" : txtRazonSocial.Text.Trim();
