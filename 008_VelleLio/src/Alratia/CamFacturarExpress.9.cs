@@ -244,7 +244,7 @@ namespace VelleLio.Alratia
                             {
                                 // A non-empty CAFC means contingency emission. The date comes from
                                 // the contingency form instead of the tax service clock.
-                                _Cafc = CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
+                                _Cafc = _VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.frmFacturacionBarras.CodigoCafc : CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
                                 if (!string.IsNullOrEmpty(_Cafc))
                                 {
                                     // The barcode sales form and the express form each hold their
@@ -313,9 +313,9 @@ namespace VelleLio.Alratia
                                 // emission with the server time.
                                 _EnviarSiat = false;
                                 _TipoEmision = 2;
-                                fechaSin.fechaHora = _FechaHoraServidor;
+                                fechaSin = new HoraFechaDto() { fechaHora = _FechaHoraServidor, mensajesList = null, transaccion = true };
                             }
-                            _Cafc = CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
+                            _Cafc = _VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.frmFacturacionBarras.CodigoCafc : CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc;
                             // An offline invoice without a CAFC cannot be dated before the
                             // configured control date. This blocks sales when the PC clock is
                             // behind, and the method returns with the sale not concluded.
@@ -330,7 +330,7 @@ namespace VelleLio.Alratia
                             // Otherwise the next number is taken from the issuing data.
                             if (!string.IsNullOrEmpty(_Cafc))
                             {
-                                _NroFacturaSIN = CamFacturacionExpress.frmCamFacturacionExpress.NrofacturaContigencia.ToString();
+                                _NroFacturaSIN = _VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.frmFacturacionBarras.NrofacturaContigencia.ToString() : CamFacturacionExpress.frmCamFacturacionExpress.NrofacturaContigencia.ToString();
                             }
                             else
                                 _NroFacturaSIN = _InicioFacturacionControlador.ObtieneNumFactura(_CodSuc, nrofact, true);
@@ -560,7 +560,7 @@ namespace VelleLio.Alratia
                                     codigoSucursal = Principal.CufdActivoDto.CodigoSucursal,
                                     cufd = Principal.CufdActivoDto.CodigoCufd,
                                     cuis = Principal.CuisDto.CodigoCuis,
-                                    nit = Convert.ToInt32(nit),
+                                    nit = Convert.ToInt64(nit),
                                     fechaEnvio = Convert.ToDateTime(_Sfe_FacturaIceCabeceraDto.fechaEmision).ToString("yyyy-MM-ddTHH:mm:ss.fff"),
                                     tipoFacturaDocumento = 1,
                                     tipoFactura = Principal.WN_TIPOFACTURA,
@@ -796,8 +796,11 @@ namespace VelleLio.Alratia
                                     ww.tituloWaitWindows = "Enviando Factura a SIAT";
                                     ww.ShowDialog(this);
                                     // An online send with no reply is treated as accepted and
-                                    // tagged with code 908, and SinRespuestaSIAT is set.
+                                    // tagged with code 908, and SinRespuestaSIAT is set. An
+                                    // offline send with no reply is kept as an offline invoice,
+                                    // with no additional data.
                                     if (res is null && _TipoEmision == 1) { SinRespuestaSIAT = true; res = new FacturaResponseDto(); res.correcto = true; res.codigoResultado = 908; }
+                                    else if (res is null) { res = new FacturaResponseDto(); res.correcto = true; }
                                 }
                                 if (res.correcto)
                                 {
@@ -1104,7 +1107,7 @@ namespace VelleLio.Alratia
                     int nroCorrelativo = 0;
                     // This second stage handles printing and the credit slip for every path that
                     // stored an invoice.
-                    if (_RegistraFactura && (dtingreso.Rows.Count > 0 || resultado.Success == 0))
+                    if (_RegistraFactura && (ActivaSFE ? resultado.Success == 0 : dtingreso.Rows.Count > 0))
                         {
                             DataTable _MF = null;
                             if (ActivaSFE)
@@ -1234,7 +1237,7 @@ namespace VelleLio.Alratia
                                     }
 
                                 }
-                                else
+                                else if (dtingreso.Rows.Count > 0)
                                 {
                                     if (contadorEmpresas == 1) _MFFactura = CommonClass.Funciones.ImprimirFactura36(_MF.Rows[0][0].ToString(), _MF.Rows[0][1].ToString(), _MF.Rows[0][2].ToString(), _MF1.Rows[0][0].ToString(), nit,
                                         Int32.Parse(dtingreso.Rows[0][2].ToString()), nrofact, DateTime.Parse(dtingreso.Rows[0][3].ToString()), txtRazonSocial.Text,
@@ -1287,7 +1290,7 @@ namespace VelleLio.Alratia
                                 var WN_COI = Convert.ToString(CommonClass.Funciones.ObtieneValorConfig("WN_COI", Principal.ListaConfig)).Trim();
                                 var titulo = _FacturarControlador.ObtieneDatosCajeros(Principal.idUsuarioPrincipal, _CodSuc);
                                 var feHAbCaj = _FacturarControlador.FechaHAbCaj(Int32.Parse(_NumHabilitacionCajero));
-                                if (Principal.ActivaSFE) {
+                                if (Principal.ActivaSFE && !(!Principal.WL_FACTERCERSFE && Principal.WL_FACT_TERCERO && nit != _NitEmpresa)) {
                                     // Electronic invoicing takes the comanda and number from the
                                     // stored record. Otherwise they come from dtingreso columns 1
                                     // and 2.
