@@ -366,9 +366,10 @@ namespace VelleLio.Alratia
                 _MaterialUsoProduccionSecInvDtos = new List<MaterialUsoProduccionSecInvDto>();
                 _Sfe_FacturaIceDetalleDtos = new List<Sfe_FacturaIceDetalleDto>();
                 _Sfe_FacturaStandardCabeceraDtos = new List<Sfe_FacturaStandardCabeceraDto>();
-                // This reads PuntoVentaId before CajeroHabilitadoDto is checked for null below, so
-                // the cashier data must already be loaded when this line runs.
-                _PuntoVentaId = Principal.CajeroHabilitadoDto.PuntoVentaId;
+                // The cashier data is loaded here if it is missing, before PuntoVentaId is read.
+                if (Principal.CajeroHabilitadoDto == null)
+                    Principal.CajeroHabilitadoDto = _GestorCajeros.ObtenerDatosCajeroHabilitadoUsuario(Principal.idUsuarioPrincipal, true);
+                _PuntoVentaId = Principal.CajeroHabilitadoDto != null ? Principal.CajeroHabilitadoDto.PuntoVentaId : 0;
                 // A non-empty CAFC code on the calling screen means contingency issuing, so a CUFD
                 // valid for the contingency date is loaded instead of the current one for this
                 // point of sale. FirstOrDefault leaves the active CUFD null if none is returned.
