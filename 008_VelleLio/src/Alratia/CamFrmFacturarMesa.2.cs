@@ -135,8 +135,9 @@ namespace VelleLio.Alratia
                                         cuentasPorCobrarFacturados = CuentasporCobrarMesas.HabilitadoFacturacion;
 
                                     // "0001" is the same client code that btnCliente_Click sets.
-                                    // It is forced here even when the staff button set "0002".
-                                    _Cod_Cliente = "0001";
+                                    // Staff credit (method 4) keeps the "0002" code that
+                                    // btnPersonal_Click sets.
+                                    _Cod_Cliente = _TipoMetodoPagoId == 4 ? "0002" : "0001";
 
                                     if (cuentasPorCobrarFacturados == true)
                                     {
@@ -176,6 +177,9 @@ namespace VelleLio.Alratia
                         btnAceptar.Enabled = true;
                         MessageBox.Show("Los datos no fueron llenados correctamente, por favor revise.", "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
+
+                    if (ActivaSFE && _DescuentoAdicional > 0 && VentaConcluida == false)
+                        txtNetoPagar.Text = (Convert.ToDecimal(txtNetoPagar.Text) - _DescuentoAdicional).ToString();
 
                     // VentaConcluida is set by the recording methods. Everything below runs only
                     // after a sale was actually recorded.
@@ -406,15 +410,28 @@ namespace VelleLio.Alratia
             }
             else
             {
-                // Otherwise the full versions are compared with their dots removed. For example,
-                // "1.2.3" becomes 123 and "1.2.4" becomes 124, so the executable counts as older.
-                if (ConvertirCadenaNumerico(StrTime) < ConvertirCadenaNumerico(sBase))
+                // Otherwise the full versions are compared part by part, each dot-separated part
+                // as a number. For example, "1.2.3" against "1.2.4" counts the executable as older.
+                if (CompararVersiones(StrTime, sBase) < 0)
                 {
                     MessageBox.Show("La version del ejecutable " + StrTime + " es menor a la version de la base de datos " + sBase + ", por favor verifique que la version del ejecutable sea la correcta.\n\n Cierre el programa y vuelva a ingresar.", "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                     validarVersion = true;
                 }
             }
             return validarVersion;
+        }
+
+        private int CompararVersiones(string pVersion1, string pVersion2)
+        {
+            string[] partes1 = pVersion1.Split('.');
+            string[] partes2 = pVersion2.Split('.');
+            for (int i = 0; i < Math.Max(partes1.Length, partes2.Length); i++)
+            {
+                int p1 = i < partes1.Length ? ConvertirCadenaNumerico(partes1[i]) : 0;
+                int p2 = i < partes2.Length ? ConvertirCadenaNumerico(partes2[i]) : 0;
+                if (p1 != p2) return p1.CompareTo(p2);
+            }
+            return 0;
         }
 
         /// <summary>
@@ -607,7 +624,7 @@ namespace VelleLio.Alratia
                 txtFactura.Enabled = false;
 
                 // When verificaMesa succeeds, the table form is disabled and a manual-invoice form
-                // is opened on it. A second manual-invoice form is opened below in every case.
+                // is opened on it. Otherwise a manual-invoice form is opened on its own.
                 if (verificaMesa() == true)
                 {
                     frmFacturarMesas.Enabled = false;
@@ -615,8 +632,11 @@ namespace VelleLio.Alratia
                     Funciones.EjecutarForm(this.MdiParent, frmFacturaManualMesas);
                 }
 
-                FacturaManualMesas frmFacturaManualMesas2 = new FacturaManualMesas();
-                Funciones.EjecutarForm(this.MdiParent, frmFacturaManualMesas2);
+                else
+                {
+                    FacturaManualMesas frmFacturaManualMesas2 = new FacturaManualMesas();
+                    Funciones.EjecutarForm(this.MdiParent, frmFacturaManualMesas2);
+                }
                 // This form stays disabled until the manual-invoice form re-enables it.
                 this.Enabled = false;
             }
