@@ -439,7 +439,7 @@ namespace VelleLio.Alratia
                     {
                         MessageBox.Show("Se tiene registrada la dosificacion  " + dtDosificacionNueva.Rows[0][1].ToString() + " para su posterior uso", "Revisar la Dosificación");
                     }
-                    else
+                if (!EsFacturaManual)
                     {
                         foreach (DataRow fila in dtDosificacionNueva.Rows)
                         {
