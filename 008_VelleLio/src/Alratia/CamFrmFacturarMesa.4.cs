@@ -157,7 +157,7 @@ namespace VelleLio.Alratia
                             {
                                 siEnvioSFE = false;
                                 _TipoEmision = 2;
-                                fechaSin.fechaHora = _FechaHoraServidor; //pasar a sin conexión
+                                fechaSin = new HoraFechaDto() { fechaHora = _FechaHoraServidor, mensajesList = null, transaccion = true }; //pasar a sin conexión
                             }
 
                             // Offline emission dates the invoice with the local clock, so a date
@@ -702,9 +702,9 @@ namespace VelleLio.Alratia
                         }//fin de SFE
                         // In the SFE path FacturaIdENT stays the empty table created above, so
                         // only the saved result's Success of 0 lets the send go ahead. Without SFE
-                        // a returned row is enough, because the || stops there. When
-                        // exitoRegisFactura is false, neither side is checked.
-                        if (exitoRegisFactura && (FacturaIdENT.Rows.Count > 0 || grabarFacturaResult.Success == 0)) //Si existen datos
+                        // the insert must have returned a row. When exitoRegisFactura is false,
+                        // neither side is checked.
+                        if (exitoRegisFactura && (ActivaSFE ? grabarFacturaResult.Success == 0 : FacturaIdENT.Rows.Count > 0)) //Si existen datos
                         {
                             // The send runs in a wait window limited to WN_TIMEOUTHILO seconds.
                             // EnviaFacSIAT fills res, which is read after the dialog closes.
@@ -716,8 +716,8 @@ namespace VelleLio.Alratia
                                 // If the send produced no response within WN_TIMEOUTHILO seconds
                                 // and emission was online, the sale is treated as accepted with
                                 // result code 908. SinRespuestaSIAT marks that case. An offline
-                                // emission with no response keeps res null, so the res.correcto
-                                // check below needs a response for type 2.
+                                // emission with no response is kept as an offline invoice, with
+                                // no additional data.
                                 if (res == null && _TipoEmision == 1)
                                 {
                                     SinRespuestaSIAT = true;
@@ -725,6 +725,13 @@ namespace VelleLio.Alratia
                                     {
                                         correcto = true,
                                         codigoResultado = 908
+                                    };
+                                }
+                                else if (res == null)
+                                {
+                                    res = new FacturaResponseDto
+                                    {
+                                        correcto = true
                                     };
                                 }
                             }
