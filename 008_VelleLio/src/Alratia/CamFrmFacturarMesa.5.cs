@@ -138,7 +138,7 @@ namespace VelleLio.Alratia
                                 // with the server time.
                                 EnvioSFC = false;
                                 _TipoEmision = 2;
-                                fechaSin.fechaHora = _FechaHoraServidor;
+                                fechaSin = new HoraFechaDto() { fechaHora = _FechaHoraServidor, mensajesList = null, transaccion = true };
                             }
                             // Offline invoices carry the local server date. They are refused when
                             // that date is earlier than the configured control date, so a machine
@@ -621,7 +621,7 @@ namespace VelleLio.Alratia
                         // The legacy path succeeds when its insert returned rows. The SFE path
                         // succeeds when the service reported Success 0. Only then is the invoice
                         // sent to SIAT.
-                        if (InsertEmitida && (resInserta.Rows.Count > 0 || resultado.Success == 0))
+                        if (InsertEmitida && (ActivaSFE ? resultado.Success == 0 : resInserta.Rows.Count > 0))
                         {
                             // EnviaFacSIAT runs on a wait window bounded by the configured thread
                             // timeout. It leaves its reply in res.
@@ -632,13 +632,20 @@ namespace VelleLio.Alratia
                                 waitWindow.ShowDialog(this);
                                 // For an online invoice with no reply within the timeout, a
                                 // successful reply with code 908 is synthesized. SinRespuestaSIAT
-                                // is set, and the sale completes instead of being voided.
+                                // is set, and the sale completes instead of being voided. An
+                                // offline invoice with no reply is kept as offline, with no
+                                // additional data.
                                 if (res == null && _TipoEmision == 1)
                                 {
                                     SinRespuestaSIAT = true;
                                     res = new FacturaResponseDto();
                                     res.correcto = true;
                                     res.codigoResultado = 908;
+                                }
+                                else if (res == null)
+                                {
+                                    res = new FacturaResponseDto();
+                                    res.correcto = true;
                                 }
                             }
                             if (res.correcto)
