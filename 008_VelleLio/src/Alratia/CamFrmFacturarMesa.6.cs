@@ -135,13 +135,13 @@ namespace VelleLio.Alratia
 
                 decimal valorCantidad = (decimal)grilla.Cell(i, 2).SingleValue;
                 // This is the share of the table total covered by credit plus discount. Buttons 1
-                // and 2 bill the remaining share (1 - share), and the other buttons bill the share
+                // and 2 bill the share not covered by credit, and the other buttons bill the share
                 // itself. For example, 20 credit + 5 discount on a total of 100 gives 0.25, so a
-                // quantity of 4 becomes 3.00 for buttons 1 and 2, or 1.00 otherwise.
+                // quantity of 4 becomes 3.20 for buttons 1 and 2, or 1.00 otherwise.
                 decimal valorResultado = (Convert.ToDecimal(txtCreditoBs.Text) + Convert.ToDecimal(txtDescuento.Text)) / Convert.ToDecimal(txtTotal.Text);
 
                 if (_ButtonVariable == 1 || _ButtonVariable == 2)
-                    valorCantidad *= (1 - valorResultado);
+                    valorCantidad *= (1 - Convert.ToDecimal(txtCreditoBs.Text) / Convert.ToDecimal(txtTotal.Text));
                 else
                     valorCantidad *= valorResultado;
 
@@ -176,10 +176,10 @@ namespace VelleLio.Alratia
 
 
                 // COBRADO uses the same remainder rule as ANOTADO. The last row absorbs rounding,
-                // so COBRADO adds up to (totalMostrar - accumulated discount) * porcentaje.
+                // so COBRADO adds up to totalMostrar * porcentaje minus the accumulated discount.
                 if (i == grilla.Rows - 1)
                 {
-                    r["COBRADO"] = ((totalMostrar - totalAcumuladoDescuento) * (decimal)porcentaje) - totalAcumuladoCobrado;
+                    r["COBRADO"] = (totalMostrar * (decimal)porcentaje) - totalAcumuladoDescuento - totalAcumuladoCobrado;
                 }
                 else
                 {
@@ -649,9 +649,9 @@ namespace VelleLio.Alratia
                                         if (Numero[k] == null) split = split + TEXTOS + "  "; else split = split + Numero[k] + " " + TEXTOS + "  ";
                                         tipoProducto = int.Parse(dtTextos.Rows[0][3].ToString());
                                     }
-                                    // The pending group is flushed only when the last counted text
-                                    // is valid for this printer. Otherwise split is carried into
-                                    // the next row or section, and tipoProducto is left unchanged.
+                                    // The pending group is flushed here when the last counted text
+                                    // is valid for this printer. Otherwise it is flushed once the
+                                    // row's texts are done.
                                     if (CuentaTextos(Texto) == k)
                                     {
                                         if (split != "") prn.ImpresionInicio("  " + split);
@@ -661,6 +661,9 @@ namespace VelleLio.Alratia
                                 }
                             }
                         }
+                        if (split != "") prn.ImpresionInicio("  " + split);
+                        split = "";
+                        tipoProducto = 2;
 
                     }
                 }
@@ -729,6 +732,9 @@ namespace VelleLio.Alratia
                                 }
                             }
                         }
+                        if (split != "") prn.ImpresionInicio("  " + split);
+                        split = "";
+                        tipoProducto = 2;
                     }
                 }
                 
