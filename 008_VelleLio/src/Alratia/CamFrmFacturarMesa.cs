@@ -283,20 +283,18 @@ namespace VelleLio.Alratia
                 _MesasDtos = new List<MesasDto>();
                 _Sfe_FacturaIceDetalleDtos = new List<Sfe_FacturaIceDetalleDto>();
                 _Sfe_FacturaStandardCabeceraDtos = new List<Sfe_FacturaStandardCabeceraDto>();
-                _PuntoVentaId = Principal.CajeroHabilitadoDto.PuntoVentaId;
-                // Takes the first active CUFD for this branch and point of sale; with none,
-                // CufdActivoDto becomes null.
-                Principal.CufdActivoDto = _GestorCufd.ObtenerCufdPorPuntoVenta(Principal.CuisDto.SucursalId, _PuntoVentaId,
-                    true).FirstOrDefault();
-                _CodigoExcepcion = 0;
-                // This check runs after PuntoVentaId was already read from CajeroHabilitadoDto, so
-                // it only refills the static for later use and cannot protect the line above from
-                // a null.
+                // Refills the static cashier record before its point of sale is read.
                 if (Principal.CajeroHabilitadoDto == null)
                 {
                     Principal.CajeroHabilitadoDto =
                         _GestorCajeros.ObtenerDatosCajeroHabilitadoUsuario(Principal.idUsuarioPrincipal, true);
                 }
+                _PuntoVentaId = Principal.CajeroHabilitadoDto != null ? Principal.CajeroHabilitadoDto.PuntoVentaId : 0;
+                // Takes the first active CUFD for this branch and point of sale; with none,
+                // CufdActivoDto becomes null.
+                Principal.CufdActivoDto = _GestorCufd.ObtenerCufdPorPuntoVenta(Principal.CuisDto.SucursalId, _PuntoVentaId,
+                    true).FirstOrDefault();
+                _CodigoExcepcion = 0;
                 _GrillaDetalleDtos = new List<GrillaDetalleDto>();
                 // Under electronic invoicing the tax-ID document type is the default selection.
                 rbtTDNit.Checked = true;
