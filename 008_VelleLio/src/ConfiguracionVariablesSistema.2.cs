@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using System.Globalization;
 using Microsoft.Win32;
 using CommonClass;
 
@@ -709,11 +710,10 @@ namespace VelleLio
 
   
 
-            // ToShortTimeString follows the machine's culture. It usually yields "HH:mm", and
-            // ":00" adds the seconds. A culture that adds AM/PM or seconds would produce a time
-            // string the load step may not parse.
-            v5 = (dtpHora1.Value.ToShortTimeString() + ":00");
-            v6 = (dtpHoraInventario.Value.ToShortTimeString() + ":00");
+            // The time is formatted as 24-hour "HH:mm" independent of the machine's culture, and
+            // ":00" adds the seconds, so the load step can parse it.
+            v5 = (dtpHora1.Value.ToString("HH:mm", CultureInfo.InvariantCulture) + ":00");
+            v6 = (dtpHoraInventario.Value.ToString("HH:mm", CultureInfo.InvariantCulture) + ":00");
 
             if (rbtControlFacMesaS.Checked)
                 v57 = "True";
