@@ -63,7 +63,7 @@ namespace VelleLio
                     FacturDetalleDto obj = new FacturDetalleDto
                     {
                         IdReceta = Convert.ToInt32(fila["ID_RECETA"]),
-                        CodProducto = fila["COD_PRODUCTO"].ToString(),
+                        CodProducto = fila["COD_PRODUCTO"].ToString().Trim(),
                         Cantidad = Convert.ToDecimal(fila["CANTIDAD"]),
                         Anotado = Convert.ToDecimal(fila["ANOTADO"]),
                         Descuento = Convert.ToDecimal(fila["DESCUENTO"]),
