@@ -172,6 +172,10 @@ namespace VelleLio
                                 }
                             }
                         }
+                        if (Texto != "")
+                            t.ImpresionInicio("  " + Texto);
+                        Texto = "";
+                        categoria = 2;
                         // Column 12, when filled, prints as its own line after the row's items.
                         if (gridflex.Cell(j, 12).Text != "")
                             t.ImpresionInicio(gridflex.Cell(j, 12).Text);
@@ -265,6 +269,10 @@ namespace VelleLio
                                 }
                             }
                         }
+                        if (Texto != "")
+                            t.ImpresionInicio("  " + Texto);
+                        Texto = "";
+                        categoria = 2;
                         if (gridflex.Cell(j, 12).Text != "")
                             t.ImpresionInicio(gridflex.Cell(j, 12).Text);
                         
@@ -299,6 +307,7 @@ namespace VelleLio
         /// </summary>
         private DataTable EstadisticaPresas(Grid gridflex, string NumAutorizacion, int Factura)
         {
+            DataTable DT = _TransferenciaControlador.ESTADISTICA_PRESAS_SABORESDataTable();
             for (int j = 1; j <= gridflex.Rows - 1; j++)
             {
                 _ArrayNumero = new string[100];
@@ -328,29 +337,28 @@ namespace VelleLio
                     if (DTCodigoSabores.Rows.Count > 0)
                         _ArrayTexto[l] = DTCodigoSabores.Rows[0][0].ToString();
                 }
-            }
 
-            // k starts at 2 because slot 1 is the sold product itself. Each following text becomes
-            // one row, and the loop stops at the first empty slot.
-            int k = 2;
-            DataTable DT = _TransferenciaControlador.ESTADISTICA_PRESAS_SABORESDataTable();
-            while (_ArrayTexto[k] != null)
-            {
-                DataRow r = DT.NewRow();
-                r["NUM_AUTORIZACION"] = NumAutorizacion;
-                r["FACTURA"] = Factura;
-                r["COD_SUCURSAL"] = _CodSucursal;
-                // CANTIDAD is the product quantity from slot 1. CANTIDAD_PRESAS defaults to 1 when
-                // an entry has no number, and int.Parse throws on non-numeric text.
-                r["CANTIDAD"] = int.Parse(_ArrayNumero[1]);
-                r["COD_PRODUCTO"] = _ArrayTexto[1];
-                if (_ArrayNumero[k] != null)
-                    r["CANTIDAD_PRESAS"] = int.Parse(_ArrayNumero[k]);
-                else
-                    r["CANTIDAD_PRESAS"] = 1;
-                r["COD_PRESA_SABOR"] = _ArrayTexto[k];
-                DT.Rows.Add(r);
-                k++;
+                // k starts at 2 because slot 1 is the sold product itself. Each following text becomes
+                // one row, and the loop stops at the first empty slot.
+                int k = 2;
+                while (_ArrayTexto[k] != null)
+                {
+                    DataRow r = DT.NewRow();
+                    r["NUM_AUTORIZACION"] = NumAutorizacion;
+                    r["FACTURA"] = Factura;
+                    r["COD_SUCURSAL"] = _CodSucursal;
+                    // CANTIDAD is the product quantity from slot 1. CANTIDAD_PRESAS defaults to 1 when
+                    // an entry has no number, and int.Parse throws on non-numeric text.
+                    r["CANTIDAD"] = int.Parse(_ArrayNumero[1]);
+                    r["COD_PRODUCTO"] = _ArrayTexto[1];
+                    if (_ArrayNumero[k] != null)
+                        r["CANTIDAD_PRESAS"] = int.Parse(_ArrayNumero[k]);
+                    else
+                        r["CANTIDAD_PRESAS"] = 1;
+                    r["COD_PRESA_SABOR"] = _ArrayTexto[k];
+                    DT.Rows.Add(r);
+                    k++;
+                }
             }
             return DT;
         }
