@@ -312,7 +312,7 @@ namespace VelleLio
                 _DETALLE["CANTIDAD"] = (int)TipoDouble(grid1.Cell(j, 2).Text);
                 _DETALLE["ANOTADO"] = (decimal)TipoDouble(grid1.Cell(j, 5).Text);
                 _DETALLE["DESCUENTO"] = (decimal)TipoDouble(grid1.Cell(j, 5).Text);
-                _DETALLE["COBRADO"] = (decimal)TipoDouble(grid1.Cell(j, 5).Text);
+                _DETALLE["COBRADO"] = 0;
                 _DETALLE["NUM_AUTORIZACION"] = "0";
                 _DETALLE["FACTURA"] = 0;
                 _DETALLE["COMANDA"] = 0;
@@ -377,10 +377,9 @@ namespace VelleLio
                 }
             }
 
-            NumComanda = Convert.ToInt32(_Retorno.Rows[0][1].ToString());
-
             if (_Retorno.Rows.Count > 0)
             {
+                NumComanda = Convert.ToInt32(_Retorno.Rows[0][1].ToString());
                 // Kitchen screen orders are only sent when there is no table number. Each product
                 // gets one line per screen it is routed to.
                 if (nroMesa == 0)
@@ -688,10 +687,13 @@ namespace VelleLio
                                 }
                                 if (pp == _ContMen)
                                 {
-                                    // On the final step the tested quantity is the input minus
-                                    // (step - 1). For 3.5 that is 3.5 - 3 = 0.5, and for 3 it is
-                                    // 1. This replaces the unit conversion applied just above.
-                                    _CantidadFor = _CantidadIngresada - (pp - 1);
+                                    // On the final step the tested quantity is the full input,
+                                    // with the same unit conversion as the earlier steps.
+                                    _CantidadFor = _CantidadIngresada;
+                                    if (Principal.WL_EMP_ALRERA)
+                                    {
+                                        _CantidadFor = _Unid == "M" ? _CantidadFor * _Equiv : _CantidadFor;
+                                    }
 
                                     _Insumos = _MenuVentasControlador.ObtieneInsumosNecesarios(_CantidadFor, grid1.Cell(_Fila, 1).Text, _CodSucursal);
                                     if (_Insumos.Rows.Count > 0)
