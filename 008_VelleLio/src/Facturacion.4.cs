@@ -94,7 +94,7 @@ namespace VelleLio
                 }
 
                 // ultimo separador de extra
-                if (f == cadena.Length - 1)
+                if (f == cadena.Length - 1 && ck <= f + 1)
                 {
                     // extrae el extra
                     var = cadena.Substring(ck, f - ck + 1);
