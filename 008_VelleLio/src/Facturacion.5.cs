@@ -247,9 +247,9 @@ namespace VelleLio
 
                             this.grid1.Cell(Actual, 5).Text = res.ToString("##,##0.00");
 
-                            this.grid1.Cell(this.grid1.Rows - 1, 13).Text = nit;
+                            this.grid1.Cell(Actual, 13).Text = nit;
 
-                            if (this.grid1.Cell(this.grid1.Rows - 1, 19).Text.Trim() == "") this.grid1.Cell(this.grid1.Rows - 1, 19).Text = "0.00";
+                            if (this.grid1.Cell(Actual, 19).Text.Trim() == "") this.grid1.Cell(Actual, 19).Text = "0.00";
 
                             this.grid1.Cell(Actual, 3).Text = articulo;
 
@@ -418,9 +418,9 @@ namespace VelleLio
 
                                 this.grid1.Cell(Actual, 5).Text = res2.ToString("##,##0.00");
 
-                                this.grid1.Cell(this.grid1.Rows - 1, 13).Text = nit;
+                                this.grid1.Cell(Actual, 13).Text = nit;
 
-                                if (this.grid1.Cell(this.grid1.Rows - 1, 19).Text.Trim() == "") this.grid1.Cell(this.grid1.Rows - 1, 19).Text = "0.00";
+                                if (this.grid1.Cell(Actual, 19).Text.Trim() == "") this.grid1.Cell(Actual, 19).Text = "0.00";
 
                                 this.grid1.Cell(Actual, 3).Text = articulo;
 
@@ -553,8 +553,8 @@ namespace VelleLio
 
                         this.grid1.Cell(Actual, 5).Text = res.ToString("##,##0.00");
 
-                        this.grid1.Cell(this.grid1.Rows - 1, 13).Text = nit;
-                        if (this.grid1.Cell(this.grid1.Rows - 1, 19).Text.Trim() == "") this.grid1.Cell(this.grid1.Rows - 1, 19).Text = "0.00";
+                        this.grid1.Cell(Actual, 13).Text = nit;
+                        if (this.grid1.Cell(Actual, 19).Text.Trim() == "") this.grid1.Cell(Actual, 19).Text = "0.00";
                         this.grid1.Cell(Actual, 3).Text = articulo;
 
                         this.grid1.Range(Actual, 1, Actual, 2).SelectCells();
