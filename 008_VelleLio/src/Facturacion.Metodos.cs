@@ -113,11 +113,12 @@ namespace VelleLio
                     var pmdetalle = Convert.ToDouble(dt.Rows[0]["PRECIO_UNIT_DETALLE"]).ToString("##,##0.00");
                     // equivalencia is forced to "1" when it is zero, because it divides pm for
                     // unit pricing and is the threshold for the wholesale-rate switch.
-                    // equivalencianeto keeps the raw EQUIVALENCIA_DETALLE value and is the divisor
-                    // for unit-line ICE; it is not defaulted.
+                    // equivalencianeto is the divisor for unit-line ICE and is defaulted to "1" the
+                    // same way when it is zero.
                     var equivalencia = dt.Rows[0]["EQUIVALENCIA_DETALLE"].ToString();
                     var equivalencianeto = dt.Rows[0]["EQUIVALENCIA_DETALLE"].ToString();
                     if (Convert.ToDouble(equivalencia) == 0) equivalencia = "1";
+                    if (Convert.ToDouble(equivalencianeto) == 0) equivalencianeto = "1";
                     // CANT_PROMOCION multiplies the quantity shown in column 2 and the ICE base,
                     // but not the line total of a new line. With cantidad 2, CANT_PROMOCION 3 and
                     // pm 10.00, a new wholesale line shows 6.00 in column 2 and 20.00 in column 5.
@@ -843,8 +844,8 @@ namespace VelleLio
                                     else
                                     {
                                         // cantediterostr is the new displayed quantity and drives
-                                        // the price threshold, the total and the ICE of the merged
-                                        // unit line.
+                                        // the price threshold and the ICE of the merged unit line;
+                                        // cantediteronum, the entered quantity, drives the total.
                                         var cantediteronum = TipoDouble(grid1.Cell(retorno2, 2).Text) /
                                                                  Convert.ToDouble(cantpromocion) +
                                                                  Convert.ToDouble(cantunitaria);
@@ -860,17 +861,17 @@ namespace VelleLio
                                         // 4 gives 12, which reaches 12, so the total is 10.00 × 12
                                         // = 120.00. Column 4 is rewritten only when the threshold
                                         // is reached; below it column 4 keeps what it held while
-                                        // column 5 is priced with pmdetalle. Unlike the wholesale
-                                        // merge, the total here is price times the whole displayed
-                                        // quantity.
+                                        // column 5 is priced with pmdetalle. As in the wholesale
+                                        // merge, the total here is price times the entered
+                                        // quantities.
                                         if (_PrecioMayoristaCantidadMayor)
                                         {
                                             if (Convert.ToDouble(cantediterostr) < Convert.ToDouble(equivalencia))
-                                                totnum = TipoDouble(pmdetalle) * cantediterostr;
+                                                totnum = TipoDouble(pmdetalle) * cantediteronum;
                                             else
                                             {
                                                 totnum = Convert.ToDouble(pm) / Convert.ToDouble(equivalencia) *
-                                                         cantediterostr;
+                                                         cantediteronum;
                                                 grid1.Cell(retorno2, 4).Text =
                                                     (Convert.ToDouble(pm) / Convert.ToDouble(equivalencia)).ToString(
                                                         "##,##0.00");
@@ -878,7 +879,7 @@ namespace VelleLio
                                         }
                                         else
                                         {
-                                            totnum = TipoDouble(pmdetalle) * cantediterostr;
+                                            totnum = TipoDouble(pmdetalle) * cantediteronum;
                                         }
 
                                         grid1.Cell(retorno2, 5).Text = totnum.ToString("##,##0.00");
@@ -1097,11 +1098,11 @@ namespace VelleLio
                                             {
                                                 if (Convert.ToDouble(cantediterostr) <
                                                     Convert.ToDouble(equivalencia))
-                                                    totnum = TipoDouble(pmdetalle) * cantediterostr;
+                                                    totnum = TipoDouble(pmdetalle) * cantediteronum;
                                                 else
                                                 {
                                                     totnum = Convert.ToDouble(pm) / Convert.ToDouble(equivalencia) *
-                                                             cantediterostr;
+                                                             cantediteronum;
                                                     grid1.Cell(retorno2, 4).Text =
                                                         (Convert.ToDouble(pm) / Convert.ToDouble(equivalencia))
                                                         .ToString(
@@ -1110,7 +1111,7 @@ namespace VelleLio
                                             }
                                             else
                                             {
-                                                totnum = TipoDouble(pmdetalle) * cantediterostr;
+                                                totnum = TipoDouble(pmdetalle) * cantediteronum;
                                             }
 
                                             grid1.Cell(retorno2, 5).Text = totnum.ToString("##,##0.00");
@@ -1261,7 +1262,7 @@ namespace VelleLio
                             {
                                 // The unit merge without the recipe check follows the same rules:
                                 // column 4 changes only at or above equivalencia, and the total
-                                // uses the combined displayed quantity.
+                                // uses the combined entered quantity.
                                 var cantediteronum = TipoDouble(grid1.Cell(retorno2, 2).Text) /
                                                          Convert.ToDouble(cantpromocion) +
                                                          Convert.ToDouble(cantunitaria);
@@ -1274,10 +1275,10 @@ namespace VelleLio
                                 if (_PrecioMayoristaCantidadMayor)
                                 {
                                     if (Convert.ToDouble(cantediterostr) < Convert.ToDouble(equivalencia))
-                                        totnum = TipoDouble(pmdetalle) * cantediterostr;
+                                        totnum = TipoDouble(pmdetalle) * cantediteronum;
                                     else
                                     {
-                                        totnum = Convert.ToDouble(pm) / Convert.ToDouble(equivalencia) * cantediterostr;
+                                        totnum = Convert.ToDouble(pm) / Convert.ToDouble(equivalencia) * cantediteronum;
                                         grid1.Cell(retorno2, 4).Text =
                                             (Convert.ToDouble(pm) / Convert.ToDouble(equivalencia)).ToString(
                                                 "##,##0.00");
@@ -1285,7 +1286,7 @@ namespace VelleLio
                                 }
                                 else
                                 {
-                                    totnum = TipoDouble(pmdetalle) * cantediterostr;
+                                    totnum = TipoDouble(pmdetalle) * cantediteronum;
                                 }
 
                                 grid1.Cell(retorno2, 5).Text = totnum.ToString("##,##0.00");
