@@ -819,10 +819,9 @@ namespace VelleLio
             // the database one. A higher executable major always passes.
             if (ConvertirCadenaNumerico(v1) <= ConvertirCadenaNumerico(v2))
             {
-                // Both sides are compared as their dot segments joined into one number. For
-                // example, 2.5.3 becomes 253 and 2.5.10 becomes 2510, so 253 < 2510 blocks
-                // invoicing.
-                if (ConvertirCadenaNumerico(fileVersionInfo) < ConvertirCadenaNumerico(dbInfoVersion))
+                // Both sides are compared dot segment by dot segment as numbers. For example,
+                // 2.5.3 is below 2.5.10, so invoicing is blocked.
+                if (CompararVersiones(fileVersionInfo, dbInfoVersion) < 0)
                 {
                     MessageBox.Show("La version del ejecutable " + fileVersionInfo + " es menor a la version de la base de datos " + dbInfoVersion + ", por favor verifique que la version del ejecutable sea la correcta.\n\n Cierre el programa y vuelva a ingresar al Sistema.", "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     error = true;
@@ -856,6 +855,23 @@ namespace VelleLio
                 numero = 0;
             }
             return numero;
+        }
+
+        /// <summary>
+        /// Compares two versions segment by segment. A missing segment counts as 0.
+        /// </summary>
+        private int CompararVersiones(string pVersion1, string pVersion2)
+        {
+            string[] a = pVersion1.Split('.');
+            string[] b = pVersion2.Split('.');
+            for (int i = 0; i < Math.Max(a.Length, b.Length); i++)
+            {
+                int x = i < a.Length ? ConvertirCadenaNumerico(a[i]) : 0;
+                int y = i < b.Length ? ConvertirCadenaNumerico(b[i]) : 0;
+                if (x != y)
+                    return x.CompareTo(y);
+            }
+            return 0;
         }
 
         #endregion
