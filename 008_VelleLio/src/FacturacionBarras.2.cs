@@ -32,12 +32,11 @@ namespace VelleLio
 
                     if (Principal.WL_RECETA == true)
                     {
-                        // With recipes enabled, the row is removed only when the product has at
-                        // least one required supply. Otherwise nothing is deleted and no
-                        // recalculation runs.
+                        // With recipes enabled, the product's required supplies are queried and
+                        // the row is removed whether or not it has any.
                         System.Data.DataTable vdt_Insumosarecetear = Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(dgwProductos.Rows[fila].Cells["Cant"].EditedFormattedValue.ToString()), dgwProductos.Rows[fila].Cells["Codigo"].EditedFormattedValue.ToString());
 
-                        if (vdt_Insumosarecetear.Rows.Count > 0)
+                        if (vdt_Insumosarecetear.Rows.Count >= 0)
                         {
                             string vS_CodComboid = "";
                             decimal vD_CantidadComboid = 0;
@@ -171,10 +170,10 @@ namespace VelleLio
                                                                        this.dgwProductos.Rows[fila].Cells["Presa"].
                                                                            EditedFormattedValue.ToString())));
 
-            // Sodas still free on this row: sodas per product times (Cant minus sodas listed in
-            // Soda). With 2 sodas per product, Cant 3 and one listed: 2 * (3 - 1) = 4.
-            frmAgregados.CantidadProductoSoda = SodasProducto * Convert.ToInt32((Convert.ToDouble(this.dgwProductos.Rows[fila].Cells["Cant"].EditedFormattedValue.ToString()) -
-                                                                    SumaNumerosdeCadena(this.dgwProductos.Rows[fila].Cells["Soda"].EditedFormattedValue.ToString())));
+            // Sodas still free on this row: sodas per product times Cant, minus sodas listed in
+            // Soda. With 2 sodas per product, Cant 3 and one listed: 2 * 3 - 1 = 5.
+            frmAgregados.CantidadProductoSoda = Convert.ToInt32(SodasProducto * Convert.ToInt32(Convert.ToDouble(this.dgwProductos.Rows[fila].Cells["Cant"].EditedFormattedValue.ToString())) -
+                                                                    SumaNumerosdeCadena(this.dgwProductos.Rows[fila].Cells["Soda"].EditedFormattedValue.ToString()));
             // Same scale as CantidadProductoPresa, but with nothing subtracted; it holds the row's
             // full piece allowance. For Cant 3 it gives 3000.
             frmAgregados.auxCantidadProductoPresa = 1000
@@ -367,6 +366,11 @@ namespace VelleLio
                     }
                 }
                 dtDosificaciones = IFacturacion.ObtieneDosificacion(CodSuc, false);
+                if (dtDosificaciones == null || dtDosificaciones.Rows.Count == 0)
+                {
+                    MessageBox.Show("No existe dosificacion para la sucursal", "Mensaje al Usuario");
+                    return;
+                }
                 if (dtDosificaciones != null)
                 {
                     if (dtDosificaciones.Rows.Count > 1)
@@ -623,7 +627,7 @@ namespace VelleLio
             if (ConvertirCadenaNumerico(datoVersion) <= ConvertirCadenaNumerico(datoVersionBD))
             {
                 // SE VERIFICA SI LA VERSION DE EJECUTABLE ES MENOR A LA VERSION DE LA BD.
-                if ((ConvertirCadenaNumerico(version) < ConvertirCadenaNumerico(dateBD)))
+                if (CompararPartesVersion(version, dateBD) < 0)
                 { // SE BLOQUEA EL SISTEMA.
                     MessageBox.Show("La version del ejecutable " + version + " es menor a la version de la base de datos " + dateBD + ", por favor verifique que la version del ejecutable sea la correcta.\n\n Cierre el programa y vuelva a ingresar al Sistema.", "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     bValida = true;
@@ -659,6 +663,19 @@ namespace VelleLio
                 nRetorno = 0;
             }
             return nRetorno;
+        }
+        private int CompararPartesVersion(string pVersion, string pVersionBD)
+        {
+            string[] partes = pVersion.Split(new char[] { '.' });
+            string[] partesBD = pVersionBD.Split(new char[] { '.' });
+            for (int i = 0; i < Math.Max(partes.Length, partesBD.Length); i++)
+            {
+                int parte = i < partes.Length ? ConvertirCadenaNumerico(partes[i]) : 0;
+                int parteBD = i < partesBD.Length ? ConvertirCadenaNumerico(partesBD[i]) : 0;
+                if (parte != parteBD)
+                    return parte.CompareTo(parteBD);
+            }
+            return 0;
         }
         void button26_Click(object sender, EventArgs e)
         {
@@ -722,26 +739,26 @@ namespace VelleLio
                 // The order number is zero-padded to two digits, so 5 becomes "05".
                 System.Data.DataTable dtProductos = PostPagoC.ObtienePedidosPostPago(nroPedidos.ToString("0#"));
 
-                // Loading only happens when the grid has nothing but its new-entry row. Row 0 is
-                // then that row, so the loaded items start at index 1.
+                // Loading only happens when the grid has nothing but its new-entry row. Each added
+                // row is placed before that row, so item i lands at index i - 1.
                 if (dgwProductos.Rows.Count == 1)
                 {
                     for (int i = 1; i <= dtProductos.Rows.Count; i++)
                     {
                         dgwProductos.Rows.Add();
-                        this.dgwProductos.Rows[i].Cells["Codigo"].Value = dtProductos.Rows[i - 1][1].ToString();
-                        this.dgwProductos.Rows[i].Cells["Cant"].Value = dtProductos.Rows[i - 1][2].ToString();
-                        this.dgwProductos.Rows[i].Cells["Descripcion"].Value = dtProductos.Rows[i - 1][3].ToString();
-                        this.dgwProductos.Rows[i].Cells["PrecioUnit"].Value = dtProductos.Rows[i - 1][4].ToString();
-                        this.dgwProductos.Rows[i].Cells["Debe"].Value = dtProductos.Rows[i - 1][5].ToString();
-                        this.dgwProductos.Rows[i].Cells["CodReferencia"].Value = dtProductos.Rows[i - 1][6].ToString();
-                        this.dgwProductos.Rows[i].Cells["CodVales"].Value = dtProductos.Rows[i - 1][7].ToString();
+                        this.dgwProductos.Rows[i - 1].Cells["Codigo"].Value = dtProductos.Rows[i - 1][1].ToString();
+                        this.dgwProductos.Rows[i - 1].Cells["Cant"].Value = dtProductos.Rows[i - 1][2].ToString();
+                        this.dgwProductos.Rows[i - 1].Cells["Descripcion"].Value = dtProductos.Rows[i - 1][3].ToString();
+                        this.dgwProductos.Rows[i - 1].Cells["PrecioUnit"].Value = dtProductos.Rows[i - 1][4].ToString();
+                        this.dgwProductos.Rows[i - 1].Cells["Debe"].Value = dtProductos.Rows[i - 1][5].ToString();
+                        this.dgwProductos.Rows[i - 1].Cells["CodReferencia"].Value = dtProductos.Rows[i - 1][6].ToString();
+                        this.dgwProductos.Rows[i - 1].Cells["CodVales"].Value = dtProductos.Rows[i - 1][7].ToString();
 
-                        this.dgwProductos.Rows[i].Cells["Codigo"].Style.ForeColor = Color.Red;
-                        this.dgwProductos.Rows[i].Cells["Cant"].Style.ForeColor = Color.Red;
-                        this.dgwProductos.Rows[i].Cells["Descripcion"].Style.ForeColor = Color.Red;
-                        this.dgwProductos.Rows[i].Cells["PrecioUnit"].Style.ForeColor = Color.Red;
-                        this.dgwProductos.Rows[i].Cells["Debe"].Style.ForeColor = Color.Red;
+                        this.dgwProductos.Rows[i - 1].Cells["Codigo"].Style.ForeColor = Color.Red;
+                        this.dgwProductos.Rows[i - 1].Cells["Cant"].Style.ForeColor = Color.Red;
+                        this.dgwProductos.Rows[i - 1].Cells["Descripcion"].Style.ForeColor = Color.Red;
+                        this.dgwProductos.Rows[i - 1].Cells["PrecioUnit"].Style.ForeColor = Color.Red;
+                        this.dgwProductos.Rows[i - 1].Cells["Debe"].Style.ForeColor = Color.Red;
 
                         // Totals and the amount in words are recalculated on every row. The final
                         // pass leaves values covering all loaded items.
