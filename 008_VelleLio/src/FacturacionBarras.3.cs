@@ -192,9 +192,9 @@ namespace VelleLio
             DataTable detalle = CrearDetalle(GridValesQR);
             DataTable dtNombre = Menu2.ObtieneNombre(Principal.idUsuarioPrincipal);
             bool valesactualizados = false;
-            // The voucher type is taken from the Debe cell of grid row 1. This needs at least two
-            // product rows.
-            if (dgwProductos.Rows[1].Cells["Debe"].EditedFormattedValue.ToString() != "")
+            // The voucher type is taken from the Debe cell of the first grid row. This needs at
+            // least one product row.
+            if (dgwProductos.Rows[0].Cells["Debe"].EditedFormattedValue.ToString() != "")
                 TipoVale = true;
             else
                 TipoVale = false;
@@ -299,7 +299,7 @@ namespace VelleLio
                 drw_detalle["CANTIDAD"] = int.Parse(dgwProductos.Rows[i].Cells["Cant"].EditedFormattedValue.ToString());
                 drw_detalle["ANOTADO"] = (decimal)TipoDouble(dgwProductos.Rows[i].Cells["Debe"].EditedFormattedValue.ToString());
                 drw_detalle["DESCUENTO"] = (decimal)TipoDouble(dgwProductos.Rows[i].Cells["Debe"].EditedFormattedValue.ToString());
-                drw_detalle["COBRADO"] = (decimal)TipoDouble(dgwProductos.Rows[i].Cells["Debe"].EditedFormattedValue.ToString());
+                drw_detalle["COBRADO"] = 0;
                 drw_detalle["NUM_AUTORIZACION"] = "0";
                 drw_detalle["FACTURA"] = 0;
                 drw_detalle["COMANDA"] = 0;
@@ -365,10 +365,9 @@ namespace VelleLio
                     }
                 }
             }
-            NumComanda = System.Convert.ToInt32(dtResult.Rows[0][1].ToString());
-
             if (dtResult.Rows.Count > 0)
             {
+                NumComanda = System.Convert.ToInt32(dtResult.Rows[0][1].ToString());
                 // Kitchen-screen orders are only created for sales that are not tied to a table.
                 if (nroMesa == 0)
                 {
@@ -413,7 +412,12 @@ namespace VelleLio
             dgwProductos.Rows.Clear();
             b1.Text = "FACTURACION";
             b2.Text = "REIMPRIMIR";
-            b3.Visible = true;
+            b3.Text = "CAMBIAR CANTIDAD";
+            b4.Text = "ANULAR FACTURA";
+            b6.Text = "LIMPIAR TODO";
+            b4.Enabled = Principal.WL_ANUL_FACACT;
+            b2.Enabled = Estado;
+            b3.Visible = false;
             b4.Visible = true;
             b5.Visible = true;
             b6.Visible = true;
@@ -843,7 +847,7 @@ namespace VelleLio
                     Completo[contCompleto++] = Extra;
                     i = j + 2;
                 }
-                if (j == cadena.Length - 1)
+                if (j == cadena.Length - 1 && i <= j + 1)
                 {
                     Extra = cadena.Substring(i, j - i + 1);
                     Completo[contCompleto++] = Extra;
