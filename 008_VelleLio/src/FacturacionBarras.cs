@@ -362,8 +362,10 @@ namespace VelleLio
             // Obtener los datos del cajero, agencia, nro de impresora y el nro de transf que se esta utilizando.
             dtDatosCajero = FacturarC.ObtieneDatosCajeros(Principal.idUsuarioPrincipal, CodSuc);
 
-            // Establecer la "Empresa" con el valor que tiene en dosificaciones.
-            empresa = dtDosificaciones.Rows[0]["EMPRESA"].ToString();
+            // Establecer la "Empresa" con el valor que tiene en dosificaciones. Without a dosage
+            // for the branch it stays empty, and FACTURACION says so.
+            if (dtDosificaciones != null && dtDosificaciones.Rows.Count > 0)
+                empresa = dtDosificaciones.Rows[0]["EMPRESA"].ToString();
 
             // Inicializar los label con la fecha y hora actual.
             Fecha.Text = fecha.ToLongDateString();
@@ -406,26 +408,31 @@ namespace VelleLio
                     for (int j = 1; j <= dtDelivery.Rows.Count; j++)
                     {
                         // Each pending delivery line is added once per unit in column 2, so a
-                        // quantity of 3 makes three ArmaGrillaVenta calls before row j is
-                        // overwritten with the stored description, price and options.
+                        // quantity of 3 makes three ArmaGrillaVenta calls before row fila is
+                        // overwritten with the stored description, price and options. As for a
+                        // scanned code, a row is added first for ArmaGrillaVenta to fill; the rows
+                        // left empty by merged units are removed below.
+                        int fila = frmFacturacionBarras.dgwProductos.Rows.Count - (frmFacturacionBarras.dgwProductos.AllowUserToAddRows ? 1 : 0);
                         for (int m = int.Parse(dtDelivery.Rows[(j - 1)][2].ToString()), k = 1; k <= m; k++)
                         {
                             // The static instance is used here because the constructor has already
                             // set it to this form.
+                            frmFacturacionBarras.dgwProductos.Rows.Add();
                             frmFacturacionBarras.ArmaGrillaVenta(dtDelivery.Rows[(j - 1)][1].ToString(), "");
                         }
 
-                        // Grid row j is paired with delivery row j-1, so the stored values land on
-                        // the row offset by one from the data table index.
-                        frmFacturacionBarras.dgwProductos.Rows[j].Cells["Descripcion"].Value = dtDelivery.Rows[(j - 1)][3].ToString().Trim();
-                        frmFacturacionBarras.dgwProductos.Rows[j].Cells["PrecioUnit"].Value = dtDelivery.Rows[(j - 1)][4].ToString().Trim();
-                        frmFacturacionBarras.dgwProductos.Rows[j].Cells["Debe"].Value = dtDelivery.Rows[(j - 1)][5].ToString().Trim();
-                        frmFacturacionBarras.dgwProductos.Rows[j].Cells["Presa"].Value = dtDelivery.Rows[(j - 1)][6].ToString().Trim();
-                        frmFacturacionBarras.dgwProductos.Rows[j].Cells["Soda"].Value = dtDelivery.Rows[(j - 1)][7].ToString().Trim();
-                        frmFacturacionBarras.dgwProductos.Rows[j].Cells["Producto"].Value = dtDelivery.Rows[(j - 1)][8].ToString().Trim();
-                        frmFacturacionBarras.dgwProductos.Rows[j].Cells["Locallevar"].Value = dtDelivery.Rows[(j - 1)][9].ToString().Trim();
-                        frmFacturacionBarras.dgwProductos.Rows[j].Cells["Extras"].Value = dtDelivery.Rows[(j - 1)][10].ToString().Trim();
+                        // Delivery row j-1 is paired with the first grid row added for it, so the
+                        // stored values land on the row where that line starts.
+                        frmFacturacionBarras.dgwProductos.Rows[fila].Cells["Descripcion"].Value = dtDelivery.Rows[(j - 1)][3].ToString().Trim();
+                        frmFacturacionBarras.dgwProductos.Rows[fila].Cells["PrecioUnit"].Value = dtDelivery.Rows[(j - 1)][4].ToString().Trim();
+                        frmFacturacionBarras.dgwProductos.Rows[fila].Cells["Debe"].Value = dtDelivery.Rows[(j - 1)][5].ToString().Trim();
+                        frmFacturacionBarras.dgwProductos.Rows[fila].Cells["Presa"].Value = dtDelivery.Rows[(j - 1)][6].ToString().Trim();
+                        frmFacturacionBarras.dgwProductos.Rows[fila].Cells["Soda"].Value = dtDelivery.Rows[(j - 1)][7].ToString().Trim();
+                        frmFacturacionBarras.dgwProductos.Rows[fila].Cells["Producto"].Value = dtDelivery.Rows[(j - 1)][8].ToString().Trim();
+                        frmFacturacionBarras.dgwProductos.Rows[fila].Cells["Locallevar"].Value = dtDelivery.Rows[(j - 1)][9].ToString().Trim();
+                        frmFacturacionBarras.dgwProductos.Rows[fila].Cells["Extras"].Value = dtDelivery.Rows[(j - 1)][10].ToString().Trim();
                     }
+                    frmFacturacionBarras.EliminarfilaCantCero();
                 }
                 this.Text = "Delivery - " + FacturacionBarras.varNombre + " - " + FacturacionBarras.varDireccion;
             }
@@ -577,7 +584,7 @@ namespace VelleLio
                         Literal.Text = Literalbs.ToUpper();
                         // FuncionRecalculo runs after Bs is updated, so it sees the new total.
                         FuncionRecalculo();
-                        FacturacionMesas.frmFacturacionMesas.Enabled = true;
+                        frmFacturacionBarras.Enabled = true;
                         frmCalculadora.Close();
                     }
                     else
@@ -670,8 +677,8 @@ namespace VelleLio
                             double CantidadMaximaAMostrar = Convert.ToDouble(frmCalculadora.txtnumeros.Text);
 
                             // Stock is probed unit by unit up to the ceiling of the requested
-                            // quantity, and the last step uses only the fractional remainder. For
-                            // 2.5 the loop checks 1, then 2, then 0.5, and it stops at the first
+                            // quantity, and the last step uses the full requested quantity. For
+                            // 2.5 the loop checks 1, then 2, then 2.5, and it stops at the first
                             // quantity whose ingredients are short.
                             int Itera = Convert.ToInt32(Math.Ceiling(Convert.ToDecimal(frmCalculadora.txtnumeros.Text)).ToString());
                             for (int i = 1; i <= Itera; i++)
@@ -679,7 +686,7 @@ namespace VelleLio
                                 double cantidadAVender = Convert.ToDouble(i);
                                 if (i == Itera)
                                 {
-                                    cantidadAVender = CantidadMaximaAMostrar - (Convert.ToDouble(i - 1));
+                                    cantidadAVender = CantidadMaximaAMostrar;
                                 }
                                 dtTemp = Menu3.ObtieneInsumosNecesarios(cantidadAVender, dgwProductos.Rows[index].Cells["Codigo"].EditedFormattedValue.ToString(), CodSuc);
                                 if (dtTemp.Rows.Count > 0)
