@@ -497,16 +497,16 @@ namespace VelleLio
 
 							// Probe how much of the new quantity stock can cover, one unit per
 							// pass, stopping at the first pass that fails. On the last pass the
-							// probed amount is ReCantidad - (i - 1), the part beyond the previous
-							// whole units. For 3.5 the passes test 1, 2, 3 and then 0.5; for 3
-							// they test 1, 2 and then 1. insumosdispoitems keeps the last amount
+							// probed amount is ReCantidad, the full new quantity. For 3.5 the
+							// passes test 1, 2, 3 and then 3.5; for 3 they test 1, 2 and then 3.
+							// insumosdispoitems keeps the last amount
 							// that passed, and stays 0 if the first pass fails.
 							for (int i = 1; i <= enteroRecantidad; i++)
 							{
 								double itemprueba = System.Convert.ToDouble(i);
 								if (i == enteroRecantidad)
 								{
-									itemprueba = ReCantidad - (i - 1);
+									itemprueba = ReCantidad;
 									insumos2 = Menu3.ObtieneInsumosNecesarios(itemprueba, grid1.Cell(filaRecalculada, 1).Text, CodSuc);
 									if (insumos2.Rows.Count > 0)// se lleva en la variable itemprueba la cantidad aproximada disponible al stock 
 									{
@@ -563,10 +563,9 @@ namespace VelleLio
 							else
 							{
 								// On No the grid keeps its old quantity, whose ingredients were
-								// returned above. The deduction here uses the row at index
-								// FixedRows, the first row after the fixed header, with that row's
-								// product and quantity, not the row at fila.
-								int fila2 = grid1.FixedRows;
+								// returned above. The deduction here uses the row at fila, with
+								// that row's product and quantity.
+								int fila2 = fila;
 								DataTable insumos3 = Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(fila2, 2).Text), grid1.Cell(fila2, 1).Text);
 								//*******************ACTUALIZA STOCK
 								bool varbool = Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(fila2, 2).Text), grid1.Cell(fila2, 1).Text);
