@@ -52,7 +52,6 @@ namespace VelleLio
                     string MenuPadre = ((Button)sender).Tag.ToString();
                     ArmaMenuSecundario(MenuPadre);
                     ApareceBotones();
-                    contador2 = 1;
                     if (contador2 > 42)
                     {
                         trackBar2.Maximum = Redondea(contador2, 42);
@@ -92,7 +91,6 @@ namespace VelleLio
                         string MenuPadre2 = ((Button)sender).Tag.ToString();
                         ArmaMenuSecundario(MenuPadre2);
                         ApareceBotones();
-                        contador2 = 1;
                         if (contador2 > 42)
                         {
                             trackBar2.Maximum = Redondea(contador2, 42);
@@ -217,7 +215,6 @@ namespace VelleLio
                     string MenuPadre3 = ((Button)sender).Tag.ToString();
                     ArmaMenuSecundario(MenuPadre3);
                     ApareceBotones();
-                    contador2 = 1;
                     if (contador2 > 42)
                     {
                         trackBar2.Maximum = Redondea(contador2, 42);
@@ -330,6 +327,7 @@ namespace VelleLio
                             {
                                 return;
                             }
+                        }
 
                             string codProduct = "";
                             decimal cantidad;
@@ -368,7 +366,6 @@ namespace VelleLio
                             }
                             grid1.Refresh();
                             FuncionRecalculo();
-                        }
                         InsertaProductosAcumulados();
                     }
                     else
