@@ -398,6 +398,10 @@ namespace VelleLio
                                 }
                             }
                         }
+                        if (Licuados != "")
+                            Ticket.ImpresionInicio("  " + Licuados);
+                        Licuados = "";
+                        Orden = 2;
                     }
                 }
 
@@ -481,6 +485,10 @@ namespace VelleLio
                                 }
                             }
                         }
+                        if (Licuados != "")
+                            Ticket.ImpresionInicio("  " + Licuados);
+                        Licuados = "";
+                        Orden = 2;
                     }
                 }
                 // Nothing is sent to this printer unless at least one row matched it.
@@ -643,6 +651,10 @@ namespace VelleLio
                                 }
                             }
                         }
+                        if (Licuados != "")
+                            Ticket.ImpresionInicio("  " + Licuados);
+                        Licuados = "";
+                        Orden = 2;
                     }
                 }
 
@@ -725,6 +737,10 @@ namespace VelleLio
                                 }
                             }
                         }
+                        if (Licuados != "")
+                            Ticket.ImpresionInicio("  " + Licuados);
+                        Licuados = "";
+                        Orden = 2;
                     }
                 }
                 // Forced true, so every printer in the list gets a ticket even when no row matched
@@ -895,10 +911,11 @@ namespace VelleLio
         
         /// <summary>
         /// Builds ESTADISTICA_PRESAS_SABORES rows. Numero and Texto are parsed per grid row, and
-        /// the table below is built from what they hold once the loop ends.
+        /// the table below gets each row's entries before the next row is parsed.
         /// </summary>
         private DataTable EstadisticaPresas(Grid gridflex, string NumAutorizacion, int Factura)
         {
+            DataTable dt = tran.ESTADISTICA_PRESAS_SABORESDataTable();
             DataRow dr;            
             for (int x = 1; x <= gridflex.Rows - 1; x++)
             {
@@ -929,12 +946,10 @@ namespace VelleLio
                         Texto[y] = dtSabores.Rows[0][0].ToString();
                 }                
                 //fin
-            }
 
             // Slot 1 is the product itself, so piece and flavour entries start at slot 2 and run
             // until the first null slot.
             int i = 2;
-            DataTable dt = tran.ESTADISTICA_PRESAS_SABORESDataTable();
             // Example: Numero = {_, "2", "3", null} and Texto = {_, "P", "A", "B", null} give two
             // rows, both with CANTIDAD 2 and COD_PRODUCTO P: A with 3 pieces and B with 1.
             while (Texto[i] != null)
@@ -954,6 +969,7 @@ namespace VelleLio
                 dr["COD_PRESA_SABOR"] = Texto[i];
                 dt.Rows.Add(dr);
                 i++;
+            }
             }
             return dt;
         }
