@@ -97,10 +97,8 @@ namespace VelleLio
                         string ice = tablaProducto.Rows[0]["ICE"].ToString();
                         string precioUnDetalle = Convert.ToDouble(tablaProducto.Rows[0]["PRECIO_UNIT_DETALLE"]).ToString("##,##0.00");
                         string equivalencia = tablaProducto.Rows[0]["EQUIVALENCIA_DETALLE"].ToString();
-                        string textequivalencia = tablaProducto.Rows[0]["EQUIVALENCIA_DETALLE"].ToString();
-                        // A zero equivalence is replaced by 1 so the wholesale-price-per-unit
-                        // divisions below never divide by zero. textequivalencia keeps the value
-                        // read from the row.
+                        // A zero equivalence is replaced by 1 so the wholesale-price-per-unit and
+                        // unit excise divisions below never divide by zero.
                         if (Convert.ToDouble(equivalencia) == 0)
                         {
                             equivalencia = "1";
@@ -605,7 +603,7 @@ namespace VelleLio
                                         // Unit excise is the per-package rate divided by the
                                         // equivalence. For example, 6 units × 1 × 1.50 / 12 =
                                         // 0.75.
-                                        grid1.Cell((grid1.Rows - 1), 19).Text = (Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion) * Convert.ToDouble(ice) / Convert.ToDouble(textequivalencia)).ToString("##,##0.00");
+                                        grid1.Cell((grid1.Rows - 1), 19).Text = (Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion) * Convert.ToDouble(ice) / Convert.ToDouble(equivalencia)).ToString("##,##0.00");
                                         grid1.Cell((grid1.Rows - 1), 20).Text = ice;
                                     }
                                     grid1.Cell((grid1.Rows - 1), 1).Text = CodigoProducto;
@@ -642,25 +640,25 @@ namespace VelleLio
                                 }
                                 else
                                 {
-                                    // Unit-pass merge. Unlike the wholesale merge, the amount and
-                                    // the threshold below use total (column 2 with the
-                                    // CANT_PROMOCION factor applied), not cantidad.
+                                    // Unit-pass merge. Like the wholesale merge, the amount and
+                                    // the threshold below use cantidad (the entered quantity,
+                                    // without the CANT_PROMOCION factor), not total.
                                     cantidad = (TipoDouble(grid1.Cell(existeCodigo, 2).Text) / Convert.ToDouble(multiplicacion)) + Convert.ToDouble(texto);
                                     cantidad = (Convert.ToDouble(cantidad));
                                     total = (TipoDouble(grid1.Cell(existeCodigo, 2).Text) + (Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion)));
                                     grid1.Cell(existeCodigo, 2).Text = total.ToString("##,##0.00");
                                     if (PrecioMayoristaCantidadMayor)
                                     {
-                                        // The merged total decides the price band. With precio
+                                        // The merged entered quantity decides the price band. With precio
                                         // 120.00 and equivalencia 12, existing 6 plus new 6 gives
                                         // 12, which is not below 12, so each unit costs 120.00 /
-                                        // 12 = 10.00 and the amount is 120.00. A total of 11 stays
+                                        // 12 = 10.00 and the amount is 120.00. A quantity of 11 stays
                                         // on PRECIO_UNIT_DETALLE.
-                                        if (Convert.ToDouble(total) < Convert.ToDouble(equivalencia))
-                                            importe = TipoDouble(precioUnDetalle) * total;
+                                        if (Convert.ToDouble(cantidad) < Convert.ToDouble(equivalencia))
+                                            importe = TipoDouble(precioUnDetalle) * cantidad;
                                         else
                                         {
-                                            importe = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * total;
+                                            importe = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * cantidad;
                                             // Column 4 is rewritten only when the spread wholesale
                                             // price applies. Below the threshold it keeps whatever
                                             // price it already showed.
@@ -669,7 +667,7 @@ namespace VelleLio
                                     }
                                     else
                                     {
-                                        importe = TipoDouble(precioUnDetalle) * total;
+                                        importe = TipoDouble(precioUnDetalle) * cantidad;
                                     }
                                     grid1.Cell((existeCodigo), 5).Text = importe.ToString("##,##0.00");
                                     grid1.Cell((existeCodigo), 13).Text = ni;
@@ -682,7 +680,7 @@ namespace VelleLio
                                     {
                                         // The merged unit excise is based on the merged total. For
                                         // example, 12 × 1.50 / 12 = 1.50.
-                                        grid1.Cell((existeCodigo), 19).Text = (Convert.ToDouble(total) * Convert.ToDouble(ice) / Convert.ToDouble(textequivalencia)).ToString("##,##0.00");
+                                        grid1.Cell((existeCodigo), 19).Text = (Convert.ToDouble(total) * Convert.ToDouble(ice) / Convert.ToDouble(equivalencia)).ToString("##,##0.00");
                                         grid1.Cell((existeCodigo), 20).Text = ice;
                                     }
                                     grid1.Cell((existeCodigo), 3).Text = unidad_contenido_detalle + "-" + articulo;
@@ -806,7 +804,7 @@ namespace VelleLio
                                         }
                                         else
                                         {
-                                            grid1.Cell((grid1.Rows - 1), 19).Text = (Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion) * Convert.ToDouble(ice) / Convert.ToDouble(textequivalencia)).ToString("##,##0.00");
+                                            grid1.Cell((grid1.Rows - 1), 19).Text = (Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion) * Convert.ToDouble(ice) / Convert.ToDouble(equivalencia)).ToString("##,##0.00");
                                             grid1.Cell((grid1.Rows - 1), 20).Text = ice;
                                         }
 
@@ -843,24 +841,24 @@ namespace VelleLio
                                     else
                                     {
                                         // Same unit merge: the amount and threshold use the merged
-                                        // total.
+                                        // entered quantity.
                                         cantidad = (TipoDouble(grid1.Cell(existeCodigo, 2).Text) / Convert.ToDouble(multiplicacion)) + Convert.ToDouble(texto);
                                         cantidad = (Convert.ToDouble(cantidad));
                                         total = (TipoDouble(grid1.Cell(existeCodigo, 2).Text) + (Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion)));
                                         grid1.Cell(existeCodigo, 2).Text = total.ToString("##,##0.00");
                                         if (PrecioMayoristaCantidadMayor)
                                         {
-                                            if (Convert.ToDouble(total) < Convert.ToDouble(equivalencia))
-                                                importe = TipoDouble(precioUnDetalle) * total;
+                                            if (Convert.ToDouble(cantidad) < Convert.ToDouble(equivalencia))
+                                                importe = TipoDouble(precioUnDetalle) * cantidad;
                                             else
                                             {
-                                                importe = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * total;
+                                                importe = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * cantidad;
                                                 grid1.Cell((existeCodigo), 4).Text = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)).ToString("##,##0.00");
                                             }
                                         }
                                         else
                                         {
-                                            importe = TipoDouble(precioUnDetalle) * total;
+                                            importe = TipoDouble(precioUnDetalle) * cantidad;
                                         }
                                         grid1.Cell((existeCodigo), 5).Text = importe.ToString("##,##0.00");
                                         grid1.Cell((existeCodigo), 13).Text = ni;
@@ -871,7 +869,7 @@ namespace VelleLio
                                         }
                                         else
                                         {
-                                            grid1.Cell((existeCodigo), 19).Text = (Convert.ToDouble(total) * Convert.ToDouble(ice) / Convert.ToDouble(textequivalencia)).ToString("##,##0.00");
+                                            grid1.Cell((existeCodigo), 19).Text = (Convert.ToDouble(total) * Convert.ToDouble(ice) / Convert.ToDouble(equivalencia)).ToString("##,##0.00");
                                             grid1.Cell((existeCodigo), 20).Text = ice;
                                         }
                                         grid1.Cell((existeCodigo), 3).Text = unidad_contenido_detalle + "-" + articulo;
@@ -950,7 +948,7 @@ namespace VelleLio
                                 }
                                 else
                                 {
-                                    grid1.Cell((grid1.Rows - 1), 19).Text = (Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion) * Convert.ToDouble(ice) / Convert.ToDouble(textequivalencia)).ToString("##,##0.00");
+                                    grid1.Cell((grid1.Rows - 1), 19).Text = (Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion) * Convert.ToDouble(ice) / Convert.ToDouble(equivalencia)).ToString("##,##0.00");
                                     grid1.Cell((grid1.Rows - 1), 20).Text = ice;
                                 }
                                 grid1.Cell((grid1.Rows - 1), 1).Text = CodigoProducto;
@@ -986,24 +984,24 @@ namespace VelleLio
                             else
                             {
                                 // Same unit merge as above, with the threshold checked against
-                                // total1.
+                                // cantidad1.
                                 double cantidad1 = (TipoDouble(grid1.Cell(existeCodigo, 2).Text) / Convert.ToDouble(multiplicacion)) + Convert.ToDouble(texto);
                                 cantidad1 = (Convert.ToDouble(cantidad1));
                                 double total1 = (TipoDouble(grid1.Cell(existeCodigo, 2).Text) + (Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion)));
                                 grid1.Cell(existeCodigo, 2).Text = total1.ToString("##,##0.00");
                                 if (PrecioMayoristaCantidadMayor)
                                 {
-                                    if (Convert.ToDouble(total1) < Convert.ToDouble(equivalencia))
-                                        importe = TipoDouble(precioUnDetalle) * total1;
+                                    if (Convert.ToDouble(cantidad1) < Convert.ToDouble(equivalencia))
+                                        importe = TipoDouble(precioUnDetalle) * cantidad1;
                                     else
                                     {
-                                        importe = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * total1;
+                                        importe = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * cantidad1;
                                         grid1.Cell((existeCodigo), 4).Text = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)).ToString("##,##0.00");
                                     }
                                 }
                                 else
                                 {
-                                    importe = TipoDouble(precioUnDetalle) * total1;
+                                    importe = TipoDouble(precioUnDetalle) * cantidad1;
                                 }
                                 grid1.Cell((existeCodigo), 5).Text = importe.ToString("##,##0.00");
                                 grid1.Cell((existeCodigo), 13).Text = ni;
@@ -1014,7 +1012,7 @@ namespace VelleLio
                                 }
                                 else
                                 {
-                                    grid1.Cell((existeCodigo), 19).Text = (Convert.ToDouble(total1) * Convert.ToDouble(ice) / Convert.ToDouble(textequivalencia)).ToString("##,##0.00");
+                                    grid1.Cell((existeCodigo), 19).Text = (Convert.ToDouble(total1) * Convert.ToDouble(ice) / Convert.ToDouble(equivalencia)).ToString("##,##0.00");
                                     grid1.Cell((existeCodigo), 20).Text = ice;
                                 }
                                 grid1.Cell((existeCodigo), 3).Text = unidad_contenido_detalle + "-" + articulo;
