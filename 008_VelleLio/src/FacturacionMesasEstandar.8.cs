@@ -166,6 +166,10 @@ namespace VelleLio
                                 }
                         }
 
+                        if (Codpresasabor != "")
+                            ct.ImpresionInicio("  " + Codpresasabor);
+                        Codpresasabor = "";
+                        Prioridad = 2;
                         // Column 12, when not empty, is printed as its own line after the item's
                         // parts.
                         if (gridflex.Cell(i1, 12).Text != "")
@@ -177,6 +181,11 @@ namespace VelleLio
                 {
                     if (gridflex.Cell(i1, 11).Text.Trim() == "P") 
                     {
+                        if (primera1)
+                        {
+                            ct.TextoCentro("-------LLEVAR-------");
+                            primera1 = false;
+                        }
                         Numero = new string[100];
                         Texto = new string[100];
                         ContadorNumero = 1;
@@ -253,6 +262,10 @@ namespace VelleLio
                                 }
                             }
                         }
+                        if (Codpresasabor != "")
+                            ct.ImpresionInicio("  " + Codpresasabor);
+                        Codpresasabor = "";
+                        Prioridad = 2;
                         if (gridflex.Cell(i1, 12).Text != "")
                             ct.ImpresionInicio(gridflex.Cell(i1, 12).Text);                       
                     }
@@ -418,7 +431,7 @@ namespace VelleLio
         private DataTable EstadisticaPresas(FlexCell.Grid gridflex, string NumAutorizacion, int Factura)
         {
             int j;
-            DataTable estadisticap;
+            DataTable estadisticap = tran.ESTADISTICA_PRESAS_SABORESDataTable();
 
             for (int i = 1; i <= gridflex.Rows - 1; i++)
             {
@@ -445,12 +458,10 @@ namespace VelleLio
                     if (tablapresas.Rows.Count > 0) Texto[i1] = tablapresas.Rows[0][0].ToString();
                     if (tablasabores.Rows.Count > 0) Texto[i1] = tablasabores.Rows[0][0].ToString();
                 }
-            }
             // Index 1 is the product itself, so part rows start at index 2 and stop at the first
             // null text. Example: Texto {_, "P", "A", "B"} with Numero {_, "2", "3", null} gives
             // the rows (2, P, A, 3) and (2, P, B, 1).
             j = 2;
-            estadisticap = tran.ESTADISTICA_PRESAS_SABORESDataTable();
             while (Texto[j] != null)
             {
                 DataRow r = estadisticap.NewRow();
@@ -468,6 +479,7 @@ namespace VelleLio
                 r["COD_PRESA_SABOR"] = Texto[j];
                 estadisticap.Rows.Add(r);
                 j++;
+            }
             }
             return estadisticap;
         }
