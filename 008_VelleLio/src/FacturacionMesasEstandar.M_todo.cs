@@ -143,7 +143,7 @@ namespace VelleLio
                             // becomes 3, and at a price of 1234.5 column 5 shows "3,703.50" with
                             // the current culture's separators.
                             sub = TipoDouble(PrecioUnitario) * canti; grid1.Cell(fila, 5).Text = sub.ToString("##,##0.00");
-                            grid1.Cell(grid1.Rows - 1, 13).Text = NIT;
+                            grid1.Cell(fila, 13).Text = NIT;
                             grid1.Cell(fila, 3).Text = NombreProducto;
                             grid1.Range(fila, 1, fila, 2).SelectCells();
                             ActualizaBotonExtras();
@@ -262,7 +262,7 @@ namespace VelleLio
                                 canti = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
                                 canti = Convert.ToDouble(canti); grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
                                 sub = TipoDouble(PrecioUnitario) * canti; grid1.Cell(fila, 5).Text = sub.ToString("##,##0.00");
-                                grid1.Cell(grid1.Rows - 1, 13).Text = NIT;
+                                grid1.Cell(fila, 13).Text = NIT;
                                 grid1.Cell(fila, 3).Text = NombreProducto;
                                 grid1.Range(fila, 1, fila, 2).SelectCells();
                                 ActualizaBotonExtras();
@@ -337,7 +337,7 @@ namespace VelleLio
                         canti = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
                         canti = Convert.ToDouble(canti); grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
                         sub = TipoDouble(PrecioUnitario) * canti; grid1.Cell(fila, 5).Text = sub.ToString("##,##0.00");
-                        grid1.Cell(grid1.Rows - 1, 13).Text = NIT;
+                        grid1.Cell(fila, 13).Text = NIT;
                         grid1.Cell(fila, 3).Text = NombreProducto;
                         grid1.Range(fila, 1, fila, 2).SelectCells();
                         ActualizaBotonExtras();
@@ -489,7 +489,7 @@ namespace VelleLio
                             double canti = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
                             canti = Convert.ToDouble(canti); grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
                             double sub = TipoDouble(PrecioUnitario) * canti; grid1.Cell(fila, 5).Text = sub.ToString("##,##0.00");
-                            grid1.Cell(grid1.Rows - 1, 13).Text = NIT;
+                            grid1.Cell(fila, 13).Text = NIT;
                             grid1.Cell(fila, 3).Text = NombreProducto;
                             grid1.Range(fila, 1, fila, 2).SelectCells();
                             ActualizaBotonExtras();
@@ -615,7 +615,7 @@ namespace VelleLio
                         double canti = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
                         canti = Convert.ToDouble(canti); grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
                         double sub = TipoDouble(PrecioUnitario) * canti; grid1.Cell(fila, 5).Text = sub.ToString("##,##0.00");
-                        grid1.Cell(grid1.Rows - 1, 13).Text = NIT;
+                        grid1.Cell(fila, 13).Text = NIT;
                         grid1.Cell(fila, 3).Text = NombreProducto;
                         grid1.Range(fila, 1, fila, 2).SelectCells();
                         ActualizaBotonExtras();
