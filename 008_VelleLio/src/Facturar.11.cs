@@ -542,6 +542,7 @@ namespace VelleLio
                     // Category grouping and the printed flag are reset for each printer, so groups
                     // never carry over between tickets.
                     auxcat = 2;
+                    auxt = "";
                     si_imprime = false;
                     CommonClass.Funciones.CreaTicket RSE;
                     if (!Principal.WL_IMP_COMANDAP)
@@ -671,9 +672,9 @@ namespace VelleLio
                                                 else auxt += Numero[y2] + " " + textoimpresion + "  ";
                                                 auxcat = Int32.Parse(DataValido.Rows[0][3].ToString());
                                             }
-                                            // The pending group is flushed only when the last name
-                                            // is valid for this printer. Otherwise auxt carries on
-                                            // into the next grid row's output.
+                                            // The pending group is flushed here when the last name
+                                            // is valid for this printer. Otherwise it is flushed
+                                            // after the name loop.
                                             if (CuentaTextos(Texto) == y2)
                                             {
                                                 if (auxt != "")
@@ -684,6 +685,10 @@ namespace VelleLio
                                         }
                                     }
                                 }
+                                if (auxt != "")
+                                    RSE.ImpresionInicio("  " + auxt);
+                                auxt = "";
+                                auxcat = 2;
                                 // Column 12 holds the line note, printed after the product.
                                 if (gridflex.Cell(y1, 12).Text != "")
                                     RSE.ImpresionInicio(gridflex.Cell(y1, 12).Text);
@@ -781,6 +786,10 @@ namespace VelleLio
                                         }
                                     }
                                 }
+                                if (auxt != "")
+                                    RSE.ImpresionInicio("  " + auxt);
+                                auxt = "";
+                                auxcat = 2;
                                 if (gridflex.Cell(y1, 12).Text != "")
                                     RSE.ImpresionInicio(gridflex.Cell(y1, 12).Text);
                             }
