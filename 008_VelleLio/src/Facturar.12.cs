@@ -554,9 +554,9 @@ namespace VelleLio
                 BaseFont bs = BaseFont.CreateFont(@"." + @"/lucon.ttf", BaseFont.IDENTITY_H, BaseFont.EMBEDDED);
 
                 Document doc = new Document();
-                // OpenOrCreate does not truncate the file. Writing a shorter PDF over an existing
-                // file can leave old bytes at the end.
-                PdfWriter pdf = PdfWriter.GetInstance(doc, new FileStream(v_ruta + @"\\" + v_dire + @"\\" + v_Autorizacion.Trim() + "_" + v_Nfac.Trim() + ".PDF", FileMode.OpenOrCreate));
+                // Create truncates any existing file, so a shorter PDF written over an existing
+                // file leaves no old bytes at the end.
+                PdfWriter pdf = PdfWriter.GetInstance(doc, new FileStream(v_ruta + @"\\" + v_dire + @"\\" + v_Autorizacion.Trim() + "_" + v_Nfac.Trim() + ".PDF", FileMode.Create));
 
                 doc.Open();
 
@@ -636,6 +636,15 @@ namespace VelleLio
             {
                 System.Drawing.Printing.PrintDocument pd = new System.Drawing.Printing.PrintDocument();
                 pd.PrinterSettings.PrinterName = CommonClass.Funciones.CreaTicket.NombreImpresora();
+                string contenido = sr.ReadToEnd();
+                pd.PrintPage += (s, ev) =>
+                {
+                    int caracteres, lineas;
+                    ev.Graphics.MeasureString(contenido, System.Drawing.SystemFonts.DefaultFont, ev.MarginBounds.Size, System.Drawing.StringFormat.GenericTypographic, out caracteres, out lineas);
+                    ev.Graphics.DrawString(contenido.Substring(0, caracteres), System.Drawing.SystemFonts.DefaultFont, System.Drawing.Brushes.Black, ev.MarginBounds, System.Drawing.StringFormat.GenericTypographic);
+                    contenido = contenido.Substring(caracteres);
+                    ev.HasMorePages = caracteres > 0 && contenido.Length > 0;
+                };
                 pd.Print();
                 sr.Close();
             }
