@@ -80,8 +80,9 @@ namespace VelleLio
                             this.AsignarTipoMetodoPago();
                             this._DescuentoAdicional = !string.IsNullOrEmpty(this.txtDescuentoAdicional.Text) ? Convert.ToDecimal(this.txtDescuentoAdicional.Text) : 0M;
                             // The additional discount is added back onto Total_Neto. For example,
-                            // a net of 90 with a discount of 10 shows 100 from here on, and later
-                            // comparisons use that value.
+                            // a net of 90 with a discount of 10 shows 100 for this attempt, and later
+                            // comparisons use that value. An attempt that does not conclude the sale
+                            // takes it off again at the end.
                             if (this._DescuentoAdicional > 0M)
                                 this.Total_Neto.Text = (Convert.ToDecimal(this.Total_Neto.Text) + this._DescuentoAdicional).ToString();
                         }
@@ -530,9 +531,9 @@ namespace VelleLio
                                     reporteVenta.txtCxC.Text = (num10 - num12).ToString("##,##0.00");
                                 reporteVenta.txtCambio.Text = num11.ToString("##,##0.00");
                                 Funciones.EjecutarForm(this.MdiParent, (Form)reporteVenta, false);
-                                // The priority lookup uses the regular screen's order number, even
-                                // for barcode sales. No rows means the order is not deferred.
-                                DataTable dataTable5 = this._ReservasyDeliveryControlador.ObtienePrioridadDelivery(Facturacion.NumeroPedidoDelivery);
+                                // The priority lookup uses the order number of the active sales
+                                // screen. No rows means the order is not deferred.
+                                DataTable dataTable5 = this._ReservasyDeliveryControlador.ObtienePrioridadDelivery(this._VentascodigoBarra && Principal.codigoBarraSinMostrador ? FacturacionBarras.NumeroPedidoDelivery : Facturacion.NumeroPedidoDelivery);
                                 if (dataTable5.Rows.Count > 0)
                                 {
                                     if (dataTable5.Rows[0][0].ToString() == "True")
@@ -734,6 +735,8 @@ namespace VelleLio
                             Facturar.VentaConcluida = false;
                             int num1 = (int)MessageBox.Show("Introduzca Toda la Informacion Necesaria");
                         }
+                        if (Principal.ActivaSFE && this._DescuentoAdicional > 0M && !Facturar.VentaConcluida)
+                            this.Total_Neto.Text = (Convert.ToDecimal(this.Total_Neto.Text) - this._DescuentoAdicional).ToString();
                     }
                 }
             }
@@ -762,9 +765,9 @@ namespace VelleLio
             // comparison.
             if (ConvertirCadenaNumerico(var_version) > ConvertirCadenaNumerico(var_versionDB))
                 return resp;
-            // The full comparison removes the dots. For example, "2.5.3" becomes 253, compared
-            // against the database value built the same way.
-            if (ConvertirCadenaNumerico(version) < ConvertirCadenaNumerico(version_client))
+            // The full comparison goes part by part. For example, "2.5.3" is compared with the
+            // database value as 2, then 5, then 3.
+            if (CompararVersiones(version, version_client) < 0)
             {
                 MessageBox.Show("La version del ejecutable " + version + " es menor a la version de la base de datos " + version_client + ", por favor verifique que la version del ejecutable sea la correcta.\n\n Cierre el programa y vuelva a ingresar.", "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 resp = true;
@@ -798,6 +801,22 @@ namespace VelleLio
                 resulNumero = 0;
             }
             return resulNumero;
+        }
+        /// <summary>
+        /// Compares two dot-separated versions part by part. Missing parts count as 0.
+        /// </summary>
+        private int CompararVersiones(string pVersion, string pVersionDB)
+        {
+            string[] partes = pVersion.Split('.');
+            string[] partesDB = pVersionDB.Split('.');
+            for (int i = 0; i < Math.Max(partes.Length, partesDB.Length); i++)
+            {
+                int valor = i < partes.Length ? ConvertirCadenaNumerico(partes[i]) : 0;
+                int valorDB = i < partesDB.Length ? ConvertirCadenaNumerico(partesDB[i]) : 0;
+                if (valor != valorDB)
+                    return valor.CompareTo(valorDB);
+            }
+            return 0;
         }
     }
 }
