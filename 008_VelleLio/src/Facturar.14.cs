@@ -478,9 +478,9 @@ namespace VelleLio
         //evento Click para que para que capture las teclas presionadas por el usuario y las agregue al cuadro de texto de monto 
         private void Button_Click(object sender, EventArgs e)
         {
-            // senderaux starts as a plain object, not a TextBox, so the cast throws if a keypad
-            // key is pressed before any text box has been clicked.
-            if (senderaux != null)
+            // senderaux starts as null, so keypad keys do nothing until a text box has been
+            // clicked.
+            if (senderaux is TextBox)
             {
                 // Keypad input stops at 15 characters.
                 if (((TextBox)senderaux).TextLength < 15)
@@ -616,6 +616,7 @@ namespace VelleLio
         //Método para borrar todo el contenido de los diferentes cuadros de info al clicar
         private void button7_Click(object sender, EventArgs e)
         {
+            if (!(senderaux is TextBox)) return;
             ((TextBox)senderaux).Text = "";
             indicefinal();
             ((TextBox)senderaux).Focus();
@@ -860,7 +861,7 @@ namespace VelleLio
             // last tracked box so that the on-screen keyboard types into it.
             int hwndVk = System.Diagnostics.Process.Start("osk").Id;
 
-            if (TextBoxAux != null) ((TextBox)TextBoxAux).Focus(); else numero_4.Focus();
+            if (TextBoxAux is TextBox) ((TextBox)TextBoxAux).Focus(); else numero_4.Focus();
 
         }
 
