@@ -219,13 +219,14 @@ namespace VelleLio
                     // button is not 2.
                     if ((_ButtonVariable == 2) & (TipoDouble(numero_2.Text) <= faltaacancelar))
                     {
-                        // TotalTarjeta is set to the new amount, not added to. Card and QR share
-                        // this one total.
-                        TotalTarjeta = TipoDouble(numero_2.Text);
+                        // The new amount is added to TotalTarjeta, replacing a duplicate row's old
+                        // amount. Card and QR share this one total.
+                        TotalTarjeta += TipoDouble(numero_2.Text);
                         FilaDuplicada = ExisteDuplicado(grid1, 1, 2, "TARJETA", "BOLIVIANOS");
                         validarVentaMixtaTerceros("TARJETA");
                         if (FilaDuplicada != 0)
                         {
+                            TotalTarjeta -= TipoDouble(grid1.Cell(FilaDuplicada, 3).Text);
                             grid1.Cell(FilaDuplicada, 1).Text = ButtonTarjeta.Text;
                             grid1.Cell(FilaDuplicada, 2).Text = "BOLIVIANOS";
                             Segundovalor = TipoDouble(numero_2.Text);
@@ -246,11 +247,12 @@ namespace VelleLio
                     }
                     else if ((_ButtonVariable == 3) & (TipoDouble(numero_2.Text) <= faltaacancelar))
                     {
-                        TotalTarjeta = TipoDouble(numero_2.Text);
+                        TotalTarjeta += TipoDouble(numero_2.Text);
                         FilaDuplicada = ExisteDuplicado(grid1, 1, 2, "PAGO-QR", "BOLIVIANOS");
                         validarVentaMixtaTerceros("PAGO-QR");
                         if (FilaDuplicada != 0)
                         {
+                            TotalTarjeta -= TipoDouble(grid1.Cell(FilaDuplicada, 3).Text);
                             grid1.Cell(FilaDuplicada, 1).Text = "PAGO-QR";
                             grid1.Cell(FilaDuplicada, 2).Text = "BOLIVIANOS";
                             Segundovalor = TipoDouble(numero_2.Text);
@@ -606,12 +608,11 @@ namespace VelleLio
             DataTable dtdevolucion = null;
             if (nroMesa != 0) dtdevolucion = _FacturarControlador.InsertaFacturValeProducto(dtfactura, dtfacturdet, dtMaterialUSoProduccion, EstadisticaPresas(Grilla, "", 0), dtMesa);
             else dtdevolucion = _FacturarControlador.InsertaFacturValeProducto(dtfactura, dtfacturdet, dtMaterialUSoProduccion, EstadisticaPresas(Grilla, "", 0), null);
-            // Rows[0] is read before the Count check below, so an empty result throws here and the
-            // check never stops it.
-            NumComanda = int.Parse(dtdevolucion.Rows[0][1].ToString());
-            _FacturaPantalla = int.Parse(dtdevolucion.Rows[0][2].ToString());
+            // Rows[0] is read only after the Count check below confirms a result row.
             if (dtdevolucion.Rows.Count > 0)
             {
+                NumComanda = int.Parse(dtdevolucion.Rows[0][1].ToString());
+                _FacturaPantalla = int.Parse(dtdevolucion.Rows[0][2].ToString());
                 string COD;
                 for (int i = 1; i <= grid1.Rows - 1; i++)
                 {
