@@ -792,7 +792,8 @@ namespace VelleLio
                                         // reply with codigoResultado 908 is built and
                                         // SinRespuestaSIAT is set. This lets the sale finish
                                         // locally without blocking the cashier on a missing SIAT
-                                        // answer.
+                                        // answer. An offline emission with no reply is kept as an
+                                        // offline invoice, with no additional data.
                                         if (res == null && _TipoEmision == 1)
                                         {
                                             SinRespuestaSIAT = true;
@@ -800,6 +801,13 @@ namespace VelleLio
                                             {
                                                 correcto = true,
                                                 codigoResultado = 908
+                                            };
+                                        }
+                                        else if (res == null)
+                                        {
+                                            res = new FacturaResponseDto
+                                            {
+                                                correcto = true
                                             };
                                         }
                                     }
@@ -875,16 +883,16 @@ namespace VelleLio
                                             {
                                                 var valesLiberados = new ValesLiberadosDto
                                                 {
-                                                    CodReferencia = GridFValeVigente.Rows[0]["COD_REFERENCIA"].ToString(),
-                                                    CodVale = Convert.ToInt32(GridFValeVigente.Rows[0]["COD_VALE"]),
-                                                    CodTipoVale = GridFValeVigente.Rows[0]["COD_TIPO_VALE"].ToString(),
-                                                    CodCliente = GridFValeVigente.Rows[0]["COD_CLIENTE"].ToString(),
-                                                    NumLiberado = Convert.ToInt32(GridFValeVigente.Rows[0]["NUM_LIBERADO"]),
-                                                    Valor = Convert.ToDouble(GridFValeVigente.Rows[0]["VALOR"]),
-                                                    Autorizado = Convert.ToBoolean(GridFValeVigente.Rows[0]["AUTORIZADO"]),
-                                                    Anulado = Convert.ToBoolean(GridFValeVigente.Rows[0]["ANULADO"]),
-                                                    Sucursales = Convert.ToBoolean(GridFValeVigente.Rows[0]["SUCURSALES"]),
-                                                    Descuento = Convert.ToInt32(GridFValeVigente.Rows[0]["DESCUENTO"]),
+                                                    CodReferencia = GridFValeVigente.Rows[i]["COD_REFERENCIA"].ToString(),
+                                                    CodVale = Convert.ToInt32(GridFValeVigente.Rows[i]["COD_VALE"]),
+                                                    CodTipoVale = GridFValeVigente.Rows[i]["COD_TIPO_VALE"].ToString(),
+                                                    CodCliente = GridFValeVigente.Rows[i]["COD_CLIENTE"].ToString(),
+                                                    NumLiberado = Convert.ToInt32(GridFValeVigente.Rows[i]["NUM_LIBERADO"]),
+                                                    Valor = Convert.ToDouble(GridFValeVigente.Rows[i]["VALOR"]),
+                                                    Autorizado = Convert.ToBoolean(GridFValeVigente.Rows[i]["AUTORIZADO"]),
+                                                    Anulado = Convert.ToBoolean(GridFValeVigente.Rows[i]["ANULADO"]),
+                                                    Sucursales = Convert.ToBoolean(GridFValeVigente.Rows[i]["SUCURSALES"]),
+                                                    Descuento = Convert.ToInt32(GridFValeVigente.Rows[i]["DESCUENTO"]),
                                                     Canjeado = true,
                                                     NumCanje = 0,
                                                     CodUsuario = Principal.idUsuarioPrincipal,
@@ -892,7 +900,7 @@ namespace VelleLio
                                                     FechaFactura = facturacionIceDto.Sfe_FacturaIceCabeceraDto.fechaEmision,
                                                     CodSucursalCanjeado = facturacionIceDto.FacturDto.CodSucursal,
                                                     NumAutorizFactEmitida = facturacionIceDto.Sfe_FacturaIceCabeceraDto.cuf,
-                                                    Observacion = GridFValeVigente.Rows[0]["OBSERVACION"].ToString(),
+                                                    Observacion = GridFValeVigente.Rows[i]["OBSERVACION"].ToString(),
                                                     CodValeQr = GridFValeVigenteCodQR.Rows[0]["COD_VALE_QR"].ToString()
                                                 };
                                                 var respuestaValeQr = _GestorValesWebApi.UpdateValeCanjeadoQR(valesLiberados);
@@ -927,7 +935,7 @@ namespace VelleLio
                                                     // the edited row can be flagged Modified, and
                                                     // ModificaValesConFacturaSucursal then sees it as an
                                                     // update.
-                                                    GridFValeVigente.AcceptChanges();
+                                                    row.AcceptChanges();
                                                     row.SetModified();
                                                 }
                                             }
@@ -975,7 +983,7 @@ namespace VelleLio
                                             // iTextSharp's cache so later invoices reuse it.
                                             var tmpBase = BaseFont.CreateFont("lucon.ttf", "Cp1252", BaseFont.EMBEDDED, BaseFont.CACHED, RecursoNew.lucon, null);
 
-                                            CommonClass.Funciones.generaCopiaDigitalSfe(grabacionFacturaDto.Fecha, grabacionFacturaDto.NumeroFactura, _FacturaEmitidaDto.Cuf, imp, Principal.WC_DIR_COPIA,text,tmpBase);
+                                            CommonClass.Funciones.generaCopiaDigitalSfe(grabacionFacturaDto.Fecha, grabacionFacturaDto.NumeroFactura, _Sfe_FacturaIceCabeceraDto.cuf, imp, Principal.WC_DIR_COPIA,text,tmpBase);
                                         }
 
                                         // Repeats the condition that guards the enclosing block,
@@ -1269,7 +1277,7 @@ namespace VelleLio
                         // Shared closing step for both paths. It runs only when the invoice was
                         // stored: non-SFE by rows returned in dtFecha, SFE by Success == 0.
                         int numCanje1 = 0;
-                        if (grabaFac == true && (dtFecha.Rows.Count > 0 || resultadoDto.Success == 0))
+                        if (grabaFac == true && (Principal.ActivaSFE ? resultadoDto.Success == 0 : dtFecha.Rows.Count > 0))
                         {
                             DataTable dt10 = null;
                             DataTable dt11 = null;
@@ -1363,12 +1371,12 @@ namespace VelleLio
                                                 GenerarQR = CommonClass.Funciones.ImprimirFactura(dt10.Rows[0][0].ToString(), dt10.Rows[0][1].ToString(), dt10.Rows[0][2].ToString(), dt11.Rows[0][0].ToString(), codigoEmpresa,
                                                     int.Parse(dtFecha.Rows[0][2].ToString()), text, System.DateTime.Parse(dtFecha.Rows[0][3].ToString()), txtRazonSocial.Text, numero_1.Text, false, _FechaHoraServidor,
                                                     dtFecha.Rows[0][0].ToString(), System.DateTime.Parse(dt11.Rows[0][1].ToString()), dataTable11.Rows[0][0].ToString(), int.Parse(dtFecha.Rows[0][1].ToString()),
-                                                    dataTable12, _CobradoEmpresas, _ValesEmpresas + _DescuentoEmpresa, _TarjetaEmpresa, num27, _CxCobrarEmpresa,
+                                                    dataTable12, _CobradoEmpresas, num25, _TarjetaEmpresa, num27, _CxCobrarEmpresa,
                                                     _PuntoV, NombreDescuento, text2, _NombreEmpresaPrincipal, actividadEco, _DireccionCentral,
                                                     _TelefonoCentral, dt11.Rows[0][3].ToString(), int.Parse(_NumHabilitacionCajero), _FuenteFactura, _GlosaMultiple, false, _UsarICE, _IceMontoEmpresa,
                                                     _HoraFactura, _ImprimeHoraFactura, num26);
                                         }
-                                        if (Principal.ActivaSFE)
+                                        if (!Principal.ActivaSFE)
                                         {
                                             generaCopiaDigital(dtFecha, text, GenerarQR);
                                         }
@@ -1414,9 +1422,9 @@ namespace VelleLio
                                                     _PuntoV, NombreDescuento, text2, _NombreEmpresaPrincipal, actividadEco, _DireccionCentral,
                                                     _TelefonoCentral, dt11.Rows[0][3].ToString(), int.Parse(_NumHabilitacionCajero), _FuenteFactura, _GlosaMultiple, false, _UsarICE, _IceMontoEmpresa,
                                                     _HoraFactura, _ImprimeHoraFactura, num26);
-                                        }
 
-                                        generaCopiaDigital(dtFecha, text, GenerarQR);
+                                            generaCopiaDigital(dtFecha, text, GenerarQR);
+                                        }
                                     }
                                 }
                             }
