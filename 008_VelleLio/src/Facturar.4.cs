@@ -543,14 +543,20 @@ namespace VelleLio
                         cantidadSabores = Convert.ToInt32(dtCantidadSabores.Rows[0][0]);
                     }
                     cantidadCombo = (decimal)grilla.Cell(i, 2).SingleValue;
-                    // Amount collected for the combo after its percentage discount, later split
+                    // Amount collected for the combo after its discount, later split
                     // per flavour. For example, 1 × 30.00 with 10 % gives 27.00, so 9.00 each
                     // across 3 flavours.
                     cantidadTotal = (decimal)grilla.Cell(i, 2).SingleValue
                                   * (decimal)grilla.Cell(i, 4).SingleValue
-                                  - Decimal.Round((decimal)(grilla.Cell(i, 5).SingleValue
-                                                          * TipoDouble(Porcentaje.Text) / 100), 2,
-                                                  MidpointRounding.AwayFromZero);
+                                  - (label12.Text == "Descuento"
+                                         ? Decimal.Round((decimal)grilla.Cell(i, 2).SingleValue
+                                                         * (decimal)grilla.Cell(i, 4).SingleValue
+                                                         / Convert.ToDecimal(txtTotal.Text)
+                                                         * Convert.ToDecimal(Porcentaje.Text), 2,
+                                                         MidpointRounding.AwayFromZero)
+                                         : Decimal.Round((decimal)(grilla.Cell(i, 5).SingleValue
+                                                                 * TipoDouble(Porcentaje.Text) / 100), 2,
+                                                         MidpointRounding.AwayFromZero));
 
                     anotadoCombo = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue;
                 }
@@ -565,10 +571,15 @@ namespace VelleLio
                     drFACTUR_DETALLE["COD_PRODUCTO"] = grilla.Cell(i, 1).Text;
                     #endregion
                     #region [ Calculo de cantidad ]
-                    // Quantity is set only when the unit column is empty. Any other unit leaves
-                    // CANTIDAD unset on flavour rows.
+                    // Empty or "U" uses the split quantity as is. Any other unit multiplies it by
+                    // the factor in column 18.
                     if (grilla.Cell(i, 17).Text.Trim() == "")
                         drFACTUR_DETALLE["CANTIDAD"] = cantidadCombo / cantidadSabores;
+                    else if (grilla.Cell(i, 17).Text.Trim() == "U")
+                        drFACTUR_DETALLE["CANTIDAD"] = cantidadCombo / cantidadSabores;
+                    else
+                        drFACTUR_DETALLE["CANTIDAD"] = cantidadCombo / cantidadSabores
+                                                    * (decimal)grilla.Cell(i, 18).SingleValue;
                     #endregion
                     #region [ Calculo de Precio ]
                     drFACTUR_DETALLE["ANOTADO"] = anotadoCombo / cantidadSabores;
@@ -708,20 +719,25 @@ namespace VelleLio
             #region Ajuste Del Ice
 
             // dtProductos is a copy in which non-"U" rows are reset to the raw grid quantity
-            // instead of the unit-converted one, for the SFE DTOs. Matching uses the grid index
-            // against the table index, which only lines up when every grid row produced a detail
-            // row.
+            // instead of the unit-converted one, for the SFE DTOs. Matching follows only the grid
+            // rows that produced a detail row.
             DataTable dtProductos = new DataTable();
             dtProductos = dtFACTUR_DETALLE.Copy();
             AjusteSumaIce2 = 0;
+            int fila = -1;
             for (int i = 1; i <= grilla.Rows - 1; i++)
             {
-                if (grilla.Cell(i, 15).Text.Trim() != "2")
+                bool filaEscrita = !(grilla.Cell(i, 15).Text == "1" && VerificaCodigoSabor(grilla.Cell(i, 14).Text))
+                                   && ((grilla.Cell(i, 15).Text == "2" && VerificaCodigoSabor(grilla.Cell(i, 16).Text))
+                                       || grilla.Cell(i, 15).Text.Trim() != "2");
+                if (filaEscrita)
+                    fila++;
+                if (filaEscrita && grilla.Cell(i, 15).Text.Trim() != "2")
                 {
-                    if (grilla.Cell(i, 17).Text.Trim() != "U" && dtProductos.Rows[i - 1]["COD_PRODUCTO"].ToString() == grilla.Cell(i, 1).Text)
-                        dtProductos.Rows[i - 1]["CANTIDAD"] = (decimal)grilla.Cell(i, 2).SingleValue;
+                    if (grilla.Cell(i, 17).Text.Trim() != "U" && dtProductos.Rows[fila]["COD_PRODUCTO"].ToString() == grilla.Cell(i, 1).Text)
+                        dtProductos.Rows[fila]["CANTIDAD"] = (decimal)grilla.Cell(i, 2).SingleValue;
                 }
-                if (AjusteposicionIce == i && AjusteCodProdIce == dtFACTUR_DETALLE.Rows[i - 1]["COD_PRODUCTO"].ToString())
+                if (filaEscrita && AjusteposicionIce == i && AjusteCodProdIce == dtFACTUR_DETALLE.Rows[fila]["COD_PRODUCTO"].ToString())
                 {
                     double ajusteice = Math.Round((double)AjusteSumaIce, 2,
                                                   MidpointRounding.AwayFromZero);
@@ -731,7 +747,7 @@ namespace VelleLio
                     if (_IceMontoEmpresa != ajusteice)
                     {
                         decimal ajusteice2 = (decimal)_IceMontoEmpresa - AjusteSumaIce2;
-                        dtFACTUR_DETALLE.Rows[i - 1]["ICE"] = ajusteice2;
+                        dtFACTUR_DETALLE.Rows[fila]["ICE"] = ajusteice2;
                     }
                 }
                 AjusteSumaIce2 += Math.Round((decimal)grilla.Cell(i, 19).SingleValue, 2,
