@@ -674,8 +674,9 @@ namespace VelleLio
                                 // The send window is limited by the configured thread timeout. If
                                 // nothing came back and the emission type is computarizada, res is
                                 // replaced by a correct but unvalidated response and
-                                // SinRespuestaSIAT is set, so the sale continues and prints. For
-                                // other emission types res stays as the send left it.
+                                // SinRespuestaSIAT is set, so the sale continues and prints. An
+                                // offline emission with no response is kept as an offline invoice,
+                                // with no additional data.
                                 form2.MaxSegundos = Principal.WN_TIMEOUTHILO;
                                 form2.tituloWaitWindows = "Enviando Factura a SIAT";
                                 form2.ShowDialog(this);
@@ -686,6 +687,13 @@ namespace VelleLio
                                     {
                                         correcto = true,
                                         codigoResultado = (long)EnumSfeServicioCodigoRespuestaSfe.SIN_VALIDAR
+                                    };
+                                }
+                                else if (res == null)
+                                {
+                                    res = new FacturaResponseDto
+                                    {
+                                        correcto = true
                                     };
                                 }
                             }
@@ -776,7 +784,7 @@ namespace VelleLio
                                         // with CP1252 encoding, so the backup PDF does not depend
                                         // on fonts installed on the PC.
                                         iTextSharp.text.pdf.BaseFont cargarFuenteBase = iTextSharp.text.pdf.BaseFont.CreateFont("lucon.ttf", iTextSharp.text.pdf.BaseFont.CP1252, true, true, RecursoNew.lucon, null);
-                                        CommonClass.Funciones.generaCopiaDigitalSfe(grabacionFacturaDto.Fecha, grabacionFacturaDto.NumeroFactura, _FacturaEmitidaDto.Cuf, result,
+                                        CommonClass.Funciones.generaCopiaDigitalSfe(grabacionFacturaDto.Fecha, grabacionFacturaDto.NumeroFactura, _Sfe_FacturaIceCabeceraDto.cuf, result,
                                                                               Principal.WC_DIR_COPIA, _Dosificacion, cargarFuenteBase);
                                     }
                                 }
@@ -1046,7 +1054,7 @@ namespace VelleLio
                     // In the legacy result row, column 1 is the comanda, 2 the invoice number, 3
                     // the invoice date, 8 the invoice time and 9 the promotion flag, as read here
                     // and in the print calls.
-                    if (_FacturacionCerrada && (_DtResult.Rows.Count > 0 || _resultAgregar.Success == 0))
+                    if (_FacturacionCerrada && (Principal.ActivaSFE ? _resultAgregar.Success == 0 : _DtResult.Rows.Count > 0))
                     {
                         if (!Principal.ActivaSFE)
                         {
@@ -1073,9 +1081,9 @@ namespace VelleLio
                         int fusionarfactura = Principal.WN_FACFUEN;
                         var _WL_GLOSA_MULT = Principal.WL_GLOSA_MULT;
                         var notaVentaGuardado = Principal.WL_NOTAVENTA;
-                        // This setting is stored as the text "True". When it is set, no invoice is
-                        // printed in the legacy flow.
-                        if (notaVentaGuardado == "True")
+                        // This setting is stored as the text "True". When it is set, or SFE is on,
+                        // no invoice is printed in the legacy flow.
+                        if (notaVentaGuardado == "True" || Principal.ActivaSFE)
                         {
 
                         }
