@@ -393,6 +393,8 @@ namespace VelleLio
                 _MaterialUsoProduccionDtos = new List<MaterialUsoProduccionDto>();
                 _Sfe_FacturaIceDetalleDtos = new List<Sfe_FacturaIceDetalleDto>();
                 _Sfe_FacturaStandardCabeceraDtos = new List<Sfe_FacturaStandardCabeceraDto>();
+                if (Principal.CajeroHabilitadoDto == null)
+                    Principal.CajeroHabilitadoDto = _GestorCajeros.ObtenerDatosCajeroHabilitadoUsuario(Principal.idUsuarioPrincipal, true);
                 _PuntoVentaId = Principal.CajeroHabilitadoDto.PuntoVentaId;
                 // The barcode sales screen and the normal ordering screen each keep their own
                 // static contingency data. This code must read from the one that opened this form,
@@ -583,6 +585,7 @@ namespace VelleLio
             Boolean mostrador_local = !Convert.ToBoolean(Convert.ToInt32(Funciones.leerRegedit("Mostrador")));
             if (mostrador_local)
             {
+                this.Hide();
                 ControlMesas.frmControlMesas.Enabled = true;
             }
             else
@@ -609,6 +612,7 @@ namespace VelleLio
                         FacturacionBarras.EsValeValor = false;
                         FacturacionBarras.frmFacturacionBarras.lbldescuento.Text = "0";
                         FacturacionBarras.frmFacturacionBarras.lblMontoDesc.Text = "0";
+                        FacturacionBarras.frmFacturacionBarras.CodigoCafc = null; //Se limpian variables staticas si se cierra el formulario Facturacion por la X
                     }
                 }
                 else
