@@ -47,7 +47,7 @@ namespace VelleLio
                     // is printed further down.
                     nroMesa = Convert.ToInt32(gridDetalle.Cell(1, 14).Text);
 
-                    if (PagoEfectivo || PagoTarjeta)
+                    if ((PagoEfectivo || PagoTarjeta) && !PagoFacturaManual)
                     {
                         // This repeats the delivered-versus-net check because txtEntregadoBs also
                         // includes cash typed into the boxes, not only the grid payments.
@@ -949,7 +949,7 @@ namespace VelleLio
             if (gridFactura.Rows > 1)
             {                
                 double totalFactura = SumaColumna(gridFactura, 4);
-                if (totalFactura >= Convert.ToDouble(txtTotal.Text))
+                if (totalFactura >= TipoDouble(txtNetoPagar.Text))
                 {
                     estado = true;
                 }
