@@ -218,6 +218,48 @@ namespace VelleLio.Tests
         }
 
         /// <summary>
+        /// With recipes on (WL_RECETA, WL_SALDOINSUMO), the second line of the express sale, a
+        /// quarter chicken whose recipe has 2 units of stock, is changed to 3: the warning gives 2
+        /// as the most there is, and when the cashier does not go on, that line's 1 unit is taken
+        /// from stock again, leaving 1.
+        /// </summary>
+        [Fact]
+        public void VentaExpress_CambioDeCantidadSinStockNoAceptado_DevuelveElStockDeSuLinea()
+        {
+            string insumo = "TI" + (DateTime.Now.Ticks / 10000 % 100000000);
+            int receta = Convert.ToInt32(Valor("SELECT coalesce(max(id_receta), 0) + 1 FROM coi.receta"));
+            Valor("INSERT INTO coi.stockinsumo (codigo, activo, articulo, saldoactual) VALUES ('" + insumo + "', true, 'INSUMO PRUEBA', 2)");
+            Valor("INSERT INTO coi.receta (id_receta, cod_producto) VALUES (" + receta + ", 'P001')");
+            Valor("INSERT INTO coi.receta_insumo (id_receta, cod_insumo, cantidad) VALUES (" + receta + ", '" + insumo + "', 1)");
+            Ingresa();
+            try
+            {
+                Pulsa(Boton(SubMenuVentas.SMVentas, "VENTA EXPRESS"));
+                Form venta = Application.OpenForms.OfType<CamFacturacionExpress>().Single();
+                Pulsa(Boton(venta, "POLLO 1/2"));
+                // Only this session's settings change: the next login reads them again.
+                Principal.ListaConfig.RemoveAll(c => c.NombreParametro == "WL_RECETA" || c.NombreParametro == "WL_SALDOINSUMO");
+                Principal.ListaConfig.Add(new DataAccessLayer.ParametrosConfig("WL_RECETA", "True"));
+                Principal.ListaConfig.Add(new DataAccessLayer.ParametrosConfig("WL_SALDOINSUMO", "True"));
+                Pulsa(Boton(venta, "POLLO 1/4"));
+                Pulsa(Boton(venta, "CAMBIAR CANTIDAD"));
+                Calculadora calculadora = Application.OpenForms.OfType<Calculadora>().Single();
+                calculadora.txtnumeros.Text = "3";
+                List<string> mensajes = Pulsa(calculadora.button2);
+
+                Assert.Contains(mensajes, m => m.StartsWith("La cantidad maxima disponible en stock es de 2\n"));
+                Assert.Equal(1m, Convert.ToDecimal(Valor("SELECT saldoactual FROM coi.stockinsumo WHERE codigo = '" + insumo + "'")));
+            }
+            finally
+            {
+                Valor("DELETE FROM coi.receta_insumo WHERE id_receta = " + receta);
+                Valor("DELETE FROM coi.receta WHERE id_receta = " + receta);
+                Valor("DELETE FROM coi.stockinsumo WHERE codigo = '" + insumo + "'");
+                Sale();
+            }
+        }
+
+        /// <summary>
         /// MAS OPCIONES > FACTURACION MANUAL of the express sale: the dialog shows its total, refuses
         /// an empty number, CANCELAR gives the sale back, and ACEPTAR opens the express charge, which
         /// saves the manual invoice with that authorization, that number and the sale's line. The
@@ -273,6 +315,50 @@ namespace VelleLio.Tests
             finally
             {
                 Comanda(comanda[0], comanda[1]);
+                Sale();
+            }
+        }
+
+        /// <summary>
+        /// A manual invoice of two quarter chickens with a 10% discount stores the line's discount
+        /// once for the whole line and charges the line amount less it: 50.00 - 5.00 = 45.00.
+        /// </summary>
+        [Fact]
+        public void VentaExpress_FacturaManualConDescuento_CobraLaLineaMenosSuDescuento()
+        {
+            string sfe = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'"));
+            CambiaConfig("WL_ACT_FACT_SFE", "False");
+            int anterior = UltimaFactura();
+            Ingresa();
+            try
+            {
+                Pulsa(Boton(SubMenuVentas.SMVentas, "VENTA EXPRESS"));
+                Form venta = Application.OpenForms.OfType<CamFacturacionExpress>().Single();
+                Pulsa(Boton(venta, "POLLO 1/4"));
+                Pulsa(Boton(venta, "POLLO 1/4"));
+                Pulsa(Boton(venta, "MAS OPCIONES"));
+                Pulsa(Boton(venta, "FACTURACION MANUAL"));
+                Form manual = Application.OpenForms.OfType<FacturaManual>().Single();
+                Control<TextBox>(manual, "txtAutorizacion").Text = "7904031";
+                Control<TextBox>(manual, "txtNumero").Text = "5032";
+                Pulsa(Boton(manual, "ACEPTAR"));
+                Form cobro = Application.OpenForms.OfType<CamFacturarExpress>().Single();
+                Pulsa(Control<Button>(cobro, "ButtonEfectivo"));
+                Pulsa(Control<Button>(cobro, "buttonAgregar"));
+                Pulsa(Control<Button>(cobro, "button9"));
+                Form descuento = Application.OpenForms.OfType<Descuentos>().Single();
+                descuento.Controls.OfType<TextBox>().Single().Text = "10";
+                Pulsa(((Descuentos)descuento).Aceptar);
+                Control<TextBox>(cobro, "numero_4").Text = "4455670";
+                Control<TextBox>(cobro, "txtRazonSocial").Text = "DESCUENTO GARZON";
+                Pulsa(Control<Button>(cobro, "buttonAceptar"));
+
+                string condicion = " FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior + " AND NIT = '4455670'";
+                Assert.Equal("2.0000 50.0000 5.0000 45.0000", Filas("SELECT CANTIDAD, ANOTADO, DESCUENTO, COBRADO FROM [COI].[FACTUR_DETALLE] WHERE ID_FACTUR = (SELECT ID_FACTUR" + condicion + ")"));
+            }
+            finally
+            {
+                CambiaConfig("WL_ACT_FACT_SFE", sfe);
                 Sale();
             }
         }
@@ -504,6 +590,8 @@ namespace VelleLio.Tests
 
                 string condicion = " FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior + " AND NIT = '5010501'";
                 Assert.Equal("GARZON CUENTA", Valor("SELECT NOMBRE" + condicion));
+                // The staff button's client code "0002", not the customer code "0001".
+                Assert.Equal("0002", Valor("SELECT COD_CLIENTE" + condicion));
                 Assert.Equal("", Valor("SELECT NUM_AUTORIZACION" + condicion));
                 Assert.Equal(Convert.ToDecimal(Valor("SELECT COBRADO" + condicion)), Convert.ToDecimal(Valor("SELECT CUENTAS_X_COBRAR" + condicion)));
                 Assert.Equal(0, PedidosAbiertos(4));

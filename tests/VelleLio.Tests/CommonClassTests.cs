@@ -235,6 +235,22 @@ namespace VelleLio.Tests
             Assert.Contains("http://127.0.0.1:18085/consulta/QR?nit=1020304050&cuf=46A1B2C3D4E5F60718293A4B5C6D7E8F90A1B2C3D4E5F6071829&numero=77&t=1", QrDelPdf(pdf));
         }
 
+        [Theory]
+        [InlineData("ImpresionFacturaSfe")]
+        [InlineData("ImpresionFactura36_sfe")]
+        public void Factura_electronica_con_descuento_adicional_dice_en_literal_el_monto_a_pagar(string metodo)
+        {
+            var complemento = Complemento("CLIENTE DESCUENTO");
+            complemento.DescuentoAdicional = 3.9m;
+            FacturaImpresionDto impresion = null;
+
+            var mensajes = SinMensajes(() => impresion = (FacturaImpresionDto)typeof(Funciones).GetMethod(metodo).Invoke(null,
+                new object[] { FacturaSfe("CLIENTE DESCUENTO"), Empresa, Sucursal, complemento, Unidades, UnidadesProducto, 8, 1, true }));
+
+            Assert.Empty(mensajes);
+            Assert.Contains("SON: TREINTA Y CUATRO 60/100 BOLIVIANOS", impresion.Cabecera.Replace("\n", ""));
+        }
+
         [Fact]
         public void Nota_de_credito_se_imprime_con_literal_y_qr()
         {
@@ -445,6 +461,7 @@ namespace VelleLio.Tests
             string pdf = TextoPdf(PdfImpreso(desde, "CLIENTE COMERCIAL")).Replace("\n", "");
             Assert.Contains("SON: TREINTA Y OCHO 50/100 BOLIVIANOS", pdf);
             Assert.Contains("CLIENTE COMERCIAL", (string)resultado.Rows[0]["detalle"]);
+            Assert.Matches(" Efectivo: Bs +40\\.00\n", (string)resultado.Rows[0]["detalle"]);
         }
 
         [Fact]

@@ -92,6 +92,29 @@ namespace VelleLio.Tests
         }
 
         [Fact]
+        public void Aceptar_graba_las_horas_en_24_horas_aunque_la_maquina_use_am_pm()
+        {
+            string turno = Valor("WC_HORA_TURNOT");
+            string inventario = Valor("WC_HORAINVEN");
+            System.Globalization.CultureInfo cultura = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                // en-US shows the short time as "3:00 PM".
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+                Guardar(form => { });
+
+                Assert.Equal(turno, Valor("WC_HORA_TURNOT"));
+                Assert.Equal(inventario, Valor("WC_HORAINVEN"));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = cultura;
+                Pantallas.CambiaConfig("WC_HORA_TURNOT", turno);
+                Pantallas.CambiaConfig("WC_HORAINVEN", inventario);
+            }
+        }
+
+        [Fact]
         public void En_sucursal_las_pestanas_de_la_central_no_se_eligen()
         {
             Principal.idUsuarioPrincipal = "0001";

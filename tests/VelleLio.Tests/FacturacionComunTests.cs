@@ -82,6 +82,14 @@ namespace VelleLio.Tests
             Assert.Equal(new Dictionary<string, string> { ["F0"] = facturas[0], ["F1"] = facturas[1] }, leidas);
         }
 
+        [Fact]
+        public void Decodificar_DevuelveLaFacturaLargaCompleta()
+        {
+            string xml = "<factura>" + string.Concat(Enumerable.Repeat("<detalle>Helado</detalle>", 400)) + "</factura>";
+
+            Assert.Equal(xml, ConversorUtil.decodificar(ConversorUtil.Comprimir2(Encoding.UTF8.GetBytes(xml))));
+        }
+
         private static facturaElectronicaCompraVenta FacturaElectronica()
         {
             return new facturaElectronicaCompraVenta

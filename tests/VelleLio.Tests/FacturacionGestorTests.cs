@@ -187,6 +187,10 @@ namespace VelleLio.Tests
             Assert.True(resultado.Correcto, resultado.Notificacion);
             var estado = await gestor.VerificacionEstado(new CreditoDebito.solicitudVerificacionEstado { cuf = cuf, cufd = cufd.codigo, cuis = cuis });
             Assert.Equal(908, estado.RespuestaServicioFacturacion.codigoEstado);
+
+            // A sales invoice built afterwards on the same instance keeps the configured sector and type.
+            var factura = req.ObtenerComputarizadaRecepcionRequest(await Factura(cufd, cuis));
+            Assert.Equal((1, 1), (factura.codigoDocumentoSector, factura.TipoFactura));
         }
 
         [Fact]

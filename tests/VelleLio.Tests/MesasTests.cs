@@ -107,6 +107,46 @@ namespace VelleLio.Tests
             }
         }
 
+        /// <summary>
+        /// With recipes on, the cashier raises the quantity of the second line beyond the stock of
+        /// its ingredient: the question gives the true maximum, and answering No leaves the stock
+        /// as it was before the change.
+        /// </summary>
+        [Fact]
+        public void CambioDeCantidadSinStock_DiceElMaximoYAlNoDejaElStock()
+        {
+            string receta = Config("WL_RECETA", "True");
+            string saldo = Config("WL_SALDOINSUMO", "True");
+            Filas("INSERT INTO coi.stockinsumo (codigo, activo, articulo, saldoactual) VALUES ('TI01', true, 'PRESA', 3), ('TI02', true, 'MEDIO', 100)");
+            Filas("INSERT INTO coi.receta VALUES (9101, 'P001'), (9102, 'P002')");
+            Filas("INSERT INTO coi.receta_insumo VALUES (9101, 'TI01', 1), (9102, 'TI02', 1)");
+            try
+            {
+                FacturacionMesas pedido = AbreMesa(10);
+                // The screen keeps the settings read at login.
+                Config("WL_RECETA", receta);
+                Config("WL_SALDOINSUMO", saldo);
+                PulsaSinMensajes(pedido, "POLLO 1/2");
+                PulsaSinMensajes(pedido, "POLLO 1/4");
+                PulsaSinMensajes(pedido, "CAMBIAR CANTIDAD");
+                CalculadoraMesas calculadora = Application.OpenForms.OfType<CalculadoraMesas>().Single();
+                calculadora.txtnumeros.Text = "4";
+                List<string> mensajes = Ejecuta(() => calculadora.button2.PerformClick(), responde: false);
+
+                Assert.Contains(mensajes, m => m.StartsWith("La cantidad maxima disponible en stock es de 3\n"));
+                Assert.Equal("TI01 2.0000;TI02 99.0000", Filas("SELECT codigo, saldoactual FROM coi.stockinsumo WHERE codigo IN ('TI01', 'TI02') ORDER BY codigo"));
+            }
+            finally
+            {
+                Config("WL_RECETA", receta);
+                Config("WL_SALDOINSUMO", saldo);
+                Filas("DELETE FROM coi.receta_insumo WHERE id_receta IN (9101, 9102)");
+                Filas("DELETE FROM coi.receta WHERE id_receta IN (9101, 9102)");
+                Filas("DELETE FROM coi.stockinsumo WHERE codigo IN ('TI01', 'TI02')");
+                Cierra();
+            }
+        }
+
         [Fact]
         public void CobroDeMesa_GuardaLaFacturaLaImprimeYLiberaLaMesa()
         {
@@ -133,6 +173,44 @@ namespace VelleLio.Tests
                 Assert.Contains("POLLO 1/4", factura);
                 Assert.Contains("25.00", factura);
                 Assert.Contains("VEINTICINCO 00/100 BOLIVIANOS", factura.Replace("\n", " "));
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
+        /// <summary>With 10 % off the table's 25.00, paying the net 22.50 in cash is enough to invoice it.</summary>
+        [Fact]
+        public void CobroDeMesa_ConDescuento_PagandoElNetoGuardaLaFactura()
+        {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            EnlazaQr();
+            try
+            {
+                FacturacionMesas pedido = AbreMesa(6);
+                PulsaSinMensajes(pedido, "POLLO 1/4");
+                PulsaSinMensajes(pedido, "PREPARAR");
+                Filas("UPDATE [COI].[REGISTRO_MESA] SET COMANDA = 2 WHERE MESA = 6 AND FACTURADO = 'false'");
+                int anterior = UltimaFactura();
+
+                SubMenuVentas.SMVentas.Visible = true;
+                PulsaSinMensajes(SubMenuVentas.SMVentas, "COBRAR MESAS");
+                FacturarMesas cobro = Application.OpenForms.OfType<FacturarMesas>().Single();
+                FlexCell.Grid mesas = Campo<FlexCell.Grid>(cobro, "gridMesas");
+                int fila = Enumerable.Range(1, mesas.Rows - 1).Single(f => mesas.Cell(f, 1).Text == "6");
+                mesas.Range(fila, 1, fila, 1).SelectCells();
+                cobro.llenarpedido();
+                Campo<TextBox>(cobro, "txtNit").Text = "7654321";
+                Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE MESA CON DESCUENTO";
+                Campo<TextBox>(cobro, "txtPorcentaje").Text = "10";
+                Assert.Equal("22.50", Campo<TextBox>(cobro, "txtNetoPagar").Text);
+                Campo<TextBox>(cobro, "txtEfectivoBs").Text = "22.50";
+                PulsaSinMensajes(cobro, "Agregar ↓");
+                PulsaSinMensajes(cobro, "Aceptar");
+
+                Assert.Equal("22.50 2.50 7654321 CLIENTE MESA CON DESCUENTO", Filas("SELECT TOTAL, DESCUENTO, NIT, NOMBRE FROM [COI].[FACTUR] WHERE NIT = '7654321' AND ID_FACTUR > " + anterior));
+                Assert.Equal("", Pedido(6));
             }
             finally
             {

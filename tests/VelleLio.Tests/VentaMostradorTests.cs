@@ -208,6 +208,45 @@ namespace VelleLio.Tests
             }
         }
 
+        /// <summary>
+        /// A product whose scan puts 2 units on the line (CANT_PROMOCION 2), sold twice by the unit
+        /// (box of 12 at 24.00, so 2.00 a unit): the unit line shows 4 units and charges the 2
+        /// entered, as the first one was charged.
+        /// </summary>
+        [Fact]
+        public void UnidadesSumadasALaLineaPorUnidad_SeCobranLasIngresadas()
+        {
+            Valor("INSERT INTO coi.stockproducto (cod_producto, cod_producto_padre, activo, articulo, precio, cod_unidad, precio_detalle, " +
+                "cod_unidad_detalle, equivalencia_detalle, activo_detalle, cant_promocion) VALUES ('T801', '', true, 'CAJA PRUEBA', 24.00, 'CAJA', 24.00, " +
+                "'UNIDAD', 12, true, 2) ON CONFLICT DO NOTHING");
+            // Homologated as the menu's products are, so that it sells with electronic invoicing on too.
+            Valor("INSERT INTO coi.sfe_homologacionproducto (codigoactividadid, productoidsin, productoid, activo) VALUES ('561000', '63310', 'T801', true) ON CONFLICT DO NOTHING");
+            try
+            {
+                PreparaMostrador();
+                Ingresa();
+                PulsaSinMensajes(MenuPrincipal.MPrincipal, "VENTAS");
+                PulsaSinMensajes(SubMenuVentas.SMVentas, "VENTA MOSTRADOR");
+                Facturacion venta = Facturacion.frmFacturacion;
+                for (int i = 0; i < 2; i++)
+                {
+                    Campo<Label>(venta, "lblCodigoProductoDetalle").Text = "T801";
+                    Campo<TextBox>(venta, "txtCantUnitaria").Text = "1";
+                    Campo<TextBox>(venta, "txtCantMayorista").Text = "0";
+                    Assert.Empty(Ejecuta(() => typeof(Facturacion).GetMethod("AceptarCantMayoris_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(venta, new object[] { null, EventArgs.Empty })));
+                }
+                Assert.Equal(2, venta.grid1.Rows);
+                Assert.Equal("4.00 4.00", venta.grid1.Cell(1, 2).Text + " " + venta.grid1.Cell(1, 5).Text);
+            }
+            finally
+            {
+                Cierra();
+                Valor("DELETE FROM coi.sfe_homologacionproducto WHERE productoid = 'T801'");
+                Valor("DELETE FROM coi.stockproducto WHERE cod_producto = 'T801'");
+            }
+        }
+
         [Fact]
         public void CobroCancelado_AlFacturarDeNuevo_ElCobroVuelveDelanteYGuardaUnaFactura()
         {
