@@ -58,7 +58,7 @@ namespace CommonClass
                 ticket.AddHeaderLine("YACKS SEGURO", true);
                 // This writes codigoqrYack.jpg, which must exist before the next line loads it.
                 generaQRYack(DirEnlaze, 2, 15, "c:\\xmlpos\\");
-                ticket.HeaderImage = System.Drawing.Image.FromFile("C:\\xmlpos\\codigoqrYack.jpg");
+                ticket.HeaderImage = System.Drawing.Image.FromStream(new MemoryStream(File.ReadAllBytes("C:\\xmlpos\\codigoqrYack.jpg")));
                 ticket.PrintTicketYackQr(ticket.NombreImpresora());
                 t.ticket = "";
                 t.CortaTicket();
@@ -325,7 +325,7 @@ namespace CommonClass
                 generaQR(urlParaQr2, 2, 15, "c:\\xmlpos\\");
                 // The QR file is the same for every note and is overwritten on each print.
                 // generaCopiaDigitalSfe later reads the same file.
-                ticket.HeaderImage = System.Drawing.Image.FromFile("C:\\xmlpos\\codigoqr.jpg");
+                ticket.HeaderImage = System.Drawing.Image.FromStream(new MemoryStream(File.ReadAllBytes("C:\\xmlpos\\codigoqr.jpg")));
                 // The amount in words comes from the returned total, not from the original total.
                 ticket.AddSumaryLine("SON: " + Numaletras.ToCardinal(TotDevolucion.ToString()).ToUpper());
                 t.LiteralImporte("SON: " + Numaletras.ToCardinal(TotDevolucion.ToString()).ToUpper());
@@ -349,6 +349,8 @@ namespace CommonClass
                 picimpre.Image = new Bitmap("c:\\xmlpos\\codigoqr.jpg", false);
                 MemoryStream mss = new MemoryStream();
                 picimpre.Image.Save(mss, System.Drawing.Imaging.ImageFormat.Jpeg);
+                picimpre.Image.Dispose();
+                picimpre.Dispose();
                 row["grafico"] = mss.GetBuffer();
                 t.ticket = "";
                 ticket.AddFooterLine("");
@@ -483,7 +485,7 @@ namespace CommonClass
                 // The file name is the trimmed dosification value joined to the invoice number by
                 // an underscore, spelled as the mail senders build the attachment path.
                 string pdfPath = rutacopisdigital + "\\" + sFechaR + "\\" + pDosif.Trim() + "_" + nroFactura.Trim() + ".pdf";
-                PdfWriter.GetInstance(doc0, new FileStream(pdfPath, FileMode.OpenOrCreate));
+                PdfWriter.GetInstance(doc0, new FileStream(pdfPath, FileMode.Create));
                 doc0.Open();
                 doc0.Add(new iTextSharp.text.Paragraph(pFacturaImpresionDto.Cabecera.ToString(),
                 new iTextSharp.text.Font(bf, fontResgitros)));

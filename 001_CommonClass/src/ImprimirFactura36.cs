@@ -302,7 +302,7 @@ namespace CommonClass
                         SujetoIva = Math.Round(total - MontoICE, 2);
                     }
                     generaQR(Nit_Empresa + "|" + Factura.ToString() + "|" + Autorizacion + "|" + fecha.ToShortDateString() + "|" + t.textoDecimal((decimal)total) + "|" + t.textoDecimal((decimal)SujetoIva) + "|" + CodigoControl + "|" + Nit + "|" + t.textoDecimal((decimal)MontoICE) + "|0.00|0.00|" + t.textoDecimal((decimal)Descuento), 2, 15, "c:\\xmlpos\\");
-                    t.HeaderImage = Image.FromFile("C:\\xmlpos\\codigoqr.jpg");
+                    t.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes("C:\\xmlpos\\codigoqr.jpg")));
                     t.AddTotal("TOTAL : Bs   ", t.textoDecimal((decimal)SubTotal));
                     ticket.AgregaTotales("TOTAL : Bs   ", SubTotal);
                     t.AddTotal("MONTO ICE: Bs   ", t.textoDecimal((decimal)MontoICE));
@@ -328,7 +328,7 @@ namespace CommonClass
                 else
                 {
                     generaQR(Nit_Empresa + "|" + Factura.ToString() + "|" + Autorizacion + "|" + fecha.ToShortDateString() + "|" + t.textoDecimal((decimal)SubTotal) + "|" + t.textoDecimal((decimal)total) + "|" + CodigoControl + "|" + Nit + "|0.00|0.00|0.00|" + t.textoDecimal((decimal)Descuento), 2, 15, "c:\\xmlpos\\");
-                    t.HeaderImage = Image.FromFile("C:\\xmlpos\\codigoqr.jpg");
+                    t.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes("C:\\xmlpos\\codigoqr.jpg")));
                     t.AddTotal("TOTAL A PAGAR: Bs   ", t.textoDecimal((decimal)SubTotal));
                     ticket.AgregaTotales("TOTAL A PAGAR: Bs   ", SubTotal);
                     if (Descuento != 0)
@@ -394,6 +394,8 @@ namespace CommonClass
                 pbBarCode.Image = new Bitmap("c:\\xmlpos\\codigoqr.jpg", false);
                 MemoryStream stream = new MemoryStream();
                 pbBarCode.Image.Save(stream, System.Drawing.Imaging.ImageFormat.Jpeg);
+                pbBarCode.Image.Dispose();
+                pbBarCode.Dispose();
                 r["grafico"] = stream.GetBuffer();
                 ticket.ticket = "";
                 t.AddFooterLine("");

@@ -21,6 +21,7 @@ using System.Windows.Forms;
         public CmbMercado()
         {
             InitializeComponent();
+            Propiedades();
         }
 
         protected override void OnPaint(PaintEventArgs pe)

@@ -604,6 +604,11 @@ namespace VelleLio
 
                 // Dosage data is fetched before the product check and handed to Facturar below.
                 dtDosificaciones = _InicioFacturacionControlador.ObtieneDosificacion(_CodSucursal, false);
+                if (dtDosificaciones == null || dtDosificaciones.Rows.Count == 0)
+                {
+                    MessageBox.Show("No existe dosificacion para la sucursal", "Mensaje al Usuario");
+                    return;
+                }
 
                 if (grid1.Rows > 1)
                 {

@@ -95,10 +95,12 @@ namespace VelleLio
                 string ice = dt.Rows[0]["ICE"].ToString();
                 string precioUnitDet = Convert.ToDouble(dt.Rows[0]["PRECIO_UNIT_DETALLE"]).ToString("##,##0.00");
                 // Both equivalence values come from the same EQUIVALENCIA_DETALLE column.
-                // equivalenciaProducto serves as the wholesale-to-unit threshold and
-                // equivalenciaDetalle as the tax divisor.
+                // equivalenciaProducto serves as the wholesale-to-unit threshold and price divisor,
+                // and is forced to "1" when it is zero; equivalenciaDetalle is stored on wholesale
+                // lines and is the tax divisor of unit lines.
                 string equivalenciaProducto = dt.Rows[0]["EQUIVALENCIA_DETALLE"].ToString();
                 string equivalenciaDetalle = dt.Rows[0]["EQUIVALENCIA_DETALLE"].ToString();
+                if (Convert.ToDouble(equivalenciaProducto) == 0) equivalenciaProducto = "1";
                 string cantPromocion = dt.Rows[0]["CANT_PROMOCION"].ToString();
                 // "L" and "P" are stored in the Locallevar cell and take part in matching repeated
                 // lines. The same product ordered one way and the other therefore gives two
@@ -570,6 +572,9 @@ namespace VelleLio
                 {
                     // Unit lines are matched separately from wholesale lines ("U" instead of "M"),
                     // so the same product can appear once in each mode.
+                    // The wholesale lines above have stored the raw equivalence; as the unit ICE
+                    // divisor it is defaulted to "1" when it is zero.
+                    if (Convert.ToDouble(equivalenciaDetalle) == 0) equivalenciaDetalle = "1";
                     int cantidadU = BuscaRepetidos(CodigoProducto, locallevar, nroComboEspecial, comboEspecialnivel0, "U");
                     string cantidadUnitario = txtCantUnitaria.Text.Trim();
                     // verifico si ya existe para solo acumular la cantidad

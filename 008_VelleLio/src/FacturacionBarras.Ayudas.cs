@@ -475,6 +475,10 @@ namespace VelleLio
                                 }
                             }
                         }
+                        if (Texto != "")
+                            t.ImpresionInicio("  " + Texto);
+                        Texto = "";
+                        categoria = 2;
                         // Column 12, when filled, prints as its own line after the row's items.
                         if (gridflex.Cell(j, 12).Text != "")
                             t.ImpresionInicio(gridflex.Cell(j, 12).Text);
@@ -568,6 +572,10 @@ namespace VelleLio
                                 }
                             }
                         }
+                        if (Texto != "")
+                            t.ImpresionInicio("  " + Texto);
+                        Texto = "";
+                        categoria = 2;
                         if (gridflex.Cell(j, 12).Text != "")
                             t.ImpresionInicio(gridflex.Cell(j, 12).Text);
                         
@@ -602,6 +610,7 @@ namespace VelleLio
         /// </summary>
         private DataTable EstadisticaPresas(Grid gridflex, string NumAutorizacion, int Factura)
         {
+            DataTable DT = tran.ESTADISTICA_PRESAS_SABORESDataTable();
             for (int j = 1; j <= gridflex.Rows - 1; j++)
             {
                 Numero = new string[100];
@@ -631,29 +640,28 @@ namespace VelleLio
                     if (DTCodigoSabores.Rows.Count > 0)
                         this.Texto[l] = DTCodigoSabores.Rows[0][0].ToString();
                 }
-            }
 
-            // k starts at 2 because slot 1 is the sold product itself. Each following text becomes
-            // one row, and the loop stops at the first empty slot.
-            int k = 2;
-            DataTable DT = tran.ESTADISTICA_PRESAS_SABORESDataTable();
-            while (this.Texto[k] != null)
-            {
-                DataRow r = DT.NewRow();
-                r["NUM_AUTORIZACION"] = NumAutorizacion;
-                r["FACTURA"] = Factura;
-                r["COD_SUCURSAL"] = CodSuc;
-                // CANTIDAD is the product quantity from slot 1. CANTIDAD_PRESAS defaults to 1 when
-                // an entry has no number, and int.Parse throws on non-numeric text.
-                r["CANTIDAD"] = int.Parse(Numero[1]);
-                r["COD_PRODUCTO"] = this.Texto[1];
-                if (Numero[k] != null)
-                    r["CANTIDAD_PRESAS"] = int.Parse(Numero[k]);
-                else
-                    r["CANTIDAD_PRESAS"] = 1;
-                r["COD_PRESA_SABOR"] = this.Texto[k];
-                DT.Rows.Add(r);
-                k++;
+                // k starts at 2 because slot 1 is the sold product itself. Each following text becomes
+                // one row, and the loop stops at the first empty slot.
+                int k = 2;
+                while (this.Texto[k] != null)
+                {
+                    DataRow r = DT.NewRow();
+                    r["NUM_AUTORIZACION"] = NumAutorizacion;
+                    r["FACTURA"] = Factura;
+                    r["COD_SUCURSAL"] = CodSuc;
+                    // CANTIDAD is the product quantity from slot 1. CANTIDAD_PRESAS defaults to 1 when
+                    // an entry has no number, and int.Parse throws on non-numeric text.
+                    r["CANTIDAD"] = int.Parse(Numero[1]);
+                    r["COD_PRODUCTO"] = this.Texto[1];
+                    if (Numero[k] != null)
+                        r["CANTIDAD_PRESAS"] = int.Parse(Numero[k]);
+                    else
+                        r["CANTIDAD_PRESAS"] = 1;
+                    r["COD_PRESA_SABOR"] = this.Texto[k];
+                    DT.Rows.Add(r);
+                    k++;
+                }
             }
             return DT;
         }

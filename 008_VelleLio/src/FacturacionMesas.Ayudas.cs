@@ -367,8 +367,8 @@ namespace VelleLio
                     i = x + 2;
                 }
                 // Flushes the last part. If the string ends in a dash, i has already moved past
-                // the end, the length goes negative and Substring throws.
-                if (x == cadena.Length - 1)
+                // the end and there is no last part.
+                if (x == cadena.Length - 1 && i <= x + 1)
                 {
                     temporal = cadena.Substring(i, x - i + 1);
                     Completo[contCompleto++] = temporal;
@@ -1320,9 +1320,9 @@ namespace VelleLio
                     }
                 }
             }
-            NumComanda = Convert.ToInt32(res.Rows[0][1].ToString());
             if (res.Rows.Count > 0)
             {
+                NumComanda = Convert.ToInt32(res.Rows[0][1].ToString());
                 // Accumulated products for this user are cleared before the order ticket is
                 // printed.
                 bool pr = IFacturacion.LimpiaProductosAcumulados(Principal.idUsuarioPrincipal);
@@ -1418,7 +1418,6 @@ namespace VelleLio
                         Nivel1.Enabled = true;
                         ArmaMenuSecundario(boton.Tag.ToString());
                         ApareceBotones();
-                        contador2 = 1;
                         if (contador2 > 42)
                         {
                             trackBar2.Maximum = Redondea(contador2, 42);
@@ -1439,7 +1438,6 @@ namespace VelleLio
                     {
                         ArmaMenuSecundario(boton.Tag.ToString());
                         ApareceBotones();
-                        contador2 = 1;
                         if (contador2 > 19)
                         {
                             trackBar2.Maximum = Redondea(contador2, 19);

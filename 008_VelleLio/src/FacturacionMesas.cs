@@ -233,11 +233,11 @@ namespace VelleLio
             cod_mesa = VelleLio.Alratia.CamVentas.cod_mesa;
 
             // CodSuc is a field initializer, so it is already read from Principal.ListaConfig when
-            // Load runs. Rows[0] needs at least one dosificación row for the branch; an empty
-            // table throws here.
+            // Load runs. Without a dosificación row for the branch, empresa stays empty.
             dtDosificaciones = IFacturacion.ObtieneDosificacion(CodSuc, false);
             pictureBox1.Image = new Bitmap(Principal.tapaCaraMenu, 455, 459);
-            empresa = dtDosificaciones.Rows[0]["EMPRESA"].ToString();
+            if (dtDosificaciones != null && dtDosificaciones.Rows.Count > 0)
+                empresa = dtDosificaciones.Rows[0]["EMPRESA"].ToString();
             DateTime FechaHora = ConfigControlador.ObtieneFechaHoraServidor();            
             Fecha.Text = FechaHora.ToLongDateString();
             Hora.Text = FechaHora.ToLongTimeString();

@@ -473,9 +473,9 @@ namespace VelleLio
                     }
                 }
             }
-            NumComanda = Convert.ToInt32(res.Rows[0][1].ToString());
             if (res.Rows.Count > 0)
             {
+                NumComanda = Convert.ToInt32(res.Rows[0][1].ToString());
                 // Accumulated products for this user are cleared before the order ticket is
                 // printed.
                 bool pr = IFacturacion.LimpiaProductosAcumulados(Principal.idUsuarioPrincipal);
@@ -798,7 +798,7 @@ namespace VelleLio
                     Completo[contCompleto++] = cadenaaux;
                     posini = i + 2;
                 }
-                if (i == (cadena.Length - 1))
+                if (i == (cadena.Length - 1) && posini <= i + 1)
                 {
                     cadenaaux = cadena.Substring(posini, i - posini + 1);
                     Completo[contCompleto++] = cadenaaux;

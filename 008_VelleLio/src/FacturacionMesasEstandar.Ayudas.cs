@@ -1241,7 +1241,8 @@ namespace VelleLio
                             if (WL_RECETA == true)
                             {
                                 DataTable dt = Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(intRow2, 2).Text), grid1.Cell(intRow2, 1).Text);
-                                if (dt.Rows.Count > 0)
+                                // The row is removed whether or not the product has recipe supplies.
+                                if (dt.Rows.Count >= 0)
                                 {
                                     string strCodigoProductoR = "";
                                     decimal dcCantidadeliminada;
@@ -1255,7 +1256,7 @@ namespace VelleLio
                                         grid1.Selection.DeleteByRow();
                                         for (int intCont3 = 1; intCont3 <= grid1.Rows - 1; intCont3++)
                                         {
-                                            if (grid1.Cell(intCont3, 15).Text.Trim() == comboEspecialnivel2 && grid1.Cell(intCont3, 14).Text.Trim() == strnroA)
+                                            if (grid1.Cell(intCont3, 15).Text.Trim() == comboEspecialnivel2 && grid1.Cell(intCont3, 16).Text.Trim() == strnroA)
                                             {
                                                 this.grid1.RemoveItem(intCont3);
                                                 intCont3--;

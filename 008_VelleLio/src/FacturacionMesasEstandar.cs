@@ -871,7 +871,7 @@ namespace VelleLio
                                 double _cantidad1 = System.Convert.ToDouble(i);
                                 if (i == tam)
                                 {
-                                    _cantidad1 = _cantidad - (i - 1);
+                                    _cantidad1 = _cantidad;
                                     dtinsum = Menu3.ObtieneInsumosNecesarios(_cantidad1, grid1.Cell(fila, 1).Text, CodSuc);
                                     if (dtinsum.Rows.Count > 0)
                                     {

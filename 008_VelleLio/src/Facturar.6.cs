@@ -367,7 +367,8 @@ namespace VelleLio
                     }
                 }
                 //fiscalizacion
-                string nitFiscal = !String.IsNullOrWhiteSpace(numero_1.Text.Trim()) ? Convert.ToInt64(numero_1.Text.Trim()) > 0 ? numero_1.Text.Trim() : "99002" : "99002";
+                long nitNumerico;
+                string nitFiscal = !String.IsNullOrWhiteSpace(numero_1.Text.Trim()) ? !long.TryParse(numero_1.Text.Trim(), out nitNumerico) || nitNumerico > 0 ? numero_1.Text.Trim() : "99002" : "99002";
                 // The fallback document number always goes with "SIN NOMBRE", so a typed business
                 // name is dropped when no valid number was given.
                 string nombreFiscal = nitFiscal == "99002" ? "SIN NOMBRE" : !String.IsNullOrWhiteSpace(txtRazonSocial.Text) ? txtRazonSocial.Text.Trim() : "SIN NOMBRE";

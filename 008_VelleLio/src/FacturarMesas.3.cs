@@ -354,10 +354,9 @@ namespace VelleLio
                 Document document = new Document();   //designo el tipo de archivo que voy ha emplear (pdf)
 
                 // The file name is authorization number, underscore, invoice number.
-                // FileMode.OpenOrCreate does not truncate, so writing a shorter PDF over an older
-                // file with the same name leaves the old file's trailing bytes after the new
-                // content.
-                PdfWriter.GetInstance(document, new FileStream(pathArch + "\\\\" + fecha + "\\\\" + numAutoriz.Trim() + "_" + numFact.Trim() + ".PDF", FileMode.OpenOrCreate));
+                // FileMode.Create truncates, so a shorter PDF written over an older file with the
+                // same name leaves none of the old file's bytes after the new content.
+                PdfWriter.GetInstance(document, new FileStream(pathArch + "\\\\" + fecha + "\\\\" + numAutoriz.Trim() + "_" + numFact.Trim() + ".PDF", FileMode.Create));
 
                 document.Open();
                 paragraph.Clear();          //limpiar el parrafo

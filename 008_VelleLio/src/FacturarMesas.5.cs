@@ -585,13 +585,13 @@ namespace VelleLio
                 dr_Ftu_Det["COD_PRODUCTO"] = Grilla.Cell(i, 1).Text;
                 dr_Ftu_Det["CANTIDAD"] = (decimal)Grilla.Cell(i, 2).SingleValue;
                 dr_Ftu_Det["ANOTADO"] = (decimal)Grilla.Cell(i, 2).SingleValue * (decimal)Grilla.Cell(i, 4).SingleValue;
-                // The line discount applies the percentage to column 5, e.g. 20.00 at 10% gives
-                // 2.00, while the line is charged from column 4 less that discount times the
-                // quantity.
+                // The line discount applies the percentage to column 5, the line amount that
+                // already covers every unit, e.g. 50.00 at 10% gives 5.00; the line is charged
+                // its quantity times column 4 less that discount.
                 dr_Ftu_Det["DESCUENTO"] = (decimal)(Grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
-                // With column 4 at 25.00, column 5 at 20.00, 10% and quantity 2: (25.00 - 2.00) *
-                // 2 = 46.00.
-                dr_Ftu_Det["COBRADO"] = ((decimal)Grilla.Cell(i, 4).SingleValue - (decimal)(Grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100)) * (decimal)Grilla.Cell(i, 2).SingleValue;
+                // With column 4 at 25.00, quantity 2, column 5 at 50.00 and 10%: 2 * 25.00 - 5.00
+                // = 45.00.
+                dr_Ftu_Det["COBRADO"] = (decimal)Grilla.Cell(i, 2).SingleValue * (decimal)Grilla.Cell(i, 4).SingleValue - (decimal)(Grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
 
 
                 dr_Ftu_Det["NUM_AUTORIZACION"] = NumerodeAutorizacion;

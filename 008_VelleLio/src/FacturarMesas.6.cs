@@ -123,11 +123,11 @@ namespace VelleLio
                 row["COD_PRODUCTO"] = Grilla.Cell(i, 1).Text;
                 row["CANTIDAD"] = (decimal)Grilla.Cell(i, 2).SingleValue;
                 row["ANOTADO"] = (decimal)Grilla.Cell(i, 2).SingleValue * (decimal)Grilla.Cell(i, 4).SingleValue;
-                // The line discount is the percentage of column 5, per unit. COBRADO is (unit
-                // price minus that discount) times quantity. For example, quantity 2, price 10,
-                // column 5 at 10 and 10% give COBRADO 18.
+                // The line discount is the percentage of column 5, the line amount that already
+                // covers every unit. COBRADO is quantity times price less that discount. For
+                // example, quantity 2, price 10, column 5 at 20 and 10% give COBRADO 18.
                 row["DESCUENTO"] = (decimal)(Grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
-                row["COBRADO"] = ((decimal)Grilla.Cell(i, 4).SingleValue - (decimal)(Grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100)) * (decimal)Grilla.Cell(i, 2).SingleValue;
+                row["COBRADO"] = (decimal)Grilla.Cell(i, 2).SingleValue * (decimal)Grilla.Cell(i, 4).SingleValue - (decimal)(Grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
                 row["NUM_AUTORIZACION"] = NumerodeAutorizacion;
                 row["FACTURA"] = NumerodeFactura;
                 row["COMANDA"] = 0;
@@ -554,7 +554,8 @@ namespace VelleLio
                                     }
                                     // After the last slot of the grid line, the pending group is
                                     // printed and band goes back to 2. This keeps groups from
-                                    // joining across grid lines.
+                                    // joining across grid lines. When the last slot is not valid
+                                    // for this printer, the same is done after the slot loop.
                                     if (CuentaTextos(Texto) == z)
                                     {
                                         if (cadena != "")
@@ -565,6 +566,10 @@ namespace VelleLio
                                 }
                             }
                         }
+                        if (cadena != "")
+                            ticket.ImpresionInicio("  " + cadena);
+                        cadena = "";
+                        band = 2;
                     }
                 }
                 for (int r = 1; r <= gridflex.Rows - 1; r++)
@@ -645,6 +650,10 @@ namespace VelleLio
                                 }
                             }
                         }
+                        if (cadena != "")
+                            ticket.ImpresionInicio("  " + cadena);
+                        cadena = "";
+                        band = 2;
                     }
                 }
                 // The note column (12) is printed for every grid line on each ticket, except on a

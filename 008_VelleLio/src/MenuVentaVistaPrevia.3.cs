@@ -68,13 +68,16 @@ namespace VelleLio
                 string ice = dt.Rows[0]["ICE"].ToString();
                 string puDetalle = Convert.ToDouble(dt.Rows[0]["PRECIO_UNIT_DETALLE"]).ToString("##,##0.00");
                 string equivalencia = dt.Rows[0]["EQUIVALENCIA_DETALLE"].ToString();
-                // This reads the same column as equivalencia but is not replaced by 1 when zero.
-                // It serves only as the divisor in the unit-row excise formulas.
+                // This reads the same column as equivalencia and is likewise replaced by 1 when
+                // zero. It serves only as the divisor in the unit-row excise formulas.
                 string equivalenciaFlete = dt.Rows[0]["EQUIVALENCIA_DETALLE"].ToString();
-                // A zero equivalence becomes 1, so the wholesale-price-per-unit divisions below
-                // never divide by zero. A non-numeric or empty value throws here instead.
+                // A zero equivalence becomes 1, so the wholesale-price-per-unit and excise
+                // divisions below never divide by zero. A non-numeric or empty value throws here
+                // instead.
                 if (Convert.ToDouble(equivalencia) == 0)
                     equivalencia = "1";
+                if (Convert.ToDouble(equivalenciaFlete) == 0)
+                    equivalenciaFlete = "1";
                 string CantidadxPromocion = dt.Rows[0]["CANT_PROMOCION"].ToString();
 
 
@@ -567,7 +570,7 @@ namespace VelleLio
                             }
                             else
                             {
-                                // Unit-row excise is scaled back to wholesale units by the raw
+                                // Unit-row excise is scaled back to wholesale units by the
                                 // equivalence. Example: 6 units, promo 1, ice 12,
                                 // equivalenciaFlete 12 gives 6.00.
                                 grid1.Cell(grid1.Rows - 1, 19).Text = (Convert.ToDouble(cantMayorista) * Convert.ToDouble(CantidadxPromocion) * Convert.ToDouble(ice) / Convert.ToDouble(equivalenciaFlete)).ToString("##,##0.00");
@@ -619,27 +622,27 @@ namespace VelleLio
 
                             if (PrecioMayoristaCantidadMayor)
                             {
-                                // On a merged unit row the tier is chosen from the merged quantity
-                                // in column 2, which already includes the promotion multiplier,
-                                // not from the quantity just typed. The total is the chosen rate
-                                // times that merged quantity. Column 4 is rewritten only when the
-                                // wholesale-derived rate applies; below it, the unit price written
-                                // when the row was created stays.
-                                if (Convert.ToDouble(nuevocantMayorista2) < Convert.ToDouble(equivalencia))
+                                // On a merged unit row the tier is chosen from the merged entered
+                                // quantity (column 2 divided by the promotion multiplier, plus the
+                                // quantity just typed), as on a new unit row. The total is the
+                                // chosen rate times that merged entered quantity. Column 4 is
+                                // rewritten only when the wholesale-derived rate applies; below it,
+                                // the unit price written when the row was created stays.
+                                if (Convert.ToDouble(cantEquivalencia) < Convert.ToDouble(equivalencia))
 
-                                    totalparciaUnitario = TipoDouble(puDetalle) * nuevocantMayorista2;
+                                    totalparciaUnitario = TipoDouble(puDetalle) * cantEquivalencia;
                                 else
                                 {
                                     // The rate here is the wholesale price spread over the
                                     // equivalence count. Example: 120 / 12 = 10.00 per unit, times
                                     // 15 units merged gives 150.00.
-                                    totalparciaUnitario = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * nuevocantMayorista2;
+                                    totalparciaUnitario = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * cantEquivalencia;
                                     grid1.Cell(ind, 4).Text = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)).ToString("##,##0.00");
                                 }
                             }
                             else
                             {
-                                totalparciaUnitario = (TipoDouble(puDetalle) * nuevocantMayorista2);
+                                totalparciaUnitario = (TipoDouble(puDetalle) * cantEquivalencia);
                             }
 
                             grid1.Cell(ind, 5).Text = (totalparciaUnitario).ToString("##,##0.00");
@@ -652,7 +655,7 @@ namespace VelleLio
                             else
                             {
                                 // Merged unit excise is the merged quantity times the rate,
-                                // divided by the raw equivalence. Example: 24.00 × 12 / 12 =
+                                // divided by the equivalence. Example: 24.00 × 12 / 12 =
                                 // 24.00.
                                 grid1.Cell(ind, 19).Text = (Convert.ToDouble(nuevocantMayorista2) * Convert.ToDouble(ice) / Convert.ToDouble(equivalenciaFlete)).ToString("##,##0.00");
                                 grid1.Cell(ind, 20).Text = ice;
@@ -826,18 +829,18 @@ namespace VelleLio
 
                                 if (PrecioMayoristaCantidadMayor)
                                 {
-                                    if (Convert.ToDouble(nuevocantMayorista2) < Convert.ToDouble(equivalencia))
+                                    if (Convert.ToDouble(cantEquivalencia) < Convert.ToDouble(equivalencia))
 
-                                        totalparciaUnitario = TipoDouble(puDetalle) * nuevocantMayorista2;
+                                        totalparciaUnitario = TipoDouble(puDetalle) * cantEquivalencia;
                                     else
                                     {
-                                        totalparciaUnitario = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * nuevocantMayorista2;
+                                        totalparciaUnitario = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * cantEquivalencia;
                                         grid1.Cell(ind, 4).Text = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)).ToString("##,##0.00");
                                     }
                                 }
                                 else
                                 {
-                                    totalparciaUnitario = (TipoDouble(puDetalle) * nuevocantMayorista2);
+                                    totalparciaUnitario = (TipoDouble(puDetalle) * cantEquivalencia);
                                 }
 
                                 grid1.Cell(ind, 5).Text = (totalparciaUnitario).ToString("##,##0.00");
@@ -978,17 +981,17 @@ namespace VelleLio
 
                         if (PrecioMayoristaCantidadMayor)
                         {
-                            if (Convert.ToDouble(nuevocantMayorista2) < Convert.ToDouble(equivalencia))
-                                totalparciaUnitario = TipoDouble(puDetalle) * nuevocantMayorista2;
+                            if (Convert.ToDouble(cantEquivalencia) < Convert.ToDouble(equivalencia))
+                                totalparciaUnitario = TipoDouble(puDetalle) * cantEquivalencia;
                             else
                             {
-                                totalparciaUnitario = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * nuevocantMayorista2;
+                                totalparciaUnitario = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)) * cantEquivalencia;
                                 grid1.Cell(ind, 4).Text = (Convert.ToDouble(precio) / Convert.ToDouble(equivalencia)).ToString("##,##0.00");
                             }
                         }
                         else
                         {
-                            totalparciaUnitario = (TipoDouble(puDetalle) * nuevocantMayorista2);
+                            totalparciaUnitario = (TipoDouble(puDetalle) * cantEquivalencia);
                         }
 
                         grid1.Cell(ind, 5).Text = (totalparciaUnitario).ToString("##,##0.00");

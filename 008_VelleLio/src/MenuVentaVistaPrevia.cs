@@ -679,7 +679,7 @@ namespace VelleLio
                             double TotalCondicion = Convert.ToDouble(frmCalculadora.txtnumeros.Text);
                             // The stock probe steps through whole units and ends on the exact
                             // amount. For 3.5, LimiteFor is 4 and the amounts tried are 1, 2, 3
-                            // and then 3.5 (TotalCondicion - 3). CantidadAEliminar keeps the last
+                            // and then 3.5 (TotalCondicion). CantidadAEliminar keeps the last
                             // amount that returned rows. The loop stops at the first amount that
                             // returns none, so CantidadAEliminar stays 0 when even one unit cannot
                             // be covered.
@@ -689,7 +689,7 @@ namespace VelleLio
                                 double variable = Convert.ToDouble(i);
                                 if (i == LimiteFor)
                                 {
-                                    variable = TotalCondicion - (i - 1);
+                                    variable = TotalCondicion;
                                     dt2 = Menu3.ObtieneInsumosNecesarios(variable, grid1.Cell(Fila, 1).Text, CodSuc);
                                     if (dt2.Rows.Count > 0)
                                     {

@@ -426,6 +426,7 @@ namespace VelleLio
                             // fails, the method leaves at once and the row stays in the grid.
                             bool incrementoInsumoStock = Menu3.IncrementainsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(indexRow, 2).Text), grid1.Cell(indexRow, 1).Text);
                             if (!incrementoInsumoStock) return;
+                        }
                             string codigoProductoPadre = "";
                             decimal CantidadProductoPadre;
                             CantidadProductoPadre = 0;
@@ -460,7 +461,6 @@ namespace VelleLio
                             }
                             grid1.Refresh();
                             FuncionRecalculo();
-                        }
                         // This runs after every deletion while recipes are active, even when the
                         // product had no supplies.
                         InsertaProductosAcumulados();

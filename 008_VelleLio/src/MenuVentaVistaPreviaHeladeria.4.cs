@@ -62,8 +62,10 @@ namespace VelleLio
                 string sEquivalenciaDetalle = dtConsulta.Rows[0]["EQUIVALENCIA_DETALLE"].ToString();
 
                 // A zero equivalence becomes 1 so the price / equivalence divisions below stay
-                // finite. sEquivalenciaDetalle reads the same column but keeps the value as read.
+                // finite. sEquivalenciaDetalle reads the same column, divides the unit excise and
+                // becomes 1 the same way.
                 if (Convert.ToDouble(sEquivalencia) == 0) sEquivalencia = "1";
+                if (Convert.ToDouble(sEquivalenciaDetalle) == 0) sEquivalenciaDetalle = "1";
                 // The promotion quantity multiplies the units put on the line but not the charged
                 // amount. Example: 3 entered with promo 2 gives quantity 6.00, while the amount is
                 // price × 3.
@@ -576,16 +578,16 @@ namespace VelleLio
 
                             if (PrecioMayoristaCantidadMayor)
                             {
-                                // Existing unit rows compare the accumulated quantity, promo units
-                                // included, against the equivalence, so adding units can move the
-                                // whole row to the wholesale-derived price. Example: equivalence
-                                // 12, price 120: 10 on the row plus 2 gives 12, priced at 10.00
-                                // each for 120.00.
-                                if (Convert.ToDouble(dTempQueCantidad1) < Convert.ToDouble(sEquivalencia))
-                                    dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempQueCantidad1;
+                                // Existing unit rows compare the accumulated entered quantity,
+                                // promo units excluded as on new rows, against the equivalence, so
+                                // adding units can move the whole row to the wholesale-derived
+                                // price. Example: equivalence 12, price 120: 10 on the row plus 2
+                                // gives 12, priced at 10.00 each for 120.00.
+                                if (Convert.ToDouble(dTempCuantos1) < Convert.ToDouble(sEquivalencia))
+                                    dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempCuantos1;
                                 else
                                 {
-                                    dTempQueImporte1 = (Convert.ToDouble(sPrecio) / Convert.ToDouble(sEquivalencia)) * dTempQueCantidad1;
+                                    dTempQueImporte1 = (Convert.ToDouble(sPrecio) / Convert.ToDouble(sEquivalencia)) * dTempCuantos1;
                                     // Column 4 is rewritten only on this branch; on the
                                     // detail-price branch it keeps whatever text the row already
                                     // had.
@@ -594,7 +596,7 @@ namespace VelleLio
                             }
                             else
                             {
-                                dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempQueCantidad1;
+                                dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempCuantos1;
                             }
 
                             grid1.Cell(iFila, 5).Text = dTempQueImporte1.ToString("##,##0.00"); // importe
@@ -769,17 +771,17 @@ namespace VelleLio
 
                                 if (PrecioMayoristaCantidadMayor)
                                 {
-                                    if (Convert.ToDouble(dTempQueCantidad1) < Convert.ToDouble(sEquivalencia))
-                                        dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempQueCantidad1;
+                                    if (Convert.ToDouble(dTempCuantos1) < Convert.ToDouble(sEquivalencia))
+                                        dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempCuantos1;
                                     else
                                     {
-                                        dTempQueImporte1 = (Convert.ToDouble(sPrecio) / Convert.ToDouble(sEquivalencia)) * dTempQueCantidad1;
+                                        dTempQueImporte1 = (Convert.ToDouble(sPrecio) / Convert.ToDouble(sEquivalencia)) * dTempCuantos1;
                                         grid1.Cell(iFila, 4).Text = (Convert.ToDouble(sPrecio) / Convert.ToDouble(sEquivalencia)).ToString("##,##0.00"); // precio unitario = precio / equiv detalle
                                     }
                                 }
                                 else
                                 {
-                                    dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempQueCantidad1;
+                                    dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempCuantos1;
                                 }
 
                                 grid1.Cell(iFila, 5).Text = dTempQueImporte1.ToString("##,##0.00"); // importe
@@ -916,17 +918,17 @@ namespace VelleLio
 
                         if (PrecioMayoristaCantidadMayor)
                         {
-                            if (Convert.ToDouble(dTempQueCantidad1) < Convert.ToDouble(sEquivalencia))
-                                dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempQueCantidad1;
+                            if (Convert.ToDouble(dTempCuantos1) < Convert.ToDouble(sEquivalencia))
+                                dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempCuantos1;
                             else
                             {
-                                dTempQueImporte1 = (Convert.ToDouble(sPrecio) / Convert.ToDouble(sEquivalencia)) * dTempQueCantidad1;
+                                dTempQueImporte1 = (Convert.ToDouble(sPrecio) / Convert.ToDouble(sEquivalencia)) * dTempCuantos1;
                                 grid1.Cell(iFila, 4).Text = (Convert.ToDouble(sPrecio) / Convert.ToDouble(sEquivalencia)).ToString("##,##0.00"); // precio unitario = precio / equiv detalle
                             }
                         }
                         else
                         {
-                            dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempQueCantidad1;
+                            dTempQueImporte1 = TipoDouble(sPrecioUnitDetalle) * dTempCuantos1;
                         }
 
                         grid1.Cell(iFila, 5).Text = dTempQueImporte1.ToString("##,##0.00"); // importe

@@ -625,11 +625,10 @@ namespace VelleLio
                         else
                         {
                             // There is not enough stock for the full amount, so probe upward one
-                            // unit at a time. The last probe is the remainder cantidadFloat - (i -
-                            // 1), not the full amount. For 3.5 the probes are 1, 2, 3 and then
-                            // 0.5; for 3 they are 1, 2 and then 1. cantidadMaxima keeps the last
-                            // probe that had stock, and the loop stops at the first one that has
-                            // none.
+                            // unit at a time. The last probe is the full amount cantidadFloat.
+                            // For 3.5 the probes are 1, 2, 3 and then 3.5; for 3 they are 1, 2
+                            // and then 3. cantidadMaxima keeps the last probe that had stock,
+                            // and the loop stops at the first one that has none.
                             double cantidadMaxima = 0;
                             double cantidadFloat = Convert.ToDouble(frmCalculadora.txtnumeros.Text);
                             int cantidadEntera = Convert.ToInt32(Math.Ceiling(Convert.ToDecimal(frmCalculadora.txtnumeros.Text)).ToString());
@@ -638,7 +637,7 @@ namespace VelleLio
                                 double cantidadTemporal = Convert.ToDouble(i);
                                 if (i == cantidadEntera)
                                 {
-                                    cantidadTemporal = cantidadFloat - (i - 1);
+                                    cantidadTemporal = cantidadFloat;
                                     datos = Menu3.ObtieneInsumosNecesarios(cantidadTemporal, grid1.Cell(fila, 1).Text, CodSuc);
                                     if (datos.Rows.Count > 0)
                                     {

@@ -427,6 +427,7 @@ namespace VelleLio
                         {
                             bool resultadoInsumo = Menu3.IncrementainsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
                             if (!resultadoInsumo) return;
+                        }
                             #region EliminándoSabores
                             string codigoKombo = "";
                             decimal cantidadKombo = 0;
@@ -461,7 +462,6 @@ namespace VelleLio
                             #endregion
                             grid1.Refresh();
                             FuncionRecalculo();
-                        }
                         InsertaProductosAcumulados();
                     }
                     #endregion

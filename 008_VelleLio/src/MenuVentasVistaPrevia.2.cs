@@ -272,6 +272,7 @@ namespace VelleLio
                             bool SiExiste = Menu3.IncrementainsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(row, 2).Text), grid1.Cell(row, 1).Text);
                             if (!SiExiste)
                                 return;
+                        }
                             string CodIgualActivaDesactiva = "";
                             decimal CantIgualActivaDesactiva = 0;
                             string Correlativo = "";
@@ -306,7 +307,6 @@ namespace VelleLio
                             grid1.Refresh();
 
                             FuncionRecalculo();
-                        }
                         InsertaProductosAcumulados();
                     }
                     else

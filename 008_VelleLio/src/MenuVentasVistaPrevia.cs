@@ -604,7 +604,7 @@ namespace VelleLio
 							double CantRetorno = 0;
 							double CantAux2 = Convert.ToDouble(frmCalculadora.txtnumeros.Text);
 							// This finds the largest quantity the stock covers. The search steps
-							// 1, 2, and so on, and the last step uses the fractional remainder.
+							// 1, 2, and so on, and the last step uses the full quantity.
 							// For 2.5 it tries 1, 2 and then 2.5. If 2 passes and 2.5 fails,
 							// CantRetorno is 2. If even 1 fails, CantRetorno stays 0.
 							int CantAux = Convert.ToInt32(Math.Ceiling(Convert.ToDecimal(frmCalculadora.txtnumeros.Text)).ToString());
@@ -614,7 +614,7 @@ namespace VelleLio
 								double NumAux = Convert.ToDouble(i);
 								if (i == CantAux)
 								{
-									NumAux = CantAux2 - (i - 1);
+									NumAux = CantAux2;
 									Insumos = Menu3.ObtieneInsumosNecesarios(NumAux, grid1.Cell(Fila, 1).Text, CodSuc);
 									if (Insumos.Rows.Count > 0)
 									{

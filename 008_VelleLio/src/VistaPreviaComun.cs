@@ -299,7 +299,7 @@ namespace VelleLio
                     Completo[contCompleto++] = cadenaaux;
                     posini = i + 2;
                 }
-                if (i == (cadena.Length - 1))
+                if (i == (cadena.Length - 1) && posini <= i + 1)
                 {
                     cadenaaux = cadena.Substring(posini, i - posini + 1);
                     Completo[contCompleto++] = cadenaaux;

@@ -729,7 +729,9 @@ namespace VelleLio
                         if (exito && (respuestaG.Rows.Count > 0 || resultado.Success == CtrlBaseDto.Satisfactorio))
                         {
                             // Sending runs behind a modal wait window limited by WN_TIMEOUTHILO
-                            // seconds. res is cleared beforehand so a timeout leaves it null.
+                            // seconds. res is cleared beforehand so a timeout leaves it null. An
+                            // offline emission with no response is kept as an offline invoice,
+                            // with no additional data.
                             using (WaitWindow waitWindow = new WaitWindow(EnviaFacSIAT))
                             {
                                 waitWindow.MaxSegundos = (int)Principal.WN_TIMEOUTHILO;
@@ -743,6 +745,13 @@ namespace VelleLio
                                     {
                                         correcto = true,
                                         codigoResultado = 908
+                                    };
+                                }
+                                else if (res == null)
+                                {
+                                    res = new FacturaResponseDto
+                                    {
+                                        correcto = true
                                     };
                                 }
                             }
@@ -862,7 +871,7 @@ namespace VelleLio
                                         BaseFont customfont;
                                         customfont = BaseFont.CreateFont("lucon.ttf", BaseFont.CP1252, BaseFont.EMBEDDED, true, RecursoNew.lucon, null);
 
-                                        CommonClass.Funciones.generaCopiaDigitalSfe(respuesta.Fecha, respuesta.NumeroFactura, _FacturaEmitidaDto.Cuf, ImpFactNuev, Principal.WC_DIR_COPIA, NumAutorizacion, customfont);
+                                        CommonClass.Funciones.generaCopiaDigitalSfe(respuesta.Fecha, respuesta.NumeroFactura, _Sfe_FacturaIceCabeceraDto.cuf, ImpFactNuev, Principal.WC_DIR_COPIA, NumAutorizacion, customfont);
                                     }
                                 }
 
@@ -1062,7 +1071,7 @@ namespace VelleLio
                     // Without electronic invoicing, the invoice number, order number, time and
                     // promo flag come from fixed columns 2, 1, 8 and 9 of the first
                     // stored-procedure row.
-                    if (exito && (respuestaG.Rows.Count > 0 || resultado.Success == CtrlBaseDto.Satisfactorio))
+                    if (exito && (Principal.ActivaSFE ? resultado.Success == CtrlBaseDto.Satisfactorio : respuestaG.Rows.Count > 0))
                     {
                         if (!Principal.ActivaSFE)
                         {

@@ -60,7 +60,7 @@ namespace DataAccessLayer
                 cmd.CommandTimeout = 200;
                 for (int i = 0; i < Lista.Count; i++)
                 {
-                    cmd.Parameters.AddWithValue(Lista[i].NombreParametro, Lista[i].ValorParametro);
+                    cmd.Parameters.AddWithValue(Lista[i].NombreParametro, (object)Lista[i].ValorParametro ?? DBNull.Value);
                 }
                 try
                 {

@@ -88,7 +88,7 @@ namespace DataAccessLayer
                         Comando.CommandTimeout = 200;
 
                         for (int i = 0; i < Lista.Count; i++)
-                            Comando.Parameters.AddWithValue(Lista[i].NombreParametro, Lista[i].ValorParametro);
+                            Comando.Parameters.AddWithValue(Lista[i].NombreParametro, (object)Lista[i].ValorParametro ?? DBNull.Value);
 
                         // The connection is opened only after all parameters are attached. It is
                         // disposed by the using block whether or not the call succeeds.
@@ -125,7 +125,7 @@ namespace DataAccessLayer
 
                         for (int i = 0; i < Lista.Count; i++)
                         {
-                            Consulta.SelectCommand.Parameters.AddWithValue(Lista[i].NombreParametro, Lista[i].ValorParametro);
+                            Consulta.SelectCommand.Parameters.AddWithValue(Lista[i].NombreParametro, (object)Lista[i].ValorParametro ?? DBNull.Value);
 
                         }
                         Conexion.Open();
@@ -195,7 +195,7 @@ namespace DataAccessLayer
                         Comando.CommandTimeout = 200;
 
                         for (int i = 0; i < Lista.Count; i++)
-                            Comando.Parameters.AddWithValue(Lista[i].NombreParametro, Lista[i].ValorParametro);
+                            Comando.Parameters.AddWithValue(Lista[i].NombreParametro, (object)Lista[i].ValorParametro ?? DBNull.Value);
 
                         Conexion.Open();
                         retorno = Comando.ExecuteNonQuery();
@@ -274,7 +274,7 @@ namespace DataAccessLayer
 
                 for (int i = 0; i < Lista.Count; i++)
                 {
-                    Comando.Parameters.AddWithValue(Lista[i].NombreParametro, Lista[i].ValorParametro);
+                    Comando.Parameters.AddWithValue(Lista[i].NombreParametro, (object)Lista[i].ValorParametro ?? DBNull.Value);
                 }
 
                 try

@@ -395,8 +395,9 @@ namespace VelleLio.Alratia
                     // space. Example: "2 Queso - Tocino" gives "2 Queso " and "Tocino".
                     inicio = i + 2;
                 }
-                // The last character closes the final entry, even when no '-' was seen.
-                if (i == cadena.Length - 1)
+                // The last character closes the final entry, even when no '-' was seen. A
+                // trailing '-' has already closed the last entry, so nothing is left to add.
+                if (i == cadena.Length - 1 && inicio <= i + 1)
                 {
                     resultado = cadena.Substring(inicio, i - inicio + 1);
                     _Completo[_ContCompleto++] = resultado;

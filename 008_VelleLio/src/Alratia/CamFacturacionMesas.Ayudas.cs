@@ -665,6 +665,10 @@ namespace VelleLio.Alratia
                                 }
                             }
                         }
+                        if (Texto1 != "")
+                            dk.ImpresionInicio("  " + Texto1);
+                        Texto1 = "";
+                        ContadorLoop = 2;
                         // Column 12, when filled, is printed as its own line under the item.
                         if (gridflex.Cell(i2, 12).Text != "")
                             dk.ImpresionInicio(gridflex.Cell(i2, 12).Text);
@@ -755,6 +759,10 @@ namespace VelleLio.Alratia
                                 }
                             }
                         }
+                        if (Texto1 != "")
+                            dk.ImpresionInicio("  " + Texto1);
+                        Texto1 = "";
+                        ContadorLoop = 2;
                         if (gridflex.Cell(i2, 12).Text != "")
                             dk.ImpresionInicio(gridflex.Cell(i2, 12).Text);
                     }
