@@ -326,8 +326,6 @@ namespace VelleLio.Tests
         [Fact]
         public void VentaExpress_FacturaManualConDescuento_CobraLaLineaMenosSuDescuento()
         {
-            string sfe = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'"));
-            CambiaConfig("WL_ACT_FACT_SFE", "False");
             int anterior = UltimaFactura();
             Ingresa();
             try
@@ -358,7 +356,6 @@ namespace VelleLio.Tests
             }
             finally
             {
-                CambiaConfig("WL_ACT_FACT_SFE", sfe);
                 Sale();
             }
         }
