@@ -161,7 +161,7 @@ namespace VelleLio
                 // The invoice is only written when either grid has more than the header row; a
                 // company with no products of its own in this order gets no invoice, receipt or
                 // balance change.
-                if (dgwDatos.Rows > 1 || Grilla.Rows > 1)
+                if (dgwDatos.Rows > 1 || (this.contadorEmpresas == 1 && Grilla.Rows > 1))
                 {
                     DataTable codControl = null;
                     int idFactura = 0;
@@ -237,7 +237,7 @@ namespace VelleLio
                                 dtSucII = Funciones.ImprimirFactura(sucursalInfo.Rows[0][0].ToString(), sucursalInfo.Rows[0][1].ToString(), sucursalInfo.Rows[0][2].ToString(),
                                   DosificacionInfo.Rows[0][0].ToString(), NIT, Int32.Parse(codControl.Rows[0][2].ToString()), nroAutorizacion, Convert.ToDateTime(codControl.Rows[0][3].ToString()), txtRazonSocial.Text, txtNit.Text,
                                   false, this.FechaHoraServidor, codControl.Rows[0][0].ToString(), Convert.ToDateTime(DosificacionInfo.Rows[0][1].ToString()), NombreInfo.Rows[0][0].ToString(),
-                                  Int32.Parse(codControl.Rows[0][1].ToString()), dtDetalle, anotado, vales + (TipoDouble(txtTotal.Text) - TipoDouble(txtTotal.Text)), TarjetaCredito, 0, cobrado, PuntoV, NombreDescuento,
+                                  Int32.Parse(codControl.Rows[0][1].ToString()), dtDetalle, anotado, vales + (TipoDouble(txtTotal.Text) - TipoDouble(txtNetoPagar.Text)), TarjetaCredito, 0, cobrado, PuntoV, NombreDescuento,
                                   empresa, nombreEmpresa, this.actvidadEconomica, DireccionGrafica, TelefonoGrafica, DosificacionInfo.Rows[0][3].ToString(),
                                   Int32.Parse(this.numHabilitacionCajero), facturaConFuentePersonalizada, lineaCUF, false, UsarICE, 0, this.HoraFactura, ImprimeHoraFactura, 0, false);
                             }
@@ -268,7 +268,7 @@ namespace VelleLio
                                 dtSucII = Funciones.ImprimirFactura36(sucursalInfo.Rows[0][0].ToString(), sucursalInfo.Rows[0][1].ToString(), sucursalInfo.Rows[0][2].ToString(),
                                   DosificacionInfo.Rows[0][0].ToString(), NIT, Int32.Parse(codControl.Rows[0][2].ToString()), nroAutorizacion, Convert.ToDateTime(codControl.Rows[0][3].ToString()), txtRazonSocial.Text, txtNit.Text,
                                   false, this.FechaHoraServidor, codControl.Rows[0][0].ToString(), Convert.ToDateTime(DosificacionInfo.Rows[0][1].ToString()), NombreInfo.Rows[0][0].ToString(),
-                                  Int32.Parse(codControl.Rows[0][1].ToString()), dtDetalle, anotado, vales + (TipoDouble(txtTotal.Text) - TipoDouble(txtTotal.Text)), TarjetaCredito, 0, cobrado, PuntoV, NombreDescuento,
+                                  Int32.Parse(codControl.Rows[0][1].ToString()), dtDetalle, anotado, vales + (TipoDouble(txtTotal.Text) - TipoDouble(txtNetoPagar.Text)), TarjetaCredito, 0, cobrado, PuntoV, NombreDescuento,
                                   empresa, nombreEmpresa, this.actvidadEconomica, DireccionGrafica, TelefonoGrafica, DosificacionInfo.Rows[0][3].ToString(),
                                   Int32.Parse(this.numHabilitacionCajero), facturaConFuentePersonalizada, lineaCUF, false, UsarICE, 0, this.HoraFactura, ImprimeHoraFactura, 0, false);
                             }
@@ -456,7 +456,7 @@ namespace VelleLio
                 else
                     llenarMaterialUsoProduccion(dtMP, Grilla);
 
-                if (dgwDatos.Rows > 1 || Grilla.Rows > 1)
+                if (dgwDatos.Rows > 1 || (this.contadorEmpresas == 1 && Grilla.Rows > 1))
                 {
                     DataTable codControl = null;
 
@@ -529,7 +529,7 @@ namespace VelleLio
                                 dtSucII = Funciones.ImprimirFactura(sucursalInfo.Rows[0][0].ToString(), sucursalInfo.Rows[0][1].ToString(), sucursalInfo.Rows[0][2].ToString(),
                                   DosificacionInfo.Rows[0][0].ToString(), NIT, Int32.Parse(codControl.Rows[0][2].ToString()), nroAutorizacion, Convert.ToDateTime(codControl.Rows[0][3].ToString()), txtRazonSocial.Text, txtNit.Text,
                                   false, this.FechaHoraServidor, codControl.Rows[0][0].ToString(), Convert.ToDateTime(DosificacionInfo.Rows[0][1].ToString()), NombreInfo.Rows[0][0].ToString(),
-                                  Int32.Parse(codControl.Rows[0][1].ToString()), dtDetalle, anotado, vales + (TipoDouble(txtTotal.Text) - TipoDouble(txtTotal.Text)), TarjetaCredito, 0, cobrado, PuntoV, NombreDescuento,
+                                  Int32.Parse(codControl.Rows[0][1].ToString()), dtDetalle, anotado, vales + (TipoDouble(txtTotal.Text) - TipoDouble(txtNetoPagar.Text)), TarjetaCredito, 0, cobrado, PuntoV, NombreDescuento,
                                   empresa, nombreEmpresa, this.actvidadEconomica, DireccionGrafica, TelefonoGrafica, DosificacionInfo.Rows[0][3].ToString(),
                                   Int32.Parse(this.numHabilitacionCajero), facturaConFuentePersonalizada, lineaCUF, false, UsarICE, 0, this.HoraFactura, ImprimeHoraFactura, 0, false);
                             }
@@ -560,7 +560,7 @@ namespace VelleLio
                                 dtSucII = Funciones.ImprimirFactura36(sucursalInfo.Rows[0][0].ToString(), sucursalInfo.Rows[0][1].ToString(), sucursalInfo.Rows[0][2].ToString(),
                                   DosificacionInfo.Rows[0][0].ToString(), NIT, Int32.Parse(codControl.Rows[0][2].ToString()), nroAutorizacion, Convert.ToDateTime(codControl.Rows[0][3].ToString()), txtRazonSocial.Text, txtNit.Text,
                                   false, this.FechaHoraServidor, codControl.Rows[0][0].ToString(), Convert.ToDateTime(DosificacionInfo.Rows[0][1].ToString()), NombreInfo.Rows[0][0].ToString(),
-                                  Int32.Parse(codControl.Rows[0][1].ToString()), dtDetalle, anotado, vales + (TipoDouble(txtTotal.Text) - TipoDouble(txtTotal.Text)), TarjetaCredito, 0, cobrado, PuntoV, NombreDescuento,
+                                  Int32.Parse(codControl.Rows[0][1].ToString()), dtDetalle, anotado, vales + (TipoDouble(txtTotal.Text) - TipoDouble(txtNetoPagar.Text)), TarjetaCredito, 0, cobrado, PuntoV, NombreDescuento,
                                   empresa, nombreEmpresa, this.actvidadEconomica, DireccionGrafica, TelefonoGrafica, DosificacionInfo.Rows[0][3].ToString(),
                                   Int32.Parse(this.numHabilitacionCajero), facturaConFuentePersonalizada, lineaCUF, false, UsarICE, 0, this.HoraFactura, ImprimeHoraFactura, 0, false);
                             }
