@@ -1120,7 +1120,7 @@ namespace VelleLio
                                             generaCopiaDigital(respuestaG, NumAutorizacion, tbl);
                                     }
                                 }
-                                else
+                                else if (!Principal.ActivaSFE)
                                 {
                                     // For a later company, a ticket with receivable or card
                                     // amounts shows zero cash. Otherwise the cash column shows the
@@ -1134,7 +1134,7 @@ namespace VelleLio
                                         generaCopiaDigital(respuestaG, NumAutorizacion, tbl);
                                 }
                             }
-                            else
+                            else if (!Principal.ActivaSFE)
                             {
                                 if (contadorEmpresas == 1)
                                     tbl = CommonClass.Funciones.ImprimirFactura36(tbl1.Rows[0][0].ToString(), tbl1.Rows[0][1].ToString(), tbl1.Rows[0][2].ToString(), tbl2.Rows[0][0].ToString(), NIT, int.Parse(respuestaG.Rows[0][2].ToString()), NumAutorizacion, Convert.ToDateTime(respuestaG.Rows[0][3].ToString()), txtRazonSocial.Text, numero_1.Text, false, _FechaHoraServidor, respuestaG.Rows[0][0].ToString(), Convert.ToDateTime(tbl2.Rows[0][1].ToString()), tbl3.Rows[0][0].ToString(), int.Parse(respuestaG.Rows[0][1].ToString()), _Detalle, MontoEfecitvo, MontoVales + (TipoDouble(txtTotal.Text) - TipoDouble(Total_Neto.Text)), MontoTarjeta, TipoDouble(Cambio_Descuento.Text), MontoCuentasxCobrar, _PuntoV, NombreDescuento, NombreEmpresa, Sistema, _ActvidadEconomica, DireccionEmpresa, TelefonoEmpresa, tbl2.Rows[0][3].ToString(), Convert.ToInt32(_NumHabilitacionCajero), _FuenteFactura, _GlosaMultiple, false, _UsarICE, _IceMontoEmpresa, _HoraFactura, _ImprimeHoraFactura, 0);
