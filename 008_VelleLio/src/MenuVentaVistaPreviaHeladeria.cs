@@ -366,21 +366,21 @@ namespace VelleLio
                         int cantidad = int.Parse(productos.Rows[i - 1][2].ToString());
                         for (int j = 1; j <= cantidad; j++)
                         {
-                            MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.ArmaGrillaVenta(productos.Rows[i - 1][1].ToString());
+                            this.ArmaGrillaVenta(productos.Rows[i - 1][1].ToString());
                         }
                         // Grid row i is taken to be the line for result row i - 1, because grid
                         // rows start at 1 after the header row. Result columns 3-5 fill grid
                         // columns 3-5, and result columns 6-10 fill grid columns 8-12; for
                         // example, result column 7 lands in grid column 9.
-                        MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.grid1.Cell(i, 3).Text = productos.Rows[i - 1][3].ToString().Trim();
-                        MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.grid1.Cell(i, 4).Text = productos.Rows[i - 1][4].ToString().Trim();
-                        MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.grid1.Cell(i, 5).Text = productos.Rows[i - 1][5].ToString().Trim();
-                        MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.grid1.Cell(i, 8).Text = productos.Rows[i - 1][6].ToString().Trim();
-                        MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.grid1.Cell(i, 9).Text = productos.Rows[i - 1][7].ToString().Trim();
-                        MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.grid1.Cell(i, 10).Text = productos.Rows[i - 1][8].ToString().Trim();
-                        MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.grid1.Cell(i, 11).Text = productos.Rows[i - 1][9].ToString().Trim();
-                        MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.grid1.Cell(i, 12).Text = productos.Rows[i - 1][10].ToString().Trim();
-                        MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.grid1.Row(i).AutoFit();
+                        this.grid1.Cell(i, 3).Text = productos.Rows[i - 1][3].ToString().Trim();
+                        this.grid1.Cell(i, 4).Text = productos.Rows[i - 1][4].ToString().Trim();
+                        this.grid1.Cell(i, 5).Text = productos.Rows[i - 1][5].ToString().Trim();
+                        this.grid1.Cell(i, 8).Text = productos.Rows[i - 1][6].ToString().Trim();
+                        this.grid1.Cell(i, 9).Text = productos.Rows[i - 1][7].ToString().Trim();
+                        this.grid1.Cell(i, 10).Text = productos.Rows[i - 1][8].ToString().Trim();
+                        this.grid1.Cell(i, 11).Text = productos.Rows[i - 1][9].ToString().Trim();
+                        this.grid1.Cell(i, 12).Text = productos.Rows[i - 1][10].ToString().Trim();
+                        this.grid1.Row(i).AutoFit();
                     }
                 }
                 this.Text = "Delivery - " + varNombre + " - " + varDireccion;
@@ -556,7 +556,7 @@ namespace VelleLio
                         Literalbs = Numalet.ToCardinal(QuitarComas(Bs.Text));
                         Literal.Text = Literalbs.ToUpper();
                         FuncionRecalculo();
-                        MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.Enabled = true;
+                        this.Enabled = true;
                         frmCalculadora.Close();
                     }
                     else
@@ -599,6 +599,7 @@ namespace VelleLio
                                 if (!validarCantidadComboEspecial(grid1.Cell(fila, 14).Text, grid1.Cell(fila, 16).Text, Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(fila, 1).Text))
                                 {
                                     MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
+                                    Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(fila, 2).Text), grid1.Cell(fila, 1).Text);
                                     return;
                                 }
                             }
@@ -679,6 +680,7 @@ namespace VelleLio
                                     if (!validarCantidadComboEspecial(grid1.Cell(fila, 14).Text, grid1.Cell(fila, 16).Text, Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(fila, 1).Text))
                                     {
                                         MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
+                                        Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(fila, 2).Text), grid1.Cell(fila, 1).Text);
                                         return;
                                     }
                                 }
@@ -703,14 +705,14 @@ namespace VelleLio
                             }
                             else
                             {
-                                int numfilatemporal = grid1.FixedRows;
+                                int numfilatemporal = fila;
                                 DataTable datosTemporal = Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(numfilatemporal, 2).Text), grid1.Cell(numfilatemporal, 1).Text);
                             }
                         }
                         // Runs after every non-delivery edit, whether or not the new quantity was
                         // applied.
                         InsertaProductosAcumulados();
-                        MenuVentaVistaPrevia.frmMenuVentaVistaPrevia.Enabled = true;
+                        this.Enabled = true;
                     }
                     else
                     {
