@@ -825,6 +825,7 @@ namespace VelleLio
                                 if (!validarCantidadComboEspecial(grid1.Cell(fila, 14).Text, grid1.Cell(fila, 16).Text, System.Convert.ToDouble(frmCalculadoraMesas.txtnumeros.Text), grid1.Cell(fila, 1).Text))
                                 {
                                     MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
+                                    if (dtIE.Rows.Count > 0) Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(fila, 2).Text), grid1.Cell(fila, 1).Text);
                                     return;
                                 }
                             }
@@ -915,6 +916,7 @@ namespace VelleLio
                                     if (!validarCantidadComboEspecial(grid1.Cell(fila, 14).Text, grid1.Cell(fila, 16).Text, System.Convert.ToDouble(frmCalculadoraMesas.txtnumeros.Text), grid1.Cell(fila, 1).Text))
                                     {
                                         MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
+                                        if (dtIE.Rows.Count > 0) Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(fila, 2).Text), grid1.Cell(fila, 1).Text);
                                         return;
                                     }
                                 }

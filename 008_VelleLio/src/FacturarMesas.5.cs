@@ -122,8 +122,9 @@ namespace VelleLio
                     idMesaObtenido = Convert.ToInt32(Grilla.Cell(1, 17).Text);
                 }
 
-                // Nothing is inserted when neither grid has product rows beyond the header.
-                if (dgwDatos.Rows > 1 || Grilla.Rows > 1)
+                // Nothing is inserted when the company has no product rows beyond the header; the
+                // whole-order grid counts only for a single company.
+                if (dgwDatos.Rows > 1 || (contadorEmpresas == 1 && Grilla.Rows > 1))
                 {
                     DataTable dtGenera = null;
                     // The same insert is made in four forms: the amount is the net to pay for one
@@ -344,7 +345,7 @@ namespace VelleLio
                 {
                     idMesaObtenido = Convert.ToInt32(Grilla.Cell(1, 17).Text);
                 }
-                if (dgwDatos.Rows > 1 || Grilla.Rows > 1)
+                if (dgwDatos.Rows > 1 || (contadorEmpresas == 1 && Grilla.Rows > 1))
                 {
                     if (contadorEmpresas == 1)
                         if (nroMesa == 0)

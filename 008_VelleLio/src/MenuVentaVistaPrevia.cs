@@ -651,6 +651,7 @@ namespace VelleLio
                                     ,Convert.ToDouble(frmCalculadora.txtnumeros.Text),grid1.Cell(Fila,1).Text))
                                 {
                                     MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
+                                    Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
                                     return;
                                 }
                             }
@@ -734,6 +735,7 @@ namespace VelleLio
                                     , Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(Fila, 1).Text))
                                     {
                                         MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
+                                        Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
                                         return;
                                     }
                                 }
@@ -756,9 +758,9 @@ namespace VelleLio
                             }
                             else
                             {
-                                // On No the quantity is left as it was. This call uses the first
-                                // data row (grid1.FixedRows), not the active row Fila.
-                                int Fila2 = grid1.FixedRows;
+                                // On No the quantity is left as it was. This call uses the active
+                                // row Fila.
+                                int Fila2 = Fila;
                                 System.Data.DataTable dt3 = Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(Fila2, 2).Text), grid1.Cell(Fila2, 1).Text);
                             }
                         }

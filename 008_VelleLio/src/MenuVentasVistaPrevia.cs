@@ -579,6 +579,7 @@ namespace VelleLio
 								if (!validarCantidadComboEspecial(grid1.Cell(Fila, 14).Text, grid1.Cell(Fila, 16).Text, Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(Fila, 1).Text))
 								{
 									System.Windows.Forms.MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
+									Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
 									return;
 								}
 							}
@@ -654,6 +655,7 @@ namespace VelleLio
 									if (!validarCantidadComboEspecial(grid1.Cell(Fila, 14).Text, grid1.Cell(Fila, 16).Text, Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(Fila, 1).Text))
 									{
 										System.Windows.Forms.MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
+										Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
 										return;
 									}
 								}
@@ -676,7 +678,7 @@ namespace VelleLio
 							}
 							else
 							{
-								int NumeroFilasYaFijas = grid1.FixedRows;
+								int NumeroFilasYaFijas = Fila;
 								DataTable InsumosMostrar = Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(NumeroFilasYaFijas, 2).Text), grid1.Cell(NumeroFilasYaFijas, 1).Text);
 							}
 						}

@@ -212,6 +212,7 @@ namespace VelleLio.Alratia
                                     if (!validarCantidadComboEspecial(grid1.Cell(indice_por_combo_especial_nivel_2, 14).Text, grid1.Cell(indice_por_combo_especial_nivel_2, 16).Text, Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(indice_por_combo_especial_nivel_2, 1).Text))
                                     {
                                         MessageBox.Show("La cantidad no debe ser superior a: " + _CantidadItemComboEspecial);
+                                        if (dtInsumosR.Rows.Count > 0) _MenuVentasControlador.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(i, 2).Text), grid1.Cell(i, 1).Text);
                                         return;
                                     }
                                 }

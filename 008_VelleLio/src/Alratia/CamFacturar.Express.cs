@@ -1249,7 +1249,7 @@ namespace VelleLio.Alratia
                                 generaCopiaDigital(dtGuardado, autorizacion, PuntoVentadt);
                             }
                           }
-                          else
+                          else if (dtGuardado.Rows.Count > 0)
                           {
             if (contadorEmpresas == 1)
                             {

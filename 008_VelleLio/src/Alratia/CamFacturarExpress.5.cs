@@ -1172,7 +1172,7 @@ namespace VelleLio.Alratia
                                         if (!Principal.ActivaSFE) generaCopiaDigital(DtMensajerosCafc, NroAutoFactura, dtImpreso);
                                     }
                                 }
-                                else
+                                else if (DtMensajerosCafc.Rows.Count > 0)
                                 {
                                     if (contadorEmpresas == 1)
                                     {
@@ -1231,8 +1231,8 @@ namespace VelleLio.Alratia
                                             wParam, vGlosao, false, _UsarICE, Convert.ToDouble(txtIce.Text), _HoraFactura, _ImprimeHoraFactura,
                                             0, false);
                                     }
-                                    // On the non-thermal path, the digital copy is made whether or
-                                    // not the electronic system is active.
+                                    // On the non-thermal path, the digital copy is made for every
+                                    // invoice saved through the older path.
                                     generaCopiaDigital(DtMensajerosCafc, NroAutoFactura, dtImpreso);
                                 }
                             }
