@@ -186,6 +186,31 @@ namespace VelleLio.Tests
             }
         }
 
+        /// <summary>Electronic invoicing on, sheet printer (TipoImpresora 0).</summary>
+        [Fact]
+        public void VentaExpress_EnLineaEnImpresoraDeHoja_GuardaSuFacturaElectronica()
+        {
+            string sfe = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_ACT_FACT_SFE'"));
+            string impresora = Funciones.leerRegedit("TipoImpresora");
+            CambiaConfig("WL_ACT_FACT_SFE", "True");
+            Funciones.grabarRegedit("TipoImpresora", "0", Microsoft.Win32.RegistryValueKind.String);
+            EnlazaQr();
+            try
+            {
+                Ingresa();
+                int antes = Convert.ToInt32(Valor("SELECT coalesce(max(FACTURACABECERAID), 0) FROM [COI].[SFE_FACTURACABECERA]"));
+                List<string> mensajes = VentaExpressEnEfectivo();
+                Assert.True(CamFacturarExpress.VentaConcluida, string.Join(" | ", mensajes));
+                Assert.Equal("25.00", Filas("SELECT MONTOTOTAL FROM [COI].[SFE_FACTURACABECERA] WHERE FACTURACABECERAID > " + antes));
+            }
+            finally
+            {
+                CambiaConfig("WL_ACT_FACT_SFE", sfe);
+                Funciones.grabarRegedit("TipoImpresora", impresora, Microsoft.Win32.RegistryValueKind.String);
+                Sale();
+            }
+        }
+
         [Fact]
         public void VentaExpress_CobradaConTarjeta_GrabaEImprimeSuFactura()
         {

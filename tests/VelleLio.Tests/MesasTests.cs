@@ -58,8 +58,8 @@ namespace VelleLio.Tests
                 Login.FLogin.Close();
         }
 
-        /// <summary>Charges the table's order in COBRAR MESAS (FacturarMesas), cash, for that customer.</summary>
-        private static void Cobra(int mesa, string cliente)
+        /// <summary>Opens COBRAR MESAS (FacturarMesas) with the table's order loaded.</summary>
+        private static FacturarMesas AbreCobro(int mesa)
         {
             // Back in the sales sub-menu (the table screens hide it).
             SubMenuVentas.SMVentas.Visible = true;
@@ -69,6 +69,13 @@ namespace VelleLio.Tests
             int fila = Enumerable.Range(1, mesas.Rows - 1).Single(f => mesas.Cell(f, 1).Text == mesa.ToString());
             mesas.Range(fila, 1, fila, 1).SelectCells();
             cobro.llenarpedido();
+            return cobro;
+        }
+
+        /// <summary>Charges the table's order in COBRAR MESAS, cash, for that customer.</summary>
+        private static void Cobra(int mesa, string cliente)
+        {
+            FacturarMesas cobro = AbreCobro(mesa);
             cobro.Controls.Find("txtNit", true).Single().Text = "7654321";
             cobro.Controls.Find("txtRazonSocial", true).Single().Text = cliente;
             PulsaSinMensajes(cobro, "Agregar ↓");
@@ -194,13 +201,7 @@ namespace VelleLio.Tests
                 Filas("UPDATE [COI].[REGISTRO_MESA] SET COMANDA = 2 WHERE MESA = 6 AND FACTURADO = 'false'");
                 int anterior = UltimaFactura();
 
-                SubMenuVentas.SMVentas.Visible = true;
-                PulsaSinMensajes(SubMenuVentas.SMVentas, "COBRAR MESAS");
-                FacturarMesas cobro = Application.OpenForms.OfType<FacturarMesas>().Single();
-                FlexCell.Grid mesas = Campo<FlexCell.Grid>(cobro, "gridMesas");
-                int fila = Enumerable.Range(1, mesas.Rows - 1).Single(f => mesas.Cell(f, 1).Text == "6");
-                mesas.Range(fila, 1, fila, 1).SelectCells();
-                cobro.llenarpedido();
+                FacturarMesas cobro = AbreCobro(6);
                 Campo<TextBox>(cobro, "txtNit").Text = "7654321";
                 Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE MESA CON DESCUENTO";
                 Campo<TextBox>(cobro, "txtPorcentaje").Text = "10";
@@ -214,6 +215,50 @@ namespace VelleLio.Tests
             }
             finally
             {
+                Cierra();
+            }
+        }
+
+        /// <summary>
+        /// A table charged to a customer's account (invoiced, WL_FACTCXC) with 10 % off its 25.00:
+        /// the printed invoice carries the 2.50 discount.
+        /// </summary>
+        [Fact]
+        public void CobroDeMesa_ACuentaDeClienteConDescuento_ImprimeLaFacturaConSuDescuento()
+        {
+            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
+            EnlazaQr();
+            string factcxc = Config("WL_FACTCXC", "True");
+            string codigo = "C" + DateTime.Now.ToString("yyMMddHHmmssf");
+            Filas("INSERT INTO [COI].[CUENTA_CREDITO] (CODIGO, PERSONAL, NOMBRE, NIT, RAZON_SOCIAL) VALUES ('" + codigo + "', false, 'CUENTA " + codigo +
+                "', '" + codigo.Substring(1) + "', 'CUENTA " + codigo + "')");
+            Filas("INSERT INTO [COI].[SALDO_CREDITO] (CODIGO, PERSONAL, SALDO) VALUES ('" + codigo + "', false, 100)");
+            var antes = new HashSet<string>(Directory.GetFiles(Impresion, "*.pdf"));
+            try
+            {
+                FacturacionMesas pedido = AbreMesa(2);
+                PulsaSinMensajes(pedido, "POLLO 1/4");
+                PulsaSinMensajes(pedido, "PREPARAR");
+                Filas("UPDATE [COI].[REGISTRO_MESA] SET COMANDA = 2 WHERE MESA = 2 AND FACTURADO = 'false'");
+
+                FacturarMesas cobro = AbreCobro(2);
+                Campo<TextBox>(cobro, "txtPorcentaje").Text = "10";
+                Pulsa(cobro, "&Personal o Cliente", f =>
+                {
+                    var cuenta = (CuentasporCobrarMesas)f;
+                    cuenta.txtCodigo.Text = codigo;
+                    cuenta.txtNombre.Text = "CUENTA " + codigo;
+                    cuenta.btnaceptarCxC.PerformClick();
+                });
+                PulsaSinMensajes(cobro, "Aceptar");
+
+                string factura = ImpresoPdf(antes, "CUENTA " + codigo);
+                Assert.Contains("[]Descuento: Bs", factura);
+                Assert.Contains("22.50", factura);
+            }
+            finally
+            {
+                Config("WL_FACTCXC", factcxc);
                 Cierra();
             }
         }

@@ -163,16 +163,21 @@ namespace VelleLio.Tests
         /// <summary>
         /// Sells a POLLO 1/4 and charges it to a new account of the test's own (a customer's, or
         /// with <paramref name="personal"/> an employee's) with 100 Bs of balance, which the branch
-        /// keeps (WL_SALDCXC). Returns the account's name; the sale is saved on FACTURAR.
+        /// keeps (WL_SALDCXC). Returns the account's name; the sale is saved on FACTURAR. With
+        /// <paramref name="facturada"/> account sales are invoiced (WL_FACTCXC), electronically.
         /// </summary>
-        private static string CargaACuenta(bool personal)
+        private static string CargaACuenta(bool personal, bool facturada = false)
         {
             string codigo = (personal ? "E" : "C") + Unico();
             Valor("INSERT INTO [COI].[CUENTA_CREDITO] (CODIGO, PERSONAL, NOMBRE, NIT, RAZON_SOCIAL) VALUES ('" + codigo + "', " + personal +
                 ", 'CUENTA " + codigo + "', '" + codigo.Substring(1) + "', 'CUENTA " + codigo + "')");
             Valor("INSERT INTO [COI].[SALDO_CREDITO] (CODIGO, PERSONAL, SALDO) VALUES ('" + codigo + "', " + personal + ", 100)");
-            Facturar cobro = Cobro(AbreVenta());
+            Facturacion venta = AbreVenta(facturada);
+            // The invoiced sale is printed on a sheet printer.
+            if (facturada) Funciones.grabarRegedit("TipoImpresora", "0", Microsoft.Win32.RegistryValueKind.String);
+            Facturar cobro = Cobro(venta);
             Principal.WL_SALDCXC = true;
+            Principal.WL_FACTCXC = facturada;
             Assert.Empty(Pulsa(cobro, "CUENTAS POR COBRAR"));
             CuentasporCobrar cuenta = Abierto<CuentasporCobrar>();
             Assert.Equal("25.00", cuenta.Monto.Text);
@@ -202,6 +207,25 @@ namespace VelleLio.Tests
             finally
             {
                 Principal.WL_SALDCXC = false;
+                Cierra();
+            }
+        }
+
+        /// <summary>Invoiced account sale, electronic invoicing on, sheet printer (TipoImpresora 0).</summary>
+        [Fact]
+        public void CargoACuentaDeCliente_FacturadaEnLineaEnImpresoraDeHoja_GuardaLaFacturaYConcluyeLaVenta()
+        {
+            string impresora = Funciones.leerRegedit("TipoImpresora");
+            try
+            {
+                string nombre = CargaACuenta(false, true);
+                Assert.True(Facturar.VentaConcluida);
+                Assert.Equal("25.00", Filas("SELECT MONTOTOTAL FROM [COI].[SFE_FACTURACABECERA] WHERE NOMBRERAZONSOCIAL = '" + nombre + "'"));
+            }
+            finally
+            {
+                Funciones.grabarRegedit("TipoImpresora", impresora, Microsoft.Win32.RegistryValueKind.String);
+                Principal.WL_SALDCXC = Principal.WL_FACTCXC = false;
                 Cierra();
             }
         }
