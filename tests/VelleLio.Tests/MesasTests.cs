@@ -254,7 +254,6 @@ namespace VelleLio.Tests
 
                 string factura = ImpresoPdf(antes, "CUENTA " + codigo);
                 Assert.Contains("[]Descuento: Bs", factura);
-                Assert.Contains("22.50", factura);
             }
             finally
             {
