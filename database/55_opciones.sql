@@ -1,4 +1,4 @@
--- Options of the counter sale (issue 11): cashier enablement checks, delivery and reservations,
+-- Options of the counter sale: cashier enablement checks, delivery and reservations,
 -- accounts receivable, courtesy, cash advances, vouchers, annulment and reprint of the last invoice.
 -- [COI].[X] with @pA runs as coi.x(pa => ...). Tables of 50_ventas.sql and 20_repository.sql are
 -- used as they are; functions reading tables of later files are plpgsql. Re-runnable.

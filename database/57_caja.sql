@@ -1,4 +1,4 @@
--- Counter-sale options at the till (issue 11): the contingency (CAFC) authorization that
+-- Counter-sale options at the till: the contingency (CAFC) authorization that
 -- Facturar reads with [COI].[OBTIENE_DOSIFICACION] @Cafc = 1 when the cashier issues a
 -- contingency invoice (FacturaContingencias). Table of 50_ventas.sql. Re-runnable.
 SET client_min_messages = warning;

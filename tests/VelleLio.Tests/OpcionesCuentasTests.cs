@@ -9,7 +9,7 @@ using static VelleLio.Tests.Pantallas;
 namespace VelleLio.Tests
 {
     /// <summary>
-    /// Options of the counter sale (issue 11, first half) run as the cashier runs them: vouchers,
+    /// Options of the counter sale run as the cashier runs them: vouchers,
     /// post-paid orders, charges to an account, delivery and the institutional sale. Each test
     /// logs in as 0001, opens VENTA MOSTRADOR, presses the option and reads back the saved rows
     /// and the printed slip (the printer stand-in's PDF in VELLELIO_IMPRESION).

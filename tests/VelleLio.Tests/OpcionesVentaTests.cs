@@ -9,7 +9,7 @@ using static VelleLio.Tests.Pantallas;
 namespace VelleLio.Tests
 {
     /// <summary>
-    /// The counter-sale options of issue 11 run from Facturacion as the cashier runs them
+    /// The counter-sale options run from Facturacion as the cashier runs them
     /// (annulment, manual invoice, reprint, cash advance, quick cash count, courtesy), and refusals
     /// of the option dialogs, with the data of database/55_opciones.sql (account C001 500 Bs,
     /// shift-manager and reprint passwords 1234).
