@@ -1,6 +1,6 @@
 -- VelleLio base database (PostgreSQL, in place of the branch's SQL Server database VelleLio).
--- Schemas COI and dbo, the settings table and the functions the first commit calls directly
--- (001 Funciones: receipts, SQL patch runner). [COI].[X] with @pA runs as coi.x(pa => ...).
+-- Schemas COI and dbo, the settings table and the functions CommonClass calls directly
+-- (Funciones: receipts, SQL patch runner). [COI].[X] with @pA runs as coi.x(pa => ...).
 -- The settings rows and [COI].[OBTIENE_CONFIG] are in 30_programa.sql. Re-runnable.
 SET client_min_messages = warning;
 CREATE SCHEMA IF NOT EXISTS coi;

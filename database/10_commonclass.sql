@@ -1,4 +1,4 @@
--- VelleLio: the lists behind 002's combo boxes (BusinessLogic DepositoControlador,
+-- VelleLio: the lists behind ControlesUsuarioWindows' combo boxes (BusinessLogic DepositoControlador,
 -- IceProductoControlador, MercadoControlador, SucursalesControlador, VendedorControlador).
 -- [COI].[X] with @pA runs as coi.x(pa => ...). Re-runnable.
 SET client_min_messages = warning;

@@ -1,4 +1,4 @@
--- 007 Repository.SqlServer: its stored procedures as PostgreSQL functions, and the tables behind them.
+-- Repository.SqlServer: its stored procedures as PostgreSQL functions, and the tables behind them.
 -- [COI].[X] with @pA runs as coi.x(pa => ...). InsertUpdate functions take the entity as JSON in
 -- pentidad and answer Success (0 = done), Data and MensajeError. A procedure that answers in several
 -- shapes (chosen by popciones) returns a cursor with the shape asked for.

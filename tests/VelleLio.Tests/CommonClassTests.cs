@@ -18,7 +18,7 @@ namespace VelleLio.Tests
     public class CommonClassColeccion { }
 
     /// <summary>
-    /// 001 CommonClass and 002's combos through the stand-ins of this machine: the printer
+    /// CommonClass and ControlesUsuarioWindows' combos through the stand-ins of this machine: the printer
     /// (stubs/Impresora: raw jobs as .prn files and PrintDocument jobs as PDF files in the folder
     /// VELLELIO_IMPRESION), the SQL Server stand-in and the SMTP stand-in (stubs/SmtpServidor).
     /// </summary>

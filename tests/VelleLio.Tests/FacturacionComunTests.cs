@@ -25,7 +25,7 @@ namespace VelleLio.Tests
 {
     public class FacturacionComunTests
     {
-        /// <summary>WebRootPath: the wwwroot (Xsd\, Cert\) that 004 copies beside the tests.</summary>
+        /// <summary>WebRootPath: the wwwroot (Xsd\, Cert\) that FacturacionComun copies beside the tests.</summary>
         private class Entorno : IHostingEnvironment
         {
             public string EnvironmentName { get; set; }

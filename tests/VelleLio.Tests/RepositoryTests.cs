@@ -11,7 +11,7 @@ using Xunit;
 namespace VelleLio.Tests
 {
     /// <summary>
-    /// 007's repositories through the SQL Server stand-in and the functions of database/20_repository.sql
+    /// Repository.SqlServer's repositories through the SQL Server stand-in and the functions of database/20_repository.sql
     /// (needs the services of scripts/servicios.sh). Keys are new on every run.
     /// </summary>
     public class RepositoryTests
