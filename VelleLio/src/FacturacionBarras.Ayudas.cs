@@ -9,7 +9,7 @@ namespace VelleLio
 {
     /// <summary>
     /// Ayudas de la venta por código de barras que el resto de FacturacionBarras llama. Son las
-    /// de Facturacion (Facturacion.Ayudas.cs, Facturacion.11.cs, Facturacion.3.cs) con la grilla
+    /// de Facturacion (Facturacion.Ayudas.cs, Facturacion.ImpresionCombos.cs, Facturacion.AceptarFacturacion.cs) con la grilla
     /// dgwProductos y sus columnas por nombre en lugar de grid1.
     /// </summary>
     public partial class FacturacionBarras : Form

@@ -30,7 +30,7 @@ namespace VelleLio
         {
         }
 
-        // (copiado de Facturacion.3)
+        // (copiado de Facturacion.AceptarFacturacion)
         private void AceptarCantCombo_Click(object sender, EventArgs e)
         {
             gbxCantidadComboEspecial.Visible = false;
@@ -64,7 +64,7 @@ namespace VelleLio
             if (btn[40].Visible) btn[40].PerformClick();
         }
 
-        // (copiado de Facturacion.3)
+        // (copiado de Facturacion.AceptarFacturacion)
         private void AceptarCantMayoris_Click(object sender, EventArgs e)
         {
             if (txtCantUnitaria.Text.Trim() == "") txtCantUnitaria.Text = "0";
@@ -215,7 +215,7 @@ namespace VelleLio
             frmAgregados.txt3.Text = grid1.Cell(intRow2, 12).Text;
         }
 
-        // (copiado de Facturacion.3)
+        // (copiado de Facturacion.AceptarFacturacion)
         public void Button_Click1(object sender, EventArgs e)
         {
             if (Principal.WL_FACTSERVS)
@@ -937,7 +937,7 @@ namespace VelleLio
             return Funciones.TipoDouble(num);
         }
 
-        // (copiado de Facturacion.3)
+        // (copiado de Facturacion.AceptarFacturacion)
         private void bCortesia_Click(object sender, EventArgs e)
         {
 
@@ -983,7 +983,7 @@ namespace VelleLio
 
         }
 
-        // (copiado de Facturacion.3)
+        // (copiado de Facturacion.AceptarFacturacion)
         private void bsalircombo_Click(object sender, EventArgs e)
         {
             // ComboSabor is tested first, so it wins when both combo flags are set. It closes the
@@ -1050,7 +1050,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de Facturacion.3)
+        // (copiado de Facturacion.AceptarFacturacion)
         private void btVentaInstitucional_Click(object sender, EventArgs e)
         {
             try
@@ -1100,19 +1100,19 @@ namespace VelleLio
             btn_1.Click -= new EventHandler(btn_1_Click);
         }
 
-        // (copiado de Facturacion.3)
+        // (copiado de Facturacion.AceptarFacturacion)
         private void btncerrar_Click(object sender, EventArgs e)
         {
             this.Close();
         }
 
-        // (copiado de Facturacion.3)
+        // (copiado de Facturacion.AceptarFacturacion)
         private void btncerrar_MouseEnter(object sender, EventArgs e)
         {
             bottoncerrar.ForeColor = System.Drawing.Color.FromArgb(0, 70, 100);
         }
 
-        // (copiado de Facturacion.3)
+        // (copiado de Facturacion.AceptarFacturacion)
         private void btncerrar_MouseLeave(object sender, EventArgs e)
         {
             bottoncerrar.ForeColor = System.Drawing.Color.White;
@@ -1674,7 +1674,7 @@ namespace VelleLio
             return cadena.Replace(" ", "_");
         }
 
-        // (copiado de Facturacion.5)
+        // (copiado de Facturacion.GrillaVenta)
         /// <summary>
         /// Returns true as soon as any row, row 0 included, has a code in column 1 starting with
         /// "S" in either case. An empty cell never matches.
