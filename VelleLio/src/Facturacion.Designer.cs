@@ -85,23 +85,23 @@ namespace VelleLio
                                     ArmaGrillaVentaDeliveryComboEspecial(strProducto, strCodigoPadre);
                                 else
                                     ArmaGrillaVentaComboEspecial(strProducto, strCodigoPadre);
-                                double dblim1 = 0;
-                                double dblim2 = 0;
-                                double dblim3 = 0;
+                                double porcDescuento = 0;
+                                double montoDescuento = 0;
+                                double saldoVale = 0;
                                 if (EsValeValor == true)
                                 {
-                                    dblim1 = ValesQR.DescuentoValeQR / 100d;
-                                    dblim2 = TipoDouble(Bs.Text) * dblim1;
-                                    dblim3 = ValesQR.ValorValeQR + dblim2 - TipoDouble(Bs.Text);
+                                    porcDescuento = ValesQR.DescuentoValeQR / 100d;
+                                    montoDescuento = TipoDouble(Bs.Text) * porcDescuento;
+                                    saldoVale = ValesQR.ValorValeQR + montoDescuento - TipoDouble(Bs.Text);
                                 }
 
-                                dblim3 = Math.Round(dblim3, 5, MidpointRounding.AwayFromZero);
-                                dblim1 = Math.Round(dblim1, 5, MidpointRounding.AwayFromZero);
-                                dblim2 = Math.Round(dblim2, 5, MidpointRounding.AwayFromZero);
+                                saldoVale = Math.Round(saldoVale, 5, MidpointRounding.AwayFromZero);
+                                porcDescuento = Math.Round(porcDescuento, 5, MidpointRounding.AwayFromZero);
+                                montoDescuento = Math.Round(montoDescuento, 5, MidpointRounding.AwayFromZero);
 
-                                Saldo.Text = dblim3.ToString("##,##0.00");
-                                lbldescuento.Text = dblim1.ToString("##,##0.00");
-                                lblMontoDesc.Text = dblim2.ToString("##,##0.00");
+                                Saldo.Text = saldoVale.ToString("##,##0.00");
+                                lbldescuento.Text = porcDescuento.ToString("##,##0.00");
+                                lblMontoDesc.Text = montoDescuento.ToString("##,##0.00");
                             }
                             else
                             {
@@ -404,23 +404,23 @@ namespace VelleLio
                                                 ArmaGrillaVenta(strProductoCod);
                                             }
                                            
-                                            double dblim1 = 0;
-                                            double dblim2 = 0;
-                                            double dblim3 = 0;
+                                            double porcDescuento = 0;
+                                            double montoDescuento = 0;
+                                            double saldoVale = 0;
                                             if (EsValeValor == true)
                                             {
-                                                dblim1 = ValesQR.DescuentoValeQR / 100d;
-                                                dblim2 = TipoDouble(Bs.Text) * dblim1;
-                                                dblim3 = ValesQR.ValorValeQR + dblim2 - TipoDouble(Bs.Text);
+                                                porcDescuento = ValesQR.DescuentoValeQR / 100d;
+                                                montoDescuento = TipoDouble(Bs.Text) * porcDescuento;
+                                                saldoVale = ValesQR.ValorValeQR + montoDescuento - TipoDouble(Bs.Text);
                                             }
 
-                                            dblim3 = Math.Round(dblim3, 5, MidpointRounding.AwayFromZero);
-                                            dblim1 = Math.Round(dblim1, 5, MidpointRounding.AwayFromZero);
-                                            dblim2 = Math.Round(dblim2, 5, MidpointRounding.AwayFromZero);
+                                            saldoVale = Math.Round(saldoVale, 5, MidpointRounding.AwayFromZero);
+                                            porcDescuento = Math.Round(porcDescuento, 5, MidpointRounding.AwayFromZero);
+                                            montoDescuento = Math.Round(montoDescuento, 5, MidpointRounding.AwayFromZero);
 
-                                            Saldo.Text = dblim3.ToString("##,##0.00");
-                                            lbldescuento.Text = dblim1.ToString("##,##0.00");
-                                            lblMontoDesc.Text = dblim2.ToString("##,##0.00");
+                                            Saldo.Text = saldoVale.ToString("##,##0.00");
+                                            lbldescuento.Text = porcDescuento.ToString("##,##0.00");
+                                            lblMontoDesc.Text = montoDescuento.ToString("##,##0.00");
                                         }
                                         else
                                         {

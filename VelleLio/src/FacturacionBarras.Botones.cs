@@ -895,7 +895,7 @@ namespace VelleLio
         }
 
 
-        private void ConstruyendoGrilla2()
+        private void ConstruyendoGrilla()
         {
             // Column 0 is hidden by giving it zero width. Columns 13, 19 and 20 are not hidden, so
             // they remain visible.

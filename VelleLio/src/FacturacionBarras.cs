@@ -387,7 +387,7 @@ namespace VelleLio
             btn = new ArrayControles<Button>("btn", this);
 
             // Generar Menu dinámico deacuerdo a las categorias de productos de este cliente.
-            ConstruyendoGrilla2();
+            ConstruyendoGrilla();
             HabilitacionFacturacion();
             ExisteInsumosFaltantes = false;
 
