@@ -583,7 +583,7 @@ namespace VelleLio
                                 // = 28. Without a value voucher all three stay 0.
                                 if (EsValeValor == true)
                                 {
-                                    porcentaje = Convert.ToDouble(ValesQR.DescuentoValeQR) / 100;
+                                    porcentaje = ValesQR.DescuentoValeQR / 100;
                                   valorPurcentaje = TipoDouble(Bs.Text) * porcentaje;
 
                                     Sl = (ValesQR.ValorValeQR + valorPurcentaje) - TipoDouble(Bs.Text);

@@ -781,9 +781,9 @@ namespace VelleLio
         /// </summary>
         private void ModuloImpresionComanda(Grid gridflex, string mesa, string NoPedido, string Cajero, bool EsVale, string NombreClienteVale,bool EsCxC, string NombreClienteCxC)
         {
-            string MostrarGlosaMult = ((object)CommonClass.Funciones.ObtieneValorConfig("WL_GLOSA_MULT", Principal.ListaConfig)).ToString().Trim();
+            string MostrarGlosaMult = CommonClass.Funciones.ObtieneValorConfig("WL_GLOSA_MULT", Principal.ListaConfig).ToString().Trim();
             // Convert.ToBoolean throws if the setting is not a recognisable boolean.
-            bool ImprimirComanda =Convert.ToBoolean((object)CommonClass.Funciones.ObtieneValorConfig("WL_COMANDA", Principal.ListaConfig));
+            bool ImprimirComanda =Convert.ToBoolean(CommonClass.Funciones.ObtieneValorConfig("WL_COMANDA", Principal.ListaConfig));
             if (ImprimirComanda)
             {
                 string NombredelaImpresora, rutaImpresora, GlosaMult;

@@ -230,7 +230,7 @@ namespace VelleLio
 					{
 						// The cast makes this a floating-point division, so a discount of 10
 						// becomes 0.10.
-						porcDesc = (double)ValesQR.DescuentoValeQR / 100;
+						porcDesc = ValesQR.DescuentoValeQR / 100;
 						montDesc = TipoDouble(Bs.Text) * porcDesc;
 						// Balance left on the value voucher is its value plus the discount minus
 						// the bill. Example: voucher 100, bill 80, discount 10 gives porcDesc
