@@ -117,7 +117,7 @@ namespace VelleLio
                     }
                     else
                     {
-                        MessageBox.Show("El Producto " + strProducto + " - " + ((Button)sender).Text.ToString() + " no esta REGISTRADO para su Venta.\n Comuniquese con CENTRAL para Solucionar el Problema.");
+                        MessageBox.Show("El Producto " + strProducto + " - " + ((Button)sender).Text + " no esta REGISTRADO para su Venta.\n Comuniquese con CENTRAL para Solucionar el Problema.");
                         return;
                     }
                 }
@@ -436,7 +436,7 @@ namespace VelleLio
                                 }
                                 else
                                 {
-                                    MessageBox.Show("El Producto " + strProductoCod + " - " + ((Button)sender).Text.ToString() + " no esta REGISTRADO para su Venta.\nRealice Recepcion Info Central y/o  Comuniquese con CENTRAL para Solucionar el Problema.");
+                                    MessageBox.Show("El Producto " + strProductoCod + " - " + ((Button)sender).Text + " no esta REGISTRADO para su Venta.\nRealice Recepcion Info Central y/o  Comuniquese con CENTRAL para Solucionar el Problema.");
                                     return;
                                 }
                             }

@@ -43,7 +43,7 @@ namespace VelleLio
                 // its submenu and adds the combo line with its price.
                 if ((CodProducto != "") && (length3 == 4 || length3 == 3))
                 {
-                    Nivel1.Text = ((Button)sender).Text.ToString();
+                    Nivel1.Text = ((Button)sender).Text;
                     Nivel1.TextAlign = ContentAlignment.MiddleCenter;
                     Nivel1.Image = ((Button)sender).Image;
                     Nivel1.ImageAlign = ContentAlignment.TopCenter;
@@ -82,7 +82,7 @@ namespace VelleLio
                     // A second-level combo entry without a product only opens its submenu.
                     if ((CodProducto == "") && (length3 == 6 || length3 == 5))
                     {
-                        Nivel2.Text = ((Button)sender).Text.ToString();
+                        Nivel2.Text = ((Button)sender).Text;
                         Nivel2.TextAlign = ContentAlignment.MiddleCenter;
                         Nivel2.Image = ((Button)sender).Image;
                         Nivel2.ImageAlign = ContentAlignment.TopCenter;
@@ -143,7 +143,7 @@ namespace VelleLio
                     int length = CodPadre.Length;
                     if (length == 4 || length == 3)
                     {
-                        Nivel1.Text = ((Button)sender).Text.ToString();
+                        Nivel1.Text = ((Button)sender).Text;
                         Nivel1.TextAlign = ContentAlignment.MiddleCenter;
                         Nivel1.Image = ((Button)sender).Image;
                         Nivel1.ImageAlign = ContentAlignment.TopCenter;
@@ -154,7 +154,7 @@ namespace VelleLio
                     {
                         if (length == 6 || length == 5)
                         {
-                            Nivel2.Text = ((Button)sender).Text.ToString();
+                            Nivel2.Text = ((Button)sender).Text;
                             Nivel2.TextAlign = ContentAlignment.MiddleCenter;
                             Nivel2.Image = ((Button)sender).Image;
                             Nivel2.ImageAlign = ContentAlignment.TopCenter;
@@ -165,7 +165,7 @@ namespace VelleLio
                         {
                             if (length == 8 || length == 7)
                             {
-                                Nivel3.Text = ((Button)sender).Text.ToString();
+                                Nivel3.Text = ((Button)sender).Text;
                                 Nivel3.TextAlign = ContentAlignment.MiddleCenter;
                                 Nivel3.Image = ((Button)sender).Image;
                                 Nivel3.ImageAlign = ContentAlignment.TopCenter;
@@ -176,7 +176,7 @@ namespace VelleLio
                             {
                                 if (length == 10 || length == 9)
                                 {
-                                    Nivel4.Text = ((Button)sender).Text.ToString();
+                                    Nivel4.Text = ((Button)sender).Text;
                                     Nivel4.TextAlign = ContentAlignment.MiddleCenter;
                                     Nivel4.Image = ((Button)sender).Image;
                                     Nivel4.ImageAlign = ContentAlignment.TopCenter;
@@ -187,7 +187,7 @@ namespace VelleLio
                                 {
                                     if (length == 12 || length == 11)
                                     {
-                                        Nivel5.Text = ((Button)sender).Text.ToString();
+                                        Nivel5.Text = ((Button)sender).Text;
                                         Nivel5.TextAlign = ContentAlignment.MiddleCenter;
                                         Nivel5.Image = ((Button)sender).Image;
                                         Nivel5.ImageAlign = ContentAlignment.TopCenter;
@@ -200,7 +200,7 @@ namespace VelleLio
                                         // deepest levels share one breadcrumb button.
                                         if (length == 14 || length == 13)
                                         {
-                                            Nivel5.Text = ((Button)sender).Text.ToString();
+                                            Nivel5.Text = ((Button)sender).Text;
                                             Nivel5.TextAlign = ContentAlignment.MiddleCenter;
                                             Nivel5.Image = ((Button)sender).Image;
                                             Nivel5.ImageAlign = ContentAlignment.TopCenter;
@@ -264,7 +264,7 @@ namespace VelleLio
                     }
                     else
                     {
-                        MessageBox.Show("El Producto " + CodProducto + " - " + ((Button)sender).Text.ToString() + " no esta REGISTRADO para su Venta." + "\n Comuniquese con CENTRAL para Solucionar el Problema.");
+                        MessageBox.Show("El Producto " + CodProducto + " - " + ((Button)sender).Text + " no esta REGISTRADO para su Venta." + "\n Comuniquese con CENTRAL para Solucionar el Problema.");
                     }
                 }
             }

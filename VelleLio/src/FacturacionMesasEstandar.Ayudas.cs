@@ -341,7 +341,7 @@ namespace VelleLio
                     }
                     else
                     {
-                        MessageBox.Show("El Producto " + str_ca + " - " + ((Button)sender).Text.ToString() + " no esta REGISTRADO para su Venta.\n Comuniquese con CENTRAL para Solucionar el Problema.");
+                        MessageBox.Show("El Producto " + str_ca + " - " + ((Button)sender).Text + " no esta REGISTRADO para su Venta.\n Comuniquese con CENTRAL para Solucionar el Problema.");
                         return;
                     }
                 }
@@ -671,7 +671,7 @@ namespace VelleLio
                 }
                 else
                 {
-                    MessageBox.Show("El Producto " + str_ca2 + " - " + ((Button)sender).Text.ToString() + " no esta REGISTRADO para su Venta.\n Comuniquese con CENTRAL para Solucionar el Problema.");
+                    MessageBox.Show("El Producto " + str_ca2 + " - " + ((Button)sender).Text + " no esta REGISTRADO para su Venta.\n Comuniquese con CENTRAL para Solucionar el Problema.");
                 }
             }
             // FIN
