@@ -152,7 +152,6 @@ namespace VelleLio
                     // subtotal 37.50. Column 4 keeps the unit price written when the row was first
                     // added.
                     cant = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
-                    cant = Convert.ToDouble(cant);
                     grid1.Cell(fila, 2).Text = cant.ToString("##,##0.00");
                     double subtotalGrid = TipoDouble(Precio) * cant;
                     grid1.Cell(fila, 5).Text = subtotalGrid.ToString("##,##0.00");

@@ -148,7 +148,6 @@ namespace VelleLio
                                 // "2.00" becomes 3.00, and at a price of 15.50 the subtotal
                                 // becomes 46.50.
                                 double det_cantidad = TipoDouble(grid1.Cell(indice, 2).Text) + 1;
-                                det_cantidad = Convert.ToDouble(det_cantidad);
                                 grid1.Cell(indice, 2).Text = det_cantidad.ToString("##,##0.00");
                                 // The subtotal is rebuilt from the price just read from
                                 // ConsultaProductos times the new quantity, not from column 4 of
@@ -276,7 +275,6 @@ namespace VelleLio
                                 else
                                 {
                                     double det_cantidad = TipoDouble(grid1.Cell(indice, 2).Text) + 1;
-                                    det_cantidad = Convert.ToDouble(det_cantidad);
                                     grid1.Cell(indice, 2).Text = det_cantidad.ToString("##,##0.00");
                                     double subtotal = TipoDouble(precio_venta) * det_cantidad;
                                     grid1.Cell(indice, 5).Text = subtotal.ToString("##,##0.00");
@@ -351,7 +349,6 @@ namespace VelleLio
                         else
                         {
                             double det_cantidad = TipoDouble(grid1.Cell(indice, 2).Text) + 1;
-                            det_cantidad = Convert.ToDouble(det_cantidad);
                             grid1.Cell(indice, 2).Text = det_cantidad.ToString("##,##0.00");
                             double subtotal = TipoDouble(precio_venta) * det_cantidad;
                             grid1.Cell(indice, 5).Text = subtotal.ToString("##,##0.00");
@@ -517,7 +514,6 @@ namespace VelleLio
                                 // price times the new quantity, e.g. price 10.00 at quantity 4
                                 // gives "40.00".
                                 double det_cantidad = TipoDouble(grid1.Cell(indice, 2).Text) + 1;
-                                det_cantidad = Convert.ToDouble(det_cantidad);
                                 grid1.Cell(indice, 2).Text = det_cantidad.ToString("##,##0.00");
                                 double subtotal = TipoDouble(precio_venta) * det_cantidad;
                                 grid1.Cell(indice, 5).Text = subtotal.ToString("##,##0.00");
@@ -640,7 +636,6 @@ namespace VelleLio
                         else
                         {
                             double det_cantidad = TipoDouble(grid1.Cell(indice, 2).Text) + 1;
-                            det_cantidad = Convert.ToDouble(det_cantidad);
                             grid1.Cell(indice, 2).Text = det_cantidad.ToString("##,##0.00");
                             double subtotal = TipoDouble(precio_venta) * det_cantidad;
                             grid1.Cell(indice, 5).Text = subtotal.ToString("##,##0.00");

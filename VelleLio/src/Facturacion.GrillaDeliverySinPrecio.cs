@@ -150,7 +150,6 @@ namespace VelleLio
                             // For a repeat of an existing row, quantity goes up by one, e.g. 2.00
                             // becomes 3.00. With the zero price, the line total stays 0.00.
                             num = TipoDouble(grid1.Cell(k, 2).Text) + 1;
-                            num = Convert.ToDouble(num);
                             grid1.Cell(k, 2).Text = num.ToString("##,##0.00");
                             sumalbs = TipoDouble(v_precio) * num;
                             grid1.Cell(k, 5).Text = sumalbs.ToString("##,##0.00");
@@ -272,7 +271,6 @@ namespace VelleLio
                             else
                             {
                                 num = TipoDouble(grid1.Cell(k, 2).Text) + 1;
-                                num = Convert.ToDouble(num);
                                 grid1.Cell(k, 2).Text = num.ToString("##,##0.00");
                                 sumalbs = TipoDouble(v_precio) * num;
                                 grid1.Cell(k, 5).Text = sumalbs.ToString("##,##0.00");
@@ -353,7 +351,6 @@ namespace VelleLio
                     else
                     {
                         num = TipoDouble(grid1.Cell(k, 2).Text) + 1;
-                        num = Convert.ToDouble(num);
                         grid1.Cell(k, 2).Text = num.ToString("##,##0.00");
                         sumalbs = TipoDouble(v_precio) * num;
                         grid1.Cell(k, 5).Text = sumalbs.ToString("##,##0.00");

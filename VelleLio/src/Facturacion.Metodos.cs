@@ -307,7 +307,6 @@ namespace VelleLio
                                         var cantediteronum = TipoDouble(grid1.Cell(retorno, 2).Text) /
                                                                  Convert.ToDouble(cantpromocion) +
                                                                  Convert.ToDouble(cantidad);
-                                        cantediteronum = Convert.ToDouble(cantediteronum);
                                         var cantediterostr = TipoDouble(grid1.Cell(retorno, 2).Text) +
                                         Convert.ToDouble(cantidad) * Convert.ToDouble(cantpromocion);
                                         grid1.Cell(retorno, 2).Text = cantediterostr.ToString("##,##0.00");
@@ -507,7 +506,6 @@ namespace VelleLio
                                             var cantediteronum = TipoDouble(grid1.Cell(retorno, 2).Text) /
                                                                      Convert.ToDouble(cantpromocion) +
                                                                      Convert.ToDouble(cantidad);
-                                            cantediteronum = Convert.ToDouble(cantediteronum);
                                             var cantediterostr = TipoDouble(grid1.Cell(retorno, 2).Text) +
                                                                      Convert.ToDouble(cantidad) *
                                                                      Convert.ToDouble(cantpromocion);
@@ -628,7 +626,6 @@ namespace VelleLio
                                 var cantediteronum = TipoDouble(grid1.Cell(retorno, 2).Text) /
                                                          Convert.ToDouble(cantpromocion) +
                                                          Convert.ToDouble(cantidad);
-                                cantediteronum = Convert.ToDouble(cantediteronum);
                                 var cantediterostr = TipoDouble(grid1.Cell(retorno, 2).Text) +
                                                          Convert.ToDouble(cantidad) *
                                                          Convert.ToDouble(cantpromocion);
@@ -849,7 +846,6 @@ namespace VelleLio
                                         var cantediteronum = TipoDouble(grid1.Cell(retorno2, 2).Text) /
                                                                  Convert.ToDouble(cantpromocion) +
                                                                  Convert.ToDouble(cantunitaria);
-                                        cantediteronum = Convert.ToDouble(cantediteronum);
                                         var cantediterostr = TipoDouble(grid1.Cell(retorno2, 2).Text) +
                                                                  Convert.ToDouble(cantunitaria) *
                                                                  Convert.ToDouble(cantpromocion);
@@ -1088,7 +1084,6 @@ namespace VelleLio
                                             var cantediteronum = TipoDouble(grid1.Cell(retorno2, 2).Text) /
                                                                      Convert.ToDouble(cantpromocion) +
                                                                      Convert.ToDouble(cantunitaria);
-                                            cantediteronum = Convert.ToDouble(cantediteronum);
                                             var cantediterostr = TipoDouble(grid1.Cell(retorno2, 2).Text) +
                                                                      Convert.ToDouble(cantunitaria) *
                                                                      Convert.ToDouble(cantpromocion);
@@ -1266,7 +1261,6 @@ namespace VelleLio
                                 var cantediteronum = TipoDouble(grid1.Cell(retorno2, 2).Text) /
                                                          Convert.ToDouble(cantpromocion) +
                                                          Convert.ToDouble(cantunitaria);
-                                cantediteronum = Convert.ToDouble(cantediteronum);
                                 var cantediterostr = TipoDouble(grid1.Cell(retorno2, 2).Text) +
                                                          Convert.ToDouble(cantunitaria) *
                                                          Convert.ToDouble(cantpromocion);

@@ -248,7 +248,6 @@ namespace VelleLio
                                     // Cant 6, promotion 3, adding 1 gives cantidadProd 3, so Debe
                                     // is price × 3.
                                     double cantidadProd = cantidad / Convert.ToDouble(cantPromocion) + Convert.ToDouble(catidadMayorista);
-                                    cantidadProd = Convert.ToDouble(cantidadProd);
 
                                     // can is the new displayed quantity: the old Cant plus the
                                     // entered quantity times the promotion. Example: 6 + 1 × 3 =
@@ -411,7 +410,6 @@ namespace VelleLio
                                                 .ToString());
                                         double cantidadProd = cantidad / Convert.ToDouble(cantPromocion) +
                                                               Convert.ToDouble(catidadMayorista);
-                                        cantidadProd = Convert.ToDouble(cantidadProd);
 
                                         double can =
                                             TipoDouble(dgwProductos.Rows[cantidadM].Cells["Cant"].EditedFormattedValue
@@ -519,7 +517,6 @@ namespace VelleLio
                         {
                             double cantidad = TipoDouble(dgwProductos.Rows[cantidadM].Cells["Cant"].EditedFormattedValue.ToString());
                             double cantidadProd = cantidad / Convert.ToDouble(cantPromocion) + Convert.ToDouble(catidadMayorista);
-                            cantidadProd = Convert.ToDouble(cantidadProd);
 
                             double can = TipoDouble(dgwProductos.Rows[cantidadM].Cells["Cant"].EditedFormattedValue.ToString()) + Convert.ToDouble(catidadMayorista) * Convert.ToDouble(cantPromocion);
                             dgwProductos.Rows[cantidadM].Cells["Cant"].Value = can.ToString("##,##0.00");
@@ -716,7 +713,6 @@ namespace VelleLio
                                 {
                                     double cantidad = TipoDouble(dgwProductos.Rows[cantidadU].Cells["Cant"].EditedFormattedValue.ToString());
                                     double cantidadProd = cantidad / Convert.ToDouble(cantPromocion) + Convert.ToDouble(cantidadUnitario);
-                                    cantidadProd = Convert.ToDouble(cantidadProd);
 
                                     double can = TipoDouble(dgwProductos.Rows[cantidadU].Cells["Cant"].EditedFormattedValue.ToString()) + Convert.ToDouble(cantidadUnitario) * Convert.ToDouble(cantPromocion);
                                     dgwProductos.Rows[cantidadU].Cells["Cant"].Value = can.ToString("##,##0.00");
@@ -920,7 +916,6 @@ namespace VelleLio
                                                 .ToString());
                                         double cantidadProd = cantidad / Convert.ToDouble(cantPromocion) +
                                                               Convert.ToDouble(cantidadUnitario);
-                                        cantidadProd = Convert.ToDouble(cantidadProd);
 
                                         double can =
                                             TipoDouble(dgwProductos.Rows[cantidadU].Cells["Cant"].EditedFormattedValue
@@ -1071,7 +1066,6 @@ namespace VelleLio
                         {
                             double cantidad = TipoDouble(dgwProductos.Rows[cantidadU].Cells["Cant"].EditedFormattedValue.ToString());
                             double cantidadProd = cantidad / Convert.ToDouble(cantPromocion) + Convert.ToDouble(cantidadUnitario);
-                            cantidadProd = Convert.ToDouble(cantidadProd);
 
                             double can = TipoDouble(dgwProductos.Rows[cantidadU].Cells["Cant"].EditedFormattedValue.ToString()) + Convert.ToDouble(cantidadUnitario) * Convert.ToDouble(cantPromocion);
                             dgwProductos.Rows[cantidadU].Cells["Cant"].Value = can.ToString("##,##0.00");

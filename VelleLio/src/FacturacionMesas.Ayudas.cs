@@ -482,7 +482,6 @@ namespace VelleLio
                         else
                         {
                             double cantidad = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
-                            cantidad = Convert.ToDouble(cantidad);
                             grid1.Cell(fila, 2).Text = cantidad.ToString("##,##0.00");
                             double total = TipoDouble(precioLocal) * cantidad;
                             grid1.Cell(fila, 5).Text = total.ToString("##,##0.00");
@@ -595,7 +594,6 @@ namespace VelleLio
                     else
                     {
                         double cantidad = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
-                        cantidad = Convert.ToDouble(cantidad);
                         grid1.Cell(fila, 2).Text = cantidad.ToString("##,##0.00");
                         double total = TipoDouble(precioLocal) * cantidad;
                         grid1.Cell(fila, 5).Text = total.ToString("##,##0.00");
@@ -772,7 +770,6 @@ namespace VelleLio
                             // one. For example, "1,234.00" becomes 1235 and is written back as
                             // "1,235.00".
                             double cantidadtotal = TipoDouble(grid1.Cell(posicionRepetido, 2).Text) + 1;
-                            cantidadtotal = Convert.ToDouble(cantidadtotal);
                             grid1.Cell(posicionRepetido, 2).Text = cantidadtotal.ToString("##,##0.00");
                             // With the price fixed at zero, the line total stays 0.00 however high
                             // the quantity goes.
@@ -920,7 +917,6 @@ namespace VelleLio
                             else
                             {
                                 double cantidadtotal = TipoDouble(grid1.Cell(posicionRepetido, 2).Text) + 1;
-                                cantidadtotal = Convert.ToDouble(cantidadtotal);
                                 grid1.Cell(posicionRepetido, 2).Text = cantidadtotal.ToString("##,##0.00");
                                 double total = TipoDouble(precio) * cantidadtotal;
                                 grid1.Cell(posicionRepetido, 5).Text = total.ToString("##,##0.00");
@@ -1008,7 +1004,6 @@ namespace VelleLio
                     else
                     {
                         double cantidadtotal = TipoDouble(grid1.Cell(posicionRepetido, 2).Text) + 1;
-                        cantidadtotal = Convert.ToDouble(cantidadtotal);
                         grid1.Cell(posicionRepetido, 2).Text = cantidadtotal.ToString("##,##0.00");
                         double total = TipoDouble(precio) * cantidadtotal;
                         grid1.Cell(posicionRepetido, 5).Text = total.ToString("##,##0.00");

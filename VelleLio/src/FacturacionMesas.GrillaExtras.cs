@@ -125,7 +125,6 @@ namespace VelleLio
 							// "3.00", and a price of 12.50 gives a line total of "37.50". A new
 							// row instead gets "1" and the raw price text.
 							Cantidad = TipoDouble(grid1.Cell(row, 2).Text) + 1;
-							Cantidad = Convert.ToDouble(Cantidad);
 							grid1.Cell(row, 2).Text = Cantidad.ToString("##,##0.00"); 
 
 							Total = TipoDouble(Precio) * Cantidad;
@@ -246,7 +245,6 @@ namespace VelleLio
 							else
 							{
 								Cantidad = TipoDouble(grid1.Cell(row, 2).Text) + 1;
-								Cantidad = Convert.ToDouble(Cantidad);
 								grid1.Cell(row, 2).Text = Cantidad.ToString("##,##0.00");
 
 								Total = TipoDouble(Precio) * Cantidad;
@@ -323,7 +321,6 @@ namespace VelleLio
 					else
 					{
 						Cantidad = TipoDouble(grid1.Cell(row, 2).Text) + 1;
-						Cantidad = Convert.ToDouble(Cantidad);
 						grid1.Cell(row, 2).Text = Cantidad.ToString("##,##0.00"); 
 
 						Total = TipoDouble(Precio) * Cantidad;

@@ -160,7 +160,6 @@ namespace VelleLio
                                 // culture.
                                 double x = (TipoDouble(grid1.Cell(cont, 2).Text)) + 1;
 
-                                x = Convert.ToDouble(x);
                                 grid1.Cell(cont, 2).Text = x.ToString("##,##0.00");
                                 double y = TipoDouble(Precio) * x;
                                 grid1.Cell(cont, 5).Text = y.ToString("##,##0.00");
@@ -297,7 +296,6 @@ namespace VelleLio
                                 {
                                     double x = (TipoDouble(grid1.Cell(cont, 2).Text)) + 1;
 
-                                    x = Convert.ToDouble(x);
                                     grid1.Cell(cont, 2).Text = x.ToString("##,##0.00");
                                     double y = TipoDouble(Precio) * x;
                                     grid1.Cell(cont, 5).Text = y.ToString("##,##0.00");
@@ -380,7 +378,6 @@ namespace VelleLio
                         {
                             double x = (TipoDouble(grid1.Cell(cont, 2).Text)) + 1;
 
-                            x = Convert.ToDouble(x);
                             grid1.Cell(cont, 2).Text = x.ToString("##,##0.00");
                             double y = TipoDouble(Precio) * x;
                             grid1.Cell(cont, 5).Text = y.ToString("##,##0.00");
@@ -590,7 +587,6 @@ namespace VelleLio
                     // column 5 = unit price × new quantity.
                     double x = (TipoDouble(grid1.Cell(cont, 2).Text)) + 1;
 
-                    x = Convert.ToDouble(x);
                     grid1.Cell(cont, 2).Text = x.ToString("##,##0.00");
                     double y = TipoDouble(Precio) * x;
                     grid1.Cell(cont, 5).Text = y.ToString("##,##0.00");

@@ -137,7 +137,7 @@ namespace VelleLio
                             // The quantity cell holds grouped text such as "1,234.00", so it is
                             // read back through TipoDouble and not parsed directly.
                             canti = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
-                            canti = Convert.ToDouble(canti); grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
+                            grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
                             // The line subtotal is rebuilt from the price just fetched times the
                             // whole quantity, not added to the old subtotal. For example, "2.00"
                             // becomes 3, and at a price of 1234.5 column 5 shows "3,703.50" with
@@ -260,7 +260,7 @@ namespace VelleLio
                             else
                             {
                                 canti = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
-                                canti = Convert.ToDouble(canti); grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
+                                grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
                                 sub = TipoDouble(PrecioUnitario) * canti; grid1.Cell(fila, 5).Text = sub.ToString("##,##0.00");
                                 grid1.Cell(fila, 13).Text = NIT;
                                 grid1.Cell(fila, 3).Text = NombreProducto;
@@ -335,7 +335,7 @@ namespace VelleLio
                     else
                     {
                         canti = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
-                        canti = Convert.ToDouble(canti); grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
+                        grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
                         sub = TipoDouble(PrecioUnitario) * canti; grid1.Cell(fila, 5).Text = sub.ToString("##,##0.00");
                         grid1.Cell(fila, 13).Text = NIT;
                         grid1.Cell(fila, 3).Text = NombreProducto;
@@ -487,7 +487,7 @@ namespace VelleLio
                         else
                         {
                             double canti = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
-                            canti = Convert.ToDouble(canti); grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
+                            grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
                             double sub = TipoDouble(PrecioUnitario) * canti; grid1.Cell(fila, 5).Text = sub.ToString("##,##0.00");
                             grid1.Cell(fila, 13).Text = NIT;
                             grid1.Cell(fila, 3).Text = NombreProducto;
@@ -613,7 +613,7 @@ namespace VelleLio
                     else
                     {
                         double canti = TipoDouble(grid1.Cell(fila, 2).Text) + 1;
-                        canti = Convert.ToDouble(canti); grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
+                        grid1.Cell(fila, 2).Text = canti.ToString("##,##0.00");
                         double sub = TipoDouble(PrecioUnitario) * canti; grid1.Cell(fila, 5).Text = sub.ToString("##,##0.00");
                         grid1.Cell(fila, 13).Text = NIT;
                         grid1.Cell(fila, 3).Text = NombreProducto;

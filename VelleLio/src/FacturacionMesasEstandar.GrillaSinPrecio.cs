@@ -161,7 +161,6 @@ namespace VelleLio
                             // under a comma culture. TipoDouble reads that text back on the next
                             // increment.
                             valor_cantidad = TipoDouble(grid1.Cell(indice, 2).Text) + 1;
-                            valor_cantidad = Convert.ToDouble(valor_cantidad);
                             grid1.Cell(indice, 2).Text = valor_cantidad.ToString("##,##0.00");
                             valor_cantidadPrecio = TipoDouble(PF) * valor_cantidad;
                             grid1.Cell(indice, 5).Text = valor_cantidadPrecio.ToString("##,##0.00");
@@ -297,7 +296,6 @@ namespace VelleLio
                             else
                             {
                                 valor_cantidad = TipoDouble(grid1.Cell(indice, 2).Text) + 1;
-                                valor_cantidad = Convert.ToDouble(valor_cantidad);
                                 grid1.Cell(indice, 2).Text = valor_cantidad.ToString("##,##0.00");
                                 valor_cantidadPrecio = TipoDouble(PF) * valor_cantidad;
                                 grid1.Cell(indice, 5).Text = valor_cantidadPrecio.ToString("##,##0.00");
@@ -380,7 +378,6 @@ namespace VelleLio
                     else
                     {
                         valor_cantidad = TipoDouble(grid1.Cell(indice, 2).Text) + 1;
-                        valor_cantidad = Convert.ToDouble(valor_cantidad);
                         grid1.Cell(indice, 2).Text = valor_cantidad.ToString("##,##0.00");
                         valor_cantidadPrecio = TipoDouble(PF) * valor_cantidad;
                         grid1.Cell(indice, 5).Text = valor_cantidadPrecio.ToString("##,##0.00");

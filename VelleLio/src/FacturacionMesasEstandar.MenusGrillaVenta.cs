@@ -364,7 +364,6 @@ namespace VelleLio
                             // by one. With CANT_PROMOCION 2 and 4.00 shown: 4/2+1 = 3 units, so
                             // the cell shows 6.00 and the total is PRECIO x 3.
                             double cantidad = (TipoDouble(grid1.Cell(sw, 2).Text) / Convert.ToDouble(cantPromocion)) + 1;
-                            cantidad = Convert.ToDouble(cantidad);
                             grid1.Cell(sw, 2).Text = (cantidad * Convert.ToDouble(cantPromocion)).ToString("##,##0.00");
                             double tot = TipoDouble(precio) * cantidad;
                             grid1.Cell(sw, 5).Text = tot.ToString("##,##0.00");
@@ -479,7 +478,6 @@ namespace VelleLio
                             else
                             {
                                 double cantidad = (TipoDouble(grid1.Cell(sw, 2).Text) / Convert.ToDouble(cantPromocion)) + 1;
-                                cantidad = Convert.ToDouble(cantidad);
                                 grid1.Cell(sw, 2).Text = (cantidad * Convert.ToDouble(cantPromocion)).ToString("##,##0.00");
                                 double tot = TipoDouble(precio) * cantidad;
                                 grid1.Cell(sw, 5).Text = tot.ToString("##,##0.00");
@@ -555,7 +553,6 @@ namespace VelleLio
                     else
                     {
                         double cantidad = (TipoDouble(grid1.Cell(sw, 2).Text) / Convert.ToDouble(cantPromocion)) + 1;
-                        cantidad = Convert.ToDouble(cantidad);
                         grid1.Cell(sw, 2).Text = (cantidad * Convert.ToDouble(cantPromocion)).ToString("##,##0.00");
                         double tot = TipoDouble(precio) * cantidad;
                         grid1.Cell(sw, 5).Text = tot.ToString("##,##0.00");

@@ -147,7 +147,6 @@ namespace VelleLio
                                 // two decimals. For example, "2.00" becomes "3.00", and with comma
                                 // grouping 1234 becomes "1,235.00".
                                 double cantidad = TipoDouble(grid1.Cell(swFila, 2).Text) + 1;
-                                cantidad = Convert.ToDouble(cantidad);
                                 grid1.Cell(swFila, 2).Text = cantidad.ToString("##,##0.00");
 
                                 // With precioGeneral "0.00" the subtotal is 0 × cantidad = 0, so a
@@ -291,7 +290,6 @@ namespace VelleLio
                                 {
 
                                     double cantidad = TipoDouble(grid1.Cell(swFila, 2).Text) + 1;
-                                    cantidad = Convert.ToDouble(cantidad);
                                     grid1.Cell(swFila, 2).Text = cantidad.ToString("##,##0.00");
 
                                     double subtotal = TipoDouble(precioGeneral) * cantidad;
@@ -391,7 +389,6 @@ namespace VelleLio
                         {
 
                             double cantidad = TipoDouble(grid1.Cell(swFila, 2).Text) + 1;
-                            cantidad = Convert.ToDouble(cantidad);
                             grid1.Cell(swFila, 2).Text = cantidad.ToString("##,##0.00");
 
                             double subtotal = TipoDouble(precioGeneral) * cantidad;
