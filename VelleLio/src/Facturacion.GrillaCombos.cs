@@ -28,8 +28,7 @@ namespace VelleLio
 
         private bool validaProductoTerceros(string CodigoProducto)
         {
-            bool sw = false;
-            return sw;
+            return false;
         }
 
         #region ArmadoGrillaComboEspecial

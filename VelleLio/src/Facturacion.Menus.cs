@@ -11,8 +11,7 @@ namespace VelleLio
     {
         private DataTable PantallasParaProductos(string codigo, string codPuntoVenta)
         {
-            var objetoTablaPantalla =_FacturarControlador.oobtienePantallasdeProducto(codigo, codPuntoVenta);
-            return objetoTablaPantalla;
+            return _FacturarControlador.oobtienePantallasdeProducto(codigo, codPuntoVenta);
         }
         private void valesSSIS()
         {

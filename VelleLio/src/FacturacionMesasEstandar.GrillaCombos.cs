@@ -28,8 +28,7 @@ namespace VelleLio
 
         private bool validaProductoTerceros(string CodigoProducto)
         {
-            bool a=false;
-            return a;
+            return false;
         }
 
 
