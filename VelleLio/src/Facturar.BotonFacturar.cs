@@ -25,7 +25,7 @@ namespace VelleLio
             // and VentaConcluida stays false so callers treat the sale as not finished.
             if (Convert.ToDecimal(this.Total_Neto.Text) <= 0)
             {
-                int num = (int)MessageBox.Show("No se permite facturar por monto Cero(0), revise!!.", "mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("No se permite facturar por monto Cero(0), revise!!.", "mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 Facturar.VentaConcluida = false;
             }
             else
@@ -40,7 +40,7 @@ namespace VelleLio
                 // other check runs.
                 if (this.VerificaPagosMixtos())
                 {
-                    int num = (int)MessageBox.Show("El pago mixto con Efectivo/Cuentas por Cobrar no es valido, elimine uno de los Pagos.", "mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show("El pago mixto con Efectivo/Cuentas por Cobrar no es valido, elimine uno de los Pagos.", "mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 else
                 {
@@ -48,7 +48,7 @@ namespace VelleLio
                     // format check.
                     if (this.txtEmail.Text.Trim() != "" && !Funciones.isMail(this.txtEmail.Text.Trim()))
                     {
-                        int num = (int)MessageBox.Show("El dato EMAIL no es correcto, digite un correo valido");
+                        MessageBox.Show("El dato EMAIL no es correcto, digite un correo valido");
                         return;
                     }
                     // Document type 5 needs a non-zero exception code. If none was set, it is
@@ -115,7 +115,7 @@ namespace VelleLio
                             // Descuentos.Tipo switches the label between a fixed amount and a
                             // percentage.
                             descuentoAlrera.lblMensaje.Text = Descuentos.Tipo ? this.Porcentaje.Text + "Monto" : this.Porcentaje.Text + "%";
-                            int num1 = (int)descuentoAlrera.ShowDialog();
+                            descuentoAlrera.ShowDialog();
                         }
                         // The single & evaluates both text checks. A sale goes ahead only with a
                         // CI, a name, at least one payment row and a valid discount.
@@ -140,7 +140,7 @@ namespace VelleLio
                                     }
                                     else
                                     {
-                                        int num1 = (int)MessageBox.Show("Introduzca Toda la Información Necesaria");
+                                        MessageBox.Show("Introduzca Toda la Información Necesaria");
                                         Facturar.VentaConcluida = false;
                                     }
                                 }
@@ -210,7 +210,7 @@ namespace VelleLio
                                         }
                                         else
                                         {
-                                            int num1 = (int)MessageBox.Show("Introduzca Toda la Información Necesaria");
+                                            MessageBox.Show("Introduzca Toda la Información Necesaria");
                                             Facturar.VentaConcluida = false;
                                         }
                                     }
@@ -361,13 +361,13 @@ namespace VelleLio
                                                 if (this.CortaTexto(Facturar.Grilla.Cell(index1, 9).Text.Trim()) != "")
                                                     t2 = t2 + str + "  " + this.CortaTexto(Facturar.Grilla.Cell(index1, 9).Text.Trim());
                                                 DataRow row1 = dataTable.NewRow();
-                                                row1["COMANDA"] = (object)int.Parse(this.NumComanda.ToString());
-                                                row1["CANTIDAD"] = (object)Convert.ToDouble(Facturar.Grilla.Cell(index1, 2).Text);
-                                                row1["COD_PRODUCTO"] = (object)Facturar.Grilla.Cell(index1, 1).Text;
-                                                row1["TEXTO"] = (object)t2.Trim();
-                                                row1["ENTREGADO"] = (object)false;
-                                                row1["PANTALLA"] = (object)row["PANTALLA"].ToString();
-                                                row1["FACTURA"] = (object)this._FacturaPantalla;
+                                                row1["COMANDA"] = int.Parse(this.NumComanda.ToString());
+                                                row1["CANTIDAD"] = Convert.ToDouble(Facturar.Grilla.Cell(index1, 2).Text);
+                                                row1["COD_PRODUCTO"] = Facturar.Grilla.Cell(index1, 1).Text;
+                                                row1["TEXTO"] = t2.Trim();
+                                                row1["ENTREGADO"] = false;
+                                                row1["PANTALLA"] = row["PANTALLA"].ToString();
+                                                row1["FACTURA"] = this._FacturaPantalla;
                                                 dataTable.Rows.Add(row1);
                                             }
                                         }
@@ -442,12 +442,12 @@ namespace VelleLio
                                 // already held.
                                 DataTable dataTable2 = this._TransferenciaControlador.CLIENTES_EVENTUALESDataTable();
                                 DataRow row2 = dataTable2.NewRow();
-                                row2["CI"] = (object)this.numero_4.Text;
-                                row2["COD_CLIENTE"] = (object)this._CodCliente;
-                                row2["NOMBRE"] = (object)this.txtNombre.Text;
-                                row2["NIT"] = (object)this.numero_1.Text;
-                                row2["RAZON_SOCIAL"] = (object)this.txtRazonSocial.Text;
-                                row2["EMAIL"] = (object)this.txtEmail.Text;
+                                row2["CI"] = this.numero_4.Text;
+                                row2["COD_CLIENTE"] = this._CodCliente;
+                                row2["NOMBRE"] = this.txtNombre.Text;
+                                row2["NIT"] = this.numero_1.Text;
+                                row2["RAZON_SOCIAL"] = this.txtRazonSocial.Text;
+                                row2["EMAIL"] = this.txtEmail.Text;
                                 dataTable2.Rows.Add(row2);
                                 this._CuentasporCobrarControlador.InsertaClientesEventual(dataTable2);
                                 DataTable dataTable3 = this._FacturarControlador.ObtieneNombre(Principal.idUsuarioPrincipal);
@@ -589,9 +589,9 @@ namespace VelleLio
                                         }
                                         // Voucher and delivery order state is cleared only after a
                                         // computerized invoice.
-                                        Facturacion.NumComandaDelivery = (string)null;
+                                        Facturacion.NumComandaDelivery = null;
                                         Facturacion.EsVale = false;
-                                        Facturacion.CodigoClienteVale = (string)null;
+                                        Facturacion.CodigoClienteVale = null;
                                     }
                                     if (this.PaqueteVales)
                                     {
@@ -733,7 +733,7 @@ namespace VelleLio
                         else
                         {
                             Facturar.VentaConcluida = false;
-                            int num1 = (int)MessageBox.Show("Introduzca Toda la Informacion Necesaria");
+                            MessageBox.Show("Introduzca Toda la Informacion Necesaria");
                         }
                         if (Principal.ActivaSFE && this._DescuentoAdicional > 0M && !Facturar.VentaConcluida)
                             this.Total_Neto.Text = (Convert.ToDecimal(this.Total_Neto.Text) - this._DescuentoAdicional).ToString();
