@@ -626,7 +626,6 @@ namespace VelleLio
                     // Code, unit price, parent and category are kept because they were part of the
                     // match.
                     var cantidad = TipoDouble(grid1.Cell(indice, 2).Text) + 1;
-                    cantidad = Convert.ToDouble(cantidad);
                     grid1.Cell(indice, 2).Text = cantidad.ToString("##,##0.00");
 
                     // The line total is rebuilt from the unit price times the new quantity rather

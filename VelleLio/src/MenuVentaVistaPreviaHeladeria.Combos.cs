@@ -124,7 +124,6 @@ namespace VelleLio
                     // Quantity is read back from the cell, so its formatted text must stay
                     // parseable by TipoDouble.
                     Double Cantidad = TipoDouble(grid1.Cell(rowBusquedaRepetidos, 2).Text) + 1;
-                    Cantidad = Convert.ToDouble(Cantidad);
                     grid1.Cell(rowBusquedaRepetidos, 2).Text = Cantidad.ToString("##,##0.00");
                     // The line total is recomputed from the unit price rather than added onto the
                     // old total, e.g. price 12.50 with quantity 3 gives 37.50.

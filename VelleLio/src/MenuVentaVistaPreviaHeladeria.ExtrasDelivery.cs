@@ -132,7 +132,6 @@ namespace VelleLio
                             // Quantity in column 2 starts as "1" and becomes, for example, "2.00"
                             // after the next add, so TipoDouble must read both forms.
                             Cantidad = TipoDouble(grid1.Cell(Posicion, 2).Text) + 1;
-                            Cantidad = Convert.ToDouble(Cantidad);
                             // The "##,##0.00" format adds group separators, so 1234 becomes
                             // "1,234.00" under a comma-grouping culture.
                             grid1.Cell(Posicion, 2).Text = Cantidad.ToString("##,##0.00");
@@ -257,7 +256,6 @@ namespace VelleLio
                             {
                                 double Cantidad;
                                 Cantidad = TipoDouble(grid1.Cell(Posicion, 2).Text) + 1;
-                                Cantidad = Convert.ToDouble(Cantidad);
                                 grid1.Cell(Posicion, 2).Text = Cantidad.ToString("##,##0.00");
                                 double Total;
                                 Total = TipoDouble(precio) * Cantidad;
@@ -333,7 +331,6 @@ namespace VelleLio
                     {
                         double Cantidad;
                         Cantidad = TipoDouble(grid1.Cell(Posicion, 2).Text) + 1;
-                        Cantidad = Convert.ToDouble(Cantidad);
                         grid1.Cell(Posicion, 2).Text = Cantidad.ToString("##,##0.00");
                         double Total;
                         Total = TipoDouble(precio) * Cantidad;
@@ -482,7 +479,6 @@ namespace VelleLio
                         {
                             double Cantidad;
                             Cantidad = TipoDouble(grid1.Cell(Posicion, 2).Text) + 1;
-                            Cantidad = Convert.ToDouble(Cantidad);
                             grid1.Cell(Posicion, 2).Text = Cantidad.ToString("##,##0.00");
                             double Total;
                             Total = TipoDouble(precio) * Cantidad;
@@ -607,7 +603,6 @@ namespace VelleLio
                     {
                         double Cantidad;
                         Cantidad = TipoDouble(grid1.Cell(Posicion, 2).Text) + 1;
-                        Cantidad = Convert.ToDouble(Cantidad);
                         grid1.Cell(Posicion, 2).Text = Cantidad.ToString("##,##0.00");
                         double Total;
                         Total = TipoDouble(precio) * Cantidad;

@@ -153,7 +153,6 @@ namespace VelleLio
                             // "6.00" and column 5 becomes PRECIO × 3. PRECIO is therefore a price
                             // per pack, and column 4 keeps PRECIO unchanged.
                             CANTIDAD1 = TipoDouble(grid1.Cell(Registro, 2).Text)/Convert.ToDouble(sCantidadPromocion) + 1;
-                            CANTIDAD1 = Convert.ToDouble(CANTIDAD1);
                             grid1.Cell(Registro, 2).Text = (CANTIDAD1*Convert.ToDouble(sCantidadPromocion)).ToString("##,##0.00");
                             PRECIOS = TipoDouble(PRECIO);
                             PRECIOCANTIDAD1 = PRECIOS*CANTIDAD1;
@@ -272,7 +271,6 @@ namespace VelleLio
                             else
                             {
                                 CANTIDAD1 = TipoDouble(grid1.Cell(Registro, 2).Text)/Convert.ToDouble(sCantidadPromocion) + 1;
-                                CANTIDAD1 = Convert.ToDouble(CANTIDAD1);
                                 grid1.Cell(Registro, 2).Text = (CANTIDAD1*Convert.ToDouble(sCantidadPromocion)).ToString("##,##0.00");
                                 PRECIOS = TipoDouble(PRECIO);
                                 PRECIOCANTIDAD1 = PRECIOS*CANTIDAD1;
@@ -350,7 +348,6 @@ namespace VelleLio
                     else
                     {
                         CANTIDAD1 = TipoDouble(grid1.Cell(Registro, 2).Text)/Convert.ToDouble(sCantidadPromocion) + 1;
-                        CANTIDAD1 = Convert.ToDouble(CANTIDAD1);
                         grid1.Cell(Registro, 2).Text = (CANTIDAD1*Convert.ToDouble(sCantidadPromocion)).ToString("##,##0.00");
                         PRECIOS = TipoDouble(PRECIO);
                         PRECIOCANTIDAD1 = PRECIOS*CANTIDAD1;

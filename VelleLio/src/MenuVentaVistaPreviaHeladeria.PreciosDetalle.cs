@@ -162,7 +162,6 @@ namespace VelleLio
                             // entry. Example: cell 6.00 with promo 2, then 1 more entered, gives
                             // 6/2 + 1 = 4 charged units.
                             double dTempCuantos = (TipoDouble(grid1.Cell(iFila, 2).Text) / Convert.ToDouble(sCantPromocion)) + Convert.ToDouble(sCantidad);
-                            dTempCuantos = Convert.ToDouble(dTempCuantos);
                             double dTempQueCantidad =
                                 TipoDouble(grid1.Cell(iFila, 2).Text) + (Convert.ToDouble(sCantidad) * Convert.ToDouble(sCantPromocion));
                             grid1.Cell(iFila, 2).Text = dTempQueCantidad.ToString("##,##0.00"); // cantidad
@@ -316,7 +315,6 @@ namespace VelleLio
                                     // Same merge rule as the wholesale merge above: the charged
                                     // count comes from quantity / promo + entered.
                                     double dTempCuantos = (TipoDouble(grid1.Cell(iFila, 2).Text) / Convert.ToDouble(sCantPromocion)) + Convert.ToDouble(sCantidad);
-                                    dTempCuantos = Convert.ToDouble(dTempCuantos);
                                     double dTempQueCantidad =
                                         TipoDouble(grid1.Cell(iFila, 2).Text) + (Convert.ToDouble(sCantidad) * Convert.ToDouble(sCantPromocion));
                                     grid1.Cell(iFila, 2).Text = dTempQueCantidad.ToString("##,##0.00"); // cantidad
@@ -417,7 +415,6 @@ namespace VelleLio
                     else
                     {
                         double dTempCuantos = (TipoDouble(grid1.Cell(iFila, 2).Text) / Convert.ToDouble(sCantPromocion)) + Convert.ToDouble(sCantidad);
-                        dTempCuantos = Convert.ToDouble(dTempCuantos);
                         double dTempQueCantidad =
                             TipoDouble(grid1.Cell(iFila, 2).Text) + (Convert.ToDouble(sCantidad) * Convert.ToDouble(sCantPromocion));
                         grid1.Cell(iFila, 2).Text = dTempQueCantidad.ToString("##,##0.00"); // cantidad
@@ -569,7 +566,6 @@ namespace VelleLio
                         else
                         {
                             double dTempCuantos1 = (TipoDouble(grid1.Cell(iFila, 2).Text) / Convert.ToDouble(sCantPromocion)) + Convert.ToDouble(sCantidad);
-                            dTempCuantos1 = Convert.ToDouble(dTempCuantos1);
                             double dTempQueCantidad1 =
                                 TipoDouble(grid1.Cell(iFila, 2).Text) + (Convert.ToDouble(sCantidad) * Convert.ToDouble(sCantPromocion));
                             grid1.Cell(iFila, 2).Text = dTempQueCantidad1.ToString("##,##0.00"); // cantidad
@@ -762,7 +758,6 @@ namespace VelleLio
                             {
                                 // Same accumulated-quantity pricing as the unit merge above.
                                 double dTempCuantos1 = (TipoDouble(grid1.Cell(iFila, 2).Text) / Convert.ToDouble(sCantPromocion)) + Convert.ToDouble(sCantidad);
-                                dTempCuantos1 = Convert.ToDouble(dTempCuantos1);
                                 double dTempQueCantidad1 =
                                     TipoDouble(grid1.Cell(iFila, 2).Text) + (Convert.ToDouble(sCantidad) * Convert.ToDouble(sCantPromocion));
                                 grid1.Cell(iFila, 2).Text = dTempQueCantidad1.ToString("##,##0.00"); // cantidad
@@ -909,7 +904,6 @@ namespace VelleLio
                     {
                         // Same accumulated-quantity pricing as the unit merge in the recipe path.
                         double dTempCuantos1 = (TipoDouble(grid1.Cell(iFila, 2).Text) / Convert.ToDouble(sCantPromocion)) + Convert.ToDouble(sCantidad);
-                        dTempCuantos1 = Convert.ToDouble(dTempCuantos1);
                         double dTempQueCantidad1 =
                             TipoDouble(grid1.Cell(iFila, 2).Text) + (Convert.ToDouble(sCantidad) * Convert.ToDouble(sCantPromocion));
                         grid1.Cell(iFila, 2).Text = dTempQueCantidad1.ToString("##,##0.00"); // cantidad

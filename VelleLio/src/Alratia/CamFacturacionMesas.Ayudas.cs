@@ -434,7 +434,6 @@ namespace VelleLio.Alratia
                 else
                 {
                     double d1 = TipoDouble(grid1.Cell(repetidos, 2).Text) + 1;
-                    d1 = Convert.ToDouble(d1);
                     grid1.Cell(repetidos, 2).Text = d1.ToString("##,##0.00");
 
                     double final = TipoDouble(precio) * d1;

@@ -146,7 +146,6 @@ namespace VelleLio.Alratia
                     double Cantidad, Importe;
                     // A merge adds exactly one unit. For example, a line showing "2.00" becomes 3.
                     Cantidad = TipoDouble(grid1.Cell(repe, 2).Text) + 1;
-                    Cantidad = Convert.ToDouble(Cantidad);
                     grid1.Cell(repe, 2).Text = Cantidad.ToString("##,##0.00");
                     // The amount is recomputed from the unit price instead of being added to. For
                     // example, 12.50 × 3 = 37.5, which is stored as "37.50". With "##,##0.00",
@@ -342,7 +341,6 @@ namespace VelleLio.Alratia
                         {
                             double Cantidad, Importe;
                             Cantidad = TipoDouble(grid1.Cell(repe, 2).Text) + 1;
-                            Cantidad = Convert.ToDouble(Cantidad);
                             grid1.Cell(repe, 2).Text = Cantidad.ToString("##,##0.00");
                             Importe = TipoDouble(precio) * Cantidad;
                             grid1.Cell(repe, 5).Text = Importe.ToString("##,##0.00");
@@ -484,7 +482,6 @@ namespace VelleLio.Alratia
                             {
                                 double Cantidad, Importe;
                                 Cantidad = TipoDouble(grid1.Cell(repe, 2).Text) + 1;
-                                Cantidad = Convert.ToDouble(Cantidad);
                                 grid1.Cell(repe, 2).Text = Cantidad.ToString("##,##0.00");
                                 Importe = TipoDouble(precio) * Cantidad;
                                 grid1.Cell(repe, 5).Text = Importe.ToString("##,##0.00");
@@ -573,7 +570,6 @@ namespace VelleLio.Alratia
                     {
                         double Cantidad, Importe;
                         Cantidad = TipoDouble(grid1.Cell(repe, 2).Text) + 1;
-                        Cantidad = Convert.ToDouble(Cantidad);
                         grid1.Cell(repe, 2).Text = Cantidad.ToString("##,##0.00");
                         Importe = TipoDouble(precio) * Cantidad;
                         grid1.Cell(repe, 5).Text = Importe.ToString("##,##0.00");

@@ -411,7 +411,7 @@ namespace VelleLio.Alratia
           
             string codref, codVale, codigoVale;
 
-            string msgImpresionVale = ((string)CommonClass.Funciones.ObtieneValorConfig("WC_TITULO2", Principal.ListaConfig)).ToString().Trim();
+            string msgImpresionVale = ((string)CommonClass.Funciones.ObtieneValorConfig("WC_TITULO2", Principal.ListaConfig)).Trim();
 
             // The voucher is printed before anything is recorded, so a failure further down leaves
             // a printed voucher with no matching record.

@@ -702,7 +702,7 @@ namespace VelleLio.Alratia
                                     // Proceder con la Eliminacion del Registro                        
                                     grid1.Selection.DeleteByRow();
                                     //Busqueda e Eliminacion de Insumos de Recetas
-                                    for (int i = 1; i <= (int)grid1.Rows - 1; i++)
+                                    for (int i = 1; i <= grid1.Rows - 1; i++)
                                     {
                                         if (grid1.Cell(i, 15).Text.Trim() == "2" && grid1.Cell(i, 14).Text.Trim() == auxDescr)
                                         {
@@ -741,7 +741,7 @@ namespace VelleLio.Alratia
                                 // Proceder con la Eliminacion del Registro                        
                                 grid1.Selection.DeleteByRow();
                                 //Busqueda e Eliminacion de Insumos de Recetas
-                                for (int i = 1; i <= (int)grid1.Rows - 1; i++)
+                                for (int i = 1; i <= grid1.Rows - 1; i++)
                                 {
                                     if (grid1.Cell(i, 15).Text.Trim() == "2" && grid1.Cell(i, 14).Text.Trim() == auxDescr)
                                     {

@@ -208,7 +208,6 @@ namespace VelleLio.Alratia
                             // subtotal of 37.50. With a comma group separator, 1234.5 is shown as
                             // "1,234.50".
                             cantidad2 = TipoDouble(grid1.Cell(bandera, 2).Text) + 1;
-                            cantidad2 = Convert.ToDouble(cantidad2);
                             grid1.Cell(bandera, 2).Text = cantidad2.ToString("##,##0.00");
                             subtotal2 = TipoDouble(precio2) * cantidad2;
                             grid1.Cell(bandera, 5).Text = subtotal2.ToString("##,##0.00");
@@ -317,7 +316,6 @@ namespace VelleLio.Alratia
                             else
                             {
                                 cantidad2 = TipoDouble(grid1.Cell(bandera, 2).Text) + 1;
-                                cantidad2 = Convert.ToDouble(cantidad2);
                                 grid1.Cell(bandera, 2).Text = cantidad2.ToString("##,##0.00");
                                 subtotal2 = TipoDouble(precio2) * cantidad2;
                                 grid1.Cell(bandera, 5).Text = subtotal2.ToString("##,##0.00");
@@ -386,7 +384,6 @@ namespace VelleLio.Alratia
                     else
                     {
                         cantidad2 = TipoDouble(grid1.Cell(bandera, 2).Text) + 1;
-                        cantidad2 = Convert.ToDouble(cantidad2);
                         grid1.Cell(bandera, 2).Text = cantidad2.ToString("##,##0.00");
                         subtotal2 = TipoDouble(precio2) * cantidad2;
                         grid1.Cell(bandera, 5).Text = subtotal2.ToString("##,##0.00");

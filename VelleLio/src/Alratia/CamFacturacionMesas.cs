@@ -143,7 +143,6 @@ namespace VelleLio.Alratia
                             // The quantity cell holds "1" on a new row but "2.00" after the first
                             // increment. TipoDouble has to read both forms.
                             double num2 = this.TipoDouble(this.grid1.Cell(num, 2).Text) + 1.0;
-                            num2 = Convert.ToDouble(num2);
                             this.grid1.Cell(num, 2).Text = num2.ToString("##,##0.00");
                             // The line total uses the price just read from the product table, not
                             // the one stored in column 4, which is never refreshed here. For
@@ -280,7 +279,6 @@ namespace VelleLio.Alratia
                                 else
                                 {
                                     double num4 = this.TipoDouble(this.grid1.Cell(num, 2).Text) + 1.0;
-                                    num4 = Convert.ToDouble(num4);
                                     this.grid1.Cell(num, 2).Text = num4.ToString("##,##0.00");
                                     double num5 = this.TipoDouble(str3) * num4;
                                     this.grid1.Cell(num, 5).Text = num5.ToString("##,##0.00");
@@ -356,7 +354,6 @@ namespace VelleLio.Alratia
                     else
                     {
                         double num6 = this.TipoDouble(this.grid1.Cell(num, 2).Text) + 1.0;
-                        num6 = Convert.ToDouble(num6);
                         this.grid1.Cell(num, 2).Text = num6.ToString("##,##0.00");
                         double num7 = this.TipoDouble(str3) * num6;
                         this.grid1.Cell(num, 5).Text = num7.ToString("##,##0.00");
