@@ -196,7 +196,7 @@ namespace VelleLio.Alratia
                             // stored with this one.
                             resXML = "";
                             /*Obtención del codigo CUF*/
-                            if (Principal.WN_TIPDOCSECTOR == 14)
+                            if (Principal.WN_TIPDOCSECTOR == (int)(tipoDocSector.ETAIL))
                             {
                                 string cufPrueba = "";
                                 // Invoice type 1 is sent in the CUF request, regardless of the
@@ -206,7 +206,7 @@ namespace VelleLio.Alratia
                                     nit = Convert.ToInt64(_Sfe_FacturaIceCabeceraDto.nitEmisor),
                                     fechaEnvio = _Sfe_FacturaIceCabeceraDto.fechaEmision.ToString("yyyy-MM-ddTHH:mm:ss.fff"),
                                     codigoSucursal = Principal.CufdActivoDto.CodigoSucursal,
-                                    tipoFactura = 1,//Factura con derecho a crédito fiscal
+                                    tipoFactura = (int)(tipoDocFiscal.CON_DERECHO_A_CREDITO_FISCAL_O_NOTA_FISCAL),//Factura con derecho a crédito fiscal
                                     numeroFactura = Convert.ToInt32(numFactura),
                                     codigoPuntoVenta = Principal.CufdActivoDto.PuntoVentaId,
                                     codigoModalidad = Principal.WN_CODMODALIDAD,
@@ -275,7 +275,7 @@ namespace VelleLio.Alratia
                                 facturaIceRequestDto.factura.cabecera.codigoExcepcion =
                                     (_TipoEmision != 1) ? 1.ToString() : _CodigoExcepcion.ToString();
                                 if (Principal.WL_WEBAPI_NEW &&
-                                    Convert.ToInt32(_Sfe_FacturaIceCabeceraDto.codigoMetodoPago) == 2)
+                                    Convert.ToInt32(_Sfe_FacturaIceCabeceraDto.codigoMetodoPago) == (int)(metodopago.METODOPAGO_TARJETA))
                                 {
                                     // The card number is the first digits, eight zeros, then the
                                     // last digits. For example "4111" and "1234" give
@@ -332,7 +332,7 @@ namespace VelleLio.Alratia
                                     nit = Convert.ToInt64(_Sfe_FacturaIceCabeceraDto.nitEmisor),
                                     fechaEnvio = _Sfe_FacturaIceCabeceraDto.fechaEmision.ToString("yyyy-MM-ddTHH:mm:ss.fff"),
                                     codigoSucursal = Principal.CufdActivoDto.CodigoSucursal,
-                                    tipoFactura = 1, //Factura con derecho a crédito fiscal
+                                    tipoFactura = (int)(tipoDocFiscal.CON_DERECHO_A_CREDITO_FISCAL_O_NOTA_FISCAL), //Factura con derecho a crédito fiscal
                                     numeroFactura = Convert.ToInt32(numFactura),
                                     codigoPuntoVenta = Principal.CufdActivoDto.PuntoVentaId,
                                     codigoModalidad = Principal.WN_CODMODALIDAD,
@@ -993,7 +993,7 @@ namespace VelleLio.Alratia
                                     {
                                         SucursalId = Convert.ToInt32(_CodSuc),
                                         NumeroFactura = Convert.ToInt32(numFactura),
-                                        Proceso = 2,
+                                        Proceso = (int)(proceso.FasePostEnvio_SIN),
                                         Cuf = "res: la factura no se imprimio  error:correcto false",
                                         mensaje = res
                                     };
@@ -1007,7 +1007,7 @@ namespace VelleLio.Alratia
                                     {
                                         SucursalId = Convert.ToInt32(_CodSuc),
                                         NumeroFactura = Convert.ToInt32(numFactura),
-                                        Proceso = 2,
+                                        Proceso = (int)(proceso.FasePostEnvio_SIN),
                                         Cuf = "res: SIAT no damensaje de error",
                                         mensaje = res
                                     };
