@@ -107,16 +107,16 @@ namespace VelleLio.Alratia
 
                 string _CantPromocion = dt.Rows[0]["CANT_PROMOCION"].ToString();
 
-                string salida00 = "";
-                // salida00 is one of the keys handed to BuscaRepetidos. It equals the "L"/"P" flag
+                string llevar = "";
+                // llevar is one of the keys handed to BuscaRepetidos. It equals the "L"/"P" flag
                 // written to column 11 for the same LocalLLevar value.
                 if (LocalLLevar == true)
                 {
-                    salida00 = "L";
+                    llevar = "L";
                 }
                 else
                 {
-                    salida00 = "P";
+                    llevar = "P";
                 }
                 // _destino6 is always empty in this method. It is both a BuscaRepetidos key and
                 // the text written to column 14.
@@ -128,7 +128,7 @@ namespace VelleLio.Alratia
                 
                 //PRIMERO SE INGRESAN LOS MAYORISTAS O PRECIOS DE MENOS DETALLE
 
-                int _currentRow = BuscaRepetidos(CodigoProducto, salida00, _destino6, _ComboEspecialnivel0, "M");
+                int _currentRow = BuscaRepetidos(CodigoProducto, llevar, _destino6, _ComboEspecialnivel0, "M");
                 string _cantidadMayor = txtCantMayorista.Text.Trim();
                 // With WL_RECETA on, ingredients are checked and deducted before the row is
                 // touched. Rows from ObtieneInsumosNecesarios lead to the normal path; an empty
@@ -192,7 +192,7 @@ namespace VelleLio.Alratia
 
                             
                             // Blue text and "L" in column 11 go with LocalLLevar; red text and "P"
-                            // otherwise. This matches the salida00 key used to find the row.
+                            // otherwise. This matches the llevar key used to find the row.
                             if (LocalLLevar == true)
                             {
                                 grid1.Cell(grid1.Rows - 1, 1).ForeColor = Color.DodgerBlue;
@@ -576,7 +576,7 @@ namespace VelleLio.Alratia
                 }
                 
                 //LUEGO SE INGRESAN LOS UNITARIOS
-                _currentRow = BuscaRepetidos(CodigoProducto, salida00, _destino6, _ComboEspecialnivel0, "U");
+                _currentRow = BuscaRepetidos(CodigoProducto, llevar, _destino6, _ComboEspecialnivel0, "U");
                 // The unit pass parses _cantidad the same way as the wholesale quantity, with the
                 // same FormatException on an empty or non-numeric box.
                 string _cantidad = txtCantUnitaria.Text.Trim();
