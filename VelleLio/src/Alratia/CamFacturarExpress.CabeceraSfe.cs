@@ -22,19 +22,19 @@ namespace VelleLio.Alratia
         void llenarFactur(double DESCUENTO, String COD_DESCUENTO, double EFECTIVO, string num_autorizacion, DataTable dtFACTUR)
         {
             DataRow newRow = dtFACTUR.NewRow();
-            newRow["NUM_AUTORIZACION"] = (object)num_autorizacion;
-            newRow["FACTURA"] = (object)0;
-            newRow["COMANDA"] = (object)NumComanda;
-            newRow["FECHA"] = (object)_FechaHoraServidor;
-            newRow["COD_SUCURSAL"] = (object)_CodSuc;
-            newRow["COD_CLIENTE"] = (object)Cod_Cliente;
-            newRow["COD_CONTROL"] = (object)"";
+            newRow["NUM_AUTORIZACION"] = num_autorizacion;
+            newRow["FACTURA"] = 0;
+            newRow["COMANDA"] = NumComanda;
+            newRow["FECHA"] = _FechaHoraServidor;
+            newRow["COD_SUCURSAL"] = _CodSuc;
+            newRow["COD_CLIENTE"] = Cod_Cliente;
+            newRow["COD_CONTROL"] = "";
             if (contadorEmpresas > 1)
             {
                 if (tipoventa == "CUENTAS POR COBRAR")
                 {
-                    newRow["EFECTIVO"] = (object)0;
-                    newRow["CAMBIO"] = (object)0;
+                    newRow["EFECTIVO"] = 0;
+                    newRow["CAMBIO"] = 0;
                 }
                 else
                 {
@@ -48,8 +48,8 @@ namespace VelleLio.Alratia
             {
                 if (tipoventa == "CUENTAS POR COBRAR")
                 {
-                    newRow["CAMBIO"] = (object)0;
-                    newRow["EFECTIVO"] = (object)0;
+                    newRow["CAMBIO"] = 0;
+                    newRow["EFECTIVO"] = 0;
                 }
                 else
                 {
@@ -72,13 +72,13 @@ namespace VelleLio.Alratia
                 // the collected amounts.
                 newRow["ANOTADO"] = (object)((decimal)_AnotadoEmpresa - (decimal)this.montoCxcMixta);
                 newRow["COBRADO"] = (object)((decimal)_CobradoEmpresas - (decimal)montoCxcMixta);
-                newRow["CUENTAS_X_COBRAR"] = (object)0.0;
+                newRow["CUENTAS_X_COBRAR"] = 0.0;
             }
             newRow["VALES"] = (object)(decimal)this._ValesEmpresas;
             // A credit sale never records a card amount in the row.
             newRow["TARJETA"] = tipoventa == "CUENTAS POR COBRAR" ? (object)0.0M : (object)(decimal)_TarjetaEmpresa;
             newRow["DESCUENTO"] = (object)(decimal)DESCUENTO;
-            newRow["NOMBRE"] = (object)txtRazonSocial.Text;
+            newRow["NOMBRE"] = txtRazonSocial.Text;
 
 
             // Barcode sales without a counter read take-away or dine-in and the delivery data from
@@ -87,33 +87,33 @@ namespace VelleLio.Alratia
             if (_VentascodigoBarra && Principal.codigoBarraSinMostrador)
             {
                 if (FacturacionBarras.LocalLLevar)
-                    newRow["TIPO_CONSUMO"] = (object)"L";
+                    newRow["TIPO_CONSUMO"] = "L";
                 else
-                    newRow["TIPO_CONSUMO"] = (object)"P";
+                    newRow["TIPO_CONSUMO"] = "P";
             }
             else
             {
                 if (CamFacturacionExpress.LocalLLevar)
-                    newRow["TIPO_CONSUMO"] = (object)"L";
+                    newRow["TIPO_CONSUMO"] = "L";
                 else
-                    newRow["TIPO_CONSUMO"] = (object)"P";
+                    newRow["TIPO_CONSUMO"] = "P";
             }
-            newRow["VALE"] = (object)_Vale;
-            newRow["NUM_CANJE"] = (object)0;
-            newRow["COD_DESCUENTO"] = (object)COD_DESCUENTO;
-            newRow["COD_USUARIO"] = (object)Principal.idUsuarioPrincipal;
-            newRow["NIT"] = (object)numero_4.Text;
-            newRow["JORNALIZACION"] = (object)0;
-            newRow["FECHA_HORA_JORNALIZACION"] = (object)this._FechaHoraServidor;
-            newRow["FECHA_HORA_REGISTRO"] = (object)this._FechaHoraServidor;
-            newRow["ESTADO"] = (object)"";
-            newRow["JORNALIZADO"] = (object)false;
-            newRow["COD_REFERENCIA"] = (object)_Cod_Referencia;
+            newRow["VALE"] = _Vale;
+            newRow["NUM_CANJE"] = 0;
+            newRow["COD_DESCUENTO"] = COD_DESCUENTO;
+            newRow["COD_USUARIO"] = Principal.idUsuarioPrincipal;
+            newRow["NIT"] = numero_4.Text;
+            newRow["JORNALIZACION"] = 0;
+            newRow["FECHA_HORA_JORNALIZACION"] = this._FechaHoraServidor;
+            newRow["FECHA_HORA_REGISTRO"] = this._FechaHoraServidor;
+            newRow["ESTADO"] = "";
+            newRow["JORNALIZADO"] = false;
+            newRow["COD_REFERENCIA"] = _Cod_Referencia;
             newRow["COD_VALE"] = _Cod_Vale == "" ? 0 : Convert.ToDecimal(_Cod_Vale);
-            newRow["COD_PUNTO_DE_VENTA"] = (object)_CodPuntoVenta;
+            newRow["COD_PUNTO_DE_VENTA"] = _CodPuntoVenta;
             // int.Parse throws if the cashier enablement number is not numeric.
             newRow["NRO_HABILITACION_CAJERO"] = (object)int.Parse(_NumHabilitacionCajero);
-            newRow["MONEDA"] = (object)_Moneda;
+            newRow["MONEDA"] = _Moneda;
             // This value is always overwritten by one of the two branches below.
             newRow["COBRADO_USD"] = (object)(decimal)((TipoDouble(txtTotal.Text) - DESCUENTO) / CotizacionDolar);
             if (tipoventa == "CUENTAS POR COBRAR")
@@ -135,26 +135,26 @@ namespace VelleLio.Alratia
             {
                 if (FacturacionBarras.varDelivery)
                 {
-                    newRow["COD_DELIVERY"] = (object)FacturacionBarras.varCodigo;
-                    newRow["N_DIRECCION"] = (object)FacturacionBarras.varNDireccion;
+                    newRow["COD_DELIVERY"] = FacturacionBarras.varCodigo;
+                    newRow["N_DIRECCION"] = FacturacionBarras.varNDireccion;
                 }
                 else
                 {
-                    newRow["COD_DELIVERY"] = (object)"";
-                    newRow["N_DIRECCION"] = (object)0;
+                    newRow["COD_DELIVERY"] = "";
+                    newRow["N_DIRECCION"] = 0;
                 }
             }
             else
             {
                 if (CamFacturacionExpress.varDelivery)
                 {
-                    newRow["COD_DELIVERY"] = (object)CamFacturacionExpress.varCodigo;
-                    newRow["N_DIRECCION"] = (object)CamFacturacionExpress.varNDireccion;
+                    newRow["COD_DELIVERY"] = CamFacturacionExpress.varCodigo;
+                    newRow["N_DIRECCION"] = CamFacturacionExpress.varNDireccion;
                 }
                 else
                 {
-                    newRow["COD_DELIVERY"] = (object)"";
-                    newRow["N_DIRECCION"] = (object)0;
+                    newRow["COD_DELIVERY"] = "";
+                    newRow["N_DIRECCION"] = 0;
                 }
             }
             newRow["ICE"] = (object)(decimal)TipoDouble(txtIce.Text);
