@@ -835,8 +835,7 @@ namespace VelleLio.Alratia
 
         private DataTable PantallasParaProductos(string codigo, string codPuntoVenta)
         {
-            DataTable res = _FacturarControlador.oobtienePantallasdeProducto(codigo, codPuntoVenta);
-            return res;
+            return _FacturarControlador.oobtienePantallasdeProducto(codigo, codPuntoVenta);
         }
         #region SSIS
         /// <summary>

@@ -1070,8 +1070,7 @@ namespace VelleLio.Alratia
 
         private DataTable PantallasParaProductos(string codigo, string _CodPuntoVenta)
         {
-            DataTable _Pantallas = _FacturarControlador.oobtienePantallasdeProducto(codigo, _CodPuntoVenta);
-            return _Pantallas;
+            return _FacturarControlador.oobtienePantallasdeProducto(codigo, _CodPuntoVenta);
         }
 
         /// <summary>
