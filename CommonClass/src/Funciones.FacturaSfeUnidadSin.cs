@@ -8,7 +8,6 @@ using ThoughtWorks.QRCode.Codec;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;
-using zXing = System.Drawing;
 using DataAccessLayer;
 using DataAccessLayer.Pocos;
 using DataAccessLayer.Pocos.Facturacion_SFE;
