@@ -6,7 +6,6 @@ using System.IO.Ports;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Globalization;
-using ThoughtWorks.QRCode.Codec;
 
 
 using DataAccessLayer;
@@ -14,7 +13,6 @@ using DataAccessLayer.Pocos;
 
 using System.Data.SqlClient;
 using DataAccessLayer.Pocos.Facturacion_SFE;
-using ThoughtWorks.QRCode.Codec;
 using System.Diagnostics.Eventing.Reader;
 
 
