@@ -181,7 +181,7 @@ namespace CommonClass
                     {
                         ticket += " ";
                     }
-                    ticket = ticket + auxtotal.ToString().TrimEnd(new char[] { }) + "\n";
+                    ticket = ticket + auxtotal.ToString().TrimEnd() + "\n";
                 }
                 else
                 {
@@ -243,7 +243,7 @@ namespace CommonClass
                     {
                         ticket += " ";
                     }
-                    ticket += auxtotal.ToString().TrimEnd(new char[] { });
+                    ticket += auxtotal.ToString().TrimEnd();
                 }
                 else
                 {
@@ -277,8 +277,7 @@ namespace CommonClass
             public static String NombreImpresora()
             {
                 PrintDocument pd = new PrintDocument();
-                String s = pd.PrinterSettings.PrinterName;
-                return s;
+                return pd.PrinterSettings.PrinterName;
             }
             /// <summary>
             /// Rebuilds a printer path as an escaped string literal: each backslash is doubled,
@@ -440,7 +439,7 @@ namespace CommonClass
                 {
                     ticket += " ";
                 }
-                ticket = ticket + auxtotal.ToString().TrimEnd(new char[] { }) + "\n";
+                ticket = ticket + auxtotal.ToString().TrimEnd() + "\n";
 
             }
             /// <summary>
@@ -496,7 +495,7 @@ namespace CommonClass
                 {
                     ticket += " ";
                 }
-                ticket = ticket + auxtotal.ToString().TrimEnd(new char[] { }) + "\n";
+                ticket = ticket + auxtotal.ToString().TrimEnd() + "\n";
             }
             /// <summary>
             /// The article takes a row of its own, up to 36 characters; unit and amount follow on
@@ -535,7 +534,7 @@ namespace CommonClass
                 {
                     ticket += " ";
                 }
-                ticket = ticket + auxtotal.ToString().TrimEnd(new char[] { }) + "\n";
+                ticket = ticket + auxtotal.ToString().TrimEnd() + "\n";
             }
 
             /// <summary>
@@ -580,7 +579,7 @@ namespace CommonClass
                     ticket += " ";
                 }
                 ticket = ticket + String.Format("{0:0.00}",
-                                decimal.Parse(total.ToString(), System.Globalization.NumberStyles.Currency)).TrimEnd(new char[] { }) + "\n";
+                                decimal.Parse(total.ToString(), System.Globalization.NumberStyles.Currency)).TrimEnd() + "\n";
             }
             /// <summary>
             /// Same layout as DetalleCuentasPorCobrar, but the quantity is printed with its plain
@@ -622,7 +621,7 @@ namespace CommonClass
                     ticket += " ";
                 }
                 ticket = ticket + String.Format("{0:0.00}",
-                                decimal.Parse(total.ToString(), System.Globalization.NumberStyles.Currency)).TrimEnd(new char[] { }) + "\n";
+                                decimal.Parse(total.ToString(), System.Globalization.NumberStyles.Currency)).TrimEnd() + "\n";
             }
             public void TextoCopia()
             {
@@ -667,7 +666,7 @@ namespace CommonClass
                     ticket += " ";
                 }
                 ticket = ticket + String.Format("{0:0.00}",
-                                decimal.Parse(total.ToString(), System.Globalization.NumberStyles.Currency)).TrimEnd(new char[] { }) + "\n";
+                                decimal.Parse(total.ToString(), System.Globalization.NumberStyles.Currency)).TrimEnd() + "\n";
             }
             /// <summary>
             /// The label is left-aligned in 15 characters, the count right-aligned in 4, sales in
@@ -704,7 +703,7 @@ namespace CommonClass
                     ticket += " ";
                 }
                 ticket = ticket + String.Format("{0:0.00}",
-                                decimal.Parse(Promedio.ToString(), System.Globalization.NumberStyles.Currency)).TrimEnd(new char[] { }) + "\n";
+                                decimal.Parse(Promedio.ToString(), System.Globalization.NumberStyles.Currency)).TrimEnd() + "\n";
             }
             /// <summary>
             /// par1 must have at least 15 characters, or Substring(0, 15) throws
@@ -746,7 +745,7 @@ namespace CommonClass
                     ticket += " ";
                 }
                 ticket = ticket + String.Format("{0:0.00}",
-                                decimal.Parse(total.ToString(), System.Globalization.NumberStyles.Currency)).TrimEnd(new char[] { }) + "\n";
+                                decimal.Parse(total.ToString(), System.Globalization.NumberStyles.Currency)).TrimEnd() + "\n";
 
             }
             /// <summary>
@@ -904,7 +903,7 @@ namespace CommonClass
                     {
                         ticket += " ";
                     }
-                    ticket = ticket + auxtotal.ToString().TrimEnd(new char[] { }) + "\n";
+                    ticket = ticket + auxtotal.ToString().TrimEnd() + "\n";
                 }
                 else
                 {
@@ -1217,7 +1216,7 @@ namespace CommonClass
                     {
                         ticket += " ";
                     }
-                    ticket = ticket + auxtotal.ToString().TrimEnd(new char[] { }) + "\n";
+                    ticket = ticket + auxtotal.ToString().TrimEnd() + "\n";
 
                     // The continuation lines use the trimmed description, so leading spaces do not
                     // shift the 21-character chunks.
@@ -1311,7 +1310,7 @@ namespace CommonClass
                     {
                         ticket += " ";
                     }
-                    ticket = ticket + auxtotal.ToString().TrimEnd(new char[] { }) + "\n";
+                    ticket = ticket + auxtotal.ToString().TrimEnd() + "\n";
                 }
                 else
                 {
@@ -1387,7 +1386,7 @@ namespace CommonClass
                     {
                         ticket += " ";
                     }
-                    ticket = ticket + auxtotal.ToString().TrimEnd(new char[] { }) + "\n";
+                    ticket = ticket + auxtotal.ToString().TrimEnd() + "\n";
                 }
                 else
                 {
@@ -1400,8 +1399,7 @@ namespace CommonClass
             public static String NombreImpresora()
             {
                 PrintDocument pd = new PrintDocument();
-                String s = pd.PrinterSettings.PrinterName;
-                return s;
+                return pd.PrinterSettings.PrinterName;
             }
             public void CortaTicket()
             {

@@ -68,8 +68,7 @@ using System.Windows.Forms;
                     DisplayMember = "NOMBRE_DEPOSITO";
 
                     // Filtered and sorted copy, matching the rows on screen.
-                    var temporal = dv.ToTable();
-                    return temporal;
+                    return dv.ToTable();
                 }
                 return temp;
             }

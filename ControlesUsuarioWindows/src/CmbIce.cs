@@ -54,8 +54,7 @@ using System.Windows.Forms;
                     ValueMember = "COD_ICE";
                     DisplayMember = "NOMBRE";
                     // Sorted copy, matching the order on screen.
-                    var temporal = dv.ToTable();
-                    return temporal;
+                    return dv.ToTable();
                 }
                 return temp;
             }

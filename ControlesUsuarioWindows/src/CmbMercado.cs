@@ -65,8 +65,7 @@ using System.Windows.Forms;
                     ValueMember = "COD_MERCADO";
                     DisplayMember = "NOMBRE_MERCADO";
 
-                    var temporal = dv.ToTable();
-                    return temporal;
+                    return dv.ToTable();
                 }
 
                 // Unlike the other drop-downs, an empty result still binds. With consolidado the
@@ -86,8 +85,7 @@ using System.Windows.Forms;
                 ValueMember = "COD_MERCADO";
                 DisplayMember = "NOMBRE_MERCADO";
 
-                var temp = dvv.ToTable();
-                return temp;
+                return dvv.ToTable();
             }
             catch (Exception ex)
             {

@@ -151,8 +151,7 @@ using System.Windows.Forms;
                     ValueMember = "COD_SUCURSAL";
                     DisplayMember = "NOMBRE_SUCURSAL";
                     // The copy leaves out the excluded branch, the same as the list on screen.
-                    var temporal = dv.ToTable();
-                    return temporal;
+                    return dv.ToTable();
                 }
                 return dt;
             }
