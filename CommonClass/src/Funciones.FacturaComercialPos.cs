@@ -248,9 +248,9 @@ namespace CommonClass
                     {
                         aux += textoPrueba.Substring(codigo, 1);
                         //el modulo sirve para saber cuantas veces debe dividir
-                        int algo = indice % 17;
+                        int residuo = indice % 17;
                         // Closes a full 17-character chunk. A description of exactly 17 characters
-                        // ends here, and because algo is 0 the remainder branch never also fires.
+                        // ends here, and because residuo is 0 the remainder branch never also fires.
                         if (((codigo + 1) % 17 == 0) && (codigo != 0))
                         {
                             if (multiplos == 0)
@@ -277,7 +277,7 @@ namespace CommonClass
                                 codigo = indice - 1;
                             aux = "";
                         }
-                        else if (((algo > 0) && (codigo == indice - 1)))
+                        else if (((residuo > 0) && (codigo == indice - 1)))
                         {
                             if (multiplos == 0)
                             {

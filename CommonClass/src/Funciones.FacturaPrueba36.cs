@@ -222,7 +222,7 @@ namespace CommonClass
                     int longitud = Row["DESCRIPCION"].ToString().Trim().Length;
                     string campoimprimir = "";
                     string texto2 = "";
-                    int ctrlete = 0;
+                    int multiplos = 0;
                     campoimprimir = Row["DESCRIPCION"].ToString().Trim();
                     for (int i = 0; i < campoimprimir.Length; i++)
                     {
@@ -230,7 +230,7 @@ namespace CommonClass
                         int aux = longitud % 13;
                         if ((i + 1) % 13 == 0 && i != 0)
                         {
-                            if (ctrlete == 0)
+                            if (multiplos == 0)
                             {
                                 t.AddItem(t.textoDecimal(Convert.ToDecimal(Row["CANTIDAD"])), texto2, t.textoDecimal(Convert.ToDecimal(Row["IMPORTE"])), t.textoDecimal(Convert.ToDecimal(Row["UNIT"])));
                                 pCom.AgregaArticulo(texto2, Convert.ToDouble(Row["CANTIDAD"]), Convert.ToDouble(Row["UNIT"]), Convert.ToDouble(Row["IMPORTE"]));
@@ -243,13 +243,13 @@ namespace CommonClass
                                     t.AddItemvacio("", texto2, "", "");
                                 }
                             }
-                            ctrlete++;
+                            multiplos++;
                             if (!glosa_multiple) i = longitud - 1;
                             texto2 = "";
                         }
                         else if (aux > 0 && i == longitud - 1)
                         {
-                            if (ctrlete == 0)
+                            if (multiplos == 0)
                             {
                                 t.AddItem(t.textoDecimal(Convert.ToDecimal(Row["CANTIDAD"])), texto2, t.textoDecimal(Convert.ToDecimal(Row["IMPORTE"])), t.textoDecimal(Convert.ToDecimal(Row["UNIT"])));
                                 pCom.AgregaArticulo(texto2, Convert.ToDouble(Row["CANTIDAD"]), Convert.ToDouble(Row["UNIT"]), Convert.ToDouble(Row["IMPORTE"]));
@@ -262,7 +262,7 @@ namespace CommonClass
                                     t.AddItemvacio("", texto2, "", "");
                                 }
                             }
-                            ctrlete++;
+                            multiplos++;
                             if (!glosa_multiple) i = longitud - 1;
                             texto2 = "";
                         }

@@ -60,10 +60,10 @@ namespace CommonClass
                     Directory.CreateDirectory(@"c:\xmlpos");
                 }
 
-                bool local_normal = true;
+                bool tipoImpresora = true;
                 // The registry value must be an integer string such as "0" or "1". Anything else
                 // throws, and the catch returns the error DTO.
-                local_normal = Convert.ToBoolean(Convert.ToInt32(leerRegedit("TipoImpresora")));
+                tipoImpresora = Convert.ToBoolean(Convert.ToInt32(leerRegedit("TipoImpresora")));
 
                 Ticket2_36 Ticket = new Ticket2_36();
                 Ticket.SfeActivo = true;
@@ -287,7 +287,7 @@ namespace CommonClass
                 else
                     witem = wsubtotal;
 
-                string veriffincomp = pDatosComplementoImpresionDto.UrlParaQr + "?nit=" + pfacturaDto.cabecera.nitEmisor.ToString() + "&cuf=" + pfacturaDto.cabecera.cuf.Trim() + "&numero=" + pfacturaDto.cabecera.numeroFactura.ToString() + "&t=1";
+                string urlVerificacion = pDatosComplementoImpresionDto.UrlParaQr + "?nit=" + pfacturaDto.cabecera.nitEmisor.ToString() + "&cuf=" + pfacturaDto.cabecera.cuf.Trim() + "&numero=" + pfacturaDto.cabecera.numeroFactura.ToString() + "&t=1";
 
                 string total;
                 string ReTotal;
@@ -323,7 +323,7 @@ namespace CommonClass
                     // generaQR writes codigoqr.jpg into c:\xmlpos, created above. The next line
                     // reads that file back, so the QR must be generated first. The file is
                     // overwritten on each invoice.
-                    generaQR(veriffincomp, 2, 15, @"c:\xmlpos\");
+                    generaQR(urlVerificacion, 2, 15, @"c:\xmlpos\");
 
                     Ticket.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(@"C:\xmlpos\codigoqr.jpg")));
                     Ticket.AddTotal("              SUBTOTAL: Bs ", Ticket.textoDecimal(Convert.ToDecimal(wsubtotal) - Convert.ToDecimal(wdescuento)));
@@ -358,7 +358,7 @@ namespace CommonClass
                 }
                 else
                 {
-                    generaQR(veriffincomp, 2, 15, @"c:\xmlpos\");
+                    generaQR(urlVerificacion, 2, 15, @"c:\xmlpos\");
 
                     Ticket.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(@"C:\xmlpos\codigoqr.jpg")));
                     Ticket.AddTotal("              SUBTOTAL: Bs ", Ticket.textoDecimal(Convert.ToDecimal(witem)));
@@ -395,8 +395,8 @@ namespace CommonClass
 
                 // Only the table schema is written to factura.xml. The row is added later and is
                 // not saved to that file.
-                string gcadena = @"c:\xmlpos\factura.xml";
-                dtdetalle.WriteXmlSchema(gcadena);
+                string xmlfile = @"c:\xmlpos\factura.xml";
+                dtdetalle.WriteXmlSchema(xmlfile);
                 dttransac = dtdetalle;
 
                 filainsertada = dtdetalle.NewRow();

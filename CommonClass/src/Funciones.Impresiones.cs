@@ -786,9 +786,9 @@ namespace CommonClass
         {
             string retorno = "";
 
-            System.Data.DataTable impresorass = Funciones.ObtieneImpresorasInstaladas();
+            System.Data.DataTable impresoras = Funciones.ObtieneImpresorasInstaladas();
 
-            foreach (System.Data.DataRow row in impresorass.Rows)
+            foreach (System.Data.DataRow row in impresoras.Rows)
             {
                 // Padding to 8 characters lets names shorter than "REPORTES" reach Substring
                 // without throwing. The check therefore matches any printer whose name ends in

@@ -331,9 +331,9 @@ namespace CommonClass
                 t.LiteralImporte("SON: " + Numaletras.ToCardinal(TotDevolucion.ToString()).ToUpper());
                 ticket.AddSumaryLine("----------------------------------------");
                 t.TextoIzquierda("----------------------------------------");
-                string Xcodigo = "c:\\xmlpos\\factura.xml";
+                string xmlfile = "c:\\xmlpos\\factura.xml";
                 // The schema of the detail table is written to disk on every print.
-                dt.WriteXmlSchema(Xcodigo);
+                dt.WriteXmlSchema(xmlfile);
                 dtfsi = dt;
 
                 // One row collects three text slots from t.ticket, in order: detalle, then pie1,

@@ -399,10 +399,10 @@ namespace CommonClass
             {
                 string[] f = Directory.GetFiles(@"c:\xmlpos\temp");
 
-                int cate = f.Length;
+                int cantidadArchivos = f.Length;
                 string archivo = string.Empty;
 
-                for (int i = 0; i < cate; i++)
+                for (int i = 0; i < cantidadArchivos; i++)
                 {
                     try
                     {
