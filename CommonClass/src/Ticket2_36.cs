@@ -592,7 +592,7 @@ namespace CommonClass
 
         public string textoDecimal(decimal valor)
         {
-            string total = string.Format("{0:0.00}", decimal.Parse(valor.ToString(), System.Globalization.NumberStyles.Currency)).ToString();
+            string total = string.Format("{0:0.00}", decimal.Parse(valor.ToString(), System.Globalization.NumberStyles.Currency));
             return total.Trim();
         }
 

@@ -507,8 +507,7 @@ namespace CommonClass
         {
             // The value is formatted to two decimals with the current culture, so the decimal
             // separator follows the machine's regional settings.
-            string resultado = string.Format("{0:0.00}", decimal.Parse(valor.ToString(), System.Globalization.NumberStyles.Currency)).ToString();
-            return resultado;
+            return string.Format("{0:0.00}", decimal.Parse(valor.ToString(), System.Globalization.NumberStyles.Currency));
         }
 
         /// <summary>

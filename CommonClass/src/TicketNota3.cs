@@ -956,7 +956,7 @@ namespace CommonClass
         {
             // Formats to two decimals with the current culture. For example, 3.5 gives "3.50" and
             // 2.345 gives "2.35".
-            string textito = string.Format("{0:0.00}", decimal.Parse(valor.ToString(), System.Globalization.NumberStyles.Currency)).ToString();
+            string textito = string.Format("{0:0.00}", decimal.Parse(valor.ToString(), System.Globalization.NumberStyles.Currency));
             return textito.Trim();
         }
         /// <summary>
