@@ -26,7 +26,7 @@ namespace CommonClass
         /// reprinting. Returns those three texts and the QR image, or on any exception an object
         /// whose Cabecera holds the error message and whose Grafico is null.
         /// </summary>
-        public static FacturaImpresionDto ImpresionFacturaSfe222(FacturaConIceDto pfacturaDto, DatosEmpresaDto pDatosEmpresaDto, DatosSucursalDto pDatosSucursalDto, DatosComplementoImpresionDto pDatosComplementoImpresionDto, List<HomologacionUnidadDescripcionDto> pHomologacionUnidadDescripcionDtos, int pFuenteSize = 8, int pTipoEmision = 1)
+        public static FacturaImpresionDto ImpresionFacturaSfeUnidadSin(FacturaConIceDto pfacturaDto, DatosEmpresaDto pDatosEmpresaDto, DatosSucursalDto pDatosSucursalDto, DatosComplementoImpresionDto pDatosComplementoImpresionDto, List<HomologacionUnidadDescripcionDto> pHomologacionUnidadDescripcionDtos, int pFuenteSize = 8, int pTipoEmision = 1)
         {
             // These settings are stored on UF before anything else runs, so they stay in effect
             // for later calls as well as this one.

@@ -76,7 +76,7 @@ namespace VelleLio
 
         /// <summary>
         /// Devuelve el texto con cada "_" cambiado por un espacio (lo contrario de
-        /// ConvierteEspacios2 de la pantalla de venta).
+        /// ConvierteEspacios de la pantalla de venta).
         /// </summary>
         public string ConvierteBarraBaja(string cadena)
         {

@@ -103,7 +103,7 @@ namespace VelleLio
         private void btnAceptarQR_Click(object sender, EventArgs e)
         {
             //FORMULARIO DE LOS VALES                             
-            if (ValesQR.flag2)
+            if (ValesQR.ValesLeidos)
             {
                 if (ValesQR.TipoValeValor == false)
                 {

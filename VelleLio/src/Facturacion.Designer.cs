@@ -683,8 +683,8 @@ namespace VelleLio
                 frmAgregados.btnextras_8.Enabled = true;
             }
             Funciones.EjecutarForm(this.MdiParent, frmAgregados);
-            frmAgregados.txt1global = ConvierteEspacios2(grid1.Cell(intRow2, 8).Text);
-            frmAgregados.txt2global = ConvierteEspacios2(grid1.Cell(intRow2, 9).Text);
+            frmAgregados.txt1global = ConvierteEspacios(grid1.Cell(intRow2, 8).Text);
+            frmAgregados.txt2global = ConvierteEspacios(grid1.Cell(intRow2, 9).Text);
             frmAgregados.txt1.Text = grid1.Cell(intRow2, 8).Text;
             frmAgregados.txt2.Text = grid1.Cell(intRow2, 9).Text;
             frmAgregados.n2.Text = ((cantidadSodas * Convert.ToInt32(Convert.ToDouble(grid1.Cell(intRow2, 2).Text))) - SumaNumerosdeCadena(grid1.Cell(intRow2, 9).Text)).ToString();

@@ -196,8 +196,8 @@ namespace VelleLio
             CommonClass.Funciones.EjecutarForm(this.MdiParent, frmAgregados, false);
             // These fields are set after EjecutarForm has shown the form, so they reach the form
             // after it has loaded.
-            frmAgregados.txt1global = ConvierteEspacios2(this.dgwProductos.Rows[fila].Cells["Presa"].EditedFormattedValue.ToString());
-            frmAgregados.txt2global = ConvierteEspacios2(this.dgwProductos.Rows[fila].Cells["Soda"].EditedFormattedValue.ToString());
+            frmAgregados.txt1global = ConvierteEspacios(this.dgwProductos.Rows[fila].Cells["Presa"].EditedFormattedValue.ToString());
+            frmAgregados.txt2global = ConvierteEspacios(this.dgwProductos.Rows[fila].Cells["Soda"].EditedFormattedValue.ToString());
             frmAgregados.txt1.Text = this.dgwProductos.Rows[fila].Cells["Presa"].EditedFormattedValue.ToString();
             frmAgregados.txt2.Text = this.dgwProductos.Rows[fila].Cells["Soda"].EditedFormattedValue.ToString();
             // Sodas still open for the counter, the same value as CantidadProductoSoda, written as

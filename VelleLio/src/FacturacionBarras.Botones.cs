@@ -96,7 +96,7 @@ namespace VelleLio
         /// </summary>
         private void btnAceptarQR_Click(object sender, EventArgs e)
         {
-            if (ValesQR.flag2)
+            if (ValesQR.ValesLeidos)
             {
                 if (!ValesQR.TipoValeValor)
                 {

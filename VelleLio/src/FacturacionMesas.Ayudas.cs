@@ -46,7 +46,7 @@ namespace VelleLio
             for (int i = 5; i <= 29; i++) btn[i].Click += new System.EventHandler(Button_Click2);
         }
 
-        // (copiado de FacturacionMesasEstandar.2)
+        // (copiado de FacturacionMesasEstandar.Botones)
         /// <summary>
         /// Loads the menu items under padre whose column 4 is "1". Entries start at index 1 and
         /// contador ends as the count, so more than 199 items overflow the arrays.
@@ -100,7 +100,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de FacturacionMesasEstandar.3)
+        // (copiado de FacturacionMesasEstandar.MenusGrillaVenta)
         /// <summary>
         /// Main menu buttons 0 to 4 show page trackBar1.Value of the 1-based arrays. Value 1 shows
         /// entries 1 to 5, value 2 shows 6 to 10. A value below 1 would give a negative index.
@@ -130,7 +130,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de FacturacionMesasEstandar.3)
+        // (copiado de FacturacionMesasEstandar.MenusGrillaVenta)
         /// <summary>
         /// Fills the 1-based arrays nombre2, hijo2 and imagen2 (slot 0 stays empty) with the active
         /// children of padre. contador2 ends as the number of entries. A slot without a picture
@@ -177,7 +177,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de FacturacionMesasEstandar.3)
+        // (copiado de FacturacionMesasEstandar.MenusGrillaVenta)
         /// <summary>
         /// Buttons 5 to 29 show 25 entries per page. TrackBar 1 shows entries 1 to 25, TrackBar 2
         /// shows 26 to 50. Entries must stay below 200 to fit the arrays.
@@ -205,7 +205,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de FacturacionMesasEstandar.3)
+        // (copiado de FacturacionMesasEstandar.MenusGrillaVenta)
         /// <summary>
         /// Same show-then-hide order as ApareceBotones2/DesapareceBotones2, for the product buttons
         /// 5-29.
@@ -218,7 +218,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de FacturacionMesasEstandar.3)
+        // (copiado de FacturacionMesasEstandar.MenusGrillaVenta)
         /// <summary>
         /// Call before DesapareceBotones2. All five are shown first so that buttons refilled with
         /// text come back after an earlier hide.
@@ -231,7 +231,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de FacturacionMesasEstandar.3)
+        // (copiado de FacturacionMesasEstandar.MenusGrillaVenta)
         void DesapareceBotones()
         {
             for (int i = 5; i <= 29; i++)
@@ -240,7 +240,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de FacturacionMesasEstandar.3)
+        // (copiado de FacturacionMesasEstandar.MenusGrillaVenta)
         void DesapareceBotones2()
         {
             for (int i = 0; i <= 4; i++)
@@ -249,7 +249,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de FacturacionMesasEstandar.3)
+        // (copiado de FacturacionMesasEstandar.MenusGrillaVenta)
         /// <summary>
         /// Leaves the special combo buttons 40-44 untouched. Only LimpiaColorBotones4 resets those.
         /// </summary>
@@ -260,14 +260,14 @@ namespace VelleLio
             for (int i = 30; i <= 39; i++) btn[i].BackColor = Control.DefaultBackColor;
         }
 
-        // (copiado de FacturacionMesasEstandar.3)
+        // (copiado de FacturacionMesasEstandar.MenusGrillaVenta)
         void LimpiaColorBotones2()
         {
             for (int i = 5; i <= 29; i++) btn[i].BackColor = Control.DefaultBackColor;
             for (int i = 30; i <= 39; i++) btn[i].BackColor = Control.DefaultBackColor;
         }
 
-        // (copiado de FacturacionMesasEstandar.3)
+        // (copiado de FacturacionMesasEstandar.MenusGrillaVenta)
         /// <summary>
         /// Returns column 8 of the first row whose column 2 equals padre when LocalLLevar is set,
         /// otherwise column 11. Returns "" when no row matches.
@@ -290,7 +290,7 @@ namespace VelleLio
             return productos;
         }
 
-        // (copiado de CamFacturacionMesas.2)
+        // (copiado de CamFacturacionMesas.GrillaMenus)
         /// <summary>
         /// Columns: 1 code, 2 quantity, 3 description, 4 unit price, 5 subtotal summed into the
         /// total, 10 product name, 11 L/P, 13 NIT, 14 and 15 combo number and level, both matched
@@ -336,7 +336,7 @@ namespace VelleLio
             grid1.Refresh();
         }
 
-        // (copiado de CamFacturacionMesas.2)
+        // (copiado de CamFacturacionMesas.GrillaMenus)
         /// <summary>
         /// Splits an extras string into quantity and name pairs. They are stored 1-based in
         /// Completo, Cantidad and Nombre, and index 0 stays unused. Parts are expected to be
@@ -404,7 +404,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de MenuVentasVistaPrevia.5)
+        // (copiado de MenuVentasVistaPrevia.GrillaExtras)
         /// <summary>
         /// Delivery variant of the add: no company check for vouchers and no prompt on short stock.
         /// InsertaProductosAcumulados is never called, and stock is checked before the product is
@@ -645,7 +645,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de MenuVentasVistaPrevia.4)
+        // (copiado de MenuVentasVistaPrevia.GrillaSinPrecio)
         public void ArmaGrillaVentaSinPrecio(string CodigoProducto, string codigoPadre, string codigoPadre2)
         {
             // The company check only applies while a voucher amount is set. With ValorVale at 0,
@@ -1071,7 +1071,7 @@ namespace VelleLio
 
         }
 
-        // (copiado de CamFacturacionMesas.4)
+        // (copiado de CamFacturacionMesas.Comandas)
         /// <summary>
         /// Combo rows use column 14 for the parent code and column 16 for the item group. In column
         /// 15, "1" marks the header row, whose column 2 quantity is the allowance, and "2" marks
@@ -1105,7 +1105,7 @@ namespace VelleLio
             return valido;
         }
 
-        // (copiado de FacturacionMesasEstandar.2)
+        // (copiado de FacturacionMesasEstandar.Botones)
 		private void btnimprimir_Click(object sender, EventArgs e)
         {
             DataTable tabla = CrearDetalle(GridVales);
@@ -1350,7 +1350,7 @@ namespace VelleLio
             EsVale = false;
         }
 
-        // (copiado de FacturacionMesasEstandar.2)
+        // (copiado de FacturacionMesasEstandar.Botones)
         private void valesSSIS()
         {
 
@@ -1375,7 +1375,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de CamFacturacionMesas.4)
+        // (copiado de CamFacturacionMesas.Comandas)
         /// <summary>
         /// The button's Tag holds the menu code. A combo is recognised only when the first combo
         /// row has type 1 in column 1. Combos open their secondary menu only with a product code
@@ -1462,7 +1462,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de CamFacturacionMesas.2)
+        // (copiado de CamFacturacionMesas.GrillaMenus)
         /// <summary>
         /// Turns every comma into " -", so "Papas, Soda" becomes "Papas - Soda", the form
         /// SeparaExtras splits on.
@@ -1482,7 +1482,7 @@ namespace VelleLio
 
         // (copiado de MenuVentasVistaPrevia.Ayudas)
         /// <summary>Cambia los espacios por "_" (Agregados.ConvierteBarraBaja los devuelve).</summary>
-        private string ConvierteEspacios2(string cadena)
+        private string ConvierteEspacios(string cadena)
         {
             return cadena.Replace(" ", "_");
         }

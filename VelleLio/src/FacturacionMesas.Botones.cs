@@ -508,8 +508,8 @@ namespace VelleLio
                 frmAgregados.btnextras_8.Enabled = true;
             }
             Funciones.EjecutarForm(base.MdiParent, frmAgregados, false);
-            frmAgregados.txt1global = ConvierteEspacios2(grid1.Cell(rowActiva, 8).Text);
-            frmAgregados.txt2global = ConvierteEspacios2(grid1.Cell(rowActiva, 9).Text);
+            frmAgregados.txt1global = ConvierteEspacios(grid1.Cell(rowActiva, 8).Text);
+            frmAgregados.txt2global = ConvierteEspacios(grid1.Cell(rowActiva, 9).Text);
             frmAgregados.txt1.Text = grid1.Cell(rowActiva, 8).Text;
             frmAgregados.txt2.Text = grid1.Cell(rowActiva, 9).Text;
             frmAgregados.n2.Text = (num * Convert.ToInt32(Convert.ToDouble(grid1.Cell(rowActiva, 2).Text)) - SumaNumerosdeCadena(grid1.Cell(rowActiva, 9).Text)).ToString();
@@ -879,8 +879,8 @@ namespace VelleLio
 
         private void buttonRegistrar_Click(object sender, EventArgs e)
         {
-            // Nothing is registered unless Vales.flag2 is set.
-            if ((Vales.flag2))
+            // Nothing is registered unless Vales.CanjeRegistrado is set.
+            if ((Vales.CanjeRegistrado))
             {
                 if ((this.frmValesMesas.op1.Checked))
                 {

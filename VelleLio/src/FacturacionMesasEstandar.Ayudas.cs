@@ -207,8 +207,8 @@ namespace VelleLio
                 frmAgregados.btnextras_8.Enabled = true;
             }
             Funciones.EjecutarForm(this.MdiParent, frmAgregados);
-            frmAgregados.txt1global = ConvierteEspacios2(grid1.Cell(intRow2, 8).Text);
-            frmAgregados.txt2global = ConvierteEspacios2(grid1.Cell(intRow2, 9).Text);
+            frmAgregados.txt1global = ConvierteEspacios(grid1.Cell(intRow2, 8).Text);
+            frmAgregados.txt2global = ConvierteEspacios(grid1.Cell(intRow2, 9).Text);
             frmAgregados.txt1.Text = grid1.Cell(intRow2, 8).Text;
             frmAgregados.txt2.Text = grid1.Cell(intRow2, 9).Text;
             frmAgregados.n2.Text = ((cantidadSodas * Convert.ToInt32(Convert.ToDouble(grid1.Cell(intRow2, 2).Text))) - SumaNumerosdeCadena(grid1.Cell(intRow2, 9).Text)).ToString();
@@ -264,7 +264,7 @@ namespace VelleLio
             HabilitaBotonesSecundario();
         }
 
-        // (copiado de CamFacturacionExpress.2)
+        // (copiado de CamFacturacionExpress.Botones)
         private void Button_Click2(object sender, EventArgs e)
         {
             LimpiaColorBotones2();
@@ -1307,7 +1307,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de FacturacionMesas.3)
+        // (copiado de FacturacionMesas.Botones)
         public void button34_Click(object sender, EventArgs e)
         {
             int tipoReserva = Convert.ToInt32(Funciones.ObtieneValorConfig("WN_COI", Principal.ListaConfig));
@@ -1463,7 +1463,7 @@ namespace VelleLio
             }
         }
 
-        // (copiado de FacturacionMesas.3)
+        // (copiado de FacturacionMesas.Botones)
         private void button3_Click(object sender, EventArgs e)
         {
             // The caption of b3 decides the action. button27_Click switches it between CAMBIAR
@@ -1669,7 +1669,7 @@ namespace VelleLio
 
         // (copiado de Facturacion.Ayudas)
         /// <summary>Cambia los espacios por "_" (Agregados.ConvierteBarraBaja los devuelve).</summary>
-        private string ConvierteEspacios2(string cadena)
+        private string ConvierteEspacios(string cadena)
         {
             return cadena.Replace(" ", "_");
         }
@@ -1714,11 +1714,11 @@ namespace VelleLio
                 lblSaldoDisponible.ForeColor = SystemColors.ButtonFace;
         }
 
-        // (copiado de FacturacionMesas.3)
+        // (copiado de FacturacionMesas.Botones)
         private void buttonRegistrar_Click(object sender, EventArgs e)
         {
-            // Nothing is registered unless Vales.flag2 is set.
-            if ((Vales.flag2))
+            // Nothing is registered unless Vales.CanjeRegistrado is set.
+            if ((Vales.CanjeRegistrado))
             {
                 if ((this.frmValesMesas.op1.Checked))
                 {

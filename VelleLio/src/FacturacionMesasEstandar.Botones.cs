@@ -174,7 +174,7 @@ namespace VelleLio
         }
 		private void btnAceptarQR_Click(object sender, EventArgs e)
 		{
-			if (ValesQR.flag2 == true)
+			if (ValesQR.ValesLeidos == true)
 			{
 				if(ValesQR.TipoValeValor==false)
 				{

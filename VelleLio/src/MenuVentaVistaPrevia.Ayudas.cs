@@ -170,7 +170,7 @@ namespace VelleLio
         }
 
         /// <summary>Cambia los espacios por "_" (Agregados.ConvierteBarraBaja los devuelve).</summary>
-        private string ConvierteEspacios2(string cadena)
+        private string ConvierteEspacios(string cadena)
         {
             return cadena.Replace(" ", "_");
         }

@@ -580,8 +580,8 @@ namespace VelleLio
                 frmAgregados.btnextras_8.Enabled = true;
             }
             Funciones.EjecutarForm(MdiParent, frmAgregados, false);
-            frmAgregados.txt1global = ConvierteEspacios2(grid1.Cell(Fila, 8).Text);
-            frmAgregados.txt2global = ConvierteEspacios2(grid1.Cell(Fila, 9).Text);
+            frmAgregados.txt1global = ConvierteEspacios(grid1.Cell(Fila, 8).Text);
+            frmAgregados.txt2global = ConvierteEspacios(grid1.Cell(Fila, 9).Text);
             frmAgregados.txt1.Text = grid1.Cell(Fila, 8).Text;
             frmAgregados.txt2.Text = grid1.Cell(Fila, 9).Text;
             // This is the same remaining-soda figure as CantidadProductoSoda, shown as text.

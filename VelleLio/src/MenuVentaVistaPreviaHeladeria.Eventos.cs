@@ -580,8 +580,8 @@ namespace VelleLio
                 frmAgregados.btnextras_8.Enabled = true;
             }
             Funciones.EjecutarForm(MdiParent, frmAgregados,false);
-            frmAgregados.txt1global = ConvierteEspacios2(grid1.Cell(indexFila, 8).Text);
-            frmAgregados.txt2global = ConvierteEspacios2(grid1.Cell(indexFila, 9).Text);
+            frmAgregados.txt1global = ConvierteEspacios(grid1.Cell(indexFila, 8).Text);
+            frmAgregados.txt2global = ConvierteEspacios(grid1.Cell(indexFila, 9).Text);
             frmAgregados.txt1.Text = grid1.Cell(indexFila, 8).Text;
             frmAgregados.txt2.Text = grid1.Cell(indexFila, 9).Text;
             frmAgregados.n2.Text = (cantidadSodas * Convert.ToInt32(Convert.ToDouble(grid1.Cell(indexFila, 2).Text)) - SumaNumerosdeCadena(grid1.Cell(indexFila, 9).Text)).ToString();

@@ -412,8 +412,8 @@ namespace VelleLio
 
             Funciones.EjecutarForm(this.MdiParent, frmAgregados, false);
 
-            frmAgregados.txt1global = ConvierteEspacios2(grid1.Cell(row, 8).Text);
-            frmAgregados.txt2global = ConvierteEspacios2(grid1.Cell(row, 9).Text);
+            frmAgregados.txt1global = ConvierteEspacios(grid1.Cell(row, 8).Text);
+            frmAgregados.txt2global = ConvierteEspacios(grid1.Cell(row, 9).Text);
             frmAgregados.txt1.Text = grid1.Cell(row, 8).Text;
             frmAgregados.txt2.Text = grid1.Cell(row, 9).Text;
             frmAgregados.n2.Text = ((Convert.ToInt32(cantidadSodas) * Convert.ToInt32(Convert.ToDouble(grid1.Cell(row, 2).Text))) - SumaNumerosdeCadena(grid1.Cell(row, 9).Text)).ToString();
@@ -700,7 +700,7 @@ namespace VelleLio
         private void buttonRegistrar_Click(object sender, EventArgs e)
         {
 
-            if (Vales.flag2)
+            if (Vales.CanjeRegistrado)
             {
                 if (frmVales.op1.Checked)
                 {

@@ -1,6 +1,6 @@
 /*
- * Stand-in for the Windows print spooler (winspool.drv) as RawPrinterHelper (001
- * Funciones.15.cs) calls it: OpenPrinterA, StartDocPrinterA, StartPagePrinter, WritePrinter,
+ * Stand-in for the Windows print spooler (winspool.drv) as RawPrinterHelper
+ * (Funciones.CreaTicket36.cs) calls it: OpenPrinterA, StartDocPrinterA, StartPagePrinter, WritePrinter,
  * EndPagePrinter, EndDocPrinter, ClosePrinter. There is no printer here: every document
  * (print job) is kept as one file in the folder named by the setting VELLELIO_IMPRESION,
  * named <date>_<time>_<pid>_<number>_<printer>.prn and holding exactly the bytes sent.

@@ -989,8 +989,8 @@ namespace VelleLio.Alratia
                     frmAgregados.btnextras_8.Enabled = true;
                 }
                 Funciones.EjecutarForm(MdiParent, frmAgregados);
-                frmAgregados.txt1global = ConvierteEspacios2(grid1.Cell(i, 8).Text);
-                frmAgregados.txt2global = ConvierteEspacios2(grid1.Cell(i, 9).Text);
+                frmAgregados.txt1global = ConvierteEspacios(grid1.Cell(i, 8).Text);
+                frmAgregados.txt2global = ConvierteEspacios(grid1.Cell(i, 9).Text);
                 frmAgregados.txt1.Text = grid1.Cell(i, 8).Text;
                 frmAgregados.txt2.Text = grid1.Cell(i, 9).Text;
                 frmAgregados.n2.Text = (entornoSoda * Convert.ToInt32(Convert.ToDouble(grid1.Cell(i, 2).Text)) - SumaNumerosdeCadena(grid1.Cell(i, 9).Text)).ToString();

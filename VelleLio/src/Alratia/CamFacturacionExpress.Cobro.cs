@@ -483,7 +483,7 @@ namespace VelleLio.Alratia
         }
         private void buttonRegistrar_Click(object sender, EventArgs e)
         {
-            if (Vales.flag2)
+            if (Vales.CanjeRegistrado)
             {
                 // For a product voucher, each voucher row is added to the sale once per unit in
                 // column 5. A quantity of 3 adds the product three times.

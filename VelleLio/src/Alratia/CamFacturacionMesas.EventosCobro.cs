@@ -331,7 +331,7 @@ namespace VelleLio.Alratia
  
         private void buttonRegistrar_Click(object sender, EventArgs e)
         {
-            if (Vales.flag2)
+            if (Vales.CanjeRegistrado)
             {
                 if (frmValesMesas.op1.Checked)
                 {

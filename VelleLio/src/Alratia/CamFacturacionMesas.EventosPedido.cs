@@ -894,8 +894,8 @@ namespace VelleLio.Alratia
             }
             CommonClass.Funciones.EjecutarForm(MdiParent, frmAgregados, false);
             // The current extras are loaded into the form after it has been shown.
-            frmAgregados.txt1global = ConvierteEspacios2(grid1.Cell(rowExtra, 8).Text);
-            frmAgregados.txt2global = ConvierteEspacios2(grid1.Cell(rowExtra, 9).Text);
+            frmAgregados.txt1global = ConvierteEspacios(grid1.Cell(rowExtra, 8).Text);
+            frmAgregados.txt2global = ConvierteEspacios(grid1.Cell(rowExtra, 9).Text);
             frmAgregados.txt1.Text = grid1.Cell(rowExtra, 8).Text;
             frmAgregados.txt2.Text = grid1.Cell(rowExtra, 9).Text;
             frmAgregados.n2.Text = (auxadicionales * Convert.ToInt32(Convert.ToDouble(grid1.Cell(rowExtra, 2).Text)) - SumaNumerosdeCadena(grid1.Cell(rowExtra, 9).Text)).ToString();
