@@ -302,8 +302,7 @@ namespace Repository.SqlServer
 					// Column 1 of the result row carries the mail data as a JSON array, so this
 					// method returns the deserialized list rather than mapping reader columns
 					// directly.
-					var dato = SerializarJson.DesSerializarList2<EnviaMailFacturaCVCabeceraDto>(resul.Data);
-					return dato;
+					return SerializarJson.DesSerializarList2<EnviaMailFacturaCVCabeceraDto>(resul.Data);
 				}
 				catch (Exception ex)
 				{

@@ -96,8 +96,7 @@ namespace Repository.SqlServer
             {
                 // Data must hold a JSON array whose fields match TResultado; a mismatch in shape
                 // throws from Newtonsoft.Json rather than returning null.
-                var serializado = JsonConvert.DeserializeObject<List<TResultado>>(resultado.Data);
-                return serializado;
+                return JsonConvert.DeserializeObject<List<TResultado>>(resultado.Data);
             }
             else
             {

@@ -204,8 +204,7 @@ namespace FacturacionComun.Utils
             {
                 var unicode = new System.Text.UTF8Encoding();
                 xmlOut = xmlGenerado;
-                var zipFactura = ConversorUtil.Comprimir2(unicode.GetBytes(xmlGenerado));
-                return zipFactura;
+                return ConversorUtil.Comprimir2(unicode.GetBytes(xmlGenerado));
             }
 
             // A null result with an empty xmlOut means the XML did not pass the schema.

@@ -142,8 +142,7 @@ namespace FacturacionGestor.Negocio
 
         public async Task<anulacionFacturaResponse> AnulacionFactura(solicitudAnulacion request)
         {
-            var response = await client.anulacionFacturaAsync(request);
-            return response;
+            return await client.anulacionFacturaAsync(request);
         }
 
         public async Task<recepcionMasivaFacturaResponse> RecepcionMasiva(CompraVentaRecepcionMasivaRequest request)
@@ -153,8 +152,7 @@ namespace FacturacionGestor.Negocio
             byte[] archivo = request.ListaFacturas.ComprimirTar();
             request.solicitudRecepcion.archivo = archivo;
             request.solicitudRecepcion.hashArchivo = archivo.EncriptarSha256();
-            var response = await client.recepcionMasivaFacturaAsync(request.solicitudRecepcion);
-            return response;
+            return await client.recepcionMasivaFacturaAsync(request.solicitudRecepcion);
         }
 
         public async Task<recepcionPaqueteFacturaResponse> RecepcionPaquete(CompraVentaRecepcionPaqueteRequest request)
@@ -162,32 +160,27 @@ namespace FacturacionGestor.Negocio
             byte[] archivo = request.ListaFacturas.ComprimirTar();
             request.solicitudRecepcion.archivo = archivo;
             request.solicitudRecepcion.hashArchivo = archivo.EncriptarSha256();
-            var response = await client.recepcionPaqueteFacturaAsync(request.solicitudRecepcion);
-            return response;
+            return await client.recepcionPaqueteFacturaAsync(request.solicitudRecepcion);
         }
 
         public async Task<validacionRecepcionMasivaFacturaResponse> ValidacionRecepcionMasiva(solicitudValidacionRecepcion request)
         {
-            var response = await client.validacionRecepcionMasivaFacturaAsync(request);
-            return response;
+            return await client.validacionRecepcionMasivaFacturaAsync(request);
         }
 
         public async Task<validacionRecepcionPaqueteFacturaResponse> ValidacionRecepcionPaquete(solicitudValidacionRecepcion request)
         {
-            var response = await client.validacionRecepcionPaqueteFacturaAsync(request);
-            return response;
+            return await client.validacionRecepcionPaqueteFacturaAsync(request);
         }
 
         public async Task<verificarComunicacionResponse> VerificacionComunicacion()
         {
-            var response = await client.verificarComunicacionAsync();
-            return response;
+            return await client.verificarComunicacionAsync();
         }
 
         public async Task<verificacionEstadoFacturaResponse> VerificacionEstado(solicitudVerificacionEstado request)
         {
-            var response = await client.verificacionEstadoFacturaAsync(request);
-            return response;
+            return await client.verificacionEstadoFacturaAsync(request);
         }
 
         /// <summary>
@@ -240,8 +233,7 @@ namespace FacturacionGestor.Negocio
                 request.Factura.cabecera.fechaEmision = fechaEnvio;
                 // Empresa is passed here as nullable, so a null company does not throw at this
                 // call.
-                var xml = codifUtils.GenerarXmlSfe(datosFactura: JsonConvert.SerializeObject(request.Factura).ToString(), tipoFactura: request.TipoFactura, request.Empresa);
-                return xml;
+                return codifUtils.GenerarXmlSfe(datosFactura: JsonConvert.SerializeObject(request.Factura).ToString(), tipoFactura: request.TipoFactura, request.Empresa);
             }
             catch (Exception ex )
             {

@@ -45,8 +45,7 @@ namespace FacturacionGestor.Negocio
 
                 // Dispatch happens at runtime because request is dynamic; a missing member such as
                 // Factura.cabecera.cuf fails only when this line runs.
-                var respuestaComputarizada = await RecepcionFacturaComputarizada(computarizada, request.Factura.cabecera.cuf, xmlGenerado, DateTime.Parse(fechaActual));
-                return respuestaComputarizada;
+                return await RecepcionFacturaComputarizada(computarizada, request.Factura.cabecera.cuf, xmlGenerado, DateTime.Parse(fechaActual));
             }
             else
             {
@@ -69,8 +68,7 @@ namespace FacturacionGestor.Negocio
                 electronica.nit = request.nit;
                 electronica.tipoFacturaDocumento = request.tipoFacturaDocumento;
 
-                var respuestaElectronica = await RecepcionFacturaElectronica(electronica, request.Factura.cabecera.cuf, xmlGenerado, DateTime.Parse(fechaActual));
-                return respuestaElectronica;
+                return await RecepcionFacturaElectronica(electronica, request.Factura.cabecera.cuf, xmlGenerado, DateTime.Parse(fechaActual));
             }
         }
     }

@@ -62,8 +62,7 @@ namespace FacturacionGestor.Negocio
         {
             try
             {
-                var response = await client.anulacionFacturaAsync(request);
-                return response;
+                return await client.anulacionFacturaAsync(request);
             }
             catch (Exception ex)
             {
@@ -153,8 +152,7 @@ namespace FacturacionGestor.Negocio
                 // DateTime.Parse runs only after the call has succeeded; an unparsable fechaEnvio
                 // throws here and the caught error reports failure even though the service already
                 // received the invoice.
-                var resultado = RespuestaUtils.AnalizarRespuestaFacturacion(response.RespuestaServicioFacturacion, request.Factura.cabecera.cuf, observaciones, DateTime.Parse(request.fechaEnvio));
-                return resultado;
+                return RespuestaUtils.AnalizarRespuestaFacturacion(response.RespuestaServicioFacturacion, request.Factura.cabecera.cuf, observaciones, DateTime.Parse(request.fechaEnvio));
             }
             catch (Exception ex)
             {
@@ -183,8 +181,7 @@ namespace FacturacionGestor.Negocio
                 var comprimido = ConversorUtil.ComprimirTar(request.ListaFacturas);
                 request.solicitudRecepcion.archivo = comprimido;
                 request.solicitudRecepcion.hashArchivo = CryptoUtils.EncriptarSha256(comprimido);
-                var response = await client.recepcionMasivaFacturaAsync(request.solicitudRecepcion);
-                return response;
+                return await client.recepcionMasivaFacturaAsync(request.solicitudRecepcion);
             }
             catch (Exception ex)
             {
@@ -211,8 +208,7 @@ namespace FacturacionGestor.Negocio
                 var comprimido = ConversorUtil.ComprimirTar(request.ListaFacturas);
                 request.solicitudRecepcion.archivo = comprimido;
                 request.solicitudRecepcion.hashArchivo = CryptoUtils.EncriptarSha256(comprimido);
-                var response = await client.recepcionPaqueteFacturaAsync(request.solicitudRecepcion);
-                return response;
+                return await client.recepcionPaqueteFacturaAsync(request.solicitudRecepcion);
             }
             catch (Exception ex)
             {
@@ -236,8 +232,7 @@ namespace FacturacionGestor.Negocio
         {
             try
             {
-                var response = await client.validacionRecepcionMasivaFacturaAsync(request);
-                return response;
+                return await client.validacionRecepcionMasivaFacturaAsync(request);
             }
             catch (Exception ex)
             {
@@ -261,8 +256,7 @@ namespace FacturacionGestor.Negocio
         {
             try
             {
-                var response = await client.validacionRecepcionPaqueteFacturaAsync(request);
-                return response;
+                return await client.validacionRecepcionPaqueteFacturaAsync(request);
             }
             catch (Exception ex)
             {
@@ -286,8 +280,7 @@ namespace FacturacionGestor.Negocio
         {
             try
             {
-                var response = await client.verificacionEstadoFacturaAsync(request);
-                return response;
+                return await client.verificacionEstadoFacturaAsync(request);
             }
             catch (Exception ex)
             {
@@ -321,8 +314,7 @@ namespace FacturacionGestor.Negocio
         {
             try
             {
-                var response = await elecClient.anulacionFacturaAsync(request);
-                return response;
+                return await elecClient.anulacionFacturaAsync(request);
             }
             catch (Exception ex)
             {
@@ -409,8 +401,7 @@ namespace FacturacionGestor.Negocio
                     tipoFacturaDocumento = request.tipoFacturaDocumento
                 });
 
-                var resultado = RespuestaUtils.AnalizarRespuestaFacturacion(response.RespuestaServicioFacturacion, request.Factura.cabecera.cuf, observaciones, DateTime.Parse(request.fechaEnvio));
-                return resultado;
+                return RespuestaUtils.AnalizarRespuestaFacturacion(response.RespuestaServicioFacturacion, request.Factura.cabecera.cuf, observaciones, DateTime.Parse(request.fechaEnvio));
             }
             catch (Exception ex)
             {
@@ -433,8 +424,7 @@ namespace FacturacionGestor.Negocio
                 var comprimido = ConversorUtil.ComprimirTar(request.ListaFacturas);
                 request.solicitudRecepcion.archivo = comprimido;
                 request.solicitudRecepcion.hashArchivo = CryptoUtils.EncriptarSha256(comprimido);
-                var response = await elecClient.recepcionMasivaFacturaAsync(request.solicitudRecepcion);
-                return response;
+                return await elecClient.recepcionMasivaFacturaAsync(request.solicitudRecepcion);
             }
             catch (Exception ex)
             {
@@ -461,8 +451,7 @@ namespace FacturacionGestor.Negocio
                 var comprimido = ConversorUtil.ComprimirTar(request.ListaFacturas);
                 request.solicitudRecepcion.archivo = comprimido;
                 request.solicitudRecepcion.hashArchivo = CryptoUtils.EncriptarSha256(comprimido);
-                var response = await elecClient.recepcionPaqueteFacturaAsync(request.solicitudRecepcion);
-                return response;
+                return await elecClient.recepcionPaqueteFacturaAsync(request.solicitudRecepcion);
             }
             catch (Exception ex)
             {
@@ -486,8 +475,7 @@ namespace FacturacionGestor.Negocio
         {
             try
             {
-                var response = await elecClient.validacionRecepcionMasivaFacturaAsync(request);
-                return response;
+                return await elecClient.validacionRecepcionMasivaFacturaAsync(request);
             }
             catch (Exception ex)
             {
@@ -511,8 +499,7 @@ namespace FacturacionGestor.Negocio
         {
             try
             {
-                var response = await elecClient.validacionRecepcionPaqueteFacturaAsync(request);
-                return response;
+                return await elecClient.validacionRecepcionPaqueteFacturaAsync(request);
             }
             catch (Exception ex)
             {
@@ -536,8 +523,7 @@ namespace FacturacionGestor.Negocio
         {
             try
             {
-                var response = await elecClient.verificacionEstadoFacturaAsync(request);
-                return response;
+                return await elecClient.verificacionEstadoFacturaAsync(request);
             }
             catch (Exception ex)
             {
