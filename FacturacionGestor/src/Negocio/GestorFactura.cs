@@ -46,21 +46,21 @@ namespace FacturacionGestor.Negocio
         {
             _configuration = configuration;
             codifUtils = new CodificacionUtils(configuration, environment);
-            var source = TokenConsumer.GenerateBinding();
+            var binding = TokenConsumer.GenerateBinding();
             // Both clients are always created, so both address keys must exist in the chosen
             // section even if only one modality is used.
             if (!pPrueba)
             {
-                compClient = new ServicioFacturacionClient(source,
+                compClient = new ServicioFacturacionClient(binding,
                 new EndpointAddress(configuration.GetSection("Services:FacturaComputarizada").Value));
-                elecClient = new ElectronicaIce.ServicioFacturacionClient(source,
+                elecClient = new ElectronicaIce.ServicioFacturacionClient(binding,
                 new EndpointAddress(configuration.GetSection("Services:FacturaElectronica").Value));
             }
             else
             {
-                compClient = new ServicioFacturacionClient(source,
+                compClient = new ServicioFacturacionClient(binding,
                 new EndpointAddress(configuration.GetSection("PruebaServices:FacturaComputarizada").Value));
-                elecClient = new ElectronicaIce.ServicioFacturacionClient(source,
+                elecClient = new ElectronicaIce.ServicioFacturacionClient(binding,
                 new EndpointAddress(configuration.GetSection("PruebaServices:FacturaElectronica").Value));
             }
             codifUtils = new CodificacionUtils(configuration, environment);
@@ -85,7 +85,7 @@ namespace FacturacionGestor.Negocio
         {
             try
             {
-                var path = string.Empty;
+                var xmlGenerado = string.Empty;
                 // The CUF must be on the header before ParsearFacturaPorTipo runs, so that the
                 // parsed object and the generated file carry it. The NIT comes from configuration,
                 // not from the request, and long.Parse throws if it is missing or not numeric.
@@ -106,23 +106,23 @@ namespace FacturacionGestor.Negocio
                 var gRequest = ArmarRequestComputarizado(request, objetoFactura);
                 // Validation runs on the assembled request before any file is written.
                 ValidacionFactura(gRequest);
-                // path is filled by the out parameter and later returned to the caller as
+                // xmlGenerado is filled by the out parameter and later returned to the caller as
                 // NombreArchivo.
-                gRequest.archivo = GenerarArchivoPorModalidad(gRequest, objetoFactura, out path);
+                gRequest.archivo = GenerarArchivoPorModalidad(gRequest, objetoFactura, out xmlGenerado);
                 // The hash is taken over the final archivo bytes. Any change to archivo after this
                 // line would make the hash stale.
                 gRequest.hashArchivo = CryptoUtils.EncriptarSha256(gRequest.archivo);
-                // Any emission code other than 1 returns the CUF, the file name and the send date
+                // Any emission code other than 1 returns the CUF, the generated XML and the send date
                 // without calling the service.
                 if (request.codigoEmision != 1)
                 {
                     return new Resultado()
                     {
                         Correcto = true,
-                        DatoAdicional = new { cuf = request.factura.Cabecera.cuf, NombreArchivo = path, fechaEnvio = request.fechaEnvio }
+                        DatoAdicional = new { cuf = request.factura.Cabecera.cuf, NombreArchivo = xmlGenerado, fechaEnvio = request.fechaEnvio }
                     };
                 }
-                return await EnvioPorModalidad(gRequest, path, gRequest.fechaEnvio);
+                return await EnvioPorModalidad(gRequest, xmlGenerado, gRequest.fechaEnvio);
             }
             catch (Exception ex)
             {
@@ -140,7 +140,7 @@ namespace FacturacionGestor.Negocio
         {
             try
             {
-                var path = string.Empty;
+                var xmlGenerado = string.Empty;
                 request.factura.Cabecera.cuf = CufUtils.GeneracionCUF(new CufRequest()
                 {
                     CodigoControl = request.codigoControl,
@@ -157,19 +157,19 @@ namespace FacturacionGestor.Negocio
                 var objetoFactura = ParsearFacturaPorTipo(request);
                 var gRequest = ArmarRequestComputarizado(request, objetoFactura);
                 ValidacionFactura(gRequest);
-                gRequest.archivo = GenerarArchivoPorModalidad(gRequest, objetoFactura, out path);
+                gRequest.archivo = GenerarArchivoPorModalidad(gRequest, objetoFactura, out xmlGenerado);
                 gRequest.hashArchivo = CryptoUtils.EncriptarSha256(gRequest.archivo);
                 // Only emission code 1 reaches the web service. Other codes return the CUF and the
-                // generated file name.
+                // generated XML.
                 if (request.codigoEmision != 1)
                 {
                     return new Resultado()
                     {
                         Correcto = true,
-                        DatoAdicional = new { cuf = request.factura.Cabecera.cuf, NombreArchivo = path, fechaEnvio = request.fechaEnvio }
+                        DatoAdicional = new { cuf = request.factura.Cabecera.cuf, NombreArchivo = xmlGenerado, fechaEnvio = request.fechaEnvio }
                     };
                 }
-                return await EnvioPorModalidad(gRequest, path, gRequest.fechaEnvio);
+                return await EnvioPorModalidad(gRequest, xmlGenerado, gRequest.fechaEnvio);
             }
             catch (Exception ex)
             {
