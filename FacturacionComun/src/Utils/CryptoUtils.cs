@@ -7,11 +7,11 @@ namespace FacturacionComun.Utils
         /// <summary>
         /// Returns the SHA-256 hash as 64 lowercase hex characters.
         /// </summary>
-        public static string EncriptarSha256(this byte[] datosEncriptados)
+        public static string EncriptarSha256(this byte[] datos)
         {
             using (SHA256 sha256Hash = SHA256.Create())
             {
-                byte[] bytes = sha256Hash.ComputeHash(datosEncriptados);
+                byte[] bytes = sha256Hash.ComputeHash(datos);
 
                 System.Text.StringBuilder sb = new System.Text.StringBuilder();
                 for (int i = 0; i < bytes.Length; i++)

@@ -1,5 +1,6 @@
 using FacturacionComun.Comun;
 using FacturacionComun.Constantes;
+using FacturacionComun.Enums;
 using FacturacionPoco.Base;
 using System.Collections.Generic;
 
@@ -16,28 +17,28 @@ namespace FacturacionComun.Utils
         {
             var listaError = new List<BaseError>();
             BaseError error = null;
-            foreach (var listaErrore in listaErrores)
+            foreach (var codigoError in listaErrores)
             {
                 error = new BaseError();
-                switch (listaErrore.Value)
+                switch (codigoError.Value)
                 {
-                    case 1:
-                        error.codigo = 1;
+                    case (int)EnumCodigoError.ambInvalido:
+                        error.codigo = (int)EnumCodigoError.ambInvalido;
                         error.descripcion = "Ambiente Inválido";
                         listaError.Add(error);
                         break;
-                    case 21:
-                        error.codigo = 21;
+                    case (int)EnumCodigoError.xmlInvalido:
+                        error.codigo = (int)EnumCodigoError.xmlInvalido;
                         error.descripcion = "XML Invalido";
                         listaError.Add(error);
                         break;
-                    case 4:
-                        error.codigo = 4;
+                    case (int)EnumCodigoError.cufdInvalido:
+                        error.codigo = (int)EnumCodigoError.cufdInvalido;
                         error.descripcion = "Código Único de Facturación Diario (CUFD) Invalido";
                         listaError.Add(error);
                         break;
                     default:
-                        error.codigo = listaErrore.Value;
+                        error.codigo = codigoError.Value;
                         error.descripcion = "";
                         listaError.Add(error);
                         break;
