@@ -54,14 +54,14 @@ namespace FacturacionGestor.Negocio
         {
             try
             {
-                var fechaEmisionReq = string.Empty;
+                var xmlGenerado = string.Empty;
                 // Normalize the document number first: the next line reads the already-normalized
                 // value.
-                request.Factura.cabecera.numeroDocumento = OperacionUtils.VerificarNit(request.Factura.cabecera.numeroDocumento, (int)request.Factura.cabecera.codigoTipoDocumentoIdentidad);
+                request.Factura.cabecera.numeroDocumento = OperacionUtils.VerificarNit(request.Factura.cabecera.numeroDocumento, request.Factura.cabecera.codigoTipoDocumentoIdentidad);
                 request.Factura.cabecera.nombreRazonSocial = OperacionUtils.VerificarNitBlancoRazonSocial(request.Factura.cabecera.numeroDocumento, request.Factura.cabecera.nombreRazonSocial);
                 // If parsing fails numTarjeta stays 0, and the card payment methods below receive
                 // that 0.
-                var verificarNumTarjeta = long.TryParse(OperacionUtils.VerificarTarjeta(request.InicioTarjeta, request.FinTarjeta), out var numTarjeta);
+                long.TryParse(OperacionUtils.VerificarTarjeta(request.InicioTarjeta, request.FinTarjeta), out var numTarjeta);
                 int codMetodo = Convert.ToInt32(request.Factura.cabecera.codigoMetodoPago);
                 // Only these payment method codes keep a card number; any other code sends null.
                 switch (codMetodo)
@@ -88,10 +88,10 @@ namespace FacturacionGestor.Negocio
                 // The emission date is overwritten with the send date, so the two always match in
                 // the encoded file.
                 request.Factura.cabecera.fechaEmision = fechaEnvio;
-                // The generated XML is written into fechaEmisionReq through out; Empresa.Value
+                // The generated XML is written into xmlGenerado through out; Empresa.Value
                 // throws when Empresa is null.
                 var responseGenerarArchivo = codifUtils.GeneracionArchivoCodificado(
-                      datosFactura: JsonConvert.SerializeObject(request.Factura).ToString(), tipoFactura: request.TipoFactura, xmlGenerado: out fechaEmisionReq, request.Empresa.Value);
+                      datosFactura: JsonConvert.SerializeObject(request.Factura).ToString(), tipoFactura: request.TipoFactura, xmlGenerado: out xmlGenerado, request.Empresa.Value);
                 // When not sent, the caller still gets the CUF, the XML filled in by out and the
                 // send date, under the names a sent invoice's reply uses (xml, fechaEnviada).
                 if (request.codigoEmision != 1)
@@ -99,7 +99,7 @@ namespace FacturacionGestor.Negocio
                     return new Resultado()
                     {
                         Correcto = true,
-                        DatoAdicional = new { cuf = request.Factura.cabecera.cuf, xml = fechaEmisionReq, fechaEnviada = fechaEnvio}
+                        DatoAdicional = new { cuf = request.Factura.cabecera.cuf, xml = xmlGenerado, fechaEnviada = fechaEnvio}
                     }; 
                 }
                 request.archivo = responseGenerarArchivo;
@@ -129,7 +129,7 @@ namespace FacturacionGestor.Negocio
                 var response = await client.recepcionFacturaAsync(solicitud);
                 // DateTime.Parse runs after the invoice is sent, so a malformed fechaEnvio throws
                 // even though the invoice was already submitted.
-                return RespuestaUtils.AnalizarRespuestaFacturacion(response.RespuestaServicioFacturacion, request.Factura.cabecera.cuf, fechaEmisionReq, DateTime.Parse(request.fechaEnvio));
+                return RespuestaUtils.AnalizarRespuestaFacturacion(response.RespuestaServicioFacturacion, request.Factura.cabecera.cuf, xmlGenerado, DateTime.Parse(request.fechaEnvio));
             }
             catch (Exception ex)
             {
@@ -200,9 +200,9 @@ namespace FacturacionGestor.Negocio
             try
             {
                 var request = _ObtenerRequest.ObtenerComputarizadaRecepcionRequest(pRequest);
-                request.Factura.cabecera.numeroDocumento = OperacionUtils.VerificarNit(request.Factura.cabecera.numeroDocumento, (int)request.Factura.cabecera.codigoTipoDocumentoIdentidad);
+                request.Factura.cabecera.numeroDocumento = OperacionUtils.VerificarNit(request.Factura.cabecera.numeroDocumento, request.Factura.cabecera.codigoTipoDocumentoIdentidad);
                 request.Factura.cabecera.nombreRazonSocial = OperacionUtils.VerificarNitBlancoRazonSocial(request.Factura.cabecera.numeroDocumento, request.Factura.cabecera.nombreRazonSocial);
-                var verificarNumTarjeta = long.TryParse(OperacionUtils.VerificarTarjeta(request.InicioTarjeta, request.FinTarjeta), out var numTarjeta);
+                long.TryParse(OperacionUtils.VerificarTarjeta(request.InicioTarjeta, request.FinTarjeta), out var numTarjeta);
                 var codMetodo = Convert.ToInt32(request.Factura.cabecera.codigoMetodoPago);
 
 

@@ -60,7 +60,7 @@ namespace FacturacionGestor.Negocio
             // The document number is normalized first because the business-name check on the next
             // line reads the updated value. Swapping these two lines would check the name against
             // the raw number.
-            request.Factura.cabecera.numeroDocumento = OperacionUtils.VerificarNit( request.Factura.cabecera.numeroDocumento, (int)request.Factura.cabecera.codigoTipoDocumentoIdentidad);
+            request.Factura.cabecera.numeroDocumento = OperacionUtils.VerificarNit( request.Factura.cabecera.numeroDocumento, request.Factura.cabecera.codigoTipoDocumentoIdentidad);
             request.Factura.cabecera.nombreRazonSocial = OperacionUtils.VerificarNitBlancoRazonSocial(request.Factura.cabecera.numeroDocumento, request.Factura.cabecera.nombreRazonSocial);
 
             /*******Para enviar la factura******/
@@ -142,7 +142,7 @@ namespace FacturacionGestor.Negocio
 
                 // Same normalization order as the send paths, so the preview XML carries the same
                 // document number and business name that would be sent.
-                request.Factura.cabecera.numeroDocumento = OperacionUtils.VerificarNit( request.Factura.cabecera.numeroDocumento, (int)request.Factura.cabecera.codigoTipoDocumentoIdentidad);
+                request.Factura.cabecera.numeroDocumento = OperacionUtils.VerificarNit( request.Factura.cabecera.numeroDocumento, request.Factura.cabecera.codigoTipoDocumentoIdentidad);
                 request.Factura.cabecera.nombreRazonSocial = OperacionUtils.VerificarNitBlancoRazonSocial(request.Factura.cabecera.numeroDocumento, request.Factura.cabecera.nombreRazonSocial);
 
                 var fechaEnvio = request.fechaEnvio; //Fecha Envio
