@@ -215,9 +215,9 @@ namespace VelleLio
             grid1.Column(20).Visible = false;
 
             grid1.Column(2).Alignment = AlignmentEnum.CenterCenter;
-            grid1.Column(4).Alignment = AlignmentEnum.CenterRight;
-            grid1.Column(5).Alignment = AlignmentEnum.CenterRight;
-            grid1.Column(19).Alignment = AlignmentEnum.CenterRight;
+            grid1.Column(4).Alignment = AlignmentEnum.RightCenter;
+            grid1.Column(5).Alignment = AlignmentEnum.RightCenter;
+            grid1.Column(19).Alignment = AlignmentEnum.RightCenter;
 
             grid1.Cell(0, 4).Alignment = AlignmentEnum.CenterCenter;
             grid1.Cell(0, 5).Alignment = AlignmentEnum.CenterCenter;         

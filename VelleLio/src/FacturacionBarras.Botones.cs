@@ -939,12 +939,12 @@ namespace VelleLio
             grid2.Column(17).Visible = false;
             grid2.Column(18).Visible = false;
 
-            grid2.Column(2).Alignment = FlexCell.AlignmentEnum.AlignCenterCenter;
-            grid2.Column(4).Alignment = FlexCell.AlignmentEnum.AlignRightCenter;
-            grid2.Column(5).Alignment = FlexCell.AlignmentEnum.AlignRightCenter;
+            grid2.Column(2).Alignment = FlexCell.AlignmentEnum.CenterCenter;
+            grid2.Column(4).Alignment = FlexCell.AlignmentEnum.RightCenter;
+            grid2.Column(5).Alignment = FlexCell.AlignmentEnum.RightCenter;
 
-            grid2.Cell(0, 4).Alignment = FlexCell.AlignmentEnum.AlignCenterCenter;
-            grid2.Cell(0, 5).Alignment = FlexCell.AlignmentEnum.AlignCenterCenter;
+            grid2.Cell(0, 4).Alignment = FlexCell.AlignmentEnum.CenterCenter;
+            grid2.Cell(0, 5).Alignment = FlexCell.AlignmentEnum.CenterCenter;
 
             grid2.Refresh();
         }

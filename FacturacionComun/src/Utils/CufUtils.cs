@@ -38,7 +38,7 @@ namespace FacturacionComun.Utils
 
                 // The check digit is added before the hex conversion; the control code is appended
                 // afterwards, unchanged.
-                return ConversorUtil.StringToHex7(datoSinDigitoVerificador + digitoVerificador) +
+                return ConversorUtil.StringToHex(datoSinDigitoVerificador + digitoVerificador) +
                        datosFactura.CodigoControl;
             }
             catch (Exception e)

@@ -493,14 +493,14 @@ namespace VelleLio.Alratia
             grid1.Column(18).Visible = false;
             grid1.Column(19).Visible = false;
             grid1.Column(20).Visible = false;
-            grid1.Column(2).Alignment = AlignmentEnum.CENTER_CENTER;
-            grid1.Column(4).Alignment = AlignmentEnum.RIGHT_CENTER;
-            grid1.Column(5).Alignment = AlignmentEnum.RIGHT_CENTER;
-            grid1.Column(19).Alignment = AlignmentEnum.RIGHT_CENTER;
+            grid1.Column(2).Alignment = AlignmentEnum.CenterCenter;
+            grid1.Column(4).Alignment = AlignmentEnum.RightCenter;
+            grid1.Column(5).Alignment = AlignmentEnum.RightCenter;
+            grid1.Column(19).Alignment = AlignmentEnum.RightCenter;
 
 
-            grid1.Cell(0, 4).Alignment = AlignmentEnum.CENTER_CENTER;
-            grid1.Cell(0, 5).Alignment = AlignmentEnum.CENTER_CENTER;
+            grid1.Cell(0, 4).Alignment = AlignmentEnum.CenterCenter;
+            grid1.Cell(0, 5).Alignment = AlignmentEnum.CenterCenter;
             grid1.Refresh();
         }
         //Grillas de menu facturación

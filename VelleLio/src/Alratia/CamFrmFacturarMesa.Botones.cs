@@ -834,11 +834,11 @@ namespace VelleLio.Alratia
 
             gridDetalle.Column(2).Visible = false;
             gridDetalle.Column(5).Visible = false;
-            gridMesas.Column(1).Alignment = FlexCell.AlignmentEnum.CENTER;
-            gridMesas.Column(2).Alignment = FlexCell.AlignmentEnum.CENTER;
-            gridMesas.Column(3).Alignment = FlexCell.AlignmentEnum.BOTTOM_RIGHT;
-            gridMesas.Column(4).Alignment = FlexCell.AlignmentEnum.BOTTOM_RIGHT;
-            gridMesas.Column(5).Alignment = FlexCell.AlignmentEnum.BOTTOM_RIGHT;
+            gridMesas.Column(1).Alignment = FlexCell.AlignmentEnum.CenterCenter;
+            gridMesas.Column(2).Alignment = FlexCell.AlignmentEnum.CenterCenter;
+            gridMesas.Column(3).Alignment = FlexCell.AlignmentEnum.RightBottom;
+            gridMesas.Column(4).Alignment = FlexCell.AlignmentEnum.RightBottom;
+            gridMesas.Column(5).Alignment = FlexCell.AlignmentEnum.RightBottom;
             gridMesas.AutoRedraw = true;
             gridMesas.Refresh();
             // Setting Rows to 1 leaves only the header row.
@@ -896,12 +896,12 @@ namespace VelleLio.Alratia
             gridDetalle.Column(16).Visible = false;
             gridDetalle.Column(17).Visible = false;
 
-            gridDetalle.Column(2).Alignment = FlexCell.AlignmentEnum.CENTER;
-            gridDetalle.Column(4).Alignment = FlexCell.AlignmentEnum.BOTTOM_RIGHT; //alineando a la derecha
-            gridDetalle.Column(5).Alignment = FlexCell.AlignmentEnum.BOTTOM_RIGHT; //alineando a la derecha
-            gridDetalle.Column(6).Alignment = FlexCell.AlignmentEnum.CENTER; //centrando columna de la grilla
-            gridDetalle.Cell(0, 4).Alignment = FlexCell.AlignmentEnum.CENTER;
-            gridDetalle.Cell(0, 5).Alignment = FlexCell.AlignmentEnum.CENTER;
+            gridDetalle.Column(2).Alignment = FlexCell.AlignmentEnum.CenterCenter;
+            gridDetalle.Column(4).Alignment = FlexCell.AlignmentEnum.RightBottom; //alineando a la derecha
+            gridDetalle.Column(5).Alignment = FlexCell.AlignmentEnum.RightBottom; //alineando a la derecha
+            gridDetalle.Column(6).Alignment = FlexCell.AlignmentEnum.CenterCenter; //centrando columna de la grilla
+            gridDetalle.Cell(0, 4).Alignment = FlexCell.AlignmentEnum.CenterCenter;
+            gridDetalle.Cell(0, 5).Alignment = FlexCell.AlignmentEnum.CenterCenter;
             gridDetalle.AutoRedraw = true;
             gridDetalle.Refresh();
             gridDetalle.Rows = 1;
