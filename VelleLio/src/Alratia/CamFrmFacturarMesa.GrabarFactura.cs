@@ -26,7 +26,6 @@ using ControlesUsuarioWindows;
 using FlexCell;
 using Microsoft.PointOfService;
 using System.Runtime.InteropServices;
-using FormsS = System.Windows.Forms;
 using System.Management;
 using System.Security.Cryptography.Xml;
 using System.Xml.Serialization;
@@ -980,13 +979,13 @@ namespace VelleLio.Alratia
                                         foreach (MensajesListDto message in respXml.mensajesList)
                                         {
                                             msg += message.descripcion;
-                                            FormsS.MessageBox.Show(message.descripcion + ".\nLa factura no se imprimira porque no es valida", "mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                            MessageBox.Show(message.descripcion + ".\nLa factura no se imprimira porque no es valida", "mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
                                         }
                                     }
                                     else
                                     {
-                                        FormsS.MessageBox.Show("La factura no se imprimira porque no es valida", "mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                        MessageBox.Show("La factura no se imprimira porque no es valida", "mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                                     }
 
                                     FacSeguimientoLogDto seg1 = new FacSeguimientoLogDto()
