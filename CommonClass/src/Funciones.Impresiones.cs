@@ -17,9 +17,9 @@ namespace CommonClass
         /// <summary>
         /// Builds the invoice text; when the server date has reached the SFV date
         /// (fechaImplementacionSFV &lt;= time), it also fills a single-row "dtdetalle" table with
-        /// the body, header and two footer blocks, writes its schema and produces the QR image. The
-        /// string it returns is only the text still held by the ticket at the end, so in that
-        /// branch it no longer holds the body or the footers.
+        /// the body, header and two footer blocks, writes its schema and produces the QR image. In
+        /// that branch the string it returns joins those blocks again, followed by the text
+        /// appended after them.
         /// </summary>
         public static string ArmaFacturaFactura(string Num_Suc_Renta, string Direccion_Suc, string Telefonos_Suc, string sfc, string Nit_Empresa, int Factura, string Autorizacion, System.DateTime FechaRegistro, string Nombre, string Nit, bool Anulado, DateTime Fecha_Anulacion, string CodigoControl, DateTime Fecha_limite_Emision, string Nom_Cajero, int Comanda, DataTable dtDetalle, double Efectivo, double Descuento, double Tarjeta, double Cambio, double CxC, string PuntoVenta, string NombreDescuento, string NombreEmpresa, string nombreEmpresaPrincipal, string actividadEconomica, string pcDirCentral, string pctelCentral, int fuenteImpresion, string glosamultiple)
         {
@@ -284,8 +284,7 @@ namespace CommonClass
                 }
                 ticket.TextoCentro("Terminal: " + PuntoVenta);
                 // "pie2" receives the cashier, register, footer text and terminal lines. The
-                // buffer is then emptied, so the method returns only what is appended after this
-                // point.
+                // buffer is then emptied, and the three blocks are put back in front of it below.
                 row["pie2"] = ticket.ticket;
                 ticket.ticket = "";
                 if (PuntoVenta == "PEDIDOS")
@@ -296,6 +295,7 @@ namespace CommonClass
                 // The row is added after all three text columns are set. "grafico" is never
                 // assigned in this method.
                 tabla8.Rows.Add(row);
+                ticket.ticket = row["detalle"].ToString() + row["pie1"] + row["pie2"] + ticket.ticket;
             }
             else
             {
