@@ -318,135 +318,134 @@ namespace CommonClass
             // example, 10 bytes gives (10 + 1) * 8 + 8 = 96, and 17 bytes gives 152.
             int lenght = (count + 1) * 8 + 8;
             int r = -1;
-            // Only an exact match on one of the listed totals returns a number from 1 to 40. Any
-            // other length, including lengths that fall between two entries, returns -1. Callers
-            // must treat -1 as "no version found" and must not pass it on as a size.
+            // The result is the first version from 1 to 40 whose listed total is at least this
+            // length. A length past the last entry returns -1. Callers must treat -1 as "no
+            // version found" and must not pass it on as a size.
             switch (qrCodeErrCorrect)
             {
                 case QRCodeEncoder.ERROR_CORRECTION.L:
                     // With level L, a 17-byte text gives 152 and returns 1, and an 18-byte text
-                    // gives 160 and returns -1, because the lookup never rounds up to the next
-                    // entry.
+                    // gives 160 and returns 2, the next entry.
                     switch (lenght)
                     {
-                        case 152:
+                        case <= 152:
                             r = 1;
                             break;
-                        case 272:
+                        case <= 272:
                             r = 2;
                             break;
-                        case 440:
+                        case <= 440:
                             r = 3;
                             break;
-                        case 640:
+                        case <= 640:
                             r = 4;
                             break;
-                        case 864:
+                        case <= 864:
                             r = 5;
                             break;
-                        case 1088:
+                        case <= 1088:
                             r = 6;
                             break;
-                        case 1248:
+                        case <= 1248:
                             r = 7;
                             break;
-                        case 1552:
+                        case <= 1552:
                             r = 8;
                             break;
-                        case 1856:
+                        case <= 1856:
                             r = 9;
                             break;
-                        case 2192:
+                        case <= 2192:
                             r = 10;
                             break;
-                        case 2592:
+                        case <= 2592:
                             r = 11;
                             break;
-                        case 2960:
+                        case <= 2960:
                             r = 12;
                             break;
-                        case 3424:
+                        case <= 3424:
                             r = 13;
                             break;
-                        case 3688:
+                        case <= 3688:
                             r = 14;
                             break;
-                        case 4184:
+                        case <= 4184:
                             r = 15;
                             break;
-                        case 4712:
+                        case <= 4712:
                             r = 16;
                             break;
-                        case 5176:
+                        case <= 5176:
                             r = 17;
                             break;
-                        case 5768:
+                        case <= 5768:
                             r = 18;
                             break;
-                        case 6360:
+                        case <= 6360:
                             r = 19;
                             break;
-                        case 6888:
+                        case <= 6888:
                             r = 20;
                             break;
-                        case 7456:
+                        case <= 7456:
                             r = 21;
                             break;
-                        case 8048:
+                        case <= 8048:
                             r = 22;
                             break;
-                        case 8752:
+                        case <= 8752:
                             r = 23;
                             break;
-                        case 9392:
+                        case <= 9392:
                             r = 24;
                             break;
-                        case 10208:
+                        case <= 10208:
                             r = 25;
                             break;
-                        case 10960:
+                        case <= 10960:
                             r = 26;
                             break;
-                        case 11744:
+                        case <= 11744:
                             r = 27;
                             break;
-                        case 12248:
+                        case <= 12248:
                             r = 28;
                             break;
-                        case 13048:
+                        case <= 13048:
                             r = 29;
                             break;
-                        case 13880:
+                        case <= 13880:
                             r = 30;
                             break;
-                        case 14744:
+                        case <= 14744:
                             r = 31;
                             break;
-                        case 15640:
+                        case <= 15640:
                             r = 32;
                             break;
-                        case 16568:
+                        case <= 16568:
                             r = 33;
                             break;
-                        case 17528:
+                        case <= 17528:
                             r = 34;
                             break;
-                        case 18448:
+                        case <= 18448:
                             r = 35;
                             break;
-                        case 19472:
+                        case <= 19472:
                             r = 36;
                             break;
-                        case 20528:
+                        case <= 20528:
                             r = 37;
                             break;
-                        case 21616:
+                        case <= 21616:
                             r = 38;
                             break;
-                        case 22496:
+                        case <= 22496:
                             r = 39;
                             break;
-                        case 23648:
+                        case <= 23648:
                             r = 40;
                             break;
                         default:
@@ -457,124 +456,124 @@ namespace CommonClass
                 case QRCodeEncoder.ERROR_CORRECTION.M:
                     switch (lenght)
                     {
-                        case 128:
+                        case <= 128:
                             r = 1;
                             break;
-                        case 224:
+                        case <= 224:
                             r = 2;
                             break;
-                        case 352:
+                        case <= 352:
                             r = 3;
                             break;
-                        case 512:
+                        case <= 512:
                             r = 4;
                             break;
-                        case 688:
+                        case <= 688:
                             r = 5;
                             break;
-                        case 864:
+                        case <= 864:
                             r = 6;
                             break;
-                        case 992:
+                        case <= 992:
                             r = 7;
                             break;
-                        case 1232:
+                        case <= 1232:
                             r = 8;
                             break;
-                        case 1456:
+                        case <= 1456:
                             r = 9;
                             break;
-                        case 1728:
+                        case <= 1728:
                             r = 10;
                             break;
-                        case 2032:
+                        case <= 2032:
                             r = 11;
                             break;
-                        case 2320:
+                        case <= 2320:
                             r = 12;
                             break;
-                        case 2672:
+                        case <= 2672:
                             r = 13;
                             break;
-                        case 2920:
+                        case <= 2920:
                             r = 14;
                             break;
-                        case 3320:
+                        case <= 3320:
                             r = 15;
                             break;
-                        case 3624:
+                        case <= 3624:
                             r = 16;
                             break;
-                        case 4056:
+                        case <= 4056:
                             r = 17;
                             break;
-                        case 4504:
+                        case <= 4504:
                             r = 18;
                             break;
-                        case 5016:
+                        case <= 5016:
                             r = 19;
                             break;
-                        case 5352:
+                        case <= 5352:
                             r = 20;
                             break;
-                        case 5712:
+                        case <= 5712:
                             r = 21;
                             break;
-                        case 6256:
+                        case <= 6256:
                             r = 22;
                             break;
-                        case 6880:
+                        case <= 6880:
                             r = 23;
                             break;
-                        case 7312:
+                        case <= 7312:
                             r = 24;
                             break;
-                        case 8000:
+                        case <= 8000:
                             r = 25;
                             break;
-                        case 8496:
+                        case <= 8496:
                             r = 26;
                             break;
-                        case 9024:
+                        case <= 9024:
                             r = 27;
                             break;
-                        case 9544:
+                        case <= 9544:
                             r = 28;
                             break;
-                        case 10136:
+                        case <= 10136:
                             r = 29;
                             break;
-                        case 10984:
+                        case <= 10984:
                             r = 30;
                             break;
-                        case 11640:
+                        case <= 11640:
                             r = 31;
                             break;
-                        case 12328:
+                        case <= 12328:
                             r = 32;
                             break;
-                        case 13048:
+                        case <= 13048:
                             r = 33;
                             break;
-                        case 13800:
+                        case <= 13800:
                             r = 34;
                             break;
-                        case 14496:
+                        case <= 14496:
                             r = 35;
                             break;
-                        case 15312:
+                        case <= 15312:
                             r = 36;
                             break;
-                        case 15936:
+                        case <= 15936:
                             r = 37;
                             break;
-                        case 16816:
+                        case <= 16816:
                             r = 38;
                             break;
-                        case 17728:
+                        case <= 17728:
                             r = 39;
                             break;
-                        case 18672:
+                        case <= 18672:
                             r = 40;
                             break;
                         default:
@@ -585,124 +584,124 @@ namespace CommonClass
                 case QRCodeEncoder.ERROR_CORRECTION.Q:
                     switch (lenght)
                     {
-                        case 104:
+                        case <= 104:
                             r = 1;
                             break;
-                        case 176:
+                        case <= 176:
                             r = 2;
                             break;
-                        case 272:
+                        case <= 272:
                             r = 3;
                             break;
-                        case 384:
+                        case <= 384:
                             r = 4;
                             break;
-                        case 496:
+                        case <= 496:
                             r = 5;
                             break;
-                        case 608:
+                        case <= 608:
                             r = 6;
                             break;
-                        case 704:
+                        case <= 704:
                             r = 7;
                             break;
-                        case 880:
+                        case <= 880:
                             r = 8;
                             break;
-                        case 1056:
+                        case <= 1056:
                             r = 9;
                             break;
-                        case 1232:
+                        case <= 1232:
                             r = 10;
                             break;
-                        case 1440:
+                        case <= 1440:
                             r = 11;
                             break;
-                        case 1648:
+                        case <= 1648:
                             r = 12;
                             break;
-                        case 1952:
+                        case <= 1952:
                             r = 13;
                             break;
-                        case 2088:
+                        case <= 2088:
                             r = 14;
                             break;
-                        case 2360:
+                        case <= 2360:
                             r = 15;
                             break;
-                        case 2600:
+                        case <= 2600:
                             r = 16;
                             break;
-                        case 2936:
+                        case <= 2936:
                             r = 17;
                             break;
-                        case 3176:
+                        case <= 3176:
                             r = 18;
                             break;
-                        case 3560:
+                        case <= 3560:
                             r = 19;
                             break;
-                        case 3880:
+                        case <= 3880:
                             r = 20;
                             break;
-                        case 4096:
+                        case <= 4096:
                             r = 21;
                             break;
-                        case 4544:
+                        case <= 4544:
                             r = 22;
                             break;
-                        case 4912:
+                        case <= 4912:
                             r = 23;
                             break;
-                        case 5312:
+                        case <= 5312:
                             r = 24;
                             break;
-                        case 5744:
+                        case <= 5744:
                             r = 25;
                             break;
-                        case 6032:
+                        case <= 6032:
                             r = 26;
                             break;
-                        case 6464:
+                        case <= 6464:
                             r = 27;
                             break;
-                        case 6968:
+                        case <= 6968:
                             r = 28;
                             break;
-                        case 7288:
+                        case <= 7288:
                             r = 29;
                             break;
-                        case 7880:
+                        case <= 7880:
                             r = 30;
                             break;
-                        case 8264:
+                        case <= 8264:
                             r = 31;
                             break;
-                        case 8920:
+                        case <= 8920:
                             r = 32;
                             break;
-                        case 9368:
+                        case <= 9368:
                             r = 33;
                             break;
-                        case 9848:
+                        case <= 9848:
                             r = 34;
                             break;
-                        case 10288:
+                        case <= 10288:
                             r = 35;
                             break;
-                        case 10832:
+                        case <= 10832:
                             r = 36;
                             break;
-                        case 11408:
+                        case <= 11408:
                             r = 37;
                             break;
-                        case 12016:
+                        case <= 12016:
                             r = 38;
                             break;
-                        case 12656:
+                        case <= 12656:
                             r = 39;
                             break;
-                        case 13328:
+                        case <= 13328:
                             r = 40;
                             break;
                         default:
@@ -713,124 +712,124 @@ namespace CommonClass
                 case QRCodeEncoder.ERROR_CORRECTION.H:
                     switch (lenght)
                     {
-                        case 72:
+                        case <= 72:
                             r = 1;
                             break;
-                        case 128:
+                        case <= 128:
                             r = 2;
                             break;
-                        case 208:
+                        case <= 208:
                             r = 3;
                             break;
-                        case 288:
+                        case <= 288:
                             r = 4;
                             break;
-                        case 368:
+                        case <= 368:
                             r = 5;
                             break;
-                        case 480:
+                        case <= 480:
                             r = 6;
                             break;
-                        case 528:
+                        case <= 528:
                             r = 7;
                             break;
-                        case 688:
+                        case <= 688:
                             r = 8;
                             break;
-                        case 800:
+                        case <= 800:
                             r = 9;
                             break;
-                        case 976:
+                        case <= 976:
                             r = 10;
                             break;
-                        case 1120:
+                        case <= 1120:
                             r = 11;
                             break;
-                        case 1264:
+                        case <= 1264:
                             r = 12;
                             break;
-                        case 1440:
+                        case <= 1440:
                             r = 13;
                             break;
-                        case 1576:
+                        case <= 1576:
                             r = 14;
                             break;
-                        case 1784:
+                        case <= 1784:
                             r = 15;
                             break;
-                        case 2024:
+                        case <= 2024:
                             r = 16;
                             break;
-                        case 2264:
+                        case <= 2264:
                             r = 17;
                             break;
-                        case 2504:
+                        case <= 2504:
                             r = 18;
                             break;
-                        case 2728:
+                        case <= 2728:
                             r = 19;
                             break;
-                        case 3080:
+                        case <= 3080:
                             r = 20;
                             break;
-                        case 3248:
+                        case <= 3248:
                             r = 21;
                             break;
-                        case 3536:
+                        case <= 3536:
                             r = 22;
                             break;
-                        case 3712:
+                        case <= 3712:
                             r = 23;
                             break;
-                        case 4112:
+                        case <= 4112:
                             r = 24;
                             break;
-                        case 4304:
+                        case <= 4304:
                             r = 25;
                             break;
-                        case 4768:
+                        case <= 4768:
                             r = 26;
                             break;
-                        case 5024:
+                        case <= 5024:
                             r = 27;
                             break;
-                        case 5288:
+                        case <= 5288:
                             r = 28;
                             break;
-                        case 5608:
+                        case <= 5608:
                             r = 29;
                             break;
-                        case 5960:
+                        case <= 5960:
                             r = 30;
                             break;
-                        case 6344:
+                        case <= 6344:
                             r = 31;
                             break;
-                        case 6760:
+                        case <= 6760:
                             r = 32;
                             break;
-                        case 7208:
+                        case <= 7208:
                             r = 33;
                             break;
-                        case 7688:
+                        case <= 7688:
                             r = 34;
                             break;
-                        case 7888:
+                        case <= 7888:
                             r = 35;
                             break;
-                        case 8432:
+                        case <= 8432:
                             r = 36;
                             break;
-                        case 8768:
+                        case <= 8768:
                             r = 37;
                             break;
-                        case 9136:
+                        case <= 9136:
                             r = 38;
                             break;
-                        case 9776:
+                        case <= 9776:
                             r = 39;
                             break;
-                        case 10208:
+                        case <= 10208:
                             r = 40;
                             break;
                         default:
