@@ -378,7 +378,10 @@ namespace CommonClass
                 t.TextoIzquierda("");
                 t.ImpresionInicio(pnotaDto.cabecera.leyenda);
                 t.TextoIzquierda("");
-                t.ImpresionInicio("\"Este documento es una impresión de un Documento Digital emitido en una Modalidad de Facturación en Línea\"");
+                if (pTipoEmision == 1)
+                    t.ImpresionInicio("\"Este documento es una impresión de un Documento Digital emitido en una Modalidad de Facturación en Línea\"");
+                else
+                    t.ImpresionInicio("\"“Este documento es la Representación Gráfica de un Documento Fiscal Digital emitido fuera de línea, verifique su envío con su proveedor o en la página web www.impuestos.gob.bo\"");
                 row["pie1"] = t.ticket;
                 t.ticket = "";
                 if (pDatosComplementoImpresionDto.Anulado == true)
