@@ -177,6 +177,26 @@ namespace VelleLio.Tests
             Assert.Contains("\x1b" + "d\t\x1b" + "m", TrabajosCrudos("VelleLio", desde));
         }
 
+        [Fact]
+        public void Factura_armada_en_formato_sfv_devuelve_detalle_y_pies()
+        {
+            string texto = null;
+
+            var mensajes = SinMensajes(() => texto = Funciones.ArmaFacturaFactura("0", "AV. PRINCIPAL 100", "4440001", "SFC-1", "1020304050", 126, "29040011007",
+                new DateTime(2025, 3, 14), "CLIENTE ARMADO", "7788990", false, DateTime.MinValue, "7B-F3-48-A7", new DateTime(2025, 12, 31), "CAJERO PRINCIPAL",
+                48, Detalle(), 50, 0, 0, 11.5, 0, "CAJA1", "", "HELADERIA DEL PRADO", "HELADERIA DEL PRADO", "HELADERIA", "AV. PRINCIPAL 100", "4440000", 8, "False"));
+
+            Assert.Empty(mensajes);
+            Assert.Contains("SON: TREINTA Y OCHO 50/100 BOLIVIANOS", texto.Replace("\n", ""));
+            Assert.Contains("Terminal: CAJA1", texto);
+        }
+
+        [Fact]
+        public void Version_qr_es_la_menor_que_contiene_el_texto()
+        {
+            Assert.Equal(2, Funciones.AdjustQRVersion("HELADERIA DEL PRADO", ThoughtWorks.QRCode.Codec.QRCodeEncoder.ERROR_CORRECTION.L));
+        }
+
 
         private static readonly DataAccessLayer.Pocos.DatosEmpresaDto Empresa = new DataAccessLayer.Pocos.DatosEmpresaDto
         { Nombre = "HELADERIA DEL PRADO", Direccion = "AV. PRINCIPAL 100", Telefono = "4440000", Ciudad = "COCHABAMBA" };
@@ -251,26 +271,28 @@ namespace VelleLio.Tests
             Assert.Contains("SON: TREINTA Y CUATRO 60/100 BOLIVIANOS", impresion.Cabecera.Replace("\n", ""));
         }
 
+        private static NotaCreditoDebitoDto Nota() => new NotaCreditoDebitoDto
+        {
+            cabecera = new Sfe_NotaCredDebCabeceraDto
+            {
+                nitEmisor = 1020304050, numeroNotaCreditoDebito = 5, cuf = "5B1C2D3E4F5061728394A5B6C7D8E9F0A1B2C3D4E5F6071829A", fechaEmision = "2025-03-15T09:00:00",
+                nombreRazonSocial = "CLIENTE NOTA", numeroDocumento = "7788990", codigoCliente = "7788990", numeroFactura = 77,
+                numeroAutorizacionCuf = "46A1B2C3D4E5F60718293A4B5C6D7E8F90A1B2C3D4E5F6071829", fechaEmisionFactura = "2025-03-14T10:30:00",
+                leyenda = "Ley N 453: El proveedor debe exhibir sus precios", usuario = "CAJERO PRINCIPAL", montoTotalDevuelto = 30, montoEfectivoCreditoDebito = 3.9m
+            },
+            detalle = new List<NotaCreditoDebitoDetalleDto>
+            {
+                new NotaCreditoDebitoDetalleDto { codigoProducto = "H01", descripcion = "HELADO EN COPA", cantidad = 2, precioUnitario = 15, montoDescuento = 0, subTotal = 30, codigoDetalleTransaccion = "1" },
+                new NotaCreditoDebitoDetalleDto { codigoProducto = "H01", descripcion = "HELADO EN COPA", cantidad = 2, precioUnitario = 15, montoDescuento = 0, subTotal = 30, codigoDetalleTransaccion = "2" }
+            }
+        };
+
         [Fact]
         public void Nota_de_credito_se_imprime_con_literal_y_qr()
         {
             var desde = Impresos();
             Funciones.grabarRegedit("TipoImpresora", "1", Microsoft.Win32.RegistryValueKind.String);
-            var nota = new NotaCreditoDebitoDto
-            {
-                cabecera = new Sfe_NotaCredDebCabeceraDto
-                {
-                    nitEmisor = 1020304050, numeroNotaCreditoDebito = 5, cuf = "5B1C2D3E4F5061728394A5B6C7D8E9F0A1B2C3D4E5F6071829A", fechaEmision = "2025-03-15T09:00:00",
-                    nombreRazonSocial = "CLIENTE NOTA", numeroDocumento = "7788990", codigoCliente = "7788990", numeroFactura = 77,
-                    numeroAutorizacionCuf = "46A1B2C3D4E5F60718293A4B5C6D7E8F90A1B2C3D4E5F6071829", fechaEmisionFactura = "2025-03-14T10:30:00",
-                    leyenda = "Ley N 453: El proveedor debe exhibir sus precios", usuario = "CAJERO PRINCIPAL", montoTotalDevuelto = 30, montoEfectivoCreditoDebito = 3.9m
-                },
-                detalle = new List<NotaCreditoDebitoDetalleDto>
-                {
-                    new NotaCreditoDebitoDetalleDto { codigoProducto = "H01", descripcion = "HELADO EN COPA", cantidad = 2, precioUnitario = 15, montoDescuento = 0, subTotal = 30, codigoDetalleTransaccion = "1" },
-                    new NotaCreditoDebitoDetalleDto { codigoProducto = "H01", descripcion = "HELADO EN COPA", cantidad = 2, precioUnitario = 15, montoDescuento = 0, subTotal = 30, codigoDetalleTransaccion = "2" }
-                }
-            };
+            var nota = Nota();
             FacturaImpresionDto impresion = null;
 
             var mensajes = SinMensajes(() => impresion = Funciones.ImpresionNotaSfe(nota, Empresa, Sucursal, Complemento("CLIENTE NOTA"), Unidades, UnidadesProducto));
@@ -279,6 +301,18 @@ namespace VelleLio.Tests
             string pdf = PdfImpreso(desde, "CLIENTE NOTA");
             Assert.Contains("SON: TREINTA 00/100 BOLIVIANOS", TextoPdf(pdf).Replace("\n", ""));
             Assert.Contains("http://127.0.0.1:18085/consulta/QR?nit=1020304050&cuf=5B1C2D3E4F5061728394A5B6C7D8E9F0A1B2C3D4E5F6071829A&numero=5&t=1", QrDelPdf(pdf));
+        }
+
+        [Fact]
+        public void Nota_de_credito_fuera_de_linea_devuelve_la_leyenda_fuera_de_linea()
+        {
+            Funciones.grabarRegedit("TipoImpresora", "1", Microsoft.Win32.RegistryValueKind.String);
+            FacturaImpresionDto impresion = null;
+
+            var mensajes = SinMensajes(() => impresion = Funciones.ImpresionNotaSfe(Nota(), Empresa, Sucursal, Complemento("CLIENTE NOTA"), Unidades, UnidadesProducto, 8, 2, true));
+
+            Assert.Empty(mensajes);
+            Assert.Contains("emitido fuera de línea", impresion.Pie1.Replace("\n", ""));
         }
 
 
