@@ -54,27 +54,33 @@ namespace FacturacionGestor.Negocio
         {
             // The token is sent with the scheme prefix "TokenApi " and a single space before it,
             // so a token "abc" is sent as "TokenApi abc". Every method on this class builds the
-            // same value.
-            clientOperaciones.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await clientOperaciones.cierreOperacionesSistemaAsync(request);
+            // same value. Each call builds its own client on the instance's endpoint, because a
+            // client keeps the behaviours it opened with and takes one of each type: so this
+            // call's token is the one sent.
+            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.cierreOperacionesSistemaAsync(request);
         }
 
         public async Task<cierrePuntoVentaResponse> CierrePuntosVenta(solicitudCierrePuntoVenta request, string token)
         {
-            clientOperaciones.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await clientOperaciones.cierrePuntoVentaAsync(request);
+            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.cierrePuntoVentaAsync(request);
         }
 
         public async Task<consultaEventoSignificativoResponse> ConsultaEventoSignificativo(solicitudConsultaEvento request, string token)
         {
-            clientOperaciones.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await clientOperaciones.consultaEventoSignificativoAsync(request);
+            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.consultaEventoSignificativoAsync(request);
         }
 
         public async Task<consultaPuntoVentaResponse> ConsultaPuntoVenta(solicitudConsultaPuntoVenta request, string token)
         {
-            clientOperaciones.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await clientOperaciones.consultaPuntoVentaAsync(request);
+            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.consultaPuntoVentaAsync(request);
         }
 
         public async Task<Resultado> EnviarFacturaCliente(FacturacionPoco.Operaciones.EnviarFacturaRequest request)
@@ -87,14 +93,16 @@ namespace FacturacionGestor.Negocio
 
         public async Task<registroEventoSignificativoResponse> RegistroEventoSignificativo(solicitudEventoSignificativo request, string token)
         {
-            clientOperaciones.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await clientOperaciones.registroEventoSignificativoAsync(request);
+            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.registroEventoSignificativoAsync(request);
         }
 
         public async Task<registroPuntoVentaResponse> RegistroPuntosVenta(solicitudRegistroPuntoVenta request, string token)
         {
-            clientOperaciones.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await clientOperaciones.registroPuntoVentaAsync(request);
+            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.registroPuntoVentaAsync(request);
         }
 
         public async Task<cufdResponse> SolicitudCufd(solicitudCufd request, string token)
@@ -129,8 +137,9 @@ namespace FacturacionGestor.Negocio
         /// </summary>
         public async Task<verificarComunicacionResponse> VerificarConexion(string token)
         {
-            clientOperaciones.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await clientOperaciones.verificarComunicacionAsync();
+            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.verificarComunicacionAsync();
         }
 
         public async Task<verificarNitResponse> VerificarNit(solicitudVerificarNit request, string token)
