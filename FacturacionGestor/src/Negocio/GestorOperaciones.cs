@@ -110,26 +110,30 @@ namespace FacturacionGestor.Negocio
             // Control code requests (CUFD, CUIS, their bulk variants and NIT checks) go through
             // the codes client. Closures, points of sale, significant events and connectivity
             // checks go through the operations client.
-            client.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await client.cufdAsync(request);
+            var cliente = new ServicioFacturacionCodigosClient(client.Endpoint.Binding, client.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.cufdAsync(request);
         }
 
         public async Task<cufdMasivoResponse> SolicitudCufdMasivo(solicitudCufdMasivo request, string token)
         {
-            client.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await client.cufdMasivoAsync(request);
+            var cliente = new ServicioFacturacionCodigosClient(client.Endpoint.Binding, client.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.cufdMasivoAsync(request);
         }
 
         public async Task<cuisResponse> SolicitudCuis(solicitudCuis request, string token)
         {
-            client.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await client.cuisAsync(request);
+            var cliente = new ServicioFacturacionCodigosClient(client.Endpoint.Binding, client.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.cuisAsync(request);
         }
 
         public async Task<cuisMasivoResponse> SolicitudCuisMasivo(solicitudCuisMasivoSistemas request, string token)
         {
-            client.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await client.cuisMasivoAsync(request);
+            var cliente = new ServicioFacturacionCodigosClient(client.Endpoint.Binding, client.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.cuisMasivoAsync(request);
         }
 
         /// <summary>
@@ -144,8 +148,9 @@ namespace FacturacionGestor.Negocio
 
         public async Task<verificarNitResponse> VerificarNit(solicitudVerificarNit request, string token)
         {
-            client.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await client.verificarNitAsync(request);
+            var cliente = new ServicioFacturacionCodigosClient(client.Endpoint.Binding, client.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return await cliente.verificarNitAsync(request);
         }
     }
 }
