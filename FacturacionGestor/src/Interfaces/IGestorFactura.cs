@@ -7,8 +7,8 @@ using System.Threading.Tasks;
 namespace FacturacionGestor.Interfaces
 {
     /// <summary>
-    /// Package and bulk calls here return object, so callers must check the runtime type before
-    /// using the result.
+    /// Voiding, package and bulk calls here return object, so callers must check the runtime type
+    /// before using the result.
     /// </summary>
     public interface IGestorFactura
     {
@@ -16,7 +16,7 @@ namespace FacturacionGestor.Interfaces
 
         Task<Resultado> RecepcionFacturaServiciosTuristicosHospedaje(ServiciosTuristicosDto request);
 
-        Task<anulacionFacturaResponse> Anulacion(BaseAnulacion request);
+        Task<object> Anulacion(BaseAnulacion request);
 
         Task<object> RecepcionPaquete(RecepcionPaqueteDto request);
 

@@ -182,10 +182,10 @@ namespace FacturacionGestor.Negocio
         /// computerized service, and any other value selects the electronic one. The emission code
         /// and the reason code are fixed at 1 in both branches.
         /// </summary>
-        public async Task<anulacionFacturaResponse> Anulacion(BaseAnulacion request)
+        public async Task<object> Anulacion(BaseAnulacion request)
         {
-            // dynamic lets either generated response type be returned through the declared
-            // anulacionFacturaResponse.
+            // dynamic holds either generated response type; the declared object returns it as the
+            // package and bulk calls below return theirs.
             dynamic resultado = new { };
             if (request.codigoModalidad == 2)
             {
