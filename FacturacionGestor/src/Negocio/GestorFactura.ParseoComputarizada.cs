@@ -28,9 +28,9 @@ namespace FacturacionGestor.Negocio
                     LlenarDatosFactura(facturaComputarizada, facturaRequestDto);
                     facturaComputarizada.cabecera.montoTotal = montoTotal;
                     facturaComputarizada.cabecera.montoTotalMoneda = montoTotal;
-                    // Throws if descuentoAdicional or montoGiftCard is null. Example: total 500,
-                    // discount 20, gift card 30 gives 450 subject to VAT.
-                    facturaComputarizada.cabecera.montoTotalSujetoIva = montoTotal - facturaComputarizada.cabecera.descuentoAdicional.Value - facturaComputarizada.cabecera.montoGiftCard.Value;
+                    // A null descuentoAdicional or montoGiftCard counts as zero. Example: total
+                    // 500, discount 20, gift card 30 gives 450 subject to VAT.
+                    facturaComputarizada.cabecera.montoTotalSujetoIva = montoTotal - (facturaComputarizada.cabecera.descuentoAdicional ?? 0) - (facturaComputarizada.cabecera.montoGiftCard ?? 0);
                     return facturaComputarizada;
                 case TipoDocumentoSectorEnum.FacturaServicioTuristicoHospedaje:
                     facturaComputarizadaServicioTuristicoHospedaje facturaComputarizadaServicioTuristicosHospedaje = JsonConvert.DeserializeObject<facturaComputarizadaServicioTuristicoHospedaje>(JsonConvert.SerializeObject(facturaRequestDto.factura).ToString());

@@ -38,10 +38,9 @@ namespace FacturacionGestor.Negocio
                         LlenarDatosFactura(factura, facturaRequestDto);
                         factura.cabecera.montoTotal = montoTotal;
                         factura.cabecera.montoTotalMoneda = montoTotal;
-                        // Nullable .Value throws InvalidOperationException when the discount or
-                        // gift card is null. For example, a total of 500 with a discount of 50 and
-                        // a gift card of 100 gives 350 subject to VAT.
-                        factura.cabecera.montoTotalSujetoIva = montoTotal - factura.cabecera.descuentoAdicional.Value - factura.cabecera.montoGiftCard.Value;
+                        // A missing discount or gift card counts as zero. For example, a total of
+                        // 500 with a discount of 50 and a gift card of 100 gives 350 subject to VAT.
+                        factura.cabecera.montoTotalSujetoIva = montoTotal - (factura.cabecera.descuentoAdicional ?? 0) - (factura.cabecera.montoGiftCard ?? 0);
 
                         return factura;
                     }
