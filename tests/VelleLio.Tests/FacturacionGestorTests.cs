@@ -59,7 +59,7 @@ namespace VelleLio.Tests
             return r.tokenResult.token;
         }
 
-        // A fresh gestor per call: each call adds the token behaviour to its clients.
+        // A fresh gestor per call, as the program's NIT check (Principal.VerificaNitSin) builds one.
         private static GestorOperaciones Operaciones() => new GestorOperaciones(Config);
 
         private static async Task<(string token, string cuis, Codigos.respuestaCufd cufd)> Codigos(int sucursal = 0, int puntoVenta = 0)
@@ -343,6 +343,39 @@ namespace VelleLio.Tests
             var respuesta = new FacturacionIceServices().RecepcionComputarizada<FacturaStandardRequestDto, FacturaResponseDto>(solicitud);
             Assert.True(respuesta.correcto, respuesta.notificacion);
             Assert.False(string.IsNullOrEmpty(JObject.Parse(respuesta.datoAdicional.ToString())["codigoRecepcion"].ToString()));
+        }
+
+        [Fact]
+        public async Task MismaInstancia_TomaElTokenDeCadaLlamada()
+        {
+            var (token, cuis, _) = await Codigos();
+            var gestor = Operaciones();
+            var nit = new ObtenerRequest(Config).ObtenerVerificaNitClienteRequest(new VerificaNitClienteRequestDto { cuis = cuis, nitParaVerificacion = "4537102018" });
+            await Assert.ThrowsAnyAsync<Exception>(() => gestor.VerificarConexion("TOKEN-VENCIDO"));
+            Assert.True((await gestor.VerificarConexion(token)).@return.transaccion);
+            await Assert.ThrowsAnyAsync<Exception>(() => gestor.VerificarNit(nit, "TOKEN-VENCIDO"));
+            Assert.True((await gestor.VerificarNit(nit, token)).RespuestaVerificarNit.transaccion);
+        }
+
+        [Fact]
+        public async Task AnulacionElectronica_DevuelveLaRespuesta()
+        {
+            var (_, cuis, cufd) = await Codigos();
+            dynamic r = await new GestorFactura(Config, ConfiguracionFacturacion.Entorno).Anulacion(new FacturacionPoco.Base.BaseAnulacion
+            { codigoModalidad = 1, codigoDocumentoSector = 1, tipoFacturaDocumento = 1, cuf = "CUF-DESCONOCIDO", cufd = cufd.codigo, cuis = cuis });
+            Assert.Equal(906, (int)r.RespuestaServicioFacturacion.codigoEstado);
+        }
+
+        [Fact]
+        public void FacturaHotel_SinDescuentoNiGiftCard_SujetoIvaEsElTotal()
+        {
+            var request = new FacturacionPoco.Computarizada.Dtos.HotelesRequestDto { cufd = "CUFD", fechaEnvio = "2026-01-01T10:00:00.000", factura = new FacturacionPoco.TipoFacturas.HotelesFactura
+            { Cabecera = new FacturacionPoco.TipoFacturas.HotelesFacturaCabecera { codigoDocumentoSector = 16 }, Detalle = new List<FacturacionPoco.TipoFacturas.HotelesFacturaDetalle>() } };
+            foreach (var metodo in new[] { "ParsearFacturaElectronica", "ParsearFacturaComputarizada" })
+            {
+                dynamic factura = typeof(GestorFactura).GetMethod(metodo, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(new GestorFactura(Config, ConfiguracionFacturacion.Entorno), new object[] { request, 25m });
+                Assert.Equal(25m, (decimal)factura.cabecera.montoTotalSujetoIva);
+            }
         }
     }
 }
