@@ -143,7 +143,7 @@ namespace VelleLio
                                 // method returns at once, so the unit pass, the total
                                 // recalculation, HabilitacionFacturacion and
                                 // InsertaProductosAcumulados are all skipped.
-                                bool DisminuirStock = Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(1, CodigoProducto);
+                                bool DisminuirStock = Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion), CodigoProducto);
                                 if (!DisminuirStock)
                                 {
                                     return;
@@ -331,7 +331,7 @@ namespace VelleLio
                                     DataTable tab_existelistado = Menu3.ObtieneInsumosNecesariosSinCondicion(1, CodigoProducto);
                                     // Stock is deducted even though ingredients are short. A false
                                     // result still aborts the whole method.
-                                    bool DisminuirStock = Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(1, CodigoProducto);
+                                    bool DisminuirStock = Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion), CodigoProducto);
                                     if (!DisminuirStock)
                                     {
                                         return;
@@ -546,12 +546,12 @@ namespace VelleLio
                         if (Recetario)
                         {
                             // The recipe check and stock deduction run again for the unit pass.
-                            // When recipes are on, each call deducts once per pass, so twice per
-                            // product added.
+                            // Each pass deducts what it adds to column 2 (its entered quantity
+                            // times CANT_PROMOCION), which is what removing the line gives back.
                             DataTable tab_existelistado = Menu3.ObtieneInsumosNecesarios(1,CodigoProducto, CodSuc);
                             if (tab_existelistado.Rows.Count>0)
                             {
-                                bool DisminuirStock = Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(1, CodigoProducto);
+                                bool DisminuirStock = Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion), CodigoProducto);
                                 if (!DisminuirStock)
                                 {
                                     return;
@@ -761,7 +761,7 @@ namespace VelleLio
                                 {
                                     ExisteInsumosFaltantes = true;
                                     DataTable tab_existelistadoSinCondicion = Menu3.ObtieneInsumosNecesariosSinCondicion(1, CodigoProducto);
-                                    bool DisminuirStock = Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(1, CodigoProducto);
+                                    bool DisminuirStock = Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(Convert.ToDouble(texto) * Convert.ToDouble(multiplicacion), CodigoProducto);
                                     if (!DisminuirStock)
                                     {
                                         return;
