@@ -139,11 +139,11 @@ namespace VelleLio.Alratia
                     if (_dtInsumosNecesarios.Rows.Count > 0)
                     {
 
-                        // The deduction is called with a fixed 1 and the product code, not with
-                        // the typed quantity. The unit pass calls it again, so one call of this
-                        // method deducts twice in recipe mode. On false the method returns before
-                        // the grid or the totals change.
-                        bool _DesStock = _MenuVentasControlador.DisminuyeinsumosdeStockInsumoSaldoActual(1, CodigoProducto);
+                        // The deduction is for what this pass adds to column 2, the typed
+                        // quantity times CANT_PROMOCION, which is what removing the row gives
+                        // back; the unit pass deducts its own quantity the same way. On false the
+                        // method returns before the grid or the totals change.
+                        bool _DesStock = _MenuVentasControlador.DisminuyeinsumosdeStockInsumoSaldoActual(Convert.ToDouble(_cantidadMayor) * Convert.ToDouble(_CantPromocion), CodigoProducto);
 
                         if (!_DesStock)
                             return;
@@ -341,8 +341,8 @@ namespace VelleLio.Alratia
                             ExisteInsumosFaltantes = true;
                             DataTable _dtInsumosNecesariosSinCondicion = _MenuVentasControlador.ObtieneInsumosNecesariosSinCondicion(1, CodigoProducto);
                             // Stock is deducted on this path even though ingredients were reported
-                            // short. The fixed 1 is used, as in the other paths.
-                            bool _DesStock = _MenuVentasControlador.DisminuyeinsumosdeStockInsumoSaldoActual(1, CodigoProducto);
+                            // short, for the same quantity as in the other paths.
+                            bool _DesStock = _MenuVentasControlador.DisminuyeinsumosdeStockInsumoSaldoActual(Convert.ToDouble(_cantidadMayor) * Convert.ToDouble(_CantPromocion), CodigoProducto);
 
                             if (!_DesStock)
                                 return;
@@ -585,9 +585,9 @@ namespace VelleLio.Alratia
                     DataTable _dtInsumosNecesarios = _MenuVentasControlador.ObtieneInsumosNecesarios(1, CodigoProducto, _CodSucursal);
                     if (_dtInsumosNecesarios.Rows.Count > 0)
                     {
-                        // This is the second deduction in one call. Returning here keeps the
+                        // The unit pass deducts its own quantity. Returning here keeps the
                         // wholesale row already in the grid and skips the totals.
-                        bool _DesStock = _MenuVentasControlador.DisminuyeinsumosdeStockInsumoSaldoActual(1, CodigoProducto);
+                        bool _DesStock = _MenuVentasControlador.DisminuyeinsumosdeStockInsumoSaldoActual(Convert.ToDouble(_cantidad) * Convert.ToDouble(_CantPromocion), CodigoProducto);
 
                         if (!_DesStock)
                             return;
@@ -812,7 +812,7 @@ namespace VelleLio.Alratia
                         {
                             ExisteInsumosFaltantes = true;
                             DataTable _dtInsumosNecesariosSinCondicion = _MenuVentasControlador.ObtieneInsumosNecesariosSinCondicion(1, CodigoProducto);
-                            bool _DesStock = _MenuVentasControlador.DisminuyeinsumosdeStockInsumoSaldoActual(1, CodigoProducto);
+                            bool _DesStock = _MenuVentasControlador.DisminuyeinsumosdeStockInsumoSaldoActual(Convert.ToDouble(_cantidad) * Convert.ToDouble(_CantPromocion), CodigoProducto);
 
                             if (!_DesStock)
                                 return;
