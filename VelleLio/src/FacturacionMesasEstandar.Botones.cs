@@ -161,7 +161,7 @@ namespace VelleLio
                 b3.Text = "CAMBIAR CANTIDAD";
                 btVentaInstitucional.Visible = wcoi == 221 || wcoi == 232 ? true : false;
                 b1.Visible = true;
-
+                b4.Visible = true;
                 b5.Visible = true;
                 b6.Visible = true;
                 b7.Visible = true;
