@@ -991,8 +991,7 @@ namespace VelleLio
         }
 
         /// <summary>
-        /// Only row 1's column 9 is checked, because the loop always exits after its first pass.
-        /// Returns false on an empty grid.
+        /// Returns true when any item row has text in column 9, and false on an empty grid.
         /// </summary>
         private Boolean HaySodas()
         {
@@ -1002,7 +1001,7 @@ namespace VelleLio
             {
                 if(grid1.Cell(i,9).Text !="")
                     Hamburguesas = true;
-                break;
+                i++;
             }
             return Hamburguesas;
         }
