@@ -651,7 +651,7 @@ namespace VelleLio
                                     ,Convert.ToDouble(frmCalculadora.txtnumeros.Text),grid1.Cell(Fila,1).Text))
                                 {
                                     MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
-                                    Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
+                                    if (dt.Rows.Count > 0) Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
                                     return;
                                 }
                             }
@@ -735,7 +735,7 @@ namespace VelleLio
                                     , Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(Fila, 1).Text))
                                     {
                                         MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
-                                        Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
+                                        if (dt.Rows.Count > 0) Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
                                         return;
                                     }
                                 }

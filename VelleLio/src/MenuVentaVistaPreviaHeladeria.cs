@@ -599,7 +599,7 @@ namespace VelleLio
                                 if (!validarCantidadComboEspecial(grid1.Cell(fila, 14).Text, grid1.Cell(fila, 16).Text, Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(fila, 1).Text))
                                 {
                                     MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
-                                    Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(fila, 2).Text), grid1.Cell(fila, 1).Text);
+                                    if (datos2.Rows.Count > 0) Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(fila, 2).Text), grid1.Cell(fila, 1).Text);
                                     return;
                                 }
                             }
@@ -680,7 +680,7 @@ namespace VelleLio
                                     if (!validarCantidadComboEspecial(grid1.Cell(fila, 14).Text, grid1.Cell(fila, 16).Text, Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(fila, 1).Text))
                                     {
                                         MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
-                                        Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(fila, 2).Text), grid1.Cell(fila, 1).Text);
+                                        if (datos2.Rows.Count > 0) Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(fila, 2).Text), grid1.Cell(fila, 1).Text);
                                         return;
                                     }
                                 }

@@ -579,7 +579,7 @@ namespace VelleLio
 								if (!validarCantidadComboEspecial(grid1.Cell(Fila, 14).Text, grid1.Cell(Fila, 16).Text, Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(Fila, 1).Text))
 								{
 									System.Windows.Forms.MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
-									Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
+									if (Insumos1.Rows.Count > 0) Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
 									return;
 								}
 							}
@@ -655,7 +655,7 @@ namespace VelleLio
 									if (!validarCantidadComboEspecial(grid1.Cell(Fila, 14).Text, grid1.Cell(Fila, 16).Text, Convert.ToDouble(frmCalculadora.txtnumeros.Text), grid1.Cell(Fila, 1).Text))
 									{
 										System.Windows.Forms.MessageBox.Show("La cantidad no debe ser superior a: " + cantidadItemComboEspecial);
-										Menu3.ObtieneInsumosNecesariosSinCondicion(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
+										if (Insumos1.Rows.Count > 0) Menu3.DisminuyeinsumosdeStockInsumoSaldoActual(TipoDouble(grid1.Cell(Fila, 2).Text), grid1.Cell(Fila, 1).Text);
 										return;
 									}
 								}
