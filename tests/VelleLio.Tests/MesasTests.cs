@@ -311,6 +311,45 @@ namespace VelleLio.Tests
             }
         }
 
+        /// <summary>VENTA MESAS: MAS OPCIONES hides ANULAR FACTURA, RETORNAR brings it back.</summary>
+        [Fact]
+        public void VentaMesas_AlRetornarDeMasOpcionesVuelveAnularFactura()
+        {
+            try
+            {
+                Entra(0);
+                PulsaSinMensajes(SubMenuVentas.SMVentas, "VENTA MESAS");
+                FacturacionMesasEstandar venta = Application.OpenForms.OfType<FacturacionMesasEstandar>().Single();
+                PulsaSinMensajes(venta, "MAS OPCIONES");
+                PulsaSinMensajes(venta, "RETORNAR");
+                Assert.Contains(Botones(venta), b => b.Text == "ANULAR FACTURA" && b.Visible);
+            }
+            finally
+            {
+                // Closing it after ControlMesas is gone would show that disposed screen again.
+                Application.OpenForms.OfType<FacturacionMesasEstandar>().SingleOrDefault()?.Dispose();
+                Cierra();
+            }
+        }
+
+        /// <summary>An order whose second line carries a soda (column 9) has sodas.</summary>
+        [Fact]
+        public void PedidoConSodaEnLaSegundaFila_HaySodas()
+        {
+            try
+            {
+                FacturacionMesas pedido = AbreMesa(9);
+                pedido.grid1.Rows = 3;
+                pedido.grid1.Cell(2, 9).Text = "COCA COLA";
+                var haySodas = typeof(FacturacionMesas).GetMethod("HaySodas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                Assert.True((bool)haySodas.Invoke(pedido, null));
+            }
+            finally
+            {
+                Cierra();
+            }
+        }
+
         [Fact]
         public void PedidoVacio_NoSePuedeEnviar()
         {
