@@ -180,24 +180,24 @@ namespace VelleLio
                 // of each line.
                 row["CANTIDAD"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)porcentaje;
                 row["ANOTADO"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue * (decimal)porcentaje;
-                if (cbxDescuento.Checked)
+                // The discount is the percentage of the line's share (ANOTADO), recorded whenever a
+                // percentage is present, as the net to pay takes it, even with cbxDescuento unchecked.
+                if (cbxDescuento.Checked || TipoDouble(txtPorcentaje.Text) > 0)
                 {
                     if (txtPorcentaje.Text != "")
                     {
-                        row["DESCUENTO"] = (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
+                        row["DESCUENTO"] = (decimal)row["ANOTADO"] * (decimal)TipoDouble(txtPorcentaje.Text) / 100;
                     }
                     if (txtMonto.Text != "")
                     {
-                        row["DESCUENTO"] = (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
+                        row["DESCUENTO"] = (decimal)row["ANOTADO"] * (decimal)TipoDouble(txtPorcentaje.Text) / 100;
                     }
                 }
                 else
                 {
                     row["DESCUENTO"] = decimal.Zero;
                 }
-                // COBRADO subtracts a discount based on txtPorcentaje even when cbxDescuento
-                // is unchecked, while DESCUENTO is then stored as zero.
-                row["COBRADO"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue * (decimal)porcentaje - (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
+                row["COBRADO"] = (decimal)row["ANOTADO"] - (decimal)row["ANOTADO"] * (decimal)TipoDouble(txtPorcentaje.Text) / 100;
                 row["NUM_AUTORIZACION"] = NUM_AUTORIZACION;
                 row["FACTURA"] = 0;
                 row["FECHA"] = FechaHoraServidor;
