@@ -108,12 +108,12 @@ namespace VelleLio
                 row["EFECTIVO"] = (decimal)EFECTIVO;
             }
             row["ANOTADO"] = (decimal)anotadoEmpresa;
-            // DESCUENTO is subtracted on top of cobradoEmpresas, which already has the percentage
-            // discount removed.
-            row["COBRADO"] = (decimal)cobradoEmpresas - (decimal)DESCUENTO;
+            // DESCUENTO is subtracted from anotadoEmpresa, the gross amount: cobradoEmpresas may
+            // already have the percentage discount removed.
+            row["COBRADO"] = (decimal)anotadoEmpresa - (decimal)DESCUENTO;
             if (cxCobrarEmpresa > 0)
             {
-                row["CUENTAS_X_COBRAR"] = (decimal)cxCobrarEmpresa - (decimal)descuentoEmpresa;
+                row["CUENTAS_X_COBRAR"] = (decimal)cxCobrarEmpresa;
                 row["VALES"] = 0;
                 row["TARJETA"] = 0;
             }
@@ -147,7 +147,7 @@ namespace VelleLio
             // COBRADO_USD uses the same net amount as COBRADO, divided by CotizacionDolar. A zero
             // rate makes the double division produce infinity or NaN, and the decimal cast then
             // throws.
-            row["COBRADO_USD"] = (decimal)((cobradoEmpresas - DESCUENTO) / CotizacionDolar);
+            row["COBRADO_USD"] = (decimal)((anotadoEmpresa - DESCUENTO) / CotizacionDolar);
             if (cxCobrarEmpresa == 0)
                 row["COD_USUARIO_VENTA"] = "";
             else
