@@ -108,12 +108,12 @@ namespace VelleLio
                 row["EFECTIVO"] = (decimal)EFECTIVO;
             }
             row["ANOTADO"] = (decimal)anotadoEmpresa;
-            // DESCUENTO is subtracted on top of cobradoEmpresas, which already has the percentage
-            // discount removed.
-            row["COBRADO"] = (decimal)cobradoEmpresas - (decimal)DESCUENTO;
+            // DESCUENTO is subtracted from anotadoEmpresa, the gross amount: cobradoEmpresas may
+            // already have the percentage discount removed.
+            row["COBRADO"] = (decimal)anotadoEmpresa - (decimal)DESCUENTO;
             if (cxCobrarEmpresa > 0)
             {
-                row["CUENTAS_X_COBRAR"] = (decimal)cxCobrarEmpresa - (decimal)descuentoEmpresa;
+                row["CUENTAS_X_COBRAR"] = (decimal)cxCobrarEmpresa;
                 row["VALES"] = 0;
                 row["TARJETA"] = 0;
             }
@@ -147,7 +147,7 @@ namespace VelleLio
             // COBRADO_USD uses the same net amount as COBRADO, divided by CotizacionDolar. A zero
             // rate makes the double division produce infinity or NaN, and the decimal cast then
             // throws.
-            row["COBRADO_USD"] = (decimal)((cobradoEmpresas - DESCUENTO) / CotizacionDolar);
+            row["COBRADO_USD"] = (decimal)((anotadoEmpresa - DESCUENTO) / CotizacionDolar);
             if (cxCobrarEmpresa == 0)
                 row["COD_USUARIO_VENTA"] = "";
             else
@@ -180,24 +180,24 @@ namespace VelleLio
                 // of each line.
                 row["CANTIDAD"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)porcentaje;
                 row["ANOTADO"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue * (decimal)porcentaje;
-                if (cbxDescuento.Checked)
+                // The discount is the percentage of the line's share (ANOTADO), recorded whenever a
+                // percentage is present, as the net to pay takes it, even with cbxDescuento unchecked.
+                if (cbxDescuento.Checked || TipoDouble(txtPorcentaje.Text) > 0)
                 {
                     if (txtPorcentaje.Text != "")
                     {
-                        row["DESCUENTO"] = (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
+                        row["DESCUENTO"] = (decimal)row["ANOTADO"] * (decimal)TipoDouble(txtPorcentaje.Text) / 100;
                     }
                     if (txtMonto.Text != "")
                     {
-                        row["DESCUENTO"] = (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
+                        row["DESCUENTO"] = (decimal)row["ANOTADO"] * (decimal)TipoDouble(txtPorcentaje.Text) / 100;
                     }
                 }
                 else
                 {
                     row["DESCUENTO"] = decimal.Zero;
                 }
-                // COBRADO subtracts a discount based on txtPorcentaje even when cbxDescuento
-                // is unchecked, while DESCUENTO is then stored as zero.
-                row["COBRADO"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)grilla.Cell(i, 4).SingleValue * (decimal)porcentaje - (decimal)(grilla.Cell(i, 5).SingleValue * TipoDouble(txtPorcentaje.Text) / 100);
+                row["COBRADO"] = (decimal)row["ANOTADO"] - (decimal)row["ANOTADO"] * (decimal)TipoDouble(txtPorcentaje.Text) / 100;
                 row["NUM_AUTORIZACION"] = NUM_AUTORIZACION;
                 row["FACTURA"] = 0;
                 row["FECHA"] = FechaHoraServidor;
