@@ -362,6 +362,37 @@ namespace VelleLio.Tests
             }
         }
 
+        /// <summary>VENTA MESAS with recipes on: 3 wholesale and 0 units of POLLO 1/4 take 3 from stock.</summary>
+        [Fact]
+        public void VentaMesasConReceta_PrecioDetalleDescuentaLaCantidadEscrita()
+        {
+            string receta = Config("WL_RECETA", "True");
+            string saldo = Config("WL_SALDOINSUMO", "True");
+            Filas("INSERT INTO coi.stockinsumo (codigo, activo, articulo, saldoactual) VALUES ('TI03', true, 'PRESA', 100)");
+            Filas("INSERT INTO coi.receta VALUES (9103, 'P001')");
+            Filas("INSERT INTO coi.receta_insumo VALUES (9103, 'TI03', 1)");
+            try
+            {
+                Entra(0);
+                PulsaSinMensajes(SubMenuVentas.SMVentas, "VENTA MESAS");
+                FacturacionMesasEstandar venta = Application.OpenForms.OfType<FacturacionMesasEstandar>().Single();
+                Campo<TextBox>(venta, "txtCantMayorista").Text = "3";
+                Campo<TextBox>(venta, "txtCantUnitaria").Text = "0";
+                Assert.Empty(Ejecuta(() => venta.ArmaGrillaVentaPreciosDetalle("P001")));
+                Assert.Equal("97.0000", Filas("SELECT saldoactual FROM coi.stockinsumo WHERE codigo = 'TI03'"));
+            }
+            finally
+            {
+                Config("WL_RECETA", receta);
+                Config("WL_SALDOINSUMO", saldo);
+                Filas("DELETE FROM coi.receta_insumo WHERE id_receta = 9103");
+                Filas("DELETE FROM coi.receta WHERE id_receta = 9103");
+                Filas("DELETE FROM coi.stockinsumo WHERE codigo = 'TI03'");
+                Application.OpenForms.OfType<FacturacionMesasEstandar>().SingleOrDefault()?.Dispose();
+                Cierra();
+            }
+        }
+
         /// <summary>An order whose second line carries a soda (column 9) has sodas.</summary>
         [Fact]
         public void PedidoConSodaEnLaSegundaFila_HaySodas()
