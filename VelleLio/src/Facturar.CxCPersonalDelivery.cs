@@ -629,7 +629,7 @@ namespace VelleLio
                                 // For a single company, the discount is folded into the voucher
                                 // argument. For example, vouchers of 10.00 and a total of 120.00
                                 // against a net of 102.50 print 27.50. Several companies pass
-                                // their own amounts instead.
+                                // their own amounts instead, and no change.
                                 if (contadorEmpresas == 1) dtModelo = CommonClass.Funciones.ImprimirFactura(dtDatosSucursal.Rows[0][0].ToString(),
                                     dtDatosSucursal.Rows[0][1].ToString(), dtDatosSucursal.Rows[0][2].ToString(), dtDatosDosificacion.Rows[0][0].ToString(), nitEmpresa,
                                     int.Parse(dtDatosFactura.Rows[0][2].ToString()),
@@ -644,7 +644,7 @@ namespace VelleLio
                                 numero_autorizacion, DateTime.Parse(dtDatosFactura.Rows[0][3].ToString()), txtRazonSocial.Text, numero_1.Text,
                                 false, _FechaHoraServidor, dtDatosFactura.Rows[0][0].ToString(), DateTime.Parse(dtDatosDosificacion.Rows[0][1].ToString()),
                                 dtDatosNombre.Rows[0][0].ToString(), int.Parse(dtDatosFactura.Rows[0][1].ToString()), dtDetalle, _AnotadoEmpresa, _ValesEmpresas+ _DescuentoEmpresa, _TarjetaEmpresa,
-                                _DescuentoEmpresa, _CxCobrarEmpresa, _PuntoV, NombreDescuento, nombreEmpresa, razonSocialEmpresaPrincipal, _ActvidadEconomica, direccionEmpresa, telEmpresa, dtDatosDosificacion.Rows[0][3].ToString(),
+                                0, _CxCobrarEmpresa, _PuntoV, NombreDescuento, nombreEmpresa, razonSocialEmpresaPrincipal, _ActvidadEconomica, direccionEmpresa, telEmpresa, dtDatosDosificacion.Rows[0][3].ToString(),
                                 int.Parse(_NumHabilitacionCajero), imprimeLeyenda, glosa, false, _UsarICE, _IceMontoEmpresa, _HoraFactura, _ImprimeHoraFactura,0,false);
 
 
@@ -676,7 +676,7 @@ namespace VelleLio
                                            numero_autorizacion, DateTime.Parse(dtDatosFactura.Rows[0][3].ToString()), txtRazonSocial.Text, numero_1.Text,
                                           false, _FechaHoraServidor, dtDatosFactura.Rows[0][0].ToString(), DateTime.Parse(dtDatosDosificacion.Rows[0][1].ToString()),
                                           dtDatosNombre.Rows[0][0].ToString(), int.Parse(dtDatosFactura.Rows[0][1].ToString()), dtDetalle, _AnotadoEmpresa, (_ValesEmpresas + _DescuentoEmpresa), _TarjetaEmpresa,
-                                          _DescuentoEmpresa, _CxCobrarEmpresa, _PuntoV, NombreDescuento, nombreEmpresa, razonSocialEmpresaPrincipal, _ActvidadEconomica, direccionEmpresa, telEmpresa, dtDatosDosificacion.Rows[0][3].ToString(),
+                                          0, _CxCobrarEmpresa, _PuntoV, NombreDescuento, nombreEmpresa, razonSocialEmpresaPrincipal, _ActvidadEconomica, direccionEmpresa, telEmpresa, dtDatosDosificacion.Rows[0][3].ToString(),
                                           int.Parse(_NumHabilitacionCajero),
                                           imprimeLeyenda, glosa,false,_UsarICE,_IceMontoEmpresa,_HoraFactura, _ImprimeHoraFactura, 0,false);
 
