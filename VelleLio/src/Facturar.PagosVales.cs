@@ -159,8 +159,8 @@ namespace VelleLio
                     // A second dollar-cash entry overwrites the existing row instead of adding to
                     // it.
                     FilaDuplicada = ExisteDuplicado(grid1, 1, 2, "EFECTIVO", "DOLARES");
-                    // This check only warns; the row is still written after the message.
-                    validarVentaMixtaTerceros("EFECTIVO");
+                    // A mix refused by this check writes no row.
+                    if (!validarVentaMixtaTerceros("EFECTIVO")) return;
                     if (FilaDuplicada != 0)
                     {
                         grid1.Cell(FilaDuplicada, 1).Text = ButtonEfectivo.Text;
@@ -192,7 +192,7 @@ namespace VelleLio
                 if (_ButtonVariable == 1)
                 {
                     FilaDuplicada = ExisteDuplicado(grid1, 1, 2, "EFECTIVO", "BOLIVIANOS");
-                    validarVentaMixtaTerceros("EFECTIVO");
+                    if (!validarVentaMixtaTerceros("EFECTIVO")) return;
                     if (FilaDuplicada != 0)
                     {
                         grid1.Cell(FilaDuplicada, 1).Text = ButtonEfectivo.Text;
@@ -219,11 +219,11 @@ namespace VelleLio
                     // button is not 2.
                     if ((_ButtonVariable == 2) & (TipoDouble(numero_2.Text) <= faltaacancelar))
                     {
+                        if (!validarVentaMixtaTerceros("TARJETA")) return;
                         // The new amount is added to TotalTarjeta, replacing a duplicate row's old
                         // amount. Card and QR share this one total.
                         TotalTarjeta += TipoDouble(numero_2.Text);
                         FilaDuplicada = ExisteDuplicado(grid1, 1, 2, "TARJETA", "BOLIVIANOS");
-                        validarVentaMixtaTerceros("TARJETA");
                         if (FilaDuplicada != 0)
                         {
                             TotalTarjeta -= TipoDouble(grid1.Cell(FilaDuplicada, 3).Text);
@@ -247,9 +247,9 @@ namespace VelleLio
                     }
                     else if ((_ButtonVariable == 3) & (TipoDouble(numero_2.Text) <= faltaacancelar))
                     {
+                        if (!validarVentaMixtaTerceros("PAGO-QR")) return;
                         TotalTarjeta += TipoDouble(numero_2.Text);
                         FilaDuplicada = ExisteDuplicado(grid1, 1, 2, "PAGO-QR", "BOLIVIANOS");
-                        validarVentaMixtaTerceros("PAGO-QR");
                         if (FilaDuplicada != 0)
                         {
                             TotalTarjeta -= TipoDouble(grid1.Cell(FilaDuplicada, 3).Text);
@@ -287,17 +287,19 @@ namespace VelleLio
             if (senderaux != null) ((TextBox)senderaux).Text = "";
             buttonCuentasPorCobrar.Enabled = true;
         }
-        private void validarVentaMixtaTerceros(string tipocobro)
+        private bool validarVentaMixtaTerceros(string tipocobro)
         {
             // Only third-party invoicing that covers more than one company forbids mixing payment
-            // types.
+            // types. False means the payment of this type is refused.
             if (_FactTercero && facturaNumerodeEmpresas() > 1)
             {
                 if (VerificaCobroDuplicado(grid1, 1, 2, tipocobro) > 0)
                 {
                     MessageBox.Show("NO PUEDE REALIZAR COBROS MIXTOS, EN FACTURACION PARA TERCEROS", "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    return false;
                 }
             }
+            return true;
         }
         /// <summary>
         /// Removes thousands separators, so "1,234.50" becomes "1234.50". An empty string gives an
