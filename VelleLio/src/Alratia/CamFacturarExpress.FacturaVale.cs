@@ -758,6 +758,8 @@ namespace VelleLio.Alratia
                                         wait.tituloWaitWindows = "Enviando Factura a SIAT";
                                         wait.ShowDialog(this);
                                         //Si siat no responde factura correcto vacio, lo creo a fuerza bruta 
+                                        // An offline emission with no reply is kept as an offline
+                                        // invoice, with no additional data.
                                         if (res == null)
                                             if (_TipoEmision == 1)
                                             {
@@ -769,6 +771,8 @@ namespace VelleLio.Alratia
 
                                                 };
                                             }
+                                            else
+                                                res = new FacturaResponseDto { correcto = true };
                                     }
                                     if (res != null && res.correcto)
                                     {
