@@ -84,6 +84,8 @@ namespace VelleLio
 
 
 
+            var empresaRecibo = EmpresaDelRecibo();
+
             // Each dosage row is one issuing company and produces one invoice. Per-company totals
             // are reset so values from the previous company do not carry over.
             foreach (DataRow rowDospr in dtDosificacion.Rows)
@@ -1151,10 +1153,10 @@ namespace VelleLio
                             }
                         }
 
-                        // The receivable voucher is printed once, for the first company or for the
-                        // one whose name equals the system title. Every other company only gets
-                        // its invoice.
-                        if (contadorEmpresas == 1 || NombreEmpresa == Sistema)
+                        // The receivable voucher is printed once, for the only company or for the
+                        // one of EmpresaDelRecibo (the system title's when the sale holds products
+                        // of it). Every other company only gets its invoice.
+                        if (contadorEmpresas == 1 || NombreEmpresa == empresaRecibo)
                         {
                             DataTable _Detallecxc = CrearDetalleCxC(Grilla);
                             DataTable pedido = _PostPagoControlador.ObtieneComandaCxC();

@@ -64,6 +64,7 @@ namespace VelleLio
             var sumaCheques = sumaMontoTarjeta();
             var sumaEfectivo = sumaMontoEfectivo();
             var sumaCxc = sumaMontoCuentasxCobrar();
+            var empresaRecibo = EmpresaDelRecibo();
 
             foreach (DataRow row in dtDosificacion.Rows)
             {
@@ -186,10 +187,11 @@ namespace VelleLio
                     var telNat = Principal.WC_TEL_EMPRESA;
 
                     // The credit receipt, the balance decrement and the sync thread run once per
-                    // sale: for the only company, or else for the company whose EMPRESA equals
-                    // Principal.WC_TITULO1. In this method VentaConcluida is set to true only
-                    // inside this block.
-                    if (contadorEmpresas == 1 || empresa == empresaActiva)
+                    // sale: for the only company, or else for the company of EmpresaDelRecibo
+                    // (the one whose EMPRESA equals Principal.WC_TITULO1 when the sale holds
+                    // products of it). In this method VentaConcluida is set to true only inside
+                    // this block.
+                    if (contadorEmpresas == 1 || empresa == empresaRecibo)
                     {
                         var datosCxC = CrearDetalleCxC(Grilla);
                         var comanda = _PostPagoControlador.ObtieneComandaCxC();
@@ -316,6 +318,7 @@ namespace VelleLio
             var sumaCheques = sumaMontoTarjeta();
             var sumaEfectivo = sumaMontoEfectivo();
             var sumaCxc = sumaMontoCuentasxCobrar();
+            var empresaRecibo = EmpresaDelRecibo();
 
             foreach (DataRow row in dtDosificacion.Rows)
             {
@@ -577,9 +580,9 @@ namespace VelleLio
                         }
                     }
 
-                    // The receipt goes to the only company, or to the active one when there are
-                    // several, so one staff sale prints a single credit receipt.
-                    if (contadorEmpresas == 1 || empresa == empresaActiva)
+                    // The receipt goes to the only company, or to the one of EmpresaDelRecibo
+                    // when there are several, so one staff sale prints a single credit receipt.
+                    if (contadorEmpresas == 1 || empresa == empresaRecibo)
                     {
                         var datosCxC = CrearDetalleCxC(Grilla);
                         var comanda = _PostPagoControlador.ObtieneComandaCxC();

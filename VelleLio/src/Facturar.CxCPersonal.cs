@@ -73,6 +73,7 @@ namespace VelleLio
                     dtDosificacion = _InicioFacturacionControlador.ObtieneDosificacion(_CodSuc, true);
             }
 
+            var empresaRecibo = EmpresaDelRecibo();
             //insertamos las empresas
             foreach (DataRow dr in dtDosificacion.Rows)
             {
@@ -1199,10 +1200,10 @@ namespace VelleLio
 
                         // The receivable voucher, the balance decrement and VentaConcluida = true
                         // run only once per sale: either when there is a single company, or for
-                        // the company whose dosification name equals the configured invoice title.
-                        // If several companies exist and none matches the title, none of these
-                        // steps happen and VentaConcluida keeps its previous value.
-                        if (contadorEmpresas == 1 || _NombreempresaDosi == tituloFactura)
+                        // the company of EmpresaDelRecibo: the one whose dosification name equals
+                        // the configured invoice title when the sale holds products of it, else
+                        // the first one that does.
+                        if (contadorEmpresas == 1 || _NombreempresaDosi == empresaRecibo)
                         {
 
                             DataTable _dtCuentaP = CrearDetalleCxC(Grilla);

@@ -49,6 +49,7 @@ namespace VelleLio
             double totalTarjeta = sumaMontoTarjeta();//ok
             double totalEfectivo = sumaMontoEfectivo();//ok
             double totalCxC = sumaMontoCuentasxCobrar();//ok
+            string empresaRecibo = EmpresaDelRecibo();
             //recorrido empresas
 
             foreach (DataRow drEmpresas in dtDosificacion.Rows)
@@ -189,9 +190,10 @@ namespace VelleLio
                         string direccionEmpresa = Principal.WC_DIR_EMPRESA;
                         string telEmpresa = Principal.WC_TEL_EMPRESA;
 
-        // The receipt, balance decrement and sync run only for the main company, or for the only
-        // company. That way they happen once per sale, not once per issuing company.
-        if (contadorEmpresas == 1 || nombreEmpresa == razonSocialEmpresaPrincipal) 
+        // The receipt, balance decrement and sync run only for the company of EmpresaDelRecibo
+        // (the main one when the sale holds products of it), or for the only company. That way
+        // they happen once per sale, not once per issuing company.
+        if (contadorEmpresas == 1 || nombreEmpresa == empresaRecibo) 
 
                         {
                             DataTable CXC_DETALLE;

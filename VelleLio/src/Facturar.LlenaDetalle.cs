@@ -381,6 +381,24 @@ namespace VelleLio
             return i;
         }
 
+        /// <summary>
+        /// The company of dtDosificacion whose sale takes the once-per-sale credit receipt and
+        /// balance: the active one (WC_TITULO1) when the sale holds products of it, otherwise the
+        /// first one that does.
+        /// </summary>
+        private string EmpresaDelRecibo()
+        {
+            string empresa = null;
+            foreach (DataRow fila in dtDosificacion.Rows)
+                for (int j = 1; j < Grilla.Rows; j++)
+                    if (Grilla.Cell(j, 13).Text == fila["NIT"].ToString())
+                    {
+                        if (fila["EMPRESA"].ToString() == Principal.WC_TITULO1) return Principal.WC_TITULO1;
+                        if (empresa == null) empresa = fila["EMPRESA"].ToString();
+                    }
+            return empresa ?? Principal.WC_TITULO1;
+        }
+
 
         /// <summary>
         /// Writes one combo-detail row for each child of each combo parent, matched by locker code

@@ -54,6 +54,8 @@ namespace VelleLio.Alratia
             // with the flag true before the companies are iterated.
             if (ActivaSFE && !string.IsNullOrEmpty(CamFacturacionExpress.frmCamFacturacionExpress.CodigoCafc))dtDosificacion = _InicioFacturacionControlador.ObtieneDosificacion(_CodSuc, true);
 
+            string empresaRecibo = EmpresaDelRecibo();
+
             // Each issuing row produces its own invoice, so a single sale can produce several
             // invoices.
             foreach (DataRow drdoc in dtDosificacion.Rows)
@@ -1268,8 +1270,9 @@ namespace VelleLio.Alratia
                             }
 
                             // The credit slip is printed once per sale, for the single company or
-                            // for the main company, and never for each of several companies.
-                            if (contadorEmpresas == 1 || EMPRESA == titulo1)
+                            // for the one of EmpresaDelRecibo (the main company when the sale holds
+                            // products of it), and never for each of several companies.
+                            if (contadorEmpresas == 1 || EMPRESA == empresaRecibo)
                             {
                                 DataTable dtCxC = CrearDetalleCxC(Grilla);
                                 DataTable dtCorrelativoComandaCxC = _PostPagoControlador.ObtieneComandaCxC();

@@ -34,6 +34,7 @@ namespace VelleLio.Alratia
             var totalTarjeta = sumaMontoTarjeta();
             var totalEfectivo = sumaMontoEfectivo();
             var cxc = sumaMontoCuentasxCobrar();
+            var empresaRecibo = EmpresaDelRecibo();
             foreach (DataRow dr in dtDosificacion.Rows)
             {
                 // Per-company accumulators are zeroed each pass so amounts from the previous
@@ -127,8 +128,9 @@ namespace VelleLio.Alratia
                         var ufono = Convert.ToString(Funciones.ObtieneValorConfig("WC_TEL_EMPRESA", Principal.ListaConfig));
                         var wnventa = Funciones.ObtieneValorConfig("WL_NOTAVENTA", Principal.ListaConfig).ToString().Trim();
                         // The on-account receipt is printed only once: for the single company, or
-                        // for the company whose name matches the WC_TITULO1 setting.
-                        if (contadorEmpresas == 1 || empresa == codTituloAuxiliar)
+                        // for the company of EmpresaDelRecibo (the one whose name matches the
+                        // WC_TITULO1 setting when the sale holds products of it).
+                        if (contadorEmpresas == 1 || empresa == empresaRecibo)
                         {
                             var dtDetalleAuxiliar = WL_RESTAURANTE ? CrearDetalleCxCalratia(Grilla, druFacturDetalle) : CrearDetalleCxC(Grilla);
                             var comaidCxC = _PostPagoControlador.ObtieneComandaCxC();

@@ -65,6 +65,8 @@ namespace VelleLio.Alratia
 
             
 
+            string empresaRecibo = EmpresaDelRecibo();
+
             // One invoice is produced for each authorisation row, meaning one per billing company.
             // Everything inside this loop runs once per company.
             foreach (DataRow dr in dtDosificacion.Rows)
@@ -1274,8 +1276,9 @@ namespace VelleLio.Alratia
                         }
 
                         // The receivable voucher and balance reduction happen once per sale: for a
-                        // single company, or for the company whose name matches WC_TITULO1.
-                        if (contadorEmpresas == 1 || empresa == WC_TITULO1)
+                        // single company, or for the company of EmpresaDelRecibo (the one whose
+                        // name matches WC_TITULO1 when the sale holds products of it).
+                        if (contadorEmpresas == 1 || empresa == empresaRecibo)
                         {
                             #region CUENTASxCOBRAR
                             DataTable dtCuenta = CrearDetalleCxC(Grilla);

@@ -42,6 +42,7 @@ namespace VelleLio.Alratia
             num3 = this.sumaMontoTarjeta();
             num4 = this.sumaMontoEfectivo();
             num5 = this.sumaMontoCuentasxCobrar();
+            string empresaRecibo = this.EmpresaDelRecibo();
             // One pass per dosage row. Each invoicing company gets its own saved record, built
             // from the products that belong to its NIT.
             foreach (DataRow dr in this.dtDosificacion.Rows)
@@ -179,9 +180,10 @@ namespace VelleLio.Alratia
                         {
                         }
                         // The credit receipt is printed, and the balance lowered, only once per
-                        // sale. This happens for the sole company, or for the company whose name
-                        // matches the main title setting.
-                        if (this.contadorEmpresas == 1 || text3 == a)
+                        // sale. This happens for the sole company, or for the company of
+                        // EmpresaDelRecibo (the one whose name matches the main title setting
+                        // when the sale holds products of it).
+                        if (this.contadorEmpresas == 1 || text3 == empresaRecibo)
                         {
                             // The receipt detail always comes from the full sale grid, not the
                             // per-company subset, so it lists every product.
