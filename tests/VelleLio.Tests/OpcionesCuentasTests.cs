@@ -248,6 +248,54 @@ namespace VelleLio.Tests
             }
         }
 
+        /// <summary>
+        /// A sale on account whose products are invoiced (WL_FACT_TERCERO) by two companies of the
+        /// test's own, none of them the branch's (WC_TITULO1): each keeps its sale, and the balance is
+        /// lowered and the note printed once, for the whole sale.
+        /// </summary>
+        [Fact]
+        public void CargoACuentaDeCliente_ConProductosDeDosEmpresasTerceras_DescuentaElSaldoEImprimeLaNota()
+        {
+            string tercero = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_FACT_TERCERO'"));
+            CambiaConfig("WL_FACT_TERCERO", "True");
+            Valor("INSERT INTO coi.dosificacion (num_autorizacion, cod_sucursal, empresa, nit, fecha_limite_emision) VALUES " +
+                "('8800000000001', '01', 'TERCERA UNO SRL', '8800001', '2099-12-31'), ('8800000000002', '01', 'TERCERA DOS SRL', '8800002', '2099-12-31')");
+            Valor("INSERT INTO coi.empresa_producto (cod_producto, empresa, nit) VALUES ('P001', 'TERCERA UNO SRL', '8800001'), ('B001', 'TERCERA DOS SRL', '8800002')");
+            string codigo = "C" + Unico();
+            Valor("INSERT INTO [COI].[CUENTA_CREDITO] (CODIGO, PERSONAL, NOMBRE, NIT, RAZON_SOCIAL) VALUES ('" + codigo + "', false, 'CUENTA " + codigo + "', '" +
+                codigo.Substring(1) + "', 'CUENTA " + codigo + "')");
+            Valor("INSERT INTO [COI].[SALDO_CREDITO] (CODIGO, PERSONAL, SALDO) VALUES ('" + codigo + "', false, 100)");
+            var antes = Impresos();
+            try
+            {
+                Facturacion venta = AbreVenta();
+                Assert.Empty(Pulsa(venta, "POLLO 1/4"));
+                Assert.Empty(Pulsa(venta, "BEBIDAS"));
+                Assert.Empty(Pulsa(venta, "COCA COLA 500ML"));
+                Assert.Empty(Pulsa(venta, "FACTURACION"));
+                Facturar cobro = Facturacion.frmFacturar;
+                Principal.WL_SALDCXC = true;
+                Assert.Empty(Pulsa(cobro, "CUENTAS POR COBRAR"));
+                CuentasporCobrar cuenta = Abierto<CuentasporCobrar>();
+                Campo<TextBox>(cuenta, "txtCodigo").Text = codigo;
+                Assert.Empty(Pulsa(cuenta, "BUSCAR"));
+                Assert.Empty(Pulsa(cuenta, "ACEPTAR"));
+                Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
+
+                Assert.Equal("8.00;25.00", Filas("SELECT TOTAL FROM [COI].[FACTUR] WHERE NOMBRE = 'CUENTA " + codigo + "' ORDER BY TOTAL"));
+                Assert.Equal(67.0, Convert.ToDouble(Valor("SELECT SALDO FROM [COI].[SALDO_CREDITO] WHERE CODIGO = '" + codigo + "'")));
+                Assert.Matches(@"TOTAL: Bs\s+33.00", Impreso(antes, "-CUENTA " + codigo));
+            }
+            finally
+            {
+                CambiaConfig("WL_FACT_TERCERO", tercero);
+                Valor("DELETE FROM coi.empresa_producto WHERE nit IN ('8800001', '8800002')");
+                Valor("DELETE FROM coi.dosificacion WHERE nit IN ('8800001', '8800002')");
+                Principal.WL_SALDCXC = false;
+                Cierra();
+            }
+        }
+
         /// <summary>A delivery order as the telephonist's terminal saves it (Facturar.registrar_Click).</summary>
         private static int NuevoPedido(string cliente)
         {

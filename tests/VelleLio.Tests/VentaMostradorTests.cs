@@ -333,6 +333,38 @@ namespace VelleLio.Tests
             }
         }
 
+        /// <summary>
+        /// With invoicing for third parties (WL_FACT_TERCERO) the COCA COLA of a company of the test's
+        /// own makes a sale of two companies, which is charged with one kind of payment: after cash
+        /// that covers the sale, a card amount is refused and adds no row.
+        /// </summary>
+        [Fact]
+        public void VentaDeDosEmpresasParaTerceros_NoAdmiteEfectivoYTarjeta()
+        {
+            string tercero = Convert.ToString(Valor("SELECT VALOR FROM [COI].[CONFIG] WHERE VARIABLE = 'WL_FACT_TERCERO'"));
+            Valor("INSERT INTO coi.dosificacion (num_autorizacion, cod_sucursal, empresa, nit, fecha_limite_emision) VALUES " +
+                "('8800000000011', '01', 'TERCERA BEBIDAS SRL', '8800011', '2099-12-31')");
+            Valor("INSERT INTO coi.empresa_producto (cod_producto, empresa, nit) VALUES ('B001', 'TERCERA BEBIDAS SRL', '8800011')");
+            try
+            {
+                CambiaConfig("WL_FACT_TERCERO", "True");
+                Facturar cobro = AbreCobro("CLIENTE TERCEROS", "7100008");
+                Campo<TextBox>(cobro, "numero_2").Text = "50";
+                PulsaSinMensajes(cobro, "AGREGAR");
+                PulsaSinMensajes(cobro, "TARJETA");
+                Campo<TextBox>(cobro, "numero_2").Text = "5";
+                Assert.Contains("NO PUEDE REALIZAR COBROS MIXTOS, EN FACTURACION PARA TERCEROS", Pulsa(cobro, "AGREGAR"));
+                Assert.Equal("EFECTIVO", cobro.grid1.Cell(cobro.grid1.Rows - 1, 1).Text);
+            }
+            finally
+            {
+                Cierra();
+                CambiaConfig("WL_FACT_TERCERO", tercero);
+                Valor("DELETE FROM coi.empresa_producto WHERE nit = '8800011'");
+                Valor("DELETE FROM coi.dosificacion WHERE nit = '8800011'");
+            }
+        }
+
         [Fact]
         public void VentaEnDolares_CobraAlCambioDelDiaYDaElCambioEnBolivianos()
         {
