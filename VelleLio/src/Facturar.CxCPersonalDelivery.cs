@@ -49,6 +49,7 @@ namespace VelleLio
             double totalTarjeta = sumaMontoTarjeta();//ok
             double totalEfectivo = sumaMontoEfectivo();//ok
             double totalCxC = sumaMontoCuentasxCobrar();//ok
+            string empresaRecibo = EmpresaDelRecibo();
             //recorrido empresas
 
             foreach (DataRow drEmpresas in dtDosificacion.Rows)
@@ -189,9 +190,10 @@ namespace VelleLio
                         string direccionEmpresa = Principal.WC_DIR_EMPRESA;
                         string telEmpresa = Principal.WC_TEL_EMPRESA;
 
-        // The receipt, balance decrement and sync run only for the main company, or for the only
-        // company. That way they happen once per sale, not once per issuing company.
-        if (contadorEmpresas == 1 || nombreEmpresa == razonSocialEmpresaPrincipal) 
+        // The receipt, balance decrement and sync run only for the company of EmpresaDelRecibo
+        // (the main one when the sale holds products of it), or for the only company. That way
+        // they happen once per sale, not once per issuing company.
+        if (contadorEmpresas == 1 || nombreEmpresa == empresaRecibo) 
 
                         {
                             DataTable CXC_DETALLE;
@@ -629,7 +631,7 @@ namespace VelleLio
                                 // For a single company, the discount is folded into the voucher
                                 // argument. For example, vouchers of 10.00 and a total of 120.00
                                 // against a net of 102.50 print 27.50. Several companies pass
-                                // their own amounts instead.
+                                // their own amounts instead, and no change.
                                 if (contadorEmpresas == 1) dtModelo = CommonClass.Funciones.ImprimirFactura(dtDatosSucursal.Rows[0][0].ToString(),
                                     dtDatosSucursal.Rows[0][1].ToString(), dtDatosSucursal.Rows[0][2].ToString(), dtDatosDosificacion.Rows[0][0].ToString(), nitEmpresa,
                                     int.Parse(dtDatosFactura.Rows[0][2].ToString()),
@@ -644,7 +646,7 @@ namespace VelleLio
                                 numero_autorizacion, DateTime.Parse(dtDatosFactura.Rows[0][3].ToString()), txtRazonSocial.Text, numero_1.Text,
                                 false, _FechaHoraServidor, dtDatosFactura.Rows[0][0].ToString(), DateTime.Parse(dtDatosDosificacion.Rows[0][1].ToString()),
                                 dtDatosNombre.Rows[0][0].ToString(), int.Parse(dtDatosFactura.Rows[0][1].ToString()), dtDetalle, _AnotadoEmpresa, _ValesEmpresas+ _DescuentoEmpresa, _TarjetaEmpresa,
-                                _DescuentoEmpresa, _CxCobrarEmpresa, _PuntoV, NombreDescuento, nombreEmpresa, razonSocialEmpresaPrincipal, _ActvidadEconomica, direccionEmpresa, telEmpresa, dtDatosDosificacion.Rows[0][3].ToString(),
+                                0, _CxCobrarEmpresa, _PuntoV, NombreDescuento, nombreEmpresa, razonSocialEmpresaPrincipal, _ActvidadEconomica, direccionEmpresa, telEmpresa, dtDatosDosificacion.Rows[0][3].ToString(),
                                 int.Parse(_NumHabilitacionCajero), imprimeLeyenda, glosa, false, _UsarICE, _IceMontoEmpresa, _HoraFactura, _ImprimeHoraFactura,0,false);
 
 
@@ -676,7 +678,7 @@ namespace VelleLio
                                            numero_autorizacion, DateTime.Parse(dtDatosFactura.Rows[0][3].ToString()), txtRazonSocial.Text, numero_1.Text,
                                           false, _FechaHoraServidor, dtDatosFactura.Rows[0][0].ToString(), DateTime.Parse(dtDatosDosificacion.Rows[0][1].ToString()),
                                           dtDatosNombre.Rows[0][0].ToString(), int.Parse(dtDatosFactura.Rows[0][1].ToString()), dtDetalle, _AnotadoEmpresa, (_ValesEmpresas + _DescuentoEmpresa), _TarjetaEmpresa,
-                                          _DescuentoEmpresa, _CxCobrarEmpresa, _PuntoV, NombreDescuento, nombreEmpresa, razonSocialEmpresaPrincipal, _ActvidadEconomica, direccionEmpresa, telEmpresa, dtDatosDosificacion.Rows[0][3].ToString(),
+                                          0, _CxCobrarEmpresa, _PuntoV, NombreDescuento, nombreEmpresa, razonSocialEmpresaPrincipal, _ActvidadEconomica, direccionEmpresa, telEmpresa, dtDatosDosificacion.Rows[0][3].ToString(),
                                           int.Parse(_NumHabilitacionCajero),
                                           imprimeLeyenda, glosa,false,_UsarICE,_IceMontoEmpresa,_HoraFactura, _ImprimeHoraFactura, 0,false);
 

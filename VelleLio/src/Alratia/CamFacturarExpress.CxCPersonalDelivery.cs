@@ -42,6 +42,7 @@ namespace VelleLio.Alratia
             num3 = this.sumaMontoTarjeta();
             num4 = this.sumaMontoEfectivo();
             num5 = this.sumaMontoCuentasxCobrar();
+            string empresaRecibo = this.EmpresaDelRecibo();
             // One pass per dosage row. Each invoicing company gets its own saved record, built
             // from the products that belong to its NIT.
             foreach (DataRow dr in this.dtDosificacion.Rows)
@@ -179,9 +180,10 @@ namespace VelleLio.Alratia
                         {
                         }
                         // The credit receipt is printed, and the balance lowered, only once per
-                        // sale. This happens for the sole company, or for the company whose name
-                        // matches the main title setting.
-                        if (this.contadorEmpresas == 1 || text3 == a)
+                        // sale. This happens for the sole company, or for the company of
+                        // EmpresaDelRecibo (the one whose name matches the main title setting
+                        // when the sale holds products of it).
+                        if (this.contadorEmpresas == 1 || text3 == empresaRecibo)
                         {
                             // The receipt detail always comes from the full sale grid, not the
                             // per-company subset, so it lists every product.
@@ -636,9 +638,9 @@ namespace VelleLio.Alratia
                                 else
                                 {
                                     // For a split sale, each invoice prints only this company's
-                                    // noted, voucher-plus-discount, card, discount and credit
-                                    // amounts.
-                                    dt = CommonClass.Funciones.ImprimirFactura(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, this._AnotadoEmpresa, this._ValesEmpresas + this._DescuentoEmpresa, this._TarjetaEmpresa, this._DescuentoEmpresa, this._CxCobrarEmpresa, this._PuntoV, NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
+                                    // noted, voucher-plus-discount, card and credit amounts, and
+                                    // no change.
+                                    dt = CommonClass.Funciones.ImprimirFactura(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, this._AnotadoEmpresa, this._ValesEmpresas + this._DescuentoEmpresa, this._TarjetaEmpresa, 0, this._CxCobrarEmpresa, this._PuntoV, NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
                                 }
                                 // A digital copy of the printed invoice is generated only on or
                                 // after the implementation date.
@@ -655,7 +657,7 @@ namespace VelleLio.Alratia
                                 }
                                 else
                                 {
-                                    dt = CommonClass.Funciones.ImprimirFactura36(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, this._AnotadoEmpresa, this._ValesEmpresas + this._DescuentoEmpresa, this._TarjetaEmpresa, this._DescuentoEmpresa, this._CxCobrarEmpresa, this._PuntoV, NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
+                                    dt = CommonClass.Funciones.ImprimirFactura36(dataTable5.Rows[0][0].ToString(), dataTable5.Rows[0][1].ToString(), dataTable5.Rows[0][2].ToString(), dataTable6.Rows[0][0].ToString(), text, int.Parse(dataTable4.Rows[0][2].ToString()), text2, DateTime.Parse(dataTable4.Rows[0][3].ToString()), this.txtRazonSocial.Text, this.numero_4.Text, false, this._FechaHoraServidor, dataTable4.Rows[0][0].ToString(), DateTime.Parse(dataTable6.Rows[0][1].ToString()), dataTable7.Rows[0][0].ToString(), int.Parse(dataTable4.Rows[0][1].ToString()), dataTable8, this._AnotadoEmpresa, this._ValesEmpresas + this._DescuentoEmpresa, this._TarjetaEmpresa, 0, this._CxCobrarEmpresa, this._PuntoV, NombreDescuento, text3, a, this._ActvidadEconomica, cmm_DIR, cmm_TEL, dataTable6.Rows[0][3].ToString(), int.Parse(this._NumHabilitacionCajero), num6, text4, false, this._UsarICE, Convert.ToDouble(this.txtIce.Text), this._HoraFactura, this._ImprimeHoraFactura, 0.0, false);
                                 }
                                 if (this._FechaImplementacionSFV <= ConfigControlador.ObtieneFechaServidor())
                                 {
