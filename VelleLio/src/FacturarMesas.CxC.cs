@@ -60,6 +60,25 @@ namespace VelleLio
         public static Grid Grilla = new Grid();
 
         /// <summary>
+        /// The company of dtDosificacion whose sale takes the once-per-sale credit receipt and
+        /// balance: the active one (WC_TITULO1) when the order holds products of it, otherwise the
+        /// first one that does.
+        /// </summary>
+        private string EmpresaDelRecibo()
+        {
+            string activa = Convert.ToString(Funciones.ObtieneValorConfig("WC_TITULO1", Principal.ListaConfig));
+            string empresa = null;
+            foreach (DataRow fila in dtDosificacion.Rows)
+                for (int f = 1; f < Grilla.Rows; f++)
+                    if (Grilla.Cell(f, 13).Text == fila["NIT"].ToString())
+                    {
+                        if (fila["EMPRESA"].ToString() == activa) return activa;
+                        if (empresa == null) empresa = fila["EMPRESA"].ToString();
+                    }
+            return empresa ?? activa;
+        }
+
+        /// <summary>
         /// Charges the order to a customer's credit account, producing one invoice per row in
         /// dtDosificacion (one row per invoicing company). porcentaje is passed down to the
         /// mixed-sale split and the detail builders.
@@ -299,9 +318,10 @@ namespace VelleLio
                             generaCopiaDigital(codControl, nroAutorizacion, dtSucII);
 
                         // The account receipt, balance decrement and upload run once per sale:
-                        // with one company, or for the company whose name matches the WC_TITULO1
-                        // title. Other companies in a multi-company sale only get their invoice.
-                        if (this.contadorEmpresas == 1 || empresa == nombreEmpresa)
+                        // with one company, or for the company of EmpresaDelRecibo (the one whose
+                        // name matches the WC_TITULO1 title when the order holds products of it).
+                        // Other companies in a multi-company sale only get their invoice.
+                        if (this.contadorEmpresas == 1 || empresa == EmpresaDelRecibo())
                         {
                             DataTable dtCuentasxCobrar = CrearDetalleCxC(this.gridDetalle, porcentaje);
                             DataTable idCXC = PostPagoC.ObtieneComandaCxC();
@@ -589,9 +609,10 @@ namespace VelleLio
                             generaCopiaDigital(codControl, nroAutorizacion, dtSucII);
 
                         // The account receipt, balance decrement and upload run once per sale:
-                        // with one company, or for the company whose name matches the WC_TITULO1
-                        // title. Other companies in a multi-company sale only get their invoice.
-                        if (this.contadorEmpresas == 1 || empresa == nombreEmpresa)
+                        // with one company, or for the company of EmpresaDelRecibo (the one whose
+                        // name matches the WC_TITULO1 title when the order holds products of it).
+                        // Other companies in a multi-company sale only get their invoice.
+                        if (this.contadorEmpresas == 1 || empresa == EmpresaDelRecibo())
                         {
                             DataTable dtCuentasxCobrar = CrearDetalleCxC(this.gridDetalle, porcentaje);
                             DataTable idCXC = PostPagoC.ObtieneComandaCxC();

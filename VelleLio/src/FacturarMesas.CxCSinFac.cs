@@ -65,9 +65,10 @@ namespace VelleLio
                 string NIT = dtIni["NIT"].ToString();
                 string NumAutorizacion = dtIni["NUM_AUTORIZACION"].ToString();
                 string mesa = dtIni["EMPRESA"].ToString();
-                // The local title is compared below with the company name to decide whether this
-                // company's receipt is printed when the sale spans several companies.
-                string mesaLocal = Convert.ToString(CommonClass.Funciones.ObtieneValorConfig("WC_TITULO1", Principal.ListaConfig));
+                // The company of EmpresaDelRecibo (the local title's when the order holds products
+                // of it) is compared below with the company name to decide whether this company's
+                // receipt is printed when the sale spans several companies.
+                string mesaLocal = EmpresaDelRecibo();
 
                 // dgwDatos is cleared to its header row and 25 columns before being refilled with
                 // this company's products only.
@@ -180,7 +181,7 @@ namespace VelleLio
                         {
                         }
                         // The receipt, balance update and sync run once for a single company, or
-                        // only for the company whose name equals the local title.
+                        // only for the company of EmpresaDelRecibo.
                         if (contadorEmpresas == 1 || mesa == mesaLocal)
                         {
                             DataTable dtdetallecxc = CrearDetalleCxC(Grilla, porcentaje);
@@ -301,7 +302,7 @@ namespace VelleLio
                 string NIT = dtIni["NIT"].ToString();
                 string NumAutorizacion = dtIni["NUM_AUTORIZACION"].ToString();
                 string mesa = dtIni["EMPRESA"].ToString();
-                string mesaLocal = Convert.ToString(CommonClass.Funciones.ObtieneValorConfig("WC_TITULO1", Principal.ListaConfig));
+                string mesaLocal = EmpresaDelRecibo();
 
 
                 dgwDatos.Cols = 25;
