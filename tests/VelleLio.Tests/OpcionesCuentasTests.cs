@@ -448,7 +448,8 @@ namespace VelleLio.Tests
                 // out with the new address.
                 string pedido = Filas("SELECT DELIVERY FROM [COI].[DELIVERY] WHERE CLIENTE->0->>'varCodigo' = '" + codigo + "' AND FACTURADO");
                 Assert.Equal("25.00 " + pedido, Filas("SELECT TOTAL, NUM_PEDIDO_DELIVERY FROM [COI].[FACTUR] WHERE NOMBRE = 'CLIENTE " + codigo + "'"));
-                string envio = Impreso(antes, "Nombre: CLIENTE " + codigo);
+                // The order ticket also names the customer: the slip is the job with "ENVIO".
+                string envio = Impreso(antes, "ENVIO\nFecha Hora");
                 Assert.Contains("Referencia: CALLE " + codigo, envio);
                 Assert.Matches(@"Total Factura:\s+25.00", envio);
             }

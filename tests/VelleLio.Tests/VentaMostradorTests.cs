@@ -416,7 +416,7 @@ namespace VelleLio.Tests
                 Ejecuta(() => Campo<Button>(cobro, "button8").PerformClick());
 
                 Assert.Equal("25.00 D0001 1", Filas("SELECT TOTAL, COD_DELIVERY, N_DIRECCION FROM [COI].[FACTUR] WHERE ID_FACTUR > " + anterior));
-                Assert.Matches(@"Total Factura:\s+25.00", Impreso(antes, "Nombre: JUAN PEREZ"));
+                Assert.Matches(@"Total Factura:\s+25.00", Impreso(antes, "ENVIO\nFecha Hora"));
 
                 PulsaSinMensajes(Application.OpenForms.OfType<ReporteVenta>().Single(), "ACEPTAR");
                 PulsaSinMensajes(venta, "SALIR");
