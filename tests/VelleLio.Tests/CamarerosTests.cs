@@ -242,6 +242,39 @@ namespace VelleLio.Tests
             }
         }
 
+        /// <summary>VENTA EXPRESS with recipes on: 3 wholesale and 0 units of POLLO 1/4 take 3 from stock.</summary>
+        [Fact]
+        public void VentaExpressConReceta_PrecioDetalleDescuentaLaCantidadEscrita()
+        {
+            string insumo = "TI" + (DateTime.Now.Ticks / 10000 % 100000000);
+            int receta = Convert.ToInt32(Valor("SELECT coalesce(max(id_receta), 0) + 1 FROM coi.receta"));
+            Valor("INSERT INTO coi.stockinsumo (codigo, activo, articulo, saldoactual) VALUES ('" + insumo + "', true, 'INSUMO PRUEBA', 100)");
+            Valor("INSERT INTO coi.receta (id_receta, cod_producto) VALUES (" + receta + ", 'P001')");
+            Valor("INSERT INTO coi.receta_insumo (id_receta, cod_insumo, cantidad) VALUES (" + receta + ", '" + insumo + "', 1)");
+            Ingresa();
+            try
+            {
+                Pulsa(Boton(SubMenuVentas.SMVentas, "VENTA EXPRESS"));
+                CamFacturacionExpress venta = Application.OpenForms.OfType<CamFacturacionExpress>().Single();
+                // Only this session's settings change: the next login reads them again.
+                Principal.ListaConfig.RemoveAll(c => c.NombreParametro == "WL_RECETA" || c.NombreParametro == "WL_SALDOINSUMO");
+                Principal.ListaConfig.Add(new DataAccessLayer.ParametrosConfig("WL_RECETA", "True"));
+                Principal.ListaConfig.Add(new DataAccessLayer.ParametrosConfig("WL_SALDOINSUMO", "True"));
+                Campo<TextBox>(venta, "txtCantMayorista").Text = "3";
+                Campo<TextBox>(venta, "txtCantUnitaria").Text = "0";
+                Assert.Empty(Ejecuta(() => venta.ArmaGrillaVentaPreciosDetalle("P001", "POLLO 1/4")));
+
+                Assert.Equal(97m, Convert.ToDecimal(Valor("SELECT saldoactual FROM coi.stockinsumo WHERE codigo = '" + insumo + "'")));
+            }
+            finally
+            {
+                Valor("DELETE FROM coi.receta_insumo WHERE id_receta = " + receta);
+                Valor("DELETE FROM coi.receta WHERE id_receta = " + receta);
+                Valor("DELETE FROM coi.stockinsumo WHERE codigo = '" + insumo + "'");
+                Sale();
+            }
+        }
+
         /// <summary>
         /// With recipes on (WL_RECETA, WL_SALDOINSUMO), the second line of the express sale, a
         /// quarter chicken whose recipe has 2 units of stock, is changed to 3: the warning gives 2
