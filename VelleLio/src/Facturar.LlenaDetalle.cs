@@ -386,17 +386,24 @@ namespace VelleLio
         /// balance: the active one (WC_TITULO1) when the sale holds products of it, otherwise the
         /// first one that does.
         /// </summary>
-        private string EmpresaDelRecibo()
+        private string EmpresaDelRecibo() => EmpresaDelRecibo(dtDosificacion, Grilla, Principal.WC_TITULO1);
+
+        /// <summary>
+        /// The same for any sale screen: the company of <paramref name="dosificacion"/> named
+        /// <paramref name="activa"/> when <paramref name="grilla"/> (company NIT in column 13) holds
+        /// products of it, otherwise the first one that does.
+        /// </summary>
+        internal static string EmpresaDelRecibo(DataTable dosificacion, Grid grilla, string activa)
         {
             string empresa = null;
-            foreach (DataRow fila in dtDosificacion.Rows)
-                for (int j = 1; j < Grilla.Rows; j++)
-                    if (Grilla.Cell(j, 13).Text == fila["NIT"].ToString())
+            foreach (DataRow fila in dosificacion.Rows)
+                for (int j = 1; j < grilla.Rows; j++)
+                    if (grilla.Cell(j, 13).Text == fila["NIT"].ToString())
                     {
-                        if (fila["EMPRESA"].ToString() == Principal.WC_TITULO1) return Principal.WC_TITULO1;
+                        if (fila["EMPRESA"].ToString() == activa) return activa;
                         if (empresa == null) empresa = fila["EMPRESA"].ToString();
                     }
-            return empresa ?? Principal.WC_TITULO1;
+            return empresa ?? activa;
         }
 
 

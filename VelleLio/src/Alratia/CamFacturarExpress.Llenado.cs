@@ -377,19 +377,8 @@ namespace VelleLio.Alratia
         /// balance: the active one (WC_TITULO1) when the sale holds products of it, otherwise the
         /// first one that does.
         /// </summary>
-        private string EmpresaDelRecibo()
-        {
-            string activa = Convert.ToString(CommonClass.Funciones.ObtieneValorConfig("WC_TITULO1", Principal.ListaConfig));
-            string empresa = null;
-            foreach (DataRow fila in dtDosificacion.Rows)
-                for (int f = 1; f < Grilla.Rows; f++)
-                    if (Grilla.Cell(f, 13).Text == fila["NIT"].ToString())
-                    {
-                        if (fila["EMPRESA"].ToString() == activa) return activa;
-                        if (empresa == null) empresa = fila["EMPRESA"].ToString();
-                    }
-            return empresa ?? activa;
-        }
+        private string EmpresaDelRecibo() =>
+            Facturar.EmpresaDelRecibo(dtDosificacion, Grilla, Convert.ToString(CommonClass.Funciones.ObtieneValorConfig("WC_TITULO1", Principal.ListaConfig)));
 
         /// <summary>
         /// Writes one combo-detail row for each component of each combo parent. Each row pairs the
