@@ -187,7 +187,10 @@ namespace VelleLio.Tests
             }
         }
 
-        /// <summary>With 10 % off the table's 25.00, paying the net 22.50 in cash is enough to invoice it.</summary>
+        /// <summary>
+        /// With 10 % off the table's 25.00, paying the net 22.50 in cash is enough to invoice it, and
+        /// the invoice keeps the discount once.
+        /// </summary>
         [Fact]
         public void CobroDeMesa_ConDescuento_PagandoElNetoGuardaLaFactura()
         {
@@ -211,6 +214,8 @@ namespace VelleLio.Tests
                 PulsaSinMensajes(cobro, "Aceptar");
 
                 Assert.Equal("22.50 2.50 7654321 CLIENTE MESA CON DESCUENTO", Filas("SELECT TOTAL, DESCUENTO, NIT, NOMBRE FROM [COI].[FACTUR] WHERE NIT = '7654321' AND ID_FACTUR > " + anterior));
+                // The invoice and its line are charged 22.50, the line's 2.50 off recorded.
+                Assert.Equal("22.50 2.5000 22.5000", Filas("SELECT F.COBRADO, D.DESCUENTO, D.COBRADO FROM [COI].[FACTUR] F JOIN [COI].[FACTUR_DETALLE] D ON D.ID_FACTUR = F.ID_FACTUR WHERE F.NIT = '7654321' AND F.ID_FACTUR > " + anterior));
                 Assert.Equal("", Pedido(6));
             }
             finally
@@ -258,36 +263,6 @@ namespace VelleLio.Tests
             finally
             {
                 Config("WL_FACTCXC", factcxc);
-                Cierra();
-            }
-        }
-
-        /// <summary>With 10 % off the table's 25.00, the invoice and its line are charged 22.50, the line's 2.50 off recorded.</summary>
-        [Fact]
-        public void CobroDeMesa_ConDescuento_LaFacturaYSuLineaGuardanElDescuento()
-        {
-            Environment.SetEnvironmentVariable("VELLELIO_IMPRESION", Impresion);
-            EnlazaQr();
-            try
-            {
-                FacturacionMesas pedido = AbreMesa(3);
-                PulsaSinMensajes(pedido, "POLLO 1/4");
-                PulsaSinMensajes(pedido, "PREPARAR");
-                Filas("UPDATE [COI].[REGISTRO_MESA] SET COMANDA = 2 WHERE MESA = 3 AND FACTURADO = 'false'");
-                int anterior = UltimaFactura();
-
-                FacturarMesas cobro = AbreCobro(3);
-                Campo<TextBox>(cobro, "txtNit").Text = "7654321";
-                Campo<TextBox>(cobro, "txtRazonSocial").Text = "CLIENTE MESA TRES";
-                Campo<TextBox>(cobro, "txtPorcentaje").Text = "10";
-                Campo<TextBox>(cobro, "txtEfectivoBs").Text = "22.50";
-                PulsaSinMensajes(cobro, "Agregar ↓");
-                PulsaSinMensajes(cobro, "Aceptar");
-
-                Assert.Equal("22.50 2.5000 22.5000", Filas("SELECT F.COBRADO, D.DESCUENTO, D.COBRADO FROM [COI].[FACTUR] F JOIN [COI].[FACTUR_DETALLE] D ON D.ID_FACTUR = F.ID_FACTUR WHERE F.NIT = '7654321' AND F.ID_FACTUR > " + anterior));
-            }
-            finally
-            {
                 Cierra();
             }
         }

@@ -50,37 +50,42 @@ namespace FacturacionGestor.Negocio
             smtpUtils = new SmtpUtils(_configuration);
         }
 
-        public async Task<cierreOperacionesSistemaResponse> CierreOperacionesSistema(solicitudOperaciones request, string token)
+        // The token is sent with the scheme prefix "TokenApi " and a single space before it, so a
+        // token "abc" is sent as "TokenApi abc". Each call builds its own client on the instance's
+        // endpoint, because a client keeps the behaviours it opened with and takes one of each
+        // type: so this call's token is the one sent.
+        private ServicioFacturacionOperacionesClient ClienteOperaciones(string token)
         {
-            // The token is sent with the scheme prefix "TokenApi " and a single space before it,
-            // so a token "abc" is sent as "TokenApi abc". Every method on this class builds the
-            // same value. Each call builds its own client on the instance's endpoint, because a
-            // client keeps the behaviours it opened with and takes one of each type: so this
-            // call's token is the one sent.
             var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
             cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.cierreOperacionesSistemaAsync(request);
+            return cliente;
+        }
+
+        private ServicioFacturacionCodigosClient ClienteCodigos(string token)
+        {
+            var cliente = new ServicioFacturacionCodigosClient(client.Endpoint.Binding, client.Endpoint.Address);
+            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
+            return cliente;
+        }
+
+        public async Task<cierreOperacionesSistemaResponse> CierreOperacionesSistema(solicitudOperaciones request, string token)
+        {
+            return await ClienteOperaciones(token).cierreOperacionesSistemaAsync(request);
         }
 
         public async Task<cierrePuntoVentaResponse> CierrePuntosVenta(solicitudCierrePuntoVenta request, string token)
         {
-            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
-            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.cierrePuntoVentaAsync(request);
+            return await ClienteOperaciones(token).cierrePuntoVentaAsync(request);
         }
 
         public async Task<consultaEventoSignificativoResponse> ConsultaEventoSignificativo(solicitudConsultaEvento request, string token)
         {
-            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
-            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.consultaEventoSignificativoAsync(request);
+            return await ClienteOperaciones(token).consultaEventoSignificativoAsync(request);
         }
 
         public async Task<consultaPuntoVentaResponse> ConsultaPuntoVenta(solicitudConsultaPuntoVenta request, string token)
         {
-            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
-            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.consultaPuntoVentaAsync(request);
+            return await ClienteOperaciones(token).consultaPuntoVentaAsync(request);
         }
 
         public async Task<Resultado> EnviarFacturaCliente(FacturacionPoco.Operaciones.EnviarFacturaRequest request)
@@ -93,16 +98,12 @@ namespace FacturacionGestor.Negocio
 
         public async Task<registroEventoSignificativoResponse> RegistroEventoSignificativo(solicitudEventoSignificativo request, string token)
         {
-            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
-            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.registroEventoSignificativoAsync(request);
+            return await ClienteOperaciones(token).registroEventoSignificativoAsync(request);
         }
 
         public async Task<registroPuntoVentaResponse> RegistroPuntosVenta(solicitudRegistroPuntoVenta request, string token)
         {
-            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
-            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.registroPuntoVentaAsync(request);
+            return await ClienteOperaciones(token).registroPuntoVentaAsync(request);
         }
 
         public async Task<cufdResponse> SolicitudCufd(solicitudCufd request, string token)
@@ -110,30 +111,22 @@ namespace FacturacionGestor.Negocio
             // Control code requests (CUFD, CUIS, their bulk variants and NIT checks) go through
             // the codes client. Closures, points of sale, significant events and connectivity
             // checks go through the operations client.
-            var cliente = new ServicioFacturacionCodigosClient(client.Endpoint.Binding, client.Endpoint.Address);
-            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.cufdAsync(request);
+            return await ClienteCodigos(token).cufdAsync(request);
         }
 
         public async Task<cufdMasivoResponse> SolicitudCufdMasivo(solicitudCufdMasivo request, string token)
         {
-            var cliente = new ServicioFacturacionCodigosClient(client.Endpoint.Binding, client.Endpoint.Address);
-            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.cufdMasivoAsync(request);
+            return await ClienteCodigos(token).cufdMasivoAsync(request);
         }
 
         public async Task<cuisResponse> SolicitudCuis(solicitudCuis request, string token)
         {
-            var cliente = new ServicioFacturacionCodigosClient(client.Endpoint.Binding, client.Endpoint.Address);
-            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.cuisAsync(request);
+            return await ClienteCodigos(token).cuisAsync(request);
         }
 
         public async Task<cuisMasivoResponse> SolicitudCuisMasivo(solicitudCuisMasivoSistemas request, string token)
         {
-            var cliente = new ServicioFacturacionCodigosClient(client.Endpoint.Binding, client.Endpoint.Address);
-            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.cuisMasivoAsync(request);
+            return await ClienteCodigos(token).cuisMasivoAsync(request);
         }
 
         /// <summary>
@@ -141,16 +134,12 @@ namespace FacturacionGestor.Negocio
         /// </summary>
         public async Task<verificarComunicacionResponse> VerificarConexion(string token)
         {
-            var cliente = new ServicioFacturacionOperacionesClient(clientOperaciones.Endpoint.Binding, clientOperaciones.Endpoint.Address);
-            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.verificarComunicacionAsync();
+            return await ClienteOperaciones(token).verificarComunicacionAsync();
         }
 
         public async Task<verificarNitResponse> VerificarNit(solicitudVerificarNit request, string token)
         {
-            var cliente = new ServicioFacturacionCodigosClient(client.Endpoint.Binding, client.Endpoint.Address);
-            cliente.Endpoint.EndpointBehaviors.Add(new CustomAuthenticationBehaviour("TokenApi " + token));
-            return await cliente.verificarNitAsync(request);
+            return await ClienteCodigos(token).verificarNitAsync(request);
         }
     }
 }
