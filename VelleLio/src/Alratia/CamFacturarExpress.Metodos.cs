@@ -1039,6 +1039,15 @@ namespace VelleLio.Alratia
             {
                 PrintDocument pd = new PrintDocument();
                 pd.PrinterSettings.PrinterName = Funciones.CreaTicket.NombreImpresora();
+                string contenido = sr.ReadToEnd();
+                pd.PrintPage += (s, ev) =>
+                {
+                    int caracteres, lineas;
+                    ev.Graphics.MeasureString(contenido, System.Drawing.SystemFonts.DefaultFont, ev.MarginBounds.Size, System.Drawing.StringFormat.GenericTypographic, out caracteres, out lineas);
+                    ev.Graphics.DrawString(contenido.Substring(0, caracteres), System.Drawing.SystemFonts.DefaultFont, System.Drawing.Brushes.Black, ev.MarginBounds, System.Drawing.StringFormat.GenericTypographic);
+                    contenido = contenido.Substring(caracteres);
+                    ev.HasMorePages = caracteres > 0 && contenido.Length > 0;
+                };
                 pd.Print();
                 sr.Close();
             }
