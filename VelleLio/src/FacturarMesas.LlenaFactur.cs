@@ -236,14 +236,13 @@ namespace VelleLio
                             row["COD_PRODUCTO_COMBO"] = CODIGO_COMBO;
                             row["COD_PRODUCTO"] = grilla.Cell(j, 1).Text;
                             row["CANTIDAD_COMBO"] = CANTIDAD_COMBO;
-                            // CANTIDAD is taken from the header row i, scaled by the share, not
-                            // from the component row j.
-                            row["CANTIDAD"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)porcentaje;
+                            // CANTIDAD is the component row j's own quantity, scaled by the share.
+                            row["CANTIDAD"] = (decimal)grilla.Cell(j, 2).SingleValue * (decimal)porcentaje;
                             row["NUM_AUTORIZACION"] = NUM_AUTORIZACION;
                             row["FACTURA"] = 0;
                             row["COMANDA"] = 0;
                             row["COD_SUCURSAL"] = CodSuc;
-                            row["ID_RECETA"] = grilla.Cell(j, 1).Text; 
+                            row["ID_RECETA"] = MenuVentas.ObtieneIdReceta(grilla.Cell(j, 1).Text);
                             dtFACTUR_DETALLE_COMBO_ESPECIAL.Rows.Add(row);
                         }
                     }

@@ -243,14 +243,13 @@ namespace VelleLio.Alratia
                             r["COD_PRODUCTO_COMBO"] = cod_combo;
                             r["COD_PRODUCTO"] = grilla.Cell(j, 1).Text;
                             r["CANTIDAD_COMBO"] = cantidad_combo;
-                            // The quantity is taken from the head row i, not the component row j,
-                            // so every component gets the combo quantity times porcentaje.
-                            r["CANTIDAD"] = (decimal)grilla.Cell(i, 2).SingleValue * (decimal)porcentaje;
+                            // The quantity is the component row j's own, times porcentaje.
+                            r["CANTIDAD"] = (decimal)grilla.Cell(j, 2).SingleValue * (decimal)porcentaje;
                             r["NUM_AUTORIZACION"] = NUM_AUTORIZACION;
                             r["FACTURA"] = 0;
                             r["COMANDA"] = 0;
                             r["COD_SUCURSAL"] = _CodSuc;
-                            r["ID_RECETA"] = grilla.Cell(j, 1).Text;
+                            r["ID_RECETA"] = _MenuVentasControlador.ObtieneIdReceta(grilla.Cell(j, 1).Text);
                             dtFACTUR_DETALLE_COMBO_ESPECIAL.Rows.Add(r);
                         }
                     }
