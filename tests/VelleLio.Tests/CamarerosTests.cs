@@ -628,6 +628,39 @@ namespace VelleLio.Tests
         }
 
         [Fact]
+        public void CobroDeMesaDesdeLaSeccion_SinRazonSocial_ConservaElNitParaCorregirlo()
+        {
+            Ingresa();
+            // Without separate table invoicing the section screen's COBRAR MESAS opens the charge.
+            Funciones.grabarRegedit("FacMesaSeparada", "0", Microsoft.Win32.RegistryValueKind.String);
+            try
+            {
+                PideParaMesa(71);
+                Pulsa(Boton(SubMenuVentas.SMVentas, "COMANDAS GARZON"));
+                Pulsa(Control<Button>(CamFrmVentasComandasSeccion.camFrmVentasComandasSeccion, "btnCobrar"));
+                CamFrmFacturarMesa cobro = Application.OpenForms.OfType<CamFrmFacturarMesa>().Single();
+                cobro.txtMesaBuscar.Text = "71";
+                cobro.txtMesaBuscar_KeyPress(cobro.txtMesaBuscar, new KeyPressEventArgs((char)13));
+                Control<TextBox>(cobro, "txtNit").Text = "5566779";
+                typeof(CamFrmFacturarMesa).GetMethod("txtNit_Leave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(cobro, new object[] { null, EventArgs.Empty });
+                Control<TextBox>(cobro, "txtRazonSocial").Text = "";
+
+                Assert.Contains("Los datos no fueron llenados correctamente, por favor revise.", Pulsa(Control<Button>(cobro, "btnAceptar")));
+                Assert.Equal("5566779", Control<TextBox>(cobro, "txtNit").Text);
+                // With the name typed the same charge goes through and frees the table.
+                Control<TextBox>(cobro, "txtRazonSocial").Text = "MESA SETENTA Y UNO";
+                Pulsa(Control<Button>(cobro, "btnAceptar"));
+                Assert.Equal(0, PedidosAbiertos(71));
+            }
+            finally
+            {
+                Funciones.grabarRegedit("FacMesaSeparada", "1", Microsoft.Win32.RegistryValueKind.String);
+                Sale();
+            }
+        }
+
+        [Fact]
         public void CobroDeMesa_ACuentaDelPersonal_GrabaLaCuentaPorCobrarYLiberaLaMesa()
         {
             int anterior = Convert.ToInt32(Valor("SELECT coalesce(max(ID_FACTUR), 0) FROM [COI].[FACTUR]"));

@@ -173,6 +173,7 @@ namespace VelleLio.Alratia
                     }
                     else
                     {
+                        validacion = false;
                         VentaConcluida = false;
                         btnAceptar.Enabled = true;
                         MessageBox.Show("Los datos no fueron llenados correctamente, por favor revise.", "Mensaje al Usuario", MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -365,7 +366,8 @@ namespace VelleLio.Alratia
 
                     // When the invoice is not a separate one, the table is reloaded. The form
                     // closes once only the header row is left, meaning no account remains to bill.
-                    if (facturaSeparada == false)
+                    // Data refused by the checks stays in the boxes for the user to correct.
+                    if (facturaSeparada == false && validacion)
                     {
                         buscarmesa();
                         if (gridMesas.Rows <= 1)
